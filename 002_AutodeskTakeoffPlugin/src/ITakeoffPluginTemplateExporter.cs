@@ -1,0 +1,3 @@
+namespace Autodesk.Takeoff.Plugin
+{
+}
