@@ -26,8 +26,8 @@ namespace Autodesk.Takeoff.Plugin.ATQ
         }
 
         /// <summary>
-        /// Reports this component as a template exporter. The plug-in's Components dictionary
-        /// registers the same type as a plain Exporter, so the two values are not the same.
+        /// Reports this component as a template exporter, the type under which the plug-in's
+        /// Components dictionary registers it.
         /// </summary>
         public override TakeoffPluginComponentType PluginType
         {
@@ -72,7 +72,7 @@ namespace Autodesk.Takeoff.Plugin.ATQ
         /// </summary>
         public override bool AcceptDataForScope(TakeoffExporterScope scope, string name, bool current)
         {
-            if (scope == TakeoffExporterScope.Project)
+            if (scope == TakeoffExporterScope.All)
             {
                 return true;
             }
@@ -94,7 +94,7 @@ namespace Autodesk.Takeoff.Plugin.ATQ
         {
             switch (type)
             {
-                case TakeoffExporterNodeType.Document:
+                case TakeoffExporterNodeType.Root:
                     {
                         // It all begins here...
                         Assembly assembly = Assembly.GetExecutingAssembly();
@@ -152,11 +152,11 @@ namespace Autodesk.Takeoff.Plugin.ATQ
 
                 // All five measurement kinds produce the same object element. Only the attributes
                 // that AppendNode adds later tell them apart.
-                case TakeoffExporterNodeType.Assembly:
-                case TakeoffExporterNodeType.Area:
-                case TakeoffExporterNodeType.Linear:
-                case TakeoffExporterNodeType.Count:
-                case TakeoffExporterNodeType.Volume:
+                case TakeoffExporterNodeType.ObjectAssembly:
+                case TakeoffExporterNodeType.ObjectArea:
+                case TakeoffExporterNodeType.ObjectLinear:
+                case TakeoffExporterNodeType.ObjectCount:
+                case TakeoffExporterNodeType.ObjectVolume:
                     {
                         mTypeStack.Push(new KeyValuePair<TakeoffExporterNodeType, string>(type, name));
 
@@ -191,7 +191,7 @@ namespace Autodesk.Takeoff.Plugin.ATQ
                 // Same reuse rule as components: one metadata container per parent, and one
                 // category element per Otherdata node. The category's Name is set from the node
                 // name right after mCurrentNode moves to it.
-                case TakeoffExporterNodeType.Otherdata:
+                case TakeoffExporterNodeType.DWFCategory:
                     {
                         mTypeStack.Push(new KeyValuePair<TakeoffExporterNodeType, string>(type, name));
 
@@ -214,7 +214,7 @@ namespace Autodesk.Takeoff.Plugin.ATQ
                     }
                     break;
 
-                case TakeoffExporterNodeType.Otherdata_Element:
+                case TakeoffExporterNodeType.DWFProperty:
                     {
                         mTypeStack.Push(new KeyValuePair<TakeoffExporterNodeType, string>(type, name));
 
@@ -272,7 +272,7 @@ namespace Autodesk.Takeoff.Plugin.ATQ
                 // extra step up covers the container level. Other types only need the step done in
                 // the base class.
                 if ((typeElement == TakeoffExporterNodeType.Components) ||
-                    (typeElement == TakeoffExporterNodeType.Otherdata))
+                    (typeElement == TakeoffExporterNodeType.DWFCategory))
                 {
                     mCurrentNode = mCurrentNode.ParentNode;
                 }
@@ -305,7 +305,7 @@ namespace Autodesk.Takeoff.Plugin.ATQ
             {
                 // The project element is looked up from the document root rather than the current
                 // node, because path data can come in while mCurrentNode points somewhere else.
-                case TakeoffExporterNodeDataItem.ProjectPath:
+                case TakeoffExporterNodeDataItem.Path:
                     {
                         XmlNode projectNode = AutoSelectSingleNode(mXmlDoc.DocumentElement, "project");
                         if (projectNode != null)
@@ -318,23 +318,23 @@ namespace Autodesk.Takeoff.Plugin.ATQ
                 // Numeric items go through SetAttributeDouble or SetAttributeInt, while units of
                 // measure and formulas stay strings. Assembly and component items share attribute
                 // names, so both kinds of node read the same way.
-                case TakeoffExporterNodeDataItem.AssemblyComplexity:
+                case TakeoffExporterNodeDataItem.ObjectComplexity:
                     SetAttributeDouble("complexity", param);
                     break;
 
-                case TakeoffExporterNodeDataItem.AssemblyAuto:
+                case TakeoffExporterNodeDataItem.ObjectIsAutoTakeoff:
                     SetAttributeInt("auto", param);
                     break;
 
-                case TakeoffExporterNodeDataItem.AssemblyLabor:
+                case TakeoffExporterNodeDataItem.ObjectAssemblyLaborTotalCost:
                     SetAttributeDouble("labor_total", param);
                     break;
 
-                case TakeoffExporterNodeDataItem.AssemblyMaterial:
+                case TakeoffExporterNodeDataItem.ObjectAssemblyMaterialTotalCost:
                     SetAttributeDouble("material_total", param);
                     break;
 
-                case TakeoffExporterNodeDataItem.AssemblySubcont:
+                case TakeoffExporterNodeDataItem.ObjectAssemblySubcontractorTotalCost:
                     SetAttributeDouble("subcontractor_total", param);
                     break;
 
@@ -342,7 +342,7 @@ namespace Autodesk.Takeoff.Plugin.ATQ
                     SetAttributeDouble("equipment_total", param);
                     break;
 
-                case TakeoffExporterNodeDataItem.AssemblyTotalCost:
+                case TakeoffExporterNodeDataItem.ObjectAssemblyTotalCost:
                     SetAttributeDouble("overall_total", param);
                     break;
 
@@ -354,27 +354,27 @@ namespace Autodesk.Takeoff.Plugin.ATQ
                     SetAttributeString("time_total_uom", param);
                     break;
 
-                case TakeoffExporterNodeDataItem.AssemblyQty1:
+                case TakeoffExporterNodeDataItem.ObjectAssemblyQuantity1:
                     SetAttributeDouble("qty1", param);
                     break;
 
-                case TakeoffExporterNodeDataItem.AssemblyQty1UOM:
+                case TakeoffExporterNodeDataItem.ObjectAssemblyQuantity1UOM:
                     SetAttributeString("qty1_uom", param);
                     break;
 
-                case TakeoffExporterNodeDataItem.AssemblyQty2:
+                case TakeoffExporterNodeDataItem.ObjectAssemblyQuantity2:
                     SetAttributeDouble("qty2", param);
                     break;
 
-                case TakeoffExporterNodeDataItem.AssemblyQty2UOM:
+                case TakeoffExporterNodeDataItem.ObjectAssemblyQuantity2UOM:
                     SetAttributeString("qty2_uom", param);
                     break;
 
-                case TakeoffExporterNodeDataItem.AssemblyFormula1:
+                case TakeoffExporterNodeDataItem.ObjectAssemblyFormula:
                     SetAttributeString("formula", param);
                     break;
 
-                case TakeoffExporterNodeDataItem.AssemblyFormula2:
+                case TakeoffExporterNodeDataItem.ObjectAssemblyFormula2:
                     SetAttributeString("formula2", param);
                     break;
 
@@ -396,11 +396,11 @@ namespace Autodesk.Takeoff.Plugin.ATQ
 
                 // Sheet fields become child elements rather than attributes, unlike every other
                 // item in this switch.
-                case TakeoffExporterNodeDataItem.SheetId:
+                case TakeoffExporterNodeDataItem.ObjectSheetID:
                     SetElement("sheet_id", param, true);
                     break;
 
-                case TakeoffExporterNodeDataItem.SheetName:
+                case TakeoffExporterNodeDataItem.ObjectSheetName:
                     SetElement("sheet_name", param, true);
                     break;
 
@@ -408,35 +408,35 @@ namespace Autodesk.Takeoff.Plugin.ATQ
                     SetElement("sheet_structure", param, true);
                     break;
 
-                case TakeoffExporterNodeDataItem.MeasurementCount:
+                case TakeoffExporterNodeDataItem.ObjectCountCount:
                     SetAttributeDouble("count", param);
                     break;
 
-                case TakeoffExporterNodeDataItem.MeasurementCountUOM:
+                case TakeoffExporterNodeDataItem.ObjectCountCountUOM:
                     SetAttributeString("count_uom", param);
                     break;
 
-                case TakeoffExporterNodeDataItem.MeasurementArea:
+                case TakeoffExporterNodeDataItem.ObjectAreaArea:
                     SetAttributeDouble("area", param);
                     break;
 
-                case TakeoffExporterNodeDataItem.MeasurementAreaUOM:
+                case TakeoffExporterNodeDataItem.ObjectAreaAreaUOM:
                     SetAttributeString("area_uom", param);
                     break;
 
-                case TakeoffExporterNodeDataItem.MeasurementPerimeter:
+                case TakeoffExporterNodeDataItem.ObjectAreaPerimeter:
                     SetAttributeDouble("perimeter", param);
                     break;
 
-                case TakeoffExporterNodeDataItem.MeasurementPerimeterUOM:
+                case TakeoffExporterNodeDataItem.ObjectAreaPerimeterUOM:
                     SetAttributeString("perimeter_uom", param);
                     break;
 
-                case TakeoffExporterNodeDataItem.MeasurementLength:
+                case TakeoffExporterNodeDataItem.ObjectLinearLength:
                     SetAttributeDouble("length", param);
                     break;
 
-                case TakeoffExporterNodeDataItem.MeasurementLengthUOM:
+                case TakeoffExporterNodeDataItem.ObjectLinearLengthUOM:
                     SetAttributeString("length_uom", param);
                     break;
 
@@ -448,71 +448,71 @@ namespace Autodesk.Takeoff.Plugin.ATQ
                     SetAttributeString("thickness_uom", param);
                     break;
 
-                case TakeoffExporterNodeDataItem.ComponentId:
+                case TakeoffExporterNodeDataItem.ItemAssemblyId:
                     SetAttributeString("idref", param);
                     break;
 
-                case TakeoffExporterNodeDataItem.ComponentFormula1:
+                case TakeoffExporterNodeDataItem.ItemAssemblyFormula:
                     SetAttributeString("formula", param);
                     break;
 
-                case TakeoffExporterNodeDataItem.ComponentFormula2:
+                case TakeoffExporterNodeDataItem.ItemAssemblyFormula2:
                     SetAttributeString("formula2", param);
                     break;
 
-                case TakeoffExporterNodeDataItem.ComponentLabor:
+                case TakeoffExporterNodeDataItem.ItemLaborTotalCost:
                     SetAttributeDouble("labor_total", param);
                     break;
 
-                case TakeoffExporterNodeDataItem.ComponentMaterial:
+                case TakeoffExporterNodeDataItem.ItemMaterialTotalCost:
                     SetAttributeDouble("material_total", param);
                     break;
 
-                case TakeoffExporterNodeDataItem.ComponentSubcont:
+                case TakeoffExporterNodeDataItem.ItemSubcontractorTotalCost:
                     SetAttributeDouble("subcontractor_total", param);
                     break;
 
-                case TakeoffExporterNodeDataItem.ComponentEquipment:
+                case TakeoffExporterNodeDataItem.ItemEquipmentTotalCost:
                     SetAttributeDouble("equipment_total", param);
                     break;
 
-                case TakeoffExporterNodeDataItem.ComponentTotalCost:
+                case TakeoffExporterNodeDataItem.ItemTotalCost:
                     SetAttributeDouble("overall_total", param);
                     break;
 
-                case TakeoffExporterNodeDataItem.ComponentQty1:
+                case TakeoffExporterNodeDataItem.ItemQuantity1:
                     SetAttributeDouble("qty1", param);
                     break;
 
-                case TakeoffExporterNodeDataItem.ComponentQty1UOM:
+                case TakeoffExporterNodeDataItem.ItemQuantity1UOM:
                     SetAttributeString("qty1_uom", param);
                     break;
 
-                case TakeoffExporterNodeDataItem.ComponentQty2:
+                case TakeoffExporterNodeDataItem.ItemQuantity2:
                     SetAttributeDouble("qty2", param);
                     break;
 
-                case TakeoffExporterNodeDataItem.ComponentQty2UOM:
+                case TakeoffExporterNodeDataItem.ItemQuantity2UOM:
                     SetAttributeString("qty2_uom", param);
                     break;
 
-                case TakeoffExporterNodeDataItem.OtherDataElementName:
+                case TakeoffExporterNodeDataItem.DWFPropertyName:
                     SetAttributeString("Name", param);
                     break;
 
-                case TakeoffExporterNodeDataItem.OtherDataElementType:
+                case TakeoffExporterNodeDataItem.DWFNativeType:
                     SetAttributeString("type", param);
                     break;
 
-                case TakeoffExporterNodeDataItem.OtherDataElementUnits:
+                case TakeoffExporterNodeDataItem.DWFNativeUnits:
                     SetAttributeString("units", param);
                     break;
 
-                case TakeoffExporterNodeDataItem.OtherDataElementValue:
+                case TakeoffExporterNodeDataItem.DWFNativeValue:
                     SetAttributeString("value", param);
                     break;
 
-                case TakeoffExporterNodeDataItem.OtherDataElementDisplayValue:
+                case TakeoffExporterNodeDataItem.DWFDisplayValue:
                     SetAttributeString("displayValue", param);
                     break;
             }

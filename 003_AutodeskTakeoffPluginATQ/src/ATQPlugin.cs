@@ -20,7 +20,7 @@ namespace Autodesk.Takeoff.Plugin.ATQ
             {
                 Dictionary<Type, TakeoffPluginComponentType> list = new Dictionary<Type, TakeoffPluginComponentType>();
 
-                list.Add(typeof(ATQExporterComponent), TakeoffPluginComponentType.Exporter);
+                list.Add(typeof(ATQExporterComponent), TakeoffPluginComponentType.TemplateExporter);
 
                 return list;
             }

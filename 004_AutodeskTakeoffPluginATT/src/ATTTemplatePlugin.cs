@@ -20,8 +20,8 @@ namespace Autodesk.Takeoff.Plugin.ATT
                 // A new dictionary is built on every get, so callers never share or mutate a
                 // cached map.
                 Dictionary<Type, TakeoffPluginComponentType> components = new Dictionary<Type, TakeoffPluginComponentType>();
-                components.Add(typeof(TemplateExporterComponentATT), TakeoffPluginComponentType.Exporter);
-                components.Add(typeof(TemplateImporterComponentATT), TakeoffPluginComponentType.Importer);
+                components.Add(typeof(TemplateExporterComponentATT), TakeoffPluginComponentType.TemplateExporter);
+                components.Add(typeof(TemplateImporterComponentATT), TakeoffPluginComponentType.TemplateImporter);
                 return components;
             }
         }

@@ -75,7 +75,7 @@ namespace Autodesk.Takeoff.Plugin.ATT
                 mXmlDoc.XmlResolver = null;
                 System.IO.StreamReader fileStream = new System.IO.StreamReader(fileName, true);
 
-                mXmlDoc.Load(fileStream);
+                using (fileStream) { mXmlDoc.Load(fileStream); }
                 XmlElement xmlRoot = mXmlDoc.DocumentElement;
                 // A file passes only when its root is <template> and it has a direct <entities>
                 // child; a nested <entities> does not count.
@@ -111,7 +111,7 @@ namespace Autodesk.Takeoff.Plugin.ATT
                 // The reader is told to detect the encoding from the byte order mark.
                 System.IO.StreamReader fileStream = new System.IO.StreamReader(fileName, true);
 
-                mXmlDoc.Load(fileStream);
+                using (fileStream) { mXmlDoc.Load(fileStream); }
 
                 // Lists are cleared rather than replaced when the component is reused, so
                 // duplicate checks never carry over between imports.
@@ -422,11 +422,11 @@ namespace Autodesk.Takeoff.Plugin.ATT
 
                 // Only base_qty equal to 1 sets IndexOne; any other value, including 2 or 3,
                 // leaves NoIndex, unlike the per-cost indexes below.
-                currObject.BaseQuantityIndex = TakeoffTemplateImportItem.BaseQuantityIndexType.NoIndex;
+                currObject.BaseQuantityIndex = TakeoffTemplateImportItem.BaseQuantityIndexType.Quantity1;
                 Int16 baseQty = StringToInt16(strBaseQtyIndex);
                 if (1 == baseQty)
                 {
-                    currObject.BaseQuantityIndex = TakeoffTemplateImportItem.BaseQuantityIndexType.IndexOne;
+                    currObject.BaseQuantityIndex = TakeoffTemplateImportItem.BaseQuantityIndexType.Quantity2;
                 }
 
                 currObject.TimeQuantityIndex = ConvertIndexString2QuantityType(strTimeQtyIndex);
@@ -592,7 +592,7 @@ namespace Autodesk.Takeoff.Plugin.ATT
 
             if (required)
             {
-                throw new TakeoffImportException(TakeoffImportException.eError.RequiredMissing);
+                throw new TakeoffImportException(TakeoffImportException.eError.InvalidData);
             }
             return dflt;
         }
@@ -614,18 +614,18 @@ namespace Autodesk.Takeoff.Plugin.ATT
         /// </summary>
         private TakeoffTemplateImportItem.BaseQuantityIndexType ConvertIndexString2QuantityType(string indexString)
         {
-            TakeoffTemplateImportItem.BaseQuantityIndexType resultIndexType = TakeoffTemplateImportItem.BaseQuantityIndexType.NoIndex;
+            TakeoffTemplateImportItem.BaseQuantityIndexType resultIndexType = TakeoffTemplateImportItem.BaseQuantityIndexType.Quantity1;
             if ("1" == indexString)
             {
-                resultIndexType = TakeoffTemplateImportItem.BaseQuantityIndexType.IndexOne;
+                resultIndexType = TakeoffTemplateImportItem.BaseQuantityIndexType.Quantity2;
             }
             else if ("2" == indexString)
             {
-                resultIndexType = TakeoffTemplateImportItem.BaseQuantityIndexType.IndexTwo;
+                resultIndexType = TakeoffTemplateImportItem.BaseQuantityIndexType.One;
             }
             else if ("3" == indexString)
             {
-                resultIndexType = TakeoffTemplateImportItem.BaseQuantityIndexType.IndexThree;
+                resultIndexType = TakeoffTemplateImportItem.BaseQuantityIndexType.Hours;
             }
             return resultIndexType;
         }

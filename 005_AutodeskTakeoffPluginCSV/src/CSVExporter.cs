@@ -131,14 +131,14 @@ namespace Autodesk.Takeoff.Plugin.CSV
             // built from it here, before EndNode pops it.
             KeyValuePair<TakeoffExporterNodeType, CSVExportedItem> item = mStack.Peek();
 
-            if (item.Key == TakeoffExporterNodeType.Document)
+            if (item.Key == TakeoffExporterNodeType.Root)
             {
                 // The count of the stack is equal to 1 when the export is a Specification
                 if (mStack.Count == 1)
                 {
                     // Save the currency string into mCurrency
-                    if (item.Value.Data.ContainsKey(TakeoffExporterNodeDataItem.MetaLingualCurrencySymbol))
-                        mCurrency = item.Value.Data[TakeoffExporterNodeDataItem.MetaLingualCurrencySymbol].ToString();
+                    if (item.Value.Data.ContainsKey(TakeoffExporterNodeDataItem.Currency))
+                        mCurrency = item.Value.Data[TakeoffExporterNodeDataItem.Currency].ToString();
                 }
 
                 else
@@ -177,15 +177,15 @@ namespace Autodesk.Takeoff.Plugin.CSV
                 }
             }
 
-            else if (item.Key == TakeoffExporterNodeType.Assembly ||
+            else if (item.Key == TakeoffExporterNodeType.ObjectAssembly ||
                      item.Key == TakeoffExporterNodeType.Group ||
                      item.Key == TakeoffExporterNodeType.Item ||
                      item.Key == TakeoffExporterNodeType.Marker)
             {
                 // A row is written only when at least one quantity passes IsQuantityLegal.
                 // Otherwise the whole item is dropped and rows for enclosing levels are muted.
-                if (IsQuantityLegal(item.Value.Data, TakeoffExporterNodeDataItem.Quantity1) ||
-                    IsQuantityLegal(item.Value.Data, TakeoffExporterNodeDataItem.Quantity2))
+                if (IsQuantityLegal(item.Value.Data, TakeoffExporterNodeDataItem.ItemQuantity1) ||
+                    IsQuantityLegal(item.Value.Data, TakeoffExporterNodeDataItem.ItemQuantity2))
                 {
                     StringBuilder row = new StringBuilder();
 
@@ -196,9 +196,9 @@ namespace Autodesk.Takeoff.Plugin.CSV
                     // |,,,| or |,,| for summary items
                     AppendRowEmptyValues(ref row, mSummaryData ? 2 : 3);
                     // Q1
-                    AppendRowValueCostWithSuffix(ref row, item.Value.Data, TakeoffExporterNodeDataItem.Quantity1, TakeoffExporterNodeDataItem.Unit1Symbol);
+                    AppendRowValueCostWithSuffix(ref row, item.Value.Data, TakeoffExporterNodeDataItem.ItemQuantity1, TakeoffExporterNodeDataItem.ItemQuantity1UOM);
                     // Q2
-                    AppendRowValueCostWithSuffix(ref row, item.Value.Data, TakeoffExporterNodeDataItem.Quantity2, TakeoffExporterNodeDataItem.Unit2Symbol);
+                    AppendRowValueCostWithSuffix(ref row, item.Value.Data, TakeoffExporterNodeDataItem.ItemQuantity2, TakeoffExporterNodeDataItem.ItemQuantity2UOM);
                     // Complexity
                     AppendRowValueCostWithSuffix(ref row, item.Value.Data, TakeoffExporterNodeDataItem.HoursComplexity, TakeoffExporterNodeDataItem.HoursUnit);
                     // TimeIntensity
@@ -220,7 +220,7 @@ namespace Autodesk.Takeoff.Plugin.CSV
                     // Other Reference Cost
                     AppendRowValueCost(ref row, item.Value.Data, TakeoffExporterNodeDataItem.OtherReferenceCosts);
                     // Total
-                    AppendRowValueCost(ref row, item.Value.Data, TakeoffExporterNodeDataItem.TotalCosts);
+                    AppendRowValueCost(ref row, item.Value.Data, TakeoffExporterNodeDataItem.ItemTotalCost);
                     // Remarks
                     AppendRowValueString(ref row, item.Value.Data, TakeoffExporterNodeDataItem.Remarks);
 
@@ -305,16 +305,16 @@ namespace Autodesk.Takeoff.Plugin.CSV
                     if (item.Value.Data.ContainsKey(TakeoffExporterNodeDataItem.ProjectTotalArea))
                     {
                         // ProjectTotalQuantity
-                        AppendRowValueCostWithSuffix(ref row, item.Value.Data, TakeoffExporterNodeDataItem.Quantity1, TakeoffExporterNodeDataItem.ProjectPlanArea);
+                        AppendRowValueCostWithSuffix(ref row, item.Value.Data, TakeoffExporterNodeDataItem.ItemQuantity1, TakeoffExporterNodeDataItem.ProjectPlanArea);
                         // ProjectTotalArea
-                        AppendRowValueCostWithSuffix(ref row, item.Value.Data, TakeoffExporterNodeDataItem.Quantity2, TakeoffExporterNodeDataItem.ProjectTotalAreaSymbol);
+                        AppendRowValueCostWithSuffix(ref row, item.Value.Data, TakeoffExporterNodeDataItem.ItemQuantity2, TakeoffExporterNodeDataItem.ProjectTotalAreaSymbol);
                     }
                     else
                     {
                         // Quantity1
-                        AppendRowValueCostWithSuffix(ref row, item.Value.Data, TakeoffExporterNodeDataItem.Quantity1, TakeoffExporterNodeDataItem.Unit1Symbol);
+                        AppendRowValueCostWithSuffix(ref row, item.Value.Data, TakeoffExporterNodeDataItem.ItemQuantity1, TakeoffExporterNodeDataItem.ItemQuantity1UOM);
                         // Quantity2
-                        AppendRowValueCostWithSuffix(ref row, item.Value.Data, TakeoffExporterNodeDataItem.Quantity2, TakeoffExporterNodeDataItem.Unit2Symbol);
+                        AppendRowValueCostWithSuffix(ref row, item.Value.Data, TakeoffExporterNodeDataItem.ItemQuantity2, TakeoffExporterNodeDataItem.ItemQuantity2UOM);
                     }
 
                     // Complexity
@@ -338,7 +338,7 @@ namespace Autodesk.Takeoff.Plugin.CSV
                     // Other Reference Cost
                     AppendRowValueCost(ref row, item.Value.Data, TakeoffExporterNodeDataItem.OtherReferenceCosts);
                     // Total
-                    AppendRowValueCost(ref row, item.Value.Data, TakeoffExporterNodeDataItem.TotalCosts);
+                    AppendRowValueCost(ref row, item.Value.Data, TakeoffExporterNodeDataItem.ItemTotalCost);
                     // Remarks
                     AppendRowValueString(ref row, item.Value.Data, TakeoffExporterNodeDataItem.Remarks);
                     // Empty
@@ -356,7 +356,7 @@ namespace Autodesk.Takeoff.Plugin.CSV
             // are written again. A Marker that set the flag does not clear it.
             mPrevNodeType = item.Key;
 
-            if (mPrevNodeType == TakeoffExporterNodeType.Assembly ||
+            if (mPrevNodeType == TakeoffExporterNodeType.ObjectAssembly ||
                 mPrevNodeType == TakeoffExporterNodeType.Group ||
                 mPrevNodeType == TakeoffExporterNodeType.Item)
                 mIgnoreData = false;
@@ -578,12 +578,12 @@ namespace Autodesk.Takeoff.Plugin.CSV
                     // converts to a numeric string.
                     if (0.0 == double.Parse(quantity.ToString()))
                     {
-                        if ((TakeoffExporterNodeDataItem.Quantity1 == id &&
-                              exportedItem.TryGetValue(TakeoffExporterNodeDataItem.Unit1Symbol, out units)
+                        if ((TakeoffExporterNodeDataItem.ItemQuantity1 == id &&
+                              exportedItem.TryGetValue(TakeoffExporterNodeDataItem.ItemQuantity1UOM, out units)
                               && (units != null)
                               && string.Empty != (string)units.ToString().Trim())
-                            || (TakeoffExporterNodeDataItem.Quantity2 == id
-                                && exportedItem.TryGetValue(TakeoffExporterNodeDataItem.Unit2Symbol, out units)
+                            || (TakeoffExporterNodeDataItem.ItemQuantity2 == id
+                                && exportedItem.TryGetValue(TakeoffExporterNodeDataItem.ItemQuantity2UOM, out units)
                                 && (units != null)
                                 && string.Empty != (string)units.ToString().Trim()))
                         {

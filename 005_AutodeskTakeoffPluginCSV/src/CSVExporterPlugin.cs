@@ -16,7 +16,7 @@ namespace Autodesk.Takeoff.Plugin.CSV
                 Dictionary<Type, TakeoffPluginComponentType> components = 
                     new Dictionary<Type, TakeoffPluginComponentType>();
 
-                components.Add(typeof(CSVExporterComponent), TakeoffPluginComponentType.Exporter);
+                components.Add(typeof(CSVExporterComponent), TakeoffPluginComponentType.FileExporter);
                 components.Add(typeof(CSVTemplateExporterComponent), TakeoffPluginComponentType.TemplateExporter);
                 components.Add(typeof(CSVTemplateImporterComponent), TakeoffPluginComponentType.TemplateImporter);
 

@@ -199,55 +199,55 @@ namespace Autodesk.Takeoff.Plugin.CSV
 			  /* 39 */ "",    // ConcatWBS (for Groups and Items)
 			};
 
-            if (node.Key == TakeoffExporterNodeType.ExportedWorkBook)
+            if (node.Key == TakeoffExporterNodeType.Root)
             {
                 return;
             }
-            else if (node.Key == TakeoffExporterNodeType.ExportedGroup)
+            else if (node.Key == TakeoffExporterNodeType.Group)
             {
                 string path = "";
                 // The stack includes the current node. For a group, its own name therefore ends
                 // the path, e.g. A\B\C for group C under A\B.
                 foreach (KeyValuePair<TakeoffExporterNodeType, CSVExportedItem> ancestor in mStack)
                 {
-                    if (ancestor.Key == TakeoffExporterNodeType.ExportedGroup)
+                    if (ancestor.Key == TakeoffExporterNodeType.Group)
                     {
                         if (path.Length > 0)
                         {
                             path = "\\" + path;
                         }
-                        path = ancestor.Value.Data[TakeoffExporterNodeDataItem.NAME].ToString() + path;
+                        path = ancestor.Value.Data[TakeoffExporterNodeDataItem.Name].ToString() + path;
                     }
                 }
                 items[0] = path;
                 items[1] = "Group";
-                items[37] = DataToString(data[TakeoffExporterNodeDataItem.MARKERS]);
-                items[38] = DataToString(data[TakeoffExporterNodeDataItem.INTERNAL_PATHNODE]);
-                items[39] = DataToString(data[TakeoffExporterNodeDataItem.INTERNAL_WBS]);
+                items[37] = DataToString(data[TakeoffExporterNodeDataItem.Remarks]);
+                items[38] = DataToString(data[TakeoffExporterNodeDataItem.WBS]);
+                items[39] = DataToString(data[TakeoffExporterNodeDataItem.ConcatWBS]);
                 WriteLine(items, mWriter);
             }
-            else if (node.Key == TakeoffExporterNodeType.ExportedAreaItem ||
-                     node.Key == TakeoffExporterNodeType.ExportedCountItem ||
-                     node.Key == TakeoffExporterNodeType.ExportedLinearItem ||
-                     node.Key == TakeoffExporterNodeType.ExportedVolumeItem ||
-                     node.Key == TakeoffExporterNodeType.ExportedUndefinedItem)
+            else if (node.Key == TakeoffExporterNodeType.ItemArea ||
+                     node.Key == TakeoffExporterNodeType.ItemCount ||
+                     node.Key == TakeoffExporterNodeType.ItemLinear ||
+                     node.Key == TakeoffExporterNodeType.ItemVolume ||
+                     node.Key == TakeoffExporterNodeType.ItemUndefined)
             {
                 string path = "";
                 foreach (KeyValuePair<TakeoffExporterNodeType, CSVExportedItem> ancestor in mStack)
                 {
-                    if (ancestor.Key == TakeoffExporterNodeType.ExportedGroup)
+                    if (ancestor.Key == TakeoffExporterNodeType.Group)
                     {
                         if (path.Length > 0)
                         {
                             path = "\\" + path;
                         }
-                        path = ancestor.Value.Data[TakeoffExporterNodeDataItem.NAME].ToString() + path;
+                        path = ancestor.Value.Data[TakeoffExporterNodeDataItem.Name].ToString() + path;
                     }
                 }
 
                 // The WBS "1.2.3" becomes 1\2\3 and is cut to its parent, 1\2. A single level with
                 // no dot gives an empty parent, so the reference starts with a backslash.
-                string WBSPath = DataToString(data[TakeoffExporterNodeDataItem.INTERNAL_WBS]).Replace(".", "\\");
+                string WBSPath = DataToString(data[TakeoffExporterNodeDataItem.ConcatWBS]).Replace(".", "\\");
                 if (WBSPath.Contains("\\"))
                 {
                     // Group path for this item (less leaf group)
@@ -259,92 +259,92 @@ namespace Autodesk.Takeoff.Plugin.CSV
                 }
                 // For WBS 1.2.3 and path node 5 this gives 1\2\5. The value is unquoted here
                 // because FormatString is applied when the row is written.
-                string targetItem = WBSPath + "\\" + DataToString(data[TakeoffExporterNodeDataItem.INTERNAL_PATHNODE]);
+                string targetItem = WBSPath + "\\" + DataToString(data[TakeoffExporterNodeDataItem.WBS]);
 
                 // This must run before any component of a later item looks up the TAG. Components
                 // of items not yet seen fall back to a placeholder.
-                mObjectMap.Add(DataToString(data[TakeoffExporterNodeDataItem.TAG]), targetItem);
+                mObjectMap.Add(DataToString(data[TakeoffExporterNodeDataItem.Id]), targetItem);
 
-                if (node.Key == TakeoffExporterNodeType.ExportedAreaItem)
+                if (node.Key == TakeoffExporterNodeType.ItemArea)
                 {
                     items[1] = "Item";
                     items[3] = "Area";
-                    items[21] = DataToString(data[TakeoffExporterNodeDataItem.WIDTH]);
-                    items[22] = DataToString(data[TakeoffExporterNodeDataItem.WIDTH_UOM]);
-                    items[29] = DataToString(data[TakeoffExporterNodeDataItem.HATCH]);
-                    items[30] = DataToString(data[TakeoffExporterNodeDataItem.HATCH_ROTATION]);
-                    items[31] = DataToString(data[TakeoffExporterNodeDataItem.HATCH_SCALING]);
+                    items[21] = DataToString(data[TakeoffExporterNodeDataItem.ItemAreaThickness]);
+                    items[22] = DataToString(data[TakeoffExporterNodeDataItem.ItemAreaThicknessUOM]);
+                    items[29] = DataToString(data[TakeoffExporterNodeDataItem.ItemAreaHatch]);
+                    items[30] = DataToString(data[TakeoffExporterNodeDataItem.ItemAreaAngle]);
+                    items[31] = DataToString(data[TakeoffExporterNodeDataItem.ItemAreaScale]);
                 }
-                else if (node.Key == TakeoffExporterNodeType.ExportedCountItem)
+                else if (node.Key == TakeoffExporterNodeType.ItemCount)
                 {
                     items[1] = "Item";
                     items[3] = "Count";
-                    items[21] = DataToString(data[TakeoffExporterNodeDataItem.THICKNESS]);
-                    items[22] = DataToString(data[TakeoffExporterNodeDataItem.THICKNESS_UOM]);
-                    items[23] = DataToString(data[TakeoffExporterNodeDataItem.HEIGHT]);
-                    items[24] = DataToString(data[TakeoffExporterNodeDataItem.HEIGHT_UOM]);
-                    items[25] = DataToString(data[TakeoffExporterNodeDataItem.LENGTH]);
-                    items[26] = DataToString(data[TakeoffExporterNodeDataItem.LENGTH_UOM]);
-                    items[27] = DataToString(data[TakeoffExporterNodeDataItem.SYMBOL]);
-                    items[28] = DataToString(data[TakeoffExporterNodeDataItem.SYMBOL_SIZE]);
+                    items[21] = DataToString(data[TakeoffExporterNodeDataItem.ItemCountThickness]);
+                    items[22] = DataToString(data[TakeoffExporterNodeDataItem.ItemCountThicknessUOM]);
+                    items[23] = DataToString(data[TakeoffExporterNodeDataItem.ItemCountHeight]);
+                    items[24] = DataToString(data[TakeoffExporterNodeDataItem.ItemCountHeightUOM]);
+                    items[25] = DataToString(data[TakeoffExporterNodeDataItem.ItemCountLength]);
+                    items[26] = DataToString(data[TakeoffExporterNodeDataItem.ItemCountLengthUOM]);
+                    items[27] = DataToString(data[TakeoffExporterNodeDataItem.ItemCountSymbol]);
+                    items[28] = DataToString(data[TakeoffExporterNodeDataItem.ItemCountSymbolSize]);
                 }
-                else if (node.Key == TakeoffExporterNodeType.ExportedLinearItem)
+                else if (node.Key == TakeoffExporterNodeType.ItemLinear)
                 {
                     items[1] = "Item";
                     items[3] = "Linear";
-                    items[21] = DataToString(data[TakeoffExporterNodeDataItem.LINEAR_WIDTH]);
-                    items[22] = DataToString(data[TakeoffExporterNodeDataItem.LINEAR_WIDTH_UOM]);
-                    items[23] = DataToString(data[TakeoffExporterNodeDataItem.LINEAR_HEIGHT]);
-                    items[24] = DataToString(data[TakeoffExporterNodeDataItem.LINEAR_HEIGHT_UOM]);
+                    items[21] = DataToString(data[TakeoffExporterNodeDataItem.ItemLinearThickness]);
+                    items[22] = DataToString(data[TakeoffExporterNodeDataItem.ItemLinearThicknessUOM]);
+                    items[23] = DataToString(data[TakeoffExporterNodeDataItem.ItemLinearHeight]);
+                    items[24] = DataToString(data[TakeoffExporterNodeDataItem.ItemLinearHeightUOM]);
                 }
-                else if (node.Key == TakeoffExporterNodeType.ExportedVolumeItem)
+                else if (node.Key == TakeoffExporterNodeType.ItemVolume)
                 {
                     items[1] = "Item";
                     items[3] = "Volume";
                 }
-                else if (node.Key == TakeoffExporterNodeType.ExportedUndefinedItem)
+                else if (node.Key == TakeoffExporterNodeType.ItemUndefined)
                 {
                     items[1] = "Item";
                     items[3] = "Undefined";
                 }
 
                 items[0] = path;
-                items[2] = DataToString(data[TakeoffExporterNodeDataItem.NAME]);
-                items[4] = DataToString(data[TakeoffExporterNodeDataItem.BASE_QUANTITY]);
-                items[5] = DataToString(data[TakeoffExporterNodeDataItem.SUMMARY_UNIT]);
-                items[6] = DataToString(data[TakeoffExporterNodeDataItem.SUMMARY_UNIT_OF_MEASURE]);
-                items[7] = DataToString(data[TakeoffExporterNodeDataItem.SUMMARY_UNIT2]);
-                items[8] = DataToString(data[TakeoffExporterNodeDataItem.SUMMARY_UNIT_OF_MEASURE2]);
-                items[9] = DataToString(data[TakeoffExporterNodeDataItem.TIME]);
-                items[10] = DataToString(data[TakeoffExporterNodeDataItem.TIME_UOM]);
-                items[11] = DataToString(data[TakeoffExporterNodeDataItem.MATERIAL_COST]);
-                items[12] = DataToString(data[TakeoffExporterNodeDataItem.LABOR_COST]);
-                items[13] = DataToString(data[TakeoffExporterNodeDataItem.SUBCONTRACTOR_COST]);
-                items[14] = DataToString(data[TakeoffExporterNodeDataItem.EQUIPMENT_COST]);
-                items[15] = DataToString(data[TakeoffExporterNodeDataItem.TIME_WASTAGE]);
-                items[16] = DataToString(data[TakeoffExporterNodeDataItem.MATERIAL_WASTAGE]);
-                items[17] = DataToString(data[TakeoffExporterNodeDataItem.LABOR_WASTAGE]);
-                items[18] = DataToString(data[TakeoffExporterNodeDataItem.SUBCONTRACTOR_WASTAGE]);
-                items[19] = DataToString(data[TakeoffExporterNodeDataItem.EQUIPMENT_WASTAGE]);
-                System.Drawing.Color clr = (System.Drawing.Color)data[TakeoffExporterNodeDataItem.COLOR];
+                items[2] = DataToString(data[TakeoffExporterNodeDataItem.Name]);
+                items[4] = DataToString(data[TakeoffExporterNodeDataItem.ItemBaseQuantityIndex]);
+                items[5] = DataToString(data[TakeoffExporterNodeDataItem.ItemQuantity1Type]);
+                items[6] = DataToString(data[TakeoffExporterNodeDataItem.ItemQuantity1UOM]);
+                items[7] = DataToString(data[TakeoffExporterNodeDataItem.ItemQuantity2Type]);
+                items[8] = DataToString(data[TakeoffExporterNodeDataItem.ItemQuantity2UOM]);
+                items[9] = DataToString(data[TakeoffExporterNodeDataItem.ItemTimeCost]);
+                items[10] = DataToString(data[TakeoffExporterNodeDataItem.ItemTimeUOM]);
+                items[11] = DataToString(data[TakeoffExporterNodeDataItem.ItemUnitCost]);
+                items[12] = DataToString(data[TakeoffExporterNodeDataItem.ItemLaborCost]);
+                items[13] = DataToString(data[TakeoffExporterNodeDataItem.ItemSubcontractorCost]);
+                items[14] = DataToString(data[TakeoffExporterNodeDataItem.ItemEquipmentCost]);
+                items[15] = DataToString(data[TakeoffExporterNodeDataItem.ItemTimeQuantityIndex]);
+                items[16] = DataToString(data[TakeoffExporterNodeDataItem.ItemMaterialQuantityIndex]);
+                items[17] = DataToString(data[TakeoffExporterNodeDataItem.ItemLaborQuantityIndex]);
+                items[18] = DataToString(data[TakeoffExporterNodeDataItem.ItemSubcontractorQuantityIndex]);
+                items[19] = DataToString(data[TakeoffExporterNodeDataItem.ItemEquipmentQuantityIndex]);
+                System.Drawing.Color clr = (System.Drawing.Color)data[TakeoffExporterNodeDataItem.ItemColor];
                 // Packs the colour as ARGB: A·2^24 + R·2^16 + G·2^8 + B. With alpha 255 the sum
                 // exceeds int.MaxValue and wraps to a negative value. For example, opaque red
                 // gives -65536.
                 int colorDecimal = clr.A * 256 * 256 * 256 + clr.R * 256 * 256 + clr.G * 256 + clr.B;
                 items[20] = colorDecimal.ToString();
-                items[37] = DataToString(data[TakeoffExporterNodeDataItem.MARKERS]);
-                items[38] = DataToString(data[TakeoffExporterNodeDataItem.INTERNAL_PATHNODE]);
-                items[39] = DataToString(data[TakeoffExporterNodeDataItem.INTERNAL_WBS]);
+                items[37] = DataToString(data[TakeoffExporterNodeDataItem.Remarks]);
+                items[38] = DataToString(data[TakeoffExporterNodeDataItem.WBS]);
+                items[39] = DataToString(data[TakeoffExporterNodeDataItem.ConcatWBS]);
                 WriteLine(items, mWriter);
             }
-            else if (node.Key == TakeoffExporterNodeType.ExportedComponent ||
-                     node.Key == TakeoffExporterNodeType.ExportedComponentTime ||
-                     node.Key == TakeoffExporterNodeType.ExportedComponentMaterial ||
-                     node.Key == TakeoffExporterNodeType.ExportedComponentLabor)
+            else if (node.Key == TakeoffExporterNodeType.AssemblyComponentCount ||
+                     node.Key == TakeoffExporterNodeType.AssemblyComponentLinear ||
+                     node.Key == TakeoffExporterNodeType.AssemblyComponentArea ||
+                     node.Key == TakeoffExporterNodeType.AssemblyComponentVolume)
             {
                 // ASSOC_TAG is the TAG of the item this component measures. It may refer to an
                 // item exported later.
-                string tag = DataToString(data[TakeoffExporterNodeDataItem.ASSOC_TAG]);
+                string tag = DataToString(data[TakeoffExporterNodeDataItem.ItemAssemblyId]);
                 string refFormatted = "";
 
                 // If tag does not exist, use proper token
@@ -369,18 +369,18 @@ namespace Autodesk.Takeoff.Plugin.CSV
                 }
 
                 items[1] = "Component";
-                items[32] = DataToString(data[TakeoffExporterNodeDataItem.FORMULA]);
-                items[33] = DataToString(data[TakeoffExporterNodeDataItem.FORMULA_UNIT]);
-                items[34] = DataToString(data[TakeoffExporterNodeDataItem.FORMULA2]);
-                items[35] = DataToString(data[TakeoffExporterNodeDataItem.FORMULA2_UNIT]);
+                items[32] = DataToString(data[TakeoffExporterNodeDataItem.ItemAssemblyFormula]);
+                items[33] = DataToString(data[TakeoffExporterNodeDataItem.ItemAssemblyUnits]);
+                items[34] = DataToString(data[TakeoffExporterNodeDataItem.ItemAssemblyFormula2]);
+                items[35] = DataToString(data[TakeoffExporterNodeDataItem.ItemAssemblyUnits2]);
                 items[36] = refFormatted;
                 WriteLine(items, mWriter);
             }
-            else if (node.Key == TakeoffExporterNodeType.ExportedField)
+            else if (node.Key == TakeoffExporterNodeType.UserDefinedField)
             {
                 items[1] = "Field";
-                items[2] = DataToString(data[TakeoffExporterNodeDataItem.FIELD_NAME]);
-                items[3] = DataToString(data[TakeoffExporterNodeDataItem.FIELD_VALUE]);
+                items[2] = DataToString(data[TakeoffExporterNodeDataItem.UserFieldName]);
+                items[3] = DataToString(data[TakeoffExporterNodeDataItem.UserFieldValue]);
                 WriteLine(items, mWriter);
             }
         }

@@ -306,9 +306,9 @@ namespace Autodesk.Takeoff.Plugin.CSV
                 newObject.EquipmentQuantityIndex = ConvertIndexString2QuantityType(eqpQty);
                 // The base quantity index stays Default unless BaseQty parses to the Time value.
                 // Any other number is ignored here.
-                newObject.BaseQuantityIndex = TakeoffTemplateImportItem.BaseQuantityIndexType.Default;
+                newObject.BaseQuantityIndex = TakeoffTemplateImportItem.BaseQuantityIndexType.Quantity1;
                 short baseQuantityInt = StringToInt16(baseQty);
-                if (TakeoffTemplateImportItem.BaseQuantityIndexType.Time == (TakeoffTemplateImportItem.BaseQuantityIndexType)baseQuantityInt)
+                if (TakeoffTemplateImportItem.BaseQuantityIndexType.Quantity2 == (TakeoffTemplateImportItem.BaseQuantityIndexType)baseQuantityInt)
                     newObject.BaseQuantityIndex = (TakeoffTemplateImportItem.BaseQuantityIndexType)baseQuantityInt;
                 // The color is a packed 32-bit ARGB integer. For example, -16776961 (0xFF0000FF)
                 // gives alpha 255, red 0, green 0, blue 255. A missing or unparsable color gives
@@ -380,7 +380,7 @@ namespace Autodesk.Takeoff.Plugin.CSV
                     if (childNode.NodeType == NodeType.Field)
                     {
                         includeField = true;
-                        string objectName = childNode.GetAttributeValue("Object");
+                        string objectName = childNode.GetAttributeValue("Object") ?? childNode.GetAttributeValue("Item");
                         if (null != objectName && String.Empty != objectName.Trim())
                         {
                             objectNameList.Add(objectName);
@@ -398,7 +398,7 @@ namespace Autodesk.Takeoff.Plugin.CSV
                     {
                         if (childNode.NodeType == NodeType.Field)
                         {
-                            string objectName = childNode.GetAttributeValue("Object");
+                            string objectName = childNode.GetAttributeValue("Object") ?? childNode.GetAttributeValue("Item");
                             if (null == objectName || String.Empty == objectName.Trim())
                             {
                                 // A field without an Object name gets the first free "User Defined
@@ -442,7 +442,7 @@ namespace Autodesk.Takeoff.Plugin.CSV
 
         private void ImportUserField(TakeoffTemplateImportEntity impEntity, CSVImporterNode node)
         {
-            string objName = node.GetAttributeValue("Object");
+            string objName = node.GetAttributeValue("Object") ?? node.GetAttributeValue("Item");
             string value = node.GetAttributeValue("Subtype/Value");
             TakeoffTemplateImportItemField impField = new TakeoffTemplateImportItemField(value);
 
@@ -455,18 +455,18 @@ namespace Autodesk.Takeoff.Plugin.CSV
         /// </summary>
         private TakeoffTemplateImportItem.BaseQuantityIndexType ConvertIndexString2QuantityType(string indexString)
         {
-            TakeoffTemplateImportItem.BaseQuantityIndexType retValue = TakeoffTemplateImportItem.BaseQuantityIndexType.Default;
+            TakeoffTemplateImportItem.BaseQuantityIndexType retValue = TakeoffTemplateImportItem.BaseQuantityIndexType.Quantity1;
             if ("1" == indexString)
             {
-                retValue = TakeoffTemplateImportItem.BaseQuantityIndexType.Time;
+                retValue = TakeoffTemplateImportItem.BaseQuantityIndexType.Quantity2;
             }
             else if ("2" == indexString)
             {
-                retValue = TakeoffTemplateImportItem.BaseQuantityIndexType.Area;
+                retValue = TakeoffTemplateImportItem.BaseQuantityIndexType.One;
             }
             else if ("3" == indexString)
             {
-                retValue = TakeoffTemplateImportItem.BaseQuantityIndexType.Volume;
+                retValue = TakeoffTemplateImportItem.BaseQuantityIndexType.Hours;
             }
 
             return retValue;

@@ -103,6 +103,12 @@ namespace Autodesk.Takeoff.Plugin.Helpers
             {
                 return (null);
             }
+            // A plugin that builds on another plugin's assembly finds it in the same folder.
+            AppDomain.CurrentDomain.AssemblyResolve += delegate(object sender, ResolveEventArgs args)
+            {
+                FileInfo dependency = Array.Find(apFiles, f => f.Name == new AssemblyName(args.Name).Name + ".dll");
+                return (null != dependency) ? Assembly.LoadFile(dependency.FullName) : null;
+            };
             foreach (FileInfo fi in apFiles)
             {
                 try
