@@ -1,11 +1,35 @@
 using System;
+using System.Collections.Specialized;
+using System.Drawing;
+using Autodesk.Takeoff.Common.Interfaces.Projects;
 
 namespace Autodesk.Takeoff.Common.Interfaces
 {
-    /// <summary>
-    /// The running takeoff program: the root through which the parts and plugins reach its core.
-    /// </summary>
+    /// <summary>The running takeoff program: the root through which the parts and plugins reach its core.</summary>
     public interface ITakeoffInstance
     {
+        /// <summary>The open project; null when none is.</summary>
+        ITakeoffProject ActiveProject { get; }
+        /// <summary>The core: commands, tools, events and selection.</summary>
+        ITakeoffCore TakeoffCore { get; }
+        /// <summary>The settings of the user.</summary>
+        ITakeoffSettings TakeoffSettings { get; }
+        /// <summary>Whether the program's keyboard shortcuts are held back (while a cell is edited).</summary>
+        bool BlockGlobalKeyboardEvents { get; set; }
+    }
+
+    /// <summary>The settings of the user, kept between sessions.</summary>
+    public interface ITakeoffSettings
+    {
+        /// <summary>The formulas used last in the workbook, most recent first.</summary>
+        StringCollection RecentlyUsedFormula { get; set; }
+        /// <summary>The row size of the workbook: "Small", "Medium" or "Large".</summary>
+        string WBDisplayOptionsFontSize { get; set; }
+        /// <summary>The font of small rows.</summary>
+        Font SmallFont { get; }
+        /// <summary>The font of medium rows.</summary>
+        Font MediumFont { get; }
+        /// <summary>The font of large rows.</summary>
+        Font LargeFont { get; }
     }
 }

@@ -1,0 +1,55 @@
+using System;
+
+namespace Autodesk.Takeoff.Common
+{
+    /// <summary>A command of the program that can be run on its own (a menu or toolbar action).</summary>
+    public abstract class ACommand
+    {
+        /// <summary>Creates a command with its identifier.</summary>
+        protected ACommand(string identifier)
+        {
+            Identifier = identifier;
+        }
+
+        /// <summary>The identifier the command is registered under.</summary>
+        public string Identifier { get; private set; }
+
+        /// <summary>Runs the command.</summary>
+        public abstract void DoExecute();
+    }
+
+    /// <summary>The identifiers of the commands that the core runs through its commands manager.</summary>
+    public static class CommandIdentifiers
+    {
+        /// <summary>Changes the work breakdown code of an entity.</summary>
+        public const string WBSModifyCmd = "WBSModifyCmd";
+        /// <summary>Renames an entity.</summary>
+        public const string NameModifyCmd = "NameModifyCmd";
+        /// <summary>Changes the complexity of an object.</summary>
+        public const string ComplexityModifyCmd = "ComplexityModifyCmd";
+        /// <summary>Changes the costs of an item.</summary>
+        public const string CostModifyCmd = "CostModifyCmd";
+        /// <summary>Changes the time of an item.</summary>
+        public const string TimeModifyCmd = "TimeModifyCmd";
+        /// <summary>Changes the remarks of an entity.</summary>
+        public const string RemarksModifyCmd = "RemarksModifyCmd";
+        /// <summary>Changes the formula or unit of a quantity.</summary>
+        public const string QuantityModifyCmd = "QuantityModifyCmd";
+        /// <summary>Overrides a drawing property of an object.</summary>
+        public const string ObjectPropertyModfiyCmd = "ObjectPropertyModfiyCmd";
+        /// <summary>Gives one formula to many quantities.</summary>
+        public const string AutoFillFormulaCmd = "AutoFillFormulaCmd";
+        /// <summary>Changes the workbook filter.</summary>
+        public const string WorkbookFilterChangedCmd = "WorkbookFilterChangedCmd";
+        /// <summary>Adds a component to an item.</summary>
+        public const string AddComponentCmd = "AddComponentCmd";
+        /// <summary>Drops overrides of values, quantities and properties.</summary>
+        public const string ResetValueCmd = "ResetValueCmd";
+        /// <summary>Tells that the units of measured values changed.</summary>
+        public const string DimensionUnitChangedCmd = "DimensionUnitChangedCmd";
+        /// <summary>Overrides measured values.</summary>
+        public const string TakeoffValueModifyCmd = "TakeoffValueModifyCmd";
+        /// <summary>Shows the properties of an entity.</summary>
+        public const string ShowPropertiesCmd = "ShowPropertiesCmd";
+    }
+}

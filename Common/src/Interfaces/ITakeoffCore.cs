@@ -1,0 +1,154 @@
+using System;
+using System.Collections.Generic;
+using System.Windows.Forms;
+using Autodesk.Takeoff.Common.Events;
+using Autodesk.Takeoff.Common.Events.Documents;
+using Autodesk.Takeoff.Common.Events.Projects;
+
+namespace Autodesk.Takeoff.Common.Interfaces
+{
+    /// <summary>The core of the program: commands, event managers and the selection.</summary>
+    public interface ITakeoffCore
+    {
+        /// <summary>The selected entities.</summary>
+        ITakeoffSelectionSet SelectionSet { get; }
+        /// <summary>The events of the takeoff tree.</summary>
+        ITakeoffEventManager TakeoffEventManager { get; }
+        /// <summary>The events of projects.</summary>
+        IProjectEventManager ProjectEventManager { get; }
+        /// <summary>The events of documents.</summary>
+        IDocumentEventManager DocumentEventManager { get; }
+        /// <summary>The events of the program window.</summary>
+        ICoreEventManager CoreEventManager { get; }
+        /// <summary>What the user works on.</summary>
+        ITakeoffInstanceEditor TakeoffInstanceEditor { get; }
+        /// <summary>Runs commands by identifier.</summary>
+        ITakeoffCommandsManager TakeoffCommandsManager { get; }
+
+        /// <summary>Raised when the core and the main window are ready.</summary>
+        event EventHandler TakeoffCoreInitialized;
+
+        /// <summary>Whether plugins of the given kind ("EXPORT", "SAVEPROJECTASTEMPLATE", or a component type) are there.</summary>
+        bool IsEnablePlugins(string kind);
+        /// <summary>The command registered under the identifier; null if there is none.</summary>
+        ACommand GetCommandByIdentifier(string identifier);
+    }
+
+    /// <summary>The events raised when the takeoff tree changes.</summary>
+    public interface ITakeoffEventManager
+    {
+        /// <summary>Entities were created.</summary>
+        event EventHandler<CreateEntityEventArgs> OnEntityCreated;
+        /// <summary>Entities were deleted.</summary>
+        event EventHandler<DeleteTakeoffEntityEventArgs> OnEntityDeleted;
+        /// <summary>Values of entities changed.</summary>
+        event EventHandler<UpdateEntityEventArgs> OnEntityUpdated;
+        /// <summary>Entities were moved to another parent.</summary>
+        event EventHandler<MoveEntityEventArgs> OnEntityMoved;
+        /// <summary>The work breakdown code of entities changed.</summary>
+        event EventHandler<WBSModifyEventArgs> OnWBSModify;
+        /// <summary>The name of entities changed.</summary>
+        event EventHandler<NameModifyEventArgs> OnNameModify;
+        /// <summary>The remarks of entities changed.</summary>
+        event EventHandler<RemarksModifyEventArgs> OnRemarksModify;
+        /// <summary>Components were added to an item.</summary>
+        event EventHandler<AddComponentEventArgs> OnAddComponent;
+        /// <summary>Components were deleted.</summary>
+        event EventHandler<DeleteComponentEventArgs> OnDeleteComponent;
+        /// <summary>A component changed.</summary>
+        event EventHandler<ModifyComponentEventArgs> OnModifyComponent;
+        /// <summary>Entities were locked or unlocked.</summary>
+        event EventHandler<StatesChangedEntitiesArgs> OnEntitiesLockedChanged;
+        /// <summary>Entities were shown or hidden.</summary>
+        event EventHandler<StatesChangedEntitiesArgs> OnEntitiesVisibleChanged;
+        /// <summary>The colour of an item changed.</summary>
+        event EventHandler<ColorModifiedEventArgs> ColorChanged;
+        /// <summary>Objects were assigned to other items.</summary>
+        event EventHandler<EntityAssignedEventArgs> EntitiesAssigned;
+        /// <summary>Objects were taken back from the items they were assigned to.</summary>
+        event EventHandler<EntityUnassignedEventArgs> EntitiesUnassigned;
+        /// <summary>The workbook filter changed.</summary>
+        event EventHandler<WorkbookFilterChangedEventArgs> WorkbookFilterChanged;
+    }
+
+    /// <summary>The events raised when projects open, save and close.</summary>
+    public interface IProjectEventManager
+    {
+        /// <summary>A project was loaded or created.</summary>
+        event EventHandler<ProjectEventArgs> Loaded;
+        /// <summary>A project is about to be saved.</summary>
+        event EventHandler<ProjectCancelEventArgs> Saving;
+        /// <summary>A project was saved.</summary>
+        event EventHandler<ProjectSavedEventArgs> Saved;
+        /// <summary>A project was closed.</summary>
+        event EventHandler<ProjectEventArgs> Closed;
+    }
+
+    /// <summary>The events raised when documents change.</summary>
+    public interface IDocumentEventManager
+    {
+        /// <summary>A sheet was activated.</summary>
+        event EventHandler<SectionEventArgs> SectionActivated;
+        /// <summary>Properties of document elements changed.</summary>
+        event EventHandler<SectionPropertyChangedEventArgs> PropertiesChanged;
+    }
+
+    /// <summary>The events of the program window.</summary>
+    public interface ICoreEventManager
+    {
+        /// <summary>The main menu was opened.</summary>
+        event EventHandler<EventArgs> MainMenuShown;
+    }
+
+    /// <summary>What the user works on.</summary>
+    public interface ITakeoffInstanceEditor
+    {
+        /// <summary>The address of the active sheet; empty when none is active.</summary>
+        string CurrentSectionHref { get; }
+    }
+
+    /// <summary>The selected entities of the takeoff tree.</summary>
+    public interface ITakeoffSelectionSet
+    {
+        /// <summary>The selected entities.</summary>
+        IList<ITakeoffEntity> SelectedEntity { get; }
+        /// <summary>The entity with the focus; null when none has it.</summary>
+        ITakeoffEntity FocusedEntity { get; }
+
+        /// <summary>Raised when entities are selected or unselected.</summary>
+        event EventHandler<ObservablesSelectedEventArgs> SelectionChanged;
+
+        /// <summary>Makes the given entities the selection.</summary>
+        void Select(IList<ITakeoffEntity> entities);
+        /// <summary>Gives the focus to the entity.</summary>
+        void SetFocus(ITakeoffEntity entity);
+    }
+
+    /// <summary>Runs the commands of the core by identifier.</summary>
+    public interface ITakeoffCommandsManager
+    {
+        /// <summary>Runs the command with its context; false if no command has the identifier.</summary>
+        bool ExcuteCommand(string identifier, object context);
+    }
+
+    /// <summary>The main window, as the parts see it.</summary>
+    public interface ITakeoffForm
+    {
+        /// <summary>The keyboard shortcuts of the window.</summary>
+        IHotkeyManager HotkeyManager { get; }
+    }
+
+    /// <summary>The keyboard shortcuts of the main window.</summary>
+    public interface IHotkeyManager
+    {
+        /// <summary>A shortcut key was pressed.</summary>
+        event EventHandler<KeyEventArgs> HotkeyDown;
+    }
+
+    /// <summary>The workbook, as the main window sees it.</summary>
+    public interface IWorkbookProcessor
+    {
+        /// <summary>The workbook control to put on the window.</summary>
+        Control Workbook { get; }
+    }
+}

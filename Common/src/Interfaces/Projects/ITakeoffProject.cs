@@ -1,0 +1,47 @@
+using System.Collections.Generic;
+using Autodesk.Takeoff.Common.Data;
+using Autodesk.Takeoff.Common.Interfaces.Documents;
+
+namespace Autodesk.Takeoff.Common.Interfaces.Projects
+{
+    /// <summary>An open takeoff project: its documents, its takeoff tree and its settings.</summary>
+    public interface ITakeoffProject
+    {
+        /// <summary>The takeoff tree.</summary>
+        ITakeoffEntityProcessor EntityProcessor { get; }
+        /// <summary>The settings saved with the project.</summary>
+        ITakeoffProjectSettings ProjectSettings { get; }
+        /// <summary>The documents (sheets) of the project.</summary>
+        IDocumentManager DocumentManager { get; }
+        /// <summary>Whether the project measures in metric units.</summary>
+        bool IsMetric { get; }
+        /// <summary>The currency symbol of the costs.</summary>
+        string Currency { get; }
+        /// <summary>What the project is doing.</summary>
+        TakeoffProjectState State { get; }
+        /// <summary>Whether the project has changes not saved.</summary>
+        bool IsDirty { get; set; }
+        /// <summary>The file of the project.</summary>
+        string FilePath { get; }
+        /// <summary>The name of the project.</summary>
+        string ProjectName { get; }
+    }
+
+    /// <summary>Settings saved with a project: named integers and objects, and the workbook layout.</summary>
+    public interface ITakeoffProjectSettings
+    {
+        /// <summary>The saved columns of the detail views.</summary>
+        IList<ColumnInfo> WbDetailColumnList { get; set; }
+        /// <summary>The saved columns of the summary views.</summary>
+        IList<ColumnInfo> WbSummaryColumnList { get; set; }
+        /// <summary>Sets the order of the workbook tabs: group number to tab index.</summary>
+        IDictionary<int, int> WbTabOrderDictionary { set; }
+
+        /// <summary>The saved tab order of the given groups, in tab order.</summary>
+        IDictionary<int, int> GetWbTabOrderDictionary(IList<int> groupIDs);
+        /// <summary>Reads a named integer; the value is left as it is when there is none.</summary>
+        bool GetProjectSetting(string name, ref int value);
+        /// <summary>Stores a named value; an existing one is replaced only when overwrite is set.</summary>
+        void AddProjectSetting(string name, object value, bool overwrite);
+    }
+}

@@ -1,0 +1,74 @@
+using System;
+
+namespace Autodesk.Takeoff.Utilities.UOM
+{
+    /// <summary>Converts units of measurement to and from the abbreviations shown to the user.</summary>
+    public static class UOMStringConverter
+    {
+        private static readonly string[] mAbbreviations = new string[]
+        {
+            "", "ea", "mm", "cm", "m", "in", "ft", "yd", "m2", "ft2", "yd2", "m3", "ft3", "yd3",
+            "kg", "t", "lb", "ton", "min", "h", "d"
+        };
+
+        private static readonly UnitType[] mUnitTypes = new UnitType[]
+        {
+            UnitType.Unknown, UnitType.Count, UnitType.Length, UnitType.Length, UnitType.Length, UnitType.Length,
+            UnitType.Length, UnitType.Length, UnitType.Area, UnitType.Area, UnitType.Area, UnitType.Volume,
+            UnitType.Volume, UnitType.Volume, UnitType.Weight, UnitType.Weight, UnitType.Weight, UnitType.Weight,
+            UnitType.Time, UnitType.Time, UnitType.Time
+        };
+
+        /// <summary>
+        /// The unit written as the given abbreviation (or enum name, in any case); UOMUnknown if none is.
+        /// </summary>
+        public static UnitOfMeasurement ConvertStringToUOM(string text)
+        {
+            UnitType type;
+            return ConvertStringToUOM(text, out type);
+        }
+
+        /// <summary>The unit written as the given text, and what it measures.</summary>
+        public static UnitOfMeasurement ConvertStringToUOM(string text, out UnitType type)
+        {
+            UnitOfMeasurement uom = UnitOfMeasurement.UOMUnknown;
+            string trimmed = (text ?? string.Empty).Trim();
+            int index = Array.FindIndex(mAbbreviations, a => string.Equals(a, trimmed, StringComparison.OrdinalIgnoreCase));
+            if (index > 0)
+            {
+                uom = (UnitOfMeasurement)index;
+            }
+            else if (!IsName(trimmed) || !Enum.TryParse(trimmed, true, out uom))
+            {
+                uom = UnitOfMeasurement.UOMUnknown;
+            }
+            type = mUnitTypes[(int)uom];
+            return uom;
+        }
+
+        /// <summary>The abbreviation of a unit; an empty string for no unit.</summary>
+        public static string ConvertUOMToString(UnitOfMeasurement uom, UnitType type, Quantifier quantifier)
+        {
+            int index = (int)uom;
+            return index >= 0 && index < mAbbreviations.Length ? mAbbreviations[index] : string.Empty;
+        }
+
+        /// <summary>
+        /// The unit of a drawing property from its data type, which names either a unit or what is measured.
+        /// </summary>
+        public static UnitOfMeasurement ConvertDWFStringToUOM(string dataType, out UnitType type)
+        {
+            UnitOfMeasurement uom = ConvertStringToUOM(dataType, out type);
+            if (uom == UnitOfMeasurement.UOMUnknown && (!IsName(dataType) || !Enum.TryParse(dataType.Trim(), true, out type)))
+            {
+                type = UnitType.Unknown;
+            }
+            return uom;
+        }
+
+        private static bool IsName(string text)
+        {
+            return !string.IsNullOrEmpty(text) && char.IsLetter(text.Trim()[0]) && text.IndexOf(',') < 0;
+        }
+    }
+}

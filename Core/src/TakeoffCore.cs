@@ -1,0 +1,142 @@
+using System;
+using System.Collections.Generic;
+using System.Collections.Specialized;
+using System.Drawing;
+using Autodesk.Takeoff.Common;
+using Autodesk.Takeoff.Common.Interfaces;
+using Autodesk.Takeoff.Common.Interfaces.Projects;
+using Autodesk.Takeoff.Core.Commands;
+using Autodesk.Takeoff.Plugin;
+using Autodesk.Takeoff.Plugin.Helpers;
+
+namespace Autodesk.Takeoff.Core
+{
+    /// <summary>
+    /// The core of the program: its event managers, the selection, the commands manager with the core's
+    /// commands, and the commands that the window registers.
+    /// </summary>
+    public class TakeoffCore : ITakeoffCore
+    {
+        private readonly Dictionary<string, ACommand> mCommands = new Dictionary<string, ACommand>(StringComparer.OrdinalIgnoreCase);
+
+        internal TakeoffCore(TakeoffInstance instance)
+        {
+            Events = new TakeoffEventManager();
+            Projects = new ProjectEventManager();
+            Documents = new DocumentEventManager();
+            CoreEvents = new CoreEventManager();
+            Editor = new TakeoffInstanceEditor();
+            Editor.CurrentSectionHref = string.Empty;
+            Selection = new TakeoffSelectionSet();
+            Commands = new TakeoffCommandsManager();
+            CoreCommands.Register(Commands, instance);
+            Events.OnEntityDeleted += (sender, e) => Selection.Forget(e.DeletedEntities);
+        }
+
+        internal TakeoffEventManager Events { get; private set; }
+        internal ProjectEventManager Projects { get; private set; }
+        internal DocumentEventManager Documents { get; private set; }
+        internal TakeoffInstanceEditor Editor { get; private set; }
+        internal TakeoffSelectionSet Selection { get; private set; }
+
+        /// <summary>The events of the program window.</summary>
+        public CoreEventManager CoreEvents { get; private set; }
+        /// <summary>The commands manager.</summary>
+        public TakeoffCommandsManager Commands { get; private set; }
+
+        /// <summary>The selected entities.</summary>
+        public ITakeoffSelectionSet SelectionSet { get { return Selection; } }
+        /// <summary>The events of the takeoff tree.</summary>
+        public ITakeoffEventManager TakeoffEventManager { get { return Events; } }
+        /// <summary>The events of projects.</summary>
+        public IProjectEventManager ProjectEventManager { get { return Projects; } }
+        /// <summary>The events of documents.</summary>
+        public IDocumentEventManager DocumentEventManager { get { return Documents; } }
+        /// <summary>The events of the program window.</summary>
+        public ICoreEventManager CoreEventManager { get { return CoreEvents; } }
+        /// <summary>What the user works on.</summary>
+        public ITakeoffInstanceEditor TakeoffInstanceEditor { get { return Editor; } }
+        /// <summary>Runs commands by identifier.</summary>
+        public ITakeoffCommandsManager TakeoffCommandsManager { get { return Commands; } }
+
+        /// <summary>Raised by FormInitialized, when the core and the main window are ready.</summary>
+        public event EventHandler TakeoffCoreInitialized;
+
+        /// <summary>Tells the core that the main window is ready; raises TakeoffCoreInitialized.</summary>
+        public void FormInitialized()
+        {
+            if (TakeoffCoreInitialized != null)
+            {
+                TakeoffCoreInitialized(this, EventArgs.Empty);
+            }
+        }
+
+        /// <summary>Registers a command of the window under its identifier, replacing one of the same identifier.</summary>
+        public void RegisterCommand(ACommand command)
+        {
+            mCommands[command.Identifier] = command;
+        }
+
+        /// <summary>The command registered under the identifier; null if there is none.</summary>
+        public ACommand GetCommandByIdentifier(string identifier)
+        {
+            ACommand command;
+            return identifier != null && mCommands.TryGetValue(identifier, out command) ? command : null;
+        }
+
+        /// <summary>
+        /// Whether the Plugins folder holds components of the kind: "EXPORT" (file exporters),
+        /// "SAVEPROJECTASTEMPLATE" (template exporters) or the name of a component type.
+        /// </summary>
+        public bool IsEnablePlugins(string kind)
+        {
+            TakeoffPluginComponentType type;
+            if (string.Equals(kind, "EXPORT", StringComparison.OrdinalIgnoreCase))
+            {
+                type = TakeoffPluginComponentType.FileExporter;
+            }
+            else if (string.Equals(kind, "SAVEPROJECTASTEMPLATE", StringComparison.OrdinalIgnoreCase))
+            {
+                type = TakeoffPluginComponentType.TemplateExporter;
+            }
+            else if (!Enum.TryParse(kind, true, out type))
+            {
+                return false;
+            }
+            List<ITakeoffPluginComponent> components = TakeoffPluginUtilities.GetPluginComponents(type);
+            return components != null && components.Count > 0;
+        }
+    }
+
+    /// <summary>The settings of the user, kept while the program runs.</summary>
+    public class TakeoffSettings : ITakeoffSettings
+    {
+        private StringCollection mRecentlyUsedFormula = new StringCollection();
+
+        /// <summary>Creates the settings with the fonts of the rows made from the default font.</summary>
+        public TakeoffSettings()
+        {
+            Font font = SystemFonts.DefaultFont;
+            SmallFont = new Font(font.FontFamily, 7.5f);
+            MediumFont = new Font(font.FontFamily, 8.25f);
+            LargeFont = new Font(font.FontFamily, 10f);
+            WBDisplayOptionsFontSize = "Medium";
+        }
+
+        /// <summary>The formulas used last in the workbook, most recent first.</summary>
+        public StringCollection RecentlyUsedFormula
+        {
+            get { return mRecentlyUsedFormula; }
+            set { mRecentlyUsedFormula = value ?? new StringCollection(); }
+        }
+
+        /// <summary>The row size of the workbook.</summary>
+        public string WBDisplayOptionsFontSize { get; set; }
+        /// <summary>The font of small rows.</summary>
+        public Font SmallFont { get; private set; }
+        /// <summary>The font of medium rows.</summary>
+        public Font MediumFont { get; private set; }
+        /// <summary>The font of large rows.</summary>
+        public Font LargeFont { get; private set; }
+    }
+}

@@ -1,0 +1,172 @@
+using System;
+using System.Collections.Generic;
+using System.Globalization;
+using System.IO;
+using System.Xml;
+using Autodesk.Takeoff.Common.Data;
+using Autodesk.Takeoff.Common.Interfaces;
+using Autodesk.Takeoff.Common.Interfaces.Projects;
+using Autodesk.Takeoff.Core.Entities;
+using Autodesk.Takeoff.Core.Projects;
+
+namespace Autodesk.Takeoff.Core
+{
+    /// <summary>
+    /// The running takeoff program: its core, the user's settings and the open project. It opens, saves and
+    /// closes projects and raises the project events.
+    /// </summary>
+    public class TakeoffInstance : ITakeoffInstance
+    {
+        /// <summary>Creates the program's core and settings, with no project open.</summary>
+        public TakeoffInstance()
+        {
+            Settings = new TakeoffSettings();
+            Core = new TakeoffCore(this);
+        }
+
+        /// <summary>The core.</summary>
+        public TakeoffCore Core { get; private set; }
+        /// <summary>The settings of the user.</summary>
+        public TakeoffSettings Settings { get; private set; }
+        /// <summary>The open project; null when none is.</summary>
+        public TakeoffProject Project { get; private set; }
+        /// <summary>Whether the program's keyboard shortcuts are held back.</summary>
+        public bool BlockGlobalKeyboardEvents { get; set; }
+
+        /// <summary>The open project; null when none is.</summary>
+        public ITakeoffProject ActiveProject
+        {
+            get { return Project; }
+        }
+
+        /// <summary>The core.</summary>
+        public ITakeoffCore TakeoffCore
+        {
+            get { return Core; }
+        }
+
+        /// <summary>The settings of the user.</summary>
+        public ITakeoffSettings TakeoffSettings
+        {
+            get { return Settings; }
+        }
+
+        /// <summary>
+        /// Closes the open project and creates an empty one to be saved in the given file; raises Loaded.
+        /// </summary>
+        public TakeoffProject NewProject(string filePath, bool isMetric, string currency)
+        {
+            CloseProject();
+            Project = new TakeoffProject(Core, filePath, isMetric, currency);
+            Project.State = TakeoffProjectState.Normal;
+            Project.IsDirty = false;
+            Core.Projects.RaiseLoaded(Project, false);
+            return Project;
+        }
+
+        /// <summary>
+        /// Saves the open project (its named settings and takeoff tree) as XML to its file (or to the given one, which becomes its file): raises Saving,
+        /// which may cancel, then Saved. False when cancelled or without a project.
+        /// </summary>
+        public bool SaveProject(string filePath, bool innerSave)
+        {
+            if (Project == null || !Core.Projects.RaiseSaving(Project))
+            {
+                return false;
+            }
+            Project.State = TakeoffProjectState.Saving;
+            bool failed = false;
+            try
+            {
+                if (!string.IsNullOrEmpty(filePath))
+                {
+                    Project.FilePath = filePath;
+                }
+                XmlWriterSettings settings = new XmlWriterSettings();
+                settings.Indent = true;
+                using (XmlWriter writer = XmlWriter.Create(Project.FilePath, settings))
+                {
+                    writer.WriteStartElement("TakeoffProject");
+                    writer.WriteAttributeString("Metric", Project.IsMetric.ToString());
+                    writer.WriteAttributeString("Currency", Project.Currency);
+                    foreach (KeyValuePair<string, object> setting in Project.ProjectSettings.Settings)
+                    {
+                        writer.WriteStartElement("Setting");
+                        writer.WriteAttributeString("Name", setting.Key);
+                        writer.WriteAttributeString("Value", Convert.ToString(setting.Value, CultureInfo.InvariantCulture));
+                        writer.WriteEndElement();
+                    }
+                    WriteEntity(writer, (TakeoffEntity)Project.EntityProcessor.RootEntity);
+                    writer.WriteEndElement();
+                }
+                if (!innerSave)
+                {
+                    Project.IsDirty = false;
+                }
+            }
+            catch (IOException)
+            {
+                failed = true;
+            }
+            catch (UnauthorizedAccessException)
+            {
+                failed = true;
+            }
+            Project.State = TakeoffProjectState.Normal;
+            Core.Projects.RaiseSaved(Project, failed, innerSave);
+            return !failed;
+        }
+
+        /// <summary>Closes the open project: raises Closed, clears the selection and the undo stack.</summary>
+        public void CloseProject()
+        {
+            if (Project != null)
+            {
+                TakeoffProject project = Project;
+                Core.Selection.Select(new ITakeoffEntity[0]);
+                Core.Commands.Clear();
+                Core.Projects.RaiseClosed(project);
+                Project = null;
+            }
+        }
+
+        private static void WriteEntity(XmlWriter writer, TakeoffEntity entity)
+        {
+            writer.WriteStartElement(entity.Type.ToString());
+            writer.WriteAttributeString("ID", entity.DatabaseID.ToString());
+            writer.WriteAttributeString("Name", entity.Name);
+            writer.WriteAttributeString("WBS", entity.WBS);
+            writer.WriteAttributeString("Remarks", entity.Remarks);
+            writer.WriteAttributeString("Quantity1", entity.Quantity1.Formula);
+            writer.WriteAttributeString("Quantity2", entity.Quantity2.Formula);
+            TakeoffItem item = entity as TakeoffItem;
+            if (item != null)
+            {
+                writer.WriteAttributeString("Color", item.Color.ToArgb().ToString());
+                writer.WriteAttributeString("TotalCost", item.TotalCost.ToString(CultureInfo.InvariantCulture));
+                foreach (TakeoffEntity component in item.ComponentList)
+                {
+                    WriteEntity(writer, component);
+                }
+            }
+            TakeoffObject obj = entity as TakeoffObject;
+            if (obj != null)
+            {
+                writer.WriteAttributeString("Section", obj.SectionHref);
+                foreach (TakeoffValueType type in Enum.GetValues(typeof(TakeoffValueType)))
+                {
+                    IOverridableValue value = obj.GetValue(type);
+                    if (value != null)
+                    {
+                        writer.WriteAttributeString(type.ToString(), value.Value.ToString(CultureInfo.InvariantCulture));
+                    }
+                }
+            }
+            foreach (TakeoffEntity child in entity.ChildList)
+            {
+                WriteEntity(writer, child);
+            }
+            writer.WriteEndElement();
+        }
+    }
+}
