@@ -1143,12 +1143,12 @@ namespace Autodesk.Takeoff.Workbook
                     if (column != null)
                     {
                         // If the column now sits left of the target index, it is placed further
-                        // right: one more for Abosolute columns, Parent.Count more otherwise. For
-                        // example, a column at 2 with the sender at 5 is set to 6 when Abosolute.
+                        // right: one more for Regular (ungrouped) columns, Parent.Count more otherwise. For
+                        // example, a column at 2 with the sender at 5 is set to 6 when Regular.
                         // Otherwise it takes the sender's index.
                         if (column.VisibleIndex >= 0 && column.VisibleIndex < e.Column.VisibleIndex)
                         {
-                            if (column.DisplayStyle == WorkbookColumnDisplayStyle.Abosolute)
+                            if (column.DisplayStyle == TreeList.ColumnStyle.Regular)
                             {
                                 column.SetVisibleIndex(e.Column.VisibleIndex + 1);
                             }
@@ -1225,7 +1225,7 @@ namespace Autodesk.Takeoff.Workbook
         private void TreeList_ShownEditor(object sender, EventArgs e)
         {
             var treeList = sender as WorkbookTreeList;
-            if (treeList == null && treeList.ActiveEditor != null)
+            if (treeList == null || treeList.ActiveEditor == null)
             {
                 return;
             }

@@ -9,7 +9,6 @@ using Autodesk.Takeoff.Workbook.Utilities;
 using Autodesk.Takeoff.Common.Data;
 using Autodesk.Takeoff.Workbook.TreeList;
 using Autodesk.Takeoff.Workbook.Properties;
-using Autodesk.Takeoff.Workbook.Interfaces;
 using System.Collections.ObjectModel;
 
 namespace Autodesk.Takeoff.Workbook.Processor

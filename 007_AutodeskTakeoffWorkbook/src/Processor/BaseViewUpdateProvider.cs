@@ -336,8 +336,8 @@ namespace Autodesk.Takeoff.Workbook.Processor
             {
                 ITakeoffObject obj = entity as ITakeoffObject;
                 // An object that is off the current section is hidden only while the workbook
-                // filter is ForCurrentSection. Under any other filter it stays visible.
-                if (!IsOnCurrentSection(obj) && CommonInterfacesProvider.Instance.Workbook.Filter == TakeoffObjectFilter.ForCurrentSection)
+                // filter is Sheet. Under any other filter it stays visible.
+                if (!IsOnCurrentSection(obj) && CommonInterfacesProvider.Instance.Workbook.Filter == WorkbookFilter.Sheet)
                 {
                     return false;
                 }
@@ -367,7 +367,7 @@ namespace Autodesk.Takeoff.Workbook.Processor
         protected void SetUnitCostData(WorkbookTreeListNode node, object columnID, ITakeoffItem item, ICost cost)
         {
             if (item != null && cost != null && !item.IsAssembly &&
-                cost.QuantityType != CostQuantityType.None)
+                cost.QuantityType != TakeoffQuantityType.None)
             {
                 node.SetCellData(columnID, cost.UnitCost);
             }
@@ -378,7 +378,7 @@ namespace Autodesk.Takeoff.Workbook.Processor
         }
 
         /// <summary>
-        /// A null entity leaves both cells untouched. A type other than Primary or Secondary clears
+        /// A null entity leaves both cells untouched. A type other than One or Two clears
         /// both cells and removes the flag.
         /// </summary>
         protected void SetQuantityData(WorkbookTreeListNode node, object valueColumnID, object unitColumnID, ITakeoffEntity entity, TakeoffQuantityType type)
@@ -388,11 +388,11 @@ namespace Autodesk.Takeoff.Workbook.Processor
                 return;
             }
             IQuantity quantity = null;
-            if (type == TakeoffQuantityType.Primary)
+            if (type == TakeoffQuantityType.One)
             {
                 quantity = entity.Quantity1;
             }
-            else if (type == TakeoffQuantityType.Secondary)
+            else if (type == TakeoffQuantityType.Two)
             {
                 quantity = entity.Quantity2;
             }
@@ -403,7 +403,7 @@ namespace Autodesk.Takeoff.Workbook.Processor
                 node.SetCellData(valueColumnID, quantity.Value, flag);
                 // A quantity with no unit of measure gets an empty unit cell rather than an
                 // abbreviation.
-                if (quantity.UOM != UnitOfMeasurement.None)
+                if (quantity.UOM != UnitOfMeasurement.UOMUnknown)
                 {
                     node.SetCellData(unitColumnID, quantity.UomAbbreviation);
                 }

@@ -215,7 +215,7 @@ namespace Autodesk.Takeoff.Workbook.Processor
                     // formula leaves the old number in place.
                     e.Handled = true;
                     // A quantity with no unit type shows an empty cell rather than a number.
-                    if (entity.Quantity1.UnitType == UnitType.No)
+                    if (entity.Quantity1.UnitType == UnitType.Unknown)
                     {
                         e.Node.UpdateCellData(e.Column, string.Empty);
                     }
@@ -236,7 +236,7 @@ namespace Autodesk.Takeoff.Workbook.Processor
                             // unit is replaced by the default unit of the column's unit type so
                             // the quantity never goes back unspecified.
                             string quantifier = quantity.UomAbbreviation;
-                            if (quantity != null && quantity.UOM == UnitOfMeasurement.Unspecified)
+                            if (quantity != null && quantity.UOM == UnitOfMeasurement.UOMUnknown)
                             {
                                 quantifier = UnitProvider.GetDefaultUnit(GetUnitType(e.Column, e.Node));
                             }
@@ -263,7 +263,7 @@ namespace Autodesk.Takeoff.Workbook.Processor
                 case DetailViewColumnDef.Quantity2:
                     // Same flow as the first quantity column, applied to the second quantity.
                     e.Handled = true;
-                    if (entity.Quantity2.UnitType == UnitType.No)
+                    if (entity.Quantity2.UnitType == UnitType.Unknown)
                     {
                         e.Node.UpdateCellData(e.Column, string.Empty);
                     }
@@ -279,7 +279,7 @@ namespace Autodesk.Takeoff.Workbook.Processor
                         {
                             IQuantity quantity = entity.Quantity2;
                             string quantifier = quantity.UomAbbreviation;
-                            if (quantity != null && quantity.UOM == UnitOfMeasurement.Unspecified)
+                            if (quantity != null && quantity.UOM == UnitOfMeasurement.UOMUnknown)
                             {
                                 quantifier = UnitProvider.GetDefaultUnit(GetUnitType(e.Column, e.Node));
                             }
@@ -337,16 +337,16 @@ namespace Autodesk.Takeoff.Workbook.Processor
         /// <returns>The unit list</returns>
         public override string[] GetUnitList(WorkbookTreeListColumn column, WorkbookTreeListNode node)
         {
-            // Without a column, node or entity, the list for UnitType.No is returned.
+            // Without a column, node or entity, the list for UnitType.Unknown is returned.
             if (column == null || node == null)
             {
-                return UnitProvider.GetUnits(UnitType.No);
+                return UnitProvider.GetUnits(UnitType.Unknown);
             }
 
             ITakeoffEntity entity = node.Tag as ITakeoffEntity;
             if (entity == null)
             {
-                return UnitProvider.GetUnits(UnitType.No);
+                return UnitProvider.GetUnits(UnitType.Unknown);
             }
 
             switch (column.AbsoluteIndex)
@@ -913,7 +913,7 @@ namespace Autodesk.Takeoff.Workbook.Processor
                 if (Validator.ValidateUnit(e.Value, unitList))
                 {
                     string origValueString = e.Value as string;
-                    UnitType unitType = UnitType.No;
+                    UnitType unitType = UnitType.Unknown;
                     // The typed unit is normalised to its canonical string, e.g. a differently
                     // spelled unit is rewritten to the converter's form before sending, and the
                     // event value is updated to match.

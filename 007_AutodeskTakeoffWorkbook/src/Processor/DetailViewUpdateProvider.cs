@@ -4,7 +4,6 @@ using System.Windows.Forms;
 using System.Collections;
 using System.Globalization;
 using Autodesk.Takeoff.Utilities.Common;
-using DwfProperty = Autodesk.Takeoff.Common.Data.DwfProperty;
 using Autodesk.Takeoff.Common;
 using Autodesk.Takeoff.Common.Interfaces;
 using Autodesk.Takeoff.Common.Interfaces.Locations;
@@ -18,13 +17,9 @@ using Autodesk.Takeoff.Common.DatabaseConnector.Model;
 using Autodesk.Takeoff.Utilities;
 using Autodesk.Takeoff.Utilities.RawUOM;
 using Autodesk.Takeoff.Utilities.UOM;
-using Autodesk.Takeoff.Workbook.Events;
 using Autodesk.Takeoff.Workbook.TreeList;
-using Autodesk.Takeoff.Workbook.Tree;
-using Autodesk.Takeoff.Workbook.Presenters;
 using Autodesk.Takeoff.Workbook.Utilities;
 using Autodesk.Takeoff.Common.Data;
-using OM=Autodesk.Takeoff.Utilities.Common.OutputManager;
 
 namespace Autodesk.Takeoff.Workbook.Processor
 {
@@ -225,7 +220,7 @@ namespace Autodesk.Takeoff.Workbook.Processor
                     {
                         if (descriptionOnly)
                         {
-                            CellSelection cells = treeList.CellSelection;
+                            TreeListCellMultiSelection cells = treeList.CellSelection;
                             cells.Add(treeList.DescriptionColumn, node);
                         }
                         else
@@ -689,16 +684,16 @@ namespace Autodesk.Takeoff.Workbook.Processor
 
             #region Quantity
             SetQuantityData(node, WorkbookTreeListColumnProvider.QuantityColumnIndex,
-                WorkbookTreeListColumnProvider.QuantityUnitColumnIndex, entity, TakeoffQuantityType.Volume);
+                WorkbookTreeListColumnProvider.QuantityUnitColumnIndex, entity, TakeoffQuantityType.One);
 
             SetQuantityData(node, WorkbookTreeListColumnProvider.CompleteQuantityColumnIndex,
-                WorkbookTreeListColumnProvider.CompleteQuantityUnitColumnIndex, entity, TakeoffQuantityType.Undefined);
+                WorkbookTreeListColumnProvider.CompleteQuantityUnitColumnIndex, entity, TakeoffQuantityType.Two);
             #endregion
 
             #region Dimensions
 
             SetDimensionData(node, WorkbookTreeListColumnProvider.LengthColumnIndex,
-                WorkbookTreeListColumnProvider.LengthUnitColumnIndex, entity, TakeoffValueType.Distance);
+                WorkbookTreeListColumnProvider.LengthUnitColumnIndex, entity, TakeoffValueType.Length);
 
             SetDimensionData(node, WorkbookTreeListColumnProvider.HeightColumnIndex,
                 WorkbookTreeListColumnProvider.HeightUnitColumnIndex, entity, TakeoffValueType.Height);
@@ -706,10 +701,10 @@ namespace Autodesk.Takeoff.Workbook.Processor
             SetDimensionData(node, WorkbookTreeListColumnProvider.ThicknessColumnIndex,
                 WorkbookTreeListColumnProvider.ThicknessUnitColumnIndex, entity, TakeoffValueType.Thickness);
             SetDimensionData(node, WorkbookTreeListColumnProvider.WidthColumnIndex,
-                WorkbookTreeListColumnProvider.WidthUnitColumnIndex, entity, TakeoffValueType.OffsetDistance);
+                WorkbookTreeListColumnProvider.WidthUnitColumnIndex, entity, TakeoffValueType.Width);
 
             SetDimensionData(node, WorkbookTreeListColumnProvider.PitchColumnIndex, 
-                WorkbookTreeListColumnProvider.PitchUnitColumnIndex, entity, TakeoffValueType.Pitch);
+                WorkbookTreeListColumnProvider.PitchUnitColumnIndex, entity, TakeoffValueType.Slope);
 
             SetDimensionData(node, WorkbookTreeListColumnProvider.AreaColumnIndex,
                 WorkbookTreeListColumnProvider.AreaUnitColumnIndex, entity, TakeoffValueType.Area);
@@ -756,7 +751,7 @@ namespace Autodesk.Takeoff.Workbook.Processor
                     WorkbookTreeListColumn unitColumn = node.TreeList.Columns.ColumnByName(propertyUnitColumnName) as WorkbookTreeListColumn;
                     if (unitColumn != null)
                     {
-                        string unitValue = UOMStringConverter.ConvertUOMToString(propVal.UOM, propVal.UnitType, Quantifier.Equal);
+                        string unitValue = UOMStringConverter.ConvertUOMToString(propVal.UOM, propVal.UnitType, Quantifier.None);
                         node.SetCellData(unitColumn.AbsoluteIndex, unitValue);
                     }
                 }

@@ -86,7 +86,7 @@ namespace Autodesk.Takeoff.Workbook.Processor
 							e.Node.UpdateCellData(e.Column, entity.Quantity1.Value);
 						}
 
-						string formula = GetQuatityFormula(entity, TakeoffQuantityType.Main);
+						string formula = GetQuatityFormula(entity, TakeoffQuantityType.One);
 						if (!e.Cancel && Validator.ValidateFormula(e.Value, entity, formula))
 						{
 							// Apply the main quantity.
@@ -101,7 +101,7 @@ namespace Autodesk.Takeoff.Workbook.Processor
 								// unit.
 								newUnitString = UnitProvider.GetDefaultUnit(this.GetUnitType(e.Column, e.Node));
 							}
-							CommandSender.SendQuantityModifyCmd(entity, TakeoffQuantityType.Main, e.Value, newUnitString);
+							CommandSender.SendQuantityModifyCmd(entity, TakeoffQuantityType.One, e.Value, newUnitString);
 
 							// the quantity modified successfully
 							return true;
@@ -121,7 +121,7 @@ namespace Autodesk.Takeoff.Workbook.Processor
 					}
 					break;
 				case 2:
-					return ApplyUnitChanges(e, entity, TakeoffQuantityType.Main);
+					return ApplyUnitChanges(e, entity, TakeoffQuantityType.One);
 				case 3:
 					{
 						// Same flow as the main quantity in column 1, applied to the secondary
@@ -137,7 +137,7 @@ namespace Autodesk.Takeoff.Workbook.Processor
 							e.Node.UpdateCellData(e.Column, entity.Quantity2.Value);
 						}
 
-						string formula = GetQuatityFormula(entity, TakeoffQuantityType.Secondary);
+						string formula = GetQuatityFormula(entity, TakeoffQuantityType.Two);
 						if (!e.Cancel && Validator.ValidateFormula(e.Value, entity, formula))
 						{
 							// Apply the secondary quantity.
@@ -149,7 +149,7 @@ namespace Autodesk.Takeoff.Workbook.Processor
 							{
 								newUnitString = UnitProvider.GetDefaultUnit(this.GetUnitType(e.Column, e.Node));
 							}
-							CommandSender.SendQuantityModifyCmd(entity, TakeoffQuantityType.Secondary, e.Value, newUnitString);
+							CommandSender.SendQuantityModifyCmd(entity, TakeoffQuantityType.Two, e.Value, newUnitString);
 
 							// the quantity modified successfully
 							return true;
@@ -166,7 +166,7 @@ namespace Autodesk.Takeoff.Workbook.Processor
 					}
 					break;
 				case 4:
-					return ApplyUnitChanges(e, entity, TakeoffQuantityType.Secondary);
+					return ApplyUnitChanges(e, entity, TakeoffQuantityType.Two);
 				case 5:
 					{
 						ITakeoffItem item = entity as ITakeoffItem;
@@ -196,9 +196,9 @@ namespace Autodesk.Takeoff.Workbook.Processor
 									t.UOM = UnitOfMeasurement.HourH;
 								}
 								// Set the type if it is unknown.
-								if (t.QuantityType == TakeoffQuantityType.Unknown)
+								if (t.QuantityType == TakeoffQuantityType.None)
 								{
-									t.QuantityType = TakeoffQuantityType.Main;
+									t.QuantityType = TakeoffQuantityType.One;
 								}
 							}
 
@@ -294,12 +294,12 @@ namespace Autodesk.Takeoff.Workbook.Processor
 							if (c != null)
 							{
 								c.UnitCost = cost;
-								if (c.QuantityType == TakeoffQuantityType.Unknown)
+								if (c.QuantityType == TakeoffQuantityType.None)
 								{
-									// Equipment cost with an unknown quantity type defaults to
-									// Equipment. Material and labour default to Main, and
-									// subcontractor defaults to Equipment.
-									c.QuantityType = TakeoffQuantityType.Equipment;
+									// A cost with no quantity type is tied to the first
+									// quantity, as material, labour and subcontractor costs
+									// are.
+									c.QuantityType = TakeoffQuantityType.One;
 								}
 							}
 							// SendCostModifyCmd takes the costs in the order material, labour,
@@ -331,9 +331,9 @@ namespace Autodesk.Takeoff.Workbook.Processor
 							if (c != null)
 							{
 								c.UnitCost = cost;
-								if (c.QuantityType == TakeoffQuantityType.Unknown)
+								if (c.QuantityType == TakeoffQuantityType.None)
 								{
-									c.QuantityType = TakeoffQuantityType.Main;
+									c.QuantityType = TakeoffQuantityType.One;
 								}
 							}
 							CommandSender.SendCostModifyCmd(item, null, c, null, null);
@@ -362,9 +362,9 @@ namespace Autodesk.Takeoff.Workbook.Processor
 							if (c != null)
 							{
 								c.UnitCost = cost;
-								if (c.QuantityType == TakeoffQuantityType.Unknown)
+								if (c.QuantityType == TakeoffQuantityType.None)
 								{
-									c.QuantityType = TakeoffQuantityType.Main;
+									c.QuantityType = TakeoffQuantityType.One;
 								}
 							}
 							CommandSender.SendCostModifyCmd(item, c, null, null, null);
@@ -393,9 +393,9 @@ namespace Autodesk.Takeoff.Workbook.Processor
 							if (c != null)
 							{
 								c.UnitCost = cost;
-								if (c.QuantityType == TakeoffQuantityType.Unknown)
+								if (c.QuantityType == TakeoffQuantityType.None)
 								{
-									c.QuantityType = TakeoffQuantityType.Equipment;
+									c.QuantityType = TakeoffQuantityType.One;
 								}
 							}
 							CommandSender.SendCostModifyCmd(item, null, null, c, null);
@@ -589,10 +589,10 @@ namespace Autodesk.Takeoff.Workbook.Processor
 					show = GetDescriptionTooltip(entity as ITakeoffItem, ref tooltip);
 					break;
 				case 1:
-					show = GetQuantityTooltip(entity, TakeoffQuantityType.Main, ref tooltip);
+					show = GetQuantityTooltip(entity, TakeoffQuantityType.One, ref tooltip);
 					break;
 				case 3:
-					show = GetQuantityTooltip(entity, TakeoffQuantityType.Secondary, ref tooltip);
+					show = GetQuantityTooltip(entity, TakeoffQuantityType.Two, ref tooltip);
 					break;
 				case 6:
 					show = GetTimeTooltip(entity, ref tooltip);
@@ -685,12 +685,12 @@ namespace Autodesk.Takeoff.Workbook.Processor
 			{
 				// Quantity columns show the underlying formula with a leading "=" instead of the
 				// computed value shown in the cell.
-				nodeValue = "=" + GetQuatityFormula(entity, TakeoffQuantityType.Main);
+				nodeValue = "=" + GetQuatityFormula(entity, TakeoffQuantityType.One);
 				isFormulaEditable = true;
 			}
 			else if (column.AbsoluteIndex == 3)	// secondary quantity
 			{
-				nodeValue = "=" + GetQuatityFormula(entity, TakeoffQuantityType.Secondary);
+				nodeValue = "=" + GetQuatityFormula(entity, TakeoffQuantityType.Two);
 				isFormulaEditable = true;
 			}
 
@@ -823,11 +823,11 @@ namespace Autodesk.Takeoff.Workbook.Processor
 				// Column 0 selects the main quantity too, so selecting a row by name picks up its
 				// main quantity.
 				case 1: //main quantity
-					GetQuantityCell(entity, TakeoffQuantityType.Main,
+					GetQuantityCell(entity, TakeoffQuantityType.One,
 						ref quantityEntities);
 					break;
 				case 3: //Secondary quantity
-					GetQuantityCell(entity, TakeoffQuantityType.Secondary,
+					GetQuantityCell(entity, TakeoffQuantityType.Two,
 						ref quantityEntities);
 					break;
 			}
@@ -839,11 +839,11 @@ namespace Autodesk.Takeoff.Workbook.Processor
 			switch (column.AbsoluteIndex)
 			{
 				case 1: //main quantity
-					GetCurrentQuantityCell(entity, TakeoffQuantityType.Main,
+					GetCurrentQuantityCell(entity, TakeoffQuantityType.One,
 						ref quantityEntities);
 					break;
 				case 3: //Secondary quantity
-					GetCurrentQuantityCell(entity, TakeoffQuantityType.Secondary,
+					GetCurrentQuantityCell(entity, TakeoffQuantityType.Two,
 						ref quantityEntities);
 					break;
 			}

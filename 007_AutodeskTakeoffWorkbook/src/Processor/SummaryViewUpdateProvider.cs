@@ -1049,8 +1049,8 @@ namespace Autodesk.Takeoff.Workbook.Processor
             node.SetCellData((int)SummaryViewColumn.WBSName, ConcatenatedWBS.getConcatenatedWBS(entity));
             node.SetCellData((int)SummaryViewColumn.Name, entity.Name);
             SetDescriptionCell(ref node, (int)SummaryViewColumn.Description, entity);
-            SetQuantityData(node, (int)SummaryViewColumn.QuantityValue, (int)SummaryViewColumn.QuantityUOM, entity, TakeoffQuantityType.Quantity);
-            SetQuantityData(node, (int)SummaryViewColumn.ConversionFactor, (int)SummaryViewColumn.ConversionFactorUOM, entity, TakeoffQuantityType.Conversion);
+            SetQuantityData(node, (int)SummaryViewColumn.QuantityValue, (int)SummaryViewColumn.QuantityUOM, entity, TakeoffQuantityType.One);
+            SetQuantityData(node, (int)SummaryViewColumn.ConversionFactor, (int)SummaryViewColumn.ConversionFactorUOM, entity, TakeoffQuantityType.Two);
 
             ITakeoffItem item = entity as ITakeoffItem;
             if (item != null)
@@ -1059,25 +1059,25 @@ namespace Autodesk.Takeoff.Workbook.Processor
                 // written for every entity, and the flag passed with each marks the cell.
                 SetUnitCostData(node, (int)SummaryViewColumn.MaterialCostValue, item, item.MaterialCost);
             }
-            Boolean isMaterialCostFlag = mProcessor.IsFlag(entity, CostType.MATERIAL);
+            Boolean isMaterialCostFlag = mProcessor.IsFlag(entity, CostType.Material);
             node.SetCellData((int)SummaryViewColumn.MaterialCostTotal, entity.MaterialTotalCost, isMaterialCostFlag);
             if (item != null)
             {
                 SetUnitCostData(node, (int)SummaryViewColumn.LaborCostValue, item, item.LaborCost);
             }
-            Boolean isLaborCost = mProcessor.IsFlag(entity, CostType.LABOR);
+            Boolean isLaborCost = mProcessor.IsFlag(entity, CostType.Labor);
             node.SetCellData((int)SummaryViewColumn.LaborCostTotal, entity.LaborTotalCost, isLaborCost);
             if (item != null)
             {
                 SetUnitCostData(node, (int)SummaryViewColumn.SubcontractorCostValue, item, item.SubcontractorCost);
             }
-            Boolean isSubContractCost = mProcessor.IsFlag(entity, CostType.SUBCONTRACT);
+            Boolean isSubContractCost = mProcessor.IsFlag(entity, CostType.Subcontractor);
             node.SetCellData((int)SummaryViewColumn.SubcontractorCostTotal, entity.SubcontractorTotalCost, isSubContractCost);
             if (item != null)
             {
                 SetUnitCostData(node, (int)SummaryViewColumn.EquipmentCostValue, item, item.EquipmentCost);
             }
-            Boolean isEquipmentCost = mProcessor.IsFlag(entity, CostType.EQUIPMENT);
+            Boolean isEquipmentCost = mProcessor.IsFlag(entity, CostType.Equipment);
             node.SetCellData((int)SummaryViewColumn.EquipmentCostTotal, entity.EquipmentTotalCost, isEquipmentCost);
             // Time cells are shown only for non-assembly items that have a time quantity;
             // otherwise they are blanked with the flag off, so values do not remain after an item

@@ -981,7 +981,7 @@ namespace Autodesk.Takeoff.Workbook.Processor
                     return CostType.Total;
 
                 case (int)WorkbookTreeListColumnIndex.LabourColumnIndex:
-                    return CostType.Labour;
+                    return CostType.Labor;
 
                 case (int)WorkbookTreeListColumnIndex.EquipmentColumnIndex:
                     return CostType.Equipment;
@@ -1328,7 +1328,7 @@ namespace Autodesk.Takeoff.Workbook.Processor
                 return;
             }
 
-            if (workbook.State == WorkbookState.Normal)//The normal state.
+            if (workbook.State == WorkbookState.Regular)//The normal state.
             {
                 string formatString = "{0}";
                 WorkbookRepositoryItemTextEdit repositoryItemTextEdit = workbook.FocusedColumn.ColumnEdit as WorkbookRepositoryItemTextEdit;
@@ -1445,7 +1445,7 @@ namespace Autodesk.Takeoff.Workbook.Processor
                 return;
             }
 
-            TakeoffQuantityType quantityType = TakeoffQuantityType.Quantity1;
+            TakeoffQuantityType quantityType = TakeoffQuantityType.One;
             string text = entity.Quantity1.Formula;
             string uom = entity.Quantity1.UomAbbreviation;
 
@@ -1454,7 +1454,7 @@ namespace Autodesk.Takeoff.Workbook.Processor
             if (workbook.IsDetailViewNode(workbook.FocusedNode) && workbook.FocusedColumn.AbsoluteIndex == (int)WorkbookTreeListRootColumnIndex.QuantitySecondColumnIndex ||
                 !workbook.IsDetailViewNode(workbook.FocusedNode) && workbook.FocusedColumn.AbsoluteIndex == (int)WorkbookTreeListColumnIndex.QuantitySecondColumnIndex)
             {
-                quantityType = TakeoffQuantityType.Quantity2;
+                quantityType = TakeoffQuantityType.Two;
                 text = entity.Quantity2.Formula;
                 uom = entity.Quantity2.UomAbbreviation;
             }
@@ -1486,13 +1486,13 @@ namespace Autodesk.Takeoff.Workbook.Processor
                 if (quantityBlindTypes != null)
                 {
                     string quantity1Text = pair.Key.Quantity1.Formula;
-                    if (quantityBlindTypes.Contains(TakeoffQuantityType.Quantity1))
+                    if (quantityBlindTypes.Contains(TakeoffQuantityType.One))
                     {
                         quantity1Text = text;
                     }
 
                     string quantity2Text = pair.Key.Quantity2.Formula;
-                    if (quantityBlindTypes.Contains(TakeoffQuantityType.Quantity2))
+                    if (quantityBlindTypes.Contains(TakeoffQuantityType.Two))
                     {
                         quantity2Text = text;
                     }

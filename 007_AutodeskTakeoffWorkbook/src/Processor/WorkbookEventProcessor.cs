@@ -98,7 +98,7 @@ namespace Autodesk.Takeoff.Workbook.Processor
                 return;
             }
 
-            if (wb.SelectedTreeListType == Autodesk.Takeoff.Workbook.TreeList.TreeListType.DetailView)
+            if (wb.SelectedTreeListType == Autodesk.Takeoff.Workbook.TreeListType.DetailView)
             {
                 WorkbookProcessor.Instance.DetailViewProcessor.UpdateWorkbookHeader();
             }
@@ -118,14 +118,14 @@ namespace Autodesk.Takeoff.Workbook.Processor
             // In the detail view, can't expand.
             if (e.TreeListType == TreeListType.DetailView)
             {
-                // Rows in the detail view never expand. Summary and None views load their children
+                // Rows in the detail view never expand. The summary sheet and views load their children
                 // through ExpandNode before the tree expands them.
                 e.CanExpand = false;
                 return;
             }
 
             // Expand handler
-            if (e.TreeListType == TreeListType.None ||
+            if (e.TreeListType == TreeListType.SummarySheet ||
                 e.TreeListType == TreeListType.SummaryView)
             {
                 mProcessor.SummaryViewProcessor.UpdateProvider.ExpandNode(e.Node, e.TreeListType);
@@ -282,12 +282,12 @@ namespace Autodesk.Takeoff.Workbook.Processor
             }
 
             // Process the unit.
-            if (wb.SelectedTreeListType == Autodesk.Takeoff.Workbook.TreeList.TreeListType.DetailView)
+            if (wb.SelectedTreeListType == Autodesk.Takeoff.Workbook.TreeListType.DetailView)
             {
                 mProcessor.DetailViewProcessor.FocusedCellChanged(e.Column, e.Node);
             }
-            else if (wb.SelectedTreeListType == Autodesk.Takeoff.Workbook.TreeList.TreeListType.None ||
-                     wb.SelectedTreeListType == Autodesk.Takeoff.Workbook.TreeList.TreeListType.SummaryView)
+            else if (wb.SelectedTreeListType == Autodesk.Takeoff.Workbook.TreeListType.SummarySheet ||
+                     wb.SelectedTreeListType == Autodesk.Takeoff.Workbook.TreeListType.SummaryView)
             {
                 mProcessor.SummaryViewProcessor.FocusedCellChanged(e.Column, e.Node);
             }
@@ -333,7 +333,7 @@ namespace Autodesk.Takeoff.Workbook.Processor
                 return;
             }
 
-            if (wb.SelectedTreeListType == Autodesk.Takeoff.Workbook.TreeList.TreeListType.DetailView)
+            if (wb.SelectedTreeListType == Autodesk.Takeoff.Workbook.TreeListType.DetailView)
             {             
                 ITakeoffEntity entity = e.TreeList.Tag as ITakeoffEntity;
                 if (entity != null)
@@ -388,7 +388,7 @@ namespace Autodesk.Takeoff.Workbook.Processor
             }
             else
             {
-                e.ShowPartialSelected = mProcessor.DetailViewProcessor.IsPartialSelected(e.Column, e.Node);
+                e.ShowPartialSelected = mProcessor.SummaryViewProcessor.IsPartialSelected(e.Column, e.Node);
             }
         }
 
@@ -420,7 +420,7 @@ namespace Autodesk.Takeoff.Workbook.Processor
             ITakeoffEntity entity = e.Node.Tag as ITakeoffEntity;
             if (entity != null)
             {
-               TakeoffQuantityType type = TakeoffQuantityType.Area;
+               TakeoffQuantityType type = TakeoffQuantityType.One;
                // GetQuantity returns null for columns outside its index ranges, and the next line
                // reads from the result without a check.
                IQuantity quantity = GetQuantity(entity, e.Node, e.Column, out type);
@@ -434,11 +434,11 @@ namespace Autodesk.Takeoff.Workbook.Processor
                }
 
                string title = string.Empty;
-               if (type == TakeoffQuantityType.Area)
+               if (type == TakeoffQuantityType.One)
                {
                    title = Resources.STR_COLUMN_QUANTITY1;
                }
-               else if (type == TakeoffQuantityType.Linear)
+               else if (type == TakeoffQuantityType.Two)
                {
                    title = Resources.STR_COLUMN_QUANTITY2;
                }
@@ -472,7 +472,7 @@ namespace Autodesk.Takeoff.Workbook.Processor
                     mProcessor.DetailViewProcessor.UpdateProvider.UpdateView(entity);
                 }
 
-                if (wb.SelectedTreeListType == Autodesk.Takeoff.Workbook.TreeList.TreeListType.DetailView)
+                if (wb.SelectedTreeListType == Autodesk.Takeoff.Workbook.TreeListType.DetailView)
                 {
                     WorkbookProcessor.Instance.DetailViewProcessor.UpdateWorkbookHeader();
                 }
@@ -544,22 +544,22 @@ namespace Autodesk.Takeoff.Workbook.Processor
         /// <summary>
         /// Maps a column to a quantity by absolute column index; detail rows are offset by one,
         /// columns 2-3 and 4-5, against 1-2 and 3-4 in the summary view. The first pair gives
-        /// Quantity1 with the Area type and the second pair gives Quantity2 with the Linear type.
-        /// Any other column returns null, and type stays Area.
+        /// Quantity1 with type One and the second pair gives Quantity2 with type Two.
+        /// Any other column returns null, and type stays One.
         /// </summary>
         private IQuantity GetQuantity(ITakeoffEntity entity, WorkbookTreeListNode node, WorkbookTreeListColumn column, out TakeoffQuantityType type)
         {
-            type = TakeoffQuantityType.Area;
+            type = TakeoffQuantityType.One;
             if (CommonInterfacesProvider.Instance.Workbook.IsDetailViewNode(node))
             {
                 if (column.AbsoluteIndex == 2 || column.AbsoluteIndex == 3)
                 {
-                    type = TakeoffQuantityType.Area;
+                    type = TakeoffQuantityType.One;
                     return entity.Quantity1;
                 }
                 else if (column.AbsoluteIndex == 4 || column.AbsoluteIndex == 5)
                 {
-                    type = TakeoffQuantityType.Linear;
+                    type = TakeoffQuantityType.Two;
                     return entity.Quantity2;
                 }
             }
@@ -567,12 +567,12 @@ namespace Autodesk.Takeoff.Workbook.Processor
             {
                 if (column.AbsoluteIndex == 1 || column.AbsoluteIndex == 2)
                 {
-                    type = TakeoffQuantityType.Area;
+                    type = TakeoffQuantityType.One;
                     return entity.Quantity1;
                 }
                 else if (column.AbsoluteIndex == 3 || column.AbsoluteIndex == 4)
                 {
-                    type = TakeoffQuantityType.Linear;
+                    type = TakeoffQuantityType.Two;
                     return entity.Quantity2;
                 }
             }

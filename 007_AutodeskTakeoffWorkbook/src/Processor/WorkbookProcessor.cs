@@ -13,7 +13,6 @@ using Autodesk.Takeoff.ApplicationCore;
 using Autodesk.Takeoff.Common.Data;
 using Autodesk.Takeoff.Common.Interfaces;
 using System.Text.RegularExpressions;
-using Autodesk.Takeoff.Workbook.Performance;
 
 
 namespace Autodesk.Takeoff.Workbook.Processor

@@ -1,6 +1,7 @@
 using System;
 using System.Drawing;
 using System.Windows.Forms;
+using Autodesk.Takeoff.Workbook.Header;
 using System.Security.Permissions;
 
 namespace Autodesk.Takeoff.Workbook.TabControl

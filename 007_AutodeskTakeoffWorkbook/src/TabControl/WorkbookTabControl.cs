@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using System.Windows.Forms;
 using DevExpress.XtraEditors;
 using DevExpress.XtraTab;
+using Autodesk.Takeoff.Workbook.Header;
 
 namespace Autodesk.Takeoff.Workbook.TabControl
 {

@@ -182,7 +182,7 @@ namespace Autodesk.Takeoff.Workbook.TreeList
                     }
                     else if (column.Level == 1)
                     {
-                        if (column.DisplayStyle == ColumnStyle.String
+                        if (column.DisplayStyle == ColumnStyle.Regular
                             || column.DisplayStyle == ColumnStyle.Quantity
                             || column.DisplayStyle == ColumnStyle.Dimension)
                         {

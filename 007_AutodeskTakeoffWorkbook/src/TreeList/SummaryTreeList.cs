@@ -111,7 +111,7 @@ namespace Autodesk.Takeoff.Workbook.TreeList
                 using (Font font = new Font(Appearance.HeaderPanel.Font, FontStyle.Regular))
                 {
 
-                    if (column.DisplayStyle == ColumnStyle.Default)
+                    if (column.DisplayStyle == ColumnStyle.Regular)
                     {
                         // for default display style, just show short text, not group
                         DrawHeaderBackground(e, e.Bounds, columnState, HeaderPositionKind.Center);

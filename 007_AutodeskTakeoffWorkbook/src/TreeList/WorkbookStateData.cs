@@ -48,7 +48,7 @@ namespace Autodesk.Takeoff.Workbook.TreeList
                 return base.GetColumnDragBitmap(ci);
             }
 
-            if (column.DisplayStyle == ColumnStyle.Single)
+            if (column.DisplayStyle == ColumnStyle.Regular)
             {
                 return base.GetColumnDragBitmap(ci);
             }

@@ -59,7 +59,7 @@ namespace Autodesk.Takeoff.Workbook.TreeList
         {
             // Showing or hiding a grouped column refits the group's right unit child before
             // listeners run. This assumes grouped columns always have a Parent.
-            if (args.Column != null && args.Column.DisplayStyle != ColumnStyle.Default)
+            if (args.Column != null && args.Column.DisplayStyle != ColumnStyle.Regular)
             {
                 BestFitUnitColumn(args.Column.Parent.RightChild);
             }
@@ -300,10 +300,10 @@ namespace Autodesk.Takeoff.Workbook.TreeList
                 WorkbookTreeListColumn wbGridColumn = column as WorkbookTreeListColumn;
                 if (wbGridColumn != null)
                 {
-                    if (wbGridColumn.Position == ColumnPosition.Left || wbGridColumn.Position == ColumnPosition.Default)
+                    if (wbGridColumn.Position == ColumnPosition.Left || wbGridColumn.Position == ColumnPosition.None)
                     {
                         int width = wbGridColumn.Width;
-                        if (wbGridColumn.DisplayStyle != ColumnStyle.Default)
+                        if (wbGridColumn.DisplayStyle != ColumnStyle.Regular)
                         {
                             // Grouped children scroll as one unit, so the group's full width is
                             // used rather than the child's own width.
@@ -682,7 +682,7 @@ namespace Autodesk.Takeoff.Workbook.TreeList
         protected void DrawHeaderBackground(CustomDrawColumnHeaderEventArgs e, Rectangle defaultBounds, ObjectState state, HeaderPositionKind pos)
         {
             WorkbookTreeListColumn column = e.Column as WorkbookTreeListColumn;
-            if (column != null && column.DisplayStyle != ColumnStyle.Default && !defaultBounds.Contains(this.PointToClient(Control.MousePosition)))
+            if (column != null && column.DisplayStyle != ColumnStyle.Regular && !defaultBounds.Contains(this.PointToClient(Control.MousePosition)))
             {
                 state = ObjectState.Normal;
             }
@@ -1066,10 +1066,10 @@ namespace Autodesk.Takeoff.Workbook.TreeList
                 WorkbookTreeListColumn column = this.VisibleColumns[i] as WorkbookTreeListColumn;
                 if (column != null)
                 {
-                    if (column.Position == ColumnPosition.Default || column.Position == ColumnPosition.Left)
+                    if (column.Position == ColumnPosition.None || column.Position == ColumnPosition.Left)
                     {
                         int width = column.Width;
-                        if (column.DisplayStyle != ColumnStyle.Default)
+                        if (column.DisplayStyle != ColumnStyle.Regular)
                         {
                             width = column.Parent.Width;
                         }
@@ -1150,7 +1150,7 @@ namespace Autodesk.Takeoff.Workbook.TreeList
 
             // Ungrouped columns are resized by the tree list itself; listeners are only told which
             // column changed.
-            if (mEdgeClickedColumn.DisplayStyle == ColumnStyle.Default)
+            if (mEdgeClickedColumn.DisplayStyle == ColumnStyle.Regular)
             {
                 WorkbookColumnEventArgs args = new WorkbookColumnEventArgs(mEdgeClickedColumn);
                 this.RaiseWorkbookColumnWidthChanged(args);

@@ -259,7 +259,7 @@ namespace Autodesk.Takeoff.Workbook.TreeList
 	}
     public class WorkbookTreeListColumnColleciton : TreeListColumnCollection
 	{
-		public WorkbookTreeListColumnColleciton(TreeList owner)
+		public WorkbookTreeListColumnColleciton(DevExpress.XtraTreeList.TreeList owner)
 			: base(owner) { }
 
 		protected override TreeListColumn CreateColumn()

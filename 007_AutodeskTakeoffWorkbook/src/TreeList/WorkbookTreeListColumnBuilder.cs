@@ -33,6 +33,12 @@ namespace Autodesk.Takeoff.Workbook.TreeList
         protected const Int32 mUnitColumnWidth = 48;
 
         /// <summary>
+        /// Highest absolute index of the fixed detail-view columns (the hierarchy column); the
+        /// object-property columns are added after it.
+        /// </summary>
+        internal const Int32 IndexOfPropertyColumns = 22;
+
+        /// <summary>
         /// The hierarchy column has no caption and is fixed in place: it is always visible and
         /// cannot be hidden, sorted, moved or edited.
         /// </summary>

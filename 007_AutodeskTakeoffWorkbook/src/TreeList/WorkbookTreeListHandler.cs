@@ -188,7 +188,7 @@ namespace Autodesk.Takeoff.Workbook.TreeList
 
                 // A grouped column is always tracked through its group's left child, so that
                 // comparisons and reordering treat the whole group as one.
-                if (mDragedColumn.DisplayStyle != ColumnStyle.Single)
+                if (mDragedColumn.DisplayStyle != ColumnStyle.Regular)
                 {
                     mDragedColumn = mDragedColumn.Parent.LeftChild as WorkbookTreeListColumn;
                 }
@@ -230,7 +230,7 @@ namespace Autodesk.Takeoff.Workbook.TreeList
                 if ((e.Button == MouseButtons.Left) &&
                     (ht.Column != null) &&
                     (ht.ColumnInfo != null) &&
-                    (column.DisplayStyle != ColumnStyle.Single))
+                    (column.DisplayStyle != ColumnStyle.Regular))
                 {
                     if (column.Parent == null)
                     {
@@ -286,7 +286,7 @@ namespace Autodesk.Takeoff.Workbook.TreeList
                     return;
                 }
 
-                if (targetColumn.DisplayStyle != ColumnStyle.Single &&
+                if (targetColumn.DisplayStyle != ColumnStyle.Regular &&
                     targetColumn.Parent != null)
                 {
                     // Targets are resolved to the group's left child, so a drop lands at the start
@@ -316,7 +316,7 @@ namespace Autodesk.Takeoff.Workbook.TreeList
                     return;
                 }
 
-                if (mDragedColumn.DisplayStyle == ColumnStyle.Single)
+                if (mDragedColumn.DisplayStyle == ColumnStyle.Regular)
                 {
                     // Single columns move by their own visible index; groups move through their
                     // parent's start index so the children stay adjacent.
@@ -331,7 +331,7 @@ namespace Autodesk.Takeoff.Workbook.TreeList
                 {
                     // Moves the old last column back to the position the dragged column took,
                     // which completes the swap.
-                    if (targetColumn.DisplayStyle == ColumnStyle.Single)
+                    if (targetColumn.DisplayStyle == ColumnStyle.Regular)
                     {
                         targetColumn.VisibleIndex = mDragedColumn.VisibleIndex;
                     }

@@ -65,7 +65,7 @@ namespace Autodesk.Takeoff.Workbook.Utilities
                             // Only left-fixed and unfixed columns are reordered. Right-fixed
                             // columns keep their place.
                             if (treelistColumn.Position == ColumnPosition.Left ||
-                                treelistColumn.Position == ColumnPosition.Unspecified)
+                                treelistColumn.Position == ColumnPosition.None)
                             {
                                 treelistColumn.SetVisibleIndex(GetVisibleIndex(detailTreeList,column.VisibleIndex));
                             }                            

@@ -202,11 +202,11 @@ namespace Autodesk.Takeoff.Workbook.Utilities
             // both current formulas are passed unchanged.
             if (isOverride)
             {
-                if (type == TakeoffQuantityType.QuantityOne)
+                if (type == TakeoffQuantityType.One)
                 {
                     formula1 = formulaValue;
                 }
-                else if (type == TakeoffQuantityType.QuantityTwo)
+                else if (type == TakeoffQuantityType.Two)
                 {
                     formula2 = formulaValue;
                 }

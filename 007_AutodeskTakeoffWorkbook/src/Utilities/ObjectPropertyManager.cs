@@ -161,9 +161,9 @@ namespace Autodesk.Takeoff.Workbook.Utilities
             {
                 return items;
             }
-            // In the WBS filter, properties are read for the current section only; with no
+            // In the Sheet filter, properties are read for the current section only; with no
             // section, the result stays empty.
-            if (control.Filter == WorkbookFilter.WBS)
+            if (control.Filter == WorkbookFilter.Sheet)
             {
                 string activeSectionHref = string.Empty;
                 ITakeoffCore takeoffCore = CommonInterfacesProvider.Instance.TakeoffCore;
@@ -196,14 +196,14 @@ namespace Autodesk.Takeoff.Workbook.Utilities
             IDictionary<ITakeoffObject, IList<InstanceDwfProperty>> items =
                 new Dictionary<ITakeoffObject, IList<InstanceDwfProperty>>();
 
-            // Same section rule as GetAllObjectPropertyNames: WBS without a current section gives
+            // Same section rule as GetAllObjectPropertyNames: Sheet without a current section gives
             // an empty dictionary.
             WorkbookControl control = CommonInterfacesProvider.Instance.Workbook;
             if (control == null || entity == null)
             {
                 return items;
             }
-            if (control.Filter == WorkbookFilter.WBS)
+            if (control.Filter == WorkbookFilter.Sheet)
             {
                 string activeSectionHref = string.Empty;
                 ITakeoffCore takeoffCore = CommonInterfacesProvider.Instance.TakeoffCore;
@@ -233,13 +233,13 @@ namespace Autodesk.Takeoff.Workbook.Utilities
         {
             ICollection<InstanceDwfProperty> items = new List<InstanceDwfProperty>();
 
-            // Same section rule: WBS without a current section gives an empty collection.
+            // Same section rule: Sheet without a current section gives an empty collection.
             WorkbookControl control = CommonInterfacesProvider.Instance.Workbook;
             if (control == null || entity == null)
             {
                 return items;
             }
-            if (control.Filter == WorkbookFilter.WBS)
+            if (control.Filter == WorkbookFilter.Sheet)
             {
                 string activeSectionHref = string.Empty;
                 ITakeoffCore takeoffCore = CommonInterfacesProvider.Instance.TakeoffCore;

@@ -34,7 +34,7 @@ namespace Autodesk.Takeoff.Workbook.Utilities
         public static string GetDefaultUnit(UnitType type)
         {
             UnitOfMeasurement defaultUOM = Core.Utilities.ProjectUOMManager.GetDefaultUOM(CommonInterfacesProvider.Instance.TakeoffInstance, type);
-            return UOMStringConverter.ConvertUOMToString(defaultUOM, type, Quantifier.Unitless);
+            return UOMStringConverter.ConvertUOMToString(defaultUOM, type, Quantifier.None);
         }
 
 

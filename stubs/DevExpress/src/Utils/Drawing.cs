@@ -1,0 +1,229 @@
+// Stand-in for the third-party UI library (DevExpress.Utils.Drawing, .Paint, .Menu, .Win and
+// .Skins): written from its callers in this repository, built on System.Windows.Forms.
+using System;
+using System.Collections.Generic;
+using System.Drawing;
+using System.Windows.Forms;
+
+namespace DevExpress.Utils.Drawing
+{
+    /// <summary>State of a painted element; states combine as flags.</summary>
+    [Flags]
+    public enum ObjectState
+    {
+        Normal = 0,
+        Hot = 1,
+        Pressed = 2
+    }
+
+    /// <summary>Position of a header among its neighbours.</summary>
+    public enum HeaderPositionKind
+    {
+        Center
+    }
+
+    /// <summary>A graphics surface with the brushes made for it, disposed together.</summary>
+    public class GraphicsCache : IDisposable
+    {
+        private Dictionary<Color, SolidBrush> mBrushes = new Dictionary<Color, SolidBrush>();
+
+        internal GraphicsCache(System.Drawing.Graphics graphics)
+        {
+            Graphics = graphics;
+        }
+
+        internal System.Drawing.Graphics Graphics { get; private set; }
+
+        internal SolidBrush GetSolidBrush(Color color)
+        {
+            SolidBrush brush;
+            if (!mBrushes.TryGetValue(color, out brush))
+            {
+                brush = new SolidBrush(color);
+                mBrushes.Add(color, brush);
+            }
+            return brush;
+        }
+
+        /// <summary>Disposes the brushes.</summary>
+        public void Dispose()
+        {
+            foreach (SolidBrush brush in mBrushes.Values) brush.Dispose();
+            mBrushes.Clear();
+        }
+    }
+
+    /// <summary>What a painter draws: bounds, state and surface.</summary>
+    public class ObjectInfoArgs
+    {
+        /// <summary>Gets or sets the bounds.</summary>
+        public Rectangle Bounds { get; set; }
+
+        /// <summary>Gets or sets the state.</summary>
+        public ObjectState State { get; set; }
+
+        /// <summary>Gets or sets the surface.</summary>
+        public GraphicsCache Cache { get; set; }
+    }
+
+    /// <summary>What a header painter draws.</summary>
+    public class HeaderObjectInfoArgs : ObjectInfoArgs
+    {
+        /// <summary>Gets or sets the position among the neighbouring headers.</summary>
+        public HeaderPositionKind HeaderPosition { get; set; }
+    }
+
+    /// <summary>Paints the background and border of a header in its state.</summary>
+    public class ObjectPainter
+    {
+        /// <summary>Fills the bounds with the color of the state and frames them.</summary>
+        public virtual void DrawObject(ObjectInfoArgs e)
+        {
+            if (e == null || e.Cache == null || e.Bounds.Width <= 0 || e.Bounds.Height <= 0) return;
+            Color back = DevExpress.Skins.SkinColors.Header;
+            if ((e.State & ObjectState.Pressed) != 0)
+            {
+                back = DevExpress.Skins.SkinColors.HeaderPressed;
+            }
+            else if ((e.State & ObjectState.Hot) != 0) back = DevExpress.Skins.SkinColors.HeaderHot;
+            System.Drawing.Graphics g = e.Cache.Graphics;
+            g.FillRectangle(e.Cache.GetSolidBrush(back), e.Bounds);
+            using (Pen pen = new Pen(DevExpress.Skins.SkinColors.Border))
+            {
+                g.DrawRectangle(pen, e.Bounds.X, e.Bounds.Y, e.Bounds.Width - 1, e.Bounds.Height - 1);
+            }
+        }
+    }
+}
+
+namespace DevExpress.Utils.Paint
+{
+    /// <summary>Drawing helpers.</summary>
+    public class XPaint
+    {
+        private static XPaint mGraphics = new XPaint();
+
+        /// <summary>Gets the painter in use.</summary>
+        public static XPaint Graphics { get { return mGraphics; } }
+
+        /// <summary>Draws a dotted focus frame just inside the rectangle.</summary>
+        public virtual void DrawFocusRectangle(System.Drawing.Graphics g, Rectangle r, Color foreColor, Color backColor)
+        {
+            ControlPaint.DrawFocusRectangle(g, r, foreColor, backColor);
+        }
+
+        /// <summary>Fills a polygon.</summary>
+        public virtual void FillPolygon(System.Drawing.Graphics g, Brush brush, Point[] points)
+        {
+            g.FillPolygon(brush, points);
+        }
+    }
+}
+
+namespace DevExpress.Utils.Menu
+{
+    /// <summary>An item of an editor's menu.</summary>
+    public class DXMenuItem
+    {
+        private bool mEnabled = true;
+        private EventHandler mClick;
+
+        internal DXMenuItem(string caption, EventHandler click)
+        {
+            Caption = caption;
+            mClick = click;
+        }
+
+        /// <summary>Gets or sets the caption.</summary>
+        public string Caption { get; set; }
+
+        /// <summary>Gets or sets whether the item can be chosen.</summary>
+        public bool Enabled { get { return mEnabled; } set { mEnabled = value; } }
+
+        internal void PerformClick()
+        {
+            if (mEnabled && mClick != null) mClick(this, EventArgs.Empty);
+        }
+    }
+
+    /// <summary>A menu item holding other items.</summary>
+    public class DXSubMenuItem : DXMenuItem
+    {
+        private List<DXMenuItem> mItems = new List<DXMenuItem>();
+
+        internal DXSubMenuItem(string caption) : base(caption, null)
+        {
+        }
+
+        /// <summary>Gets the items.</summary>
+        public List<DXMenuItem> Items { get { return mItems; } }
+
+        /// <summary>Shows the items as a context menu at a point of the control.</summary>
+        internal void Show(Control control, Point location)
+        {
+            ContextMenuStrip strip = new ContextMenuStrip();
+            foreach (DXMenuItem item in mItems)
+            {
+                DXMenuItem menuItem = item;
+                ToolStripMenuItem stripItem = new ToolStripMenuItem(item.Caption);
+                stripItem.Enabled = item.Enabled;
+                stripItem.Click += delegate { menuItem.PerformClick(); };
+                strip.Items.Add(stripItem);
+            }
+            strip.Closed += delegate { control.BeginInvoke(new MethodInvoker(strip.Dispose)); };
+            strip.Show(control, location);
+        }
+    }
+}
+
+namespace DevExpress.Utils.Win
+{
+    /// <summary>The borderless window a tooltip controller shows its hint in.</summary>
+    internal class HintWindow : Form
+    {
+        private string mText = string.Empty;
+
+        public HintWindow()
+        {
+            FormBorderStyle = FormBorderStyle.None;
+            ShowInTaskbar = false;
+            StartPosition = FormStartPosition.Manual;
+            TopMost = true;
+        }
+
+        protected override bool ShowWithoutActivation { get { return true; } }
+
+        /// <summary>Shows the text at the screen location; nothing happens when it is already shown there.</summary>
+        public void ShowHint(string text, Point location, AppearanceObject appearance)
+        {
+            if (Visible && text == mText && Location == location) return;
+            mText = text;
+            BackColor = appearance.BackColor;
+            ForeColor = appearance.ForeColor;
+            Font = appearance.Font;
+            Size size = TextRenderer.MeasureText(text, Font);
+            Bounds = new Rectangle(location, new Size(size.Width + 8, size.Height + 6));
+            if (!Visible) Show();
+            Invalidate();
+        }
+
+        protected override void OnPaint(PaintEventArgs e)
+        {
+            base.OnPaint(e);
+            TextRenderer.DrawText(e.Graphics, mText, Font, new Point(4, 3), ForeColor);
+            ControlPaint.DrawBorder(e.Graphics, ClientRectangle, SystemColors.WindowFrame, ButtonBorderStyle.Solid);
+        }
+    }
+}
+
+namespace DevExpress.Skins
+{
+    /// <summary>The colors the plain painters use.</summary>
+    internal static class SkinColors
+    {
+        public static readonly Color Header = SystemColors.Control;
+        public static readonly Color HeaderHot = ControlPaint.Light(SystemColors.Control);
+        public static readonly Color HeaderPressed = SystemColors.ControlDark;
+        public static readonly Color Border = SystemColors.ControlDark;
+    }
+}

@@ -1,0 +1,327 @@
+// Stand-in for the third-party UI library (DevExpress.XtraEditors and its .ViewInfo and .Drawing
+// helpers): written from its callers in this repository, built on System.Windows.Forms.
+using System;
+using System.Collections.Generic;
+using System.Drawing;
+using System.Windows.Forms;
+using DevExpress.LookAndFeel;
+using DevExpress.Utils;
+using DevExpress.Utils.Menu;
+using DevExpress.XtraEditors.Controls;
+using DevExpress.XtraEditors.Drawing;
+using DevExpress.XtraEditors.Repository;
+using DevExpress.XtraEditors.ViewInfo;
+
+namespace DevExpress.XtraEditors
+{
+    /// <summary>
+    /// Base of the editors: a text box that edits a value. EditValue and the text follow each
+    /// other, and EditValueChanged is raised whenever the value changes.
+    /// </summary>
+    public class BaseEdit : TextBox
+    {
+        private object mEditValue;
+        private bool mSettingText;
+
+        internal BaseEdit(RepositoryItem properties)
+        {
+            Properties = properties;
+        }
+
+        /// <summary>Raised when the value changes, by typing or by code.</summary>
+        public event EventHandler EditValueChanged;
+
+        internal RepositoryItem Properties { get; private set; }
+
+        /// <summary>Gets or sets the edited value; the text shows it in the edit format.</summary>
+        public object EditValue
+        {
+            get { return mEditValue; }
+            set
+            {
+                if (object.Equals(mEditValue, value)) return;
+                mEditValue = value;
+                mSettingText = true;
+                try
+                {
+                    Text = EditorViewInfo.GetEditText(Properties, value);
+                }
+                finally
+                {
+                    mSettingText = false;
+                }
+                OnEditValueChanged();
+            }
+        }
+
+        /// <summary>Feeds a key press to the editor as if it was typed.</summary>
+        public virtual void SendKey(KeyPressEventArgs e)
+        {
+            OnKeyPress(e);
+            if (e.Handled || ReadOnly) return;
+            if (e.KeyChar == '\b')
+            {
+                if (SelectionLength == 0 && SelectionStart > 0) Select(SelectionStart - 1, 1);
+                SelectedText = string.Empty;
+            }
+            else if (!char.IsControl(e.KeyChar)) SelectedText = e.KeyChar.ToString();
+        }
+
+        protected override void OnKeyPress(KeyPressEventArgs e)
+        {
+            base.OnKeyPress(e);
+            if (!e.Handled) OnEditorKeyPress(e);
+        }
+
+        /// <summary>Checks a typed key; setting Handled refuses it.</summary>
+        protected virtual void OnEditorKeyPress(KeyPressEventArgs e)
+        {
+        }
+
+        protected override void OnTextChanged(EventArgs e)
+        {
+            base.OnTextChanged(e);
+            if (!mSettingText)
+            {
+                mEditValue = Text;
+                OnEditValueChanged();
+            }
+        }
+
+        private void OnEditValueChanged()
+        {
+            if (EditValueChanged != null) EditValueChanged(this, EventArgs.Empty);
+        }
+    }
+
+    /// <summary>A text editor with its own context menu of edit commands.</summary>
+    public class TextEdit : BaseEdit
+    {
+        private const int WM_CONTEXTMENU = 0x007B;
+        private DXSubMenuItem mMenu;
+        private BorderStyles mBorderStyle = BorderStyles.Default;
+
+        /// <summary>Creates a text editor.</summary>
+        public TextEdit() : this(new RepositoryItemTextEdit())
+        {
+        }
+
+        internal TextEdit(RepositoryItemTextEdit properties) : base(properties)
+        {
+        }
+
+        /// <summary>Gets the settings of the editor.</summary>
+        public new RepositoryItemTextEdit Properties { get { return (RepositoryItemTextEdit)base.Properties; } }
+
+        /// <summary>Gets or sets the border style.</summary>
+        public new BorderStyles BorderStyle
+        {
+            get { return mBorderStyle; }
+            set
+            {
+                mBorderStyle = value;
+                base.BorderStyle = BorderPainter.GetBorderStyle(value);
+            }
+        }
+
+        /// <summary>Gets the context menu, built when it is about to be shown.</summary>
+        protected DXSubMenuItem Menu { get { return mMenu; } }
+
+        /// <summary>Enables the menu items that can act on the current text and selection.</summary>
+        protected virtual void UpdateMenu()
+        {
+            bool hasSelection = SelectionLength > 0;
+            mMenu.Items[0].Enabled = hasSelection && !ReadOnly;
+            mMenu.Items[1].Enabled = hasSelection;
+            mMenu.Items[2].Enabled = !ReadOnly && Clipboard.ContainsText();
+            mMenu.Items[3].Enabled = hasSelection && !ReadOnly;
+            mMenu.Items[4].Enabled = TextLength > 0 && SelectionLength < TextLength;
+        }
+
+        protected override void WndProc(ref Message m)
+        {
+            if (m.Msg == WM_CONTEXTMENU && ContextMenuStrip == null)
+            {
+                mMenu = new DXSubMenuItem(string.Empty);
+                Localizer localizer = Localizer.Active;
+                mMenu.Items.Add(new DXMenuItem(localizer.GetLocalizedString(StringId.TextEditMenuCut), delegate { Cut(); }));
+                mMenu.Items.Add(new DXMenuItem(localizer.GetLocalizedString(StringId.TextEditMenuCopy), delegate { Copy(); }));
+                mMenu.Items.Add(new DXMenuItem(localizer.GetLocalizedString(StringId.TextEditMenuPaste), delegate { Paste(); }));
+                mMenu.Items.Add(new DXMenuItem(localizer.GetLocalizedString(StringId.TextEditMenuDelete), delegate { SelectedText = string.Empty; }));
+                mMenu.Items.Add(new DXMenuItem(localizer.GetLocalizedString(StringId.TextEditMenuSelectAll), delegate { SelectAll(); }));
+                UpdateMenu();
+                mMenu.Show(this, PointToClient(Control.MousePosition));
+                return;
+            }
+            base.WndProc(ref m);
+        }
+    }
+
+    /// <summary>A text editor whose value is chosen from a drop-down list.</summary>
+    public class ComboBoxEdit : TextEdit
+    {
+        private ToolStripDropDown mPopup;
+        private bool mChosen;
+        private object mChosenValue;
+
+        /// <summary>Creates a drop-down list editor.</summary>
+        public ComboBoxEdit() : base(new RepositoryItemComboBox())
+        {
+        }
+
+        /// <summary>Raised when the list closes; the value is taken when AcceptValue stays true.</summary>
+        public event CloseUpEventHandler CloseUp;
+
+        internal new RepositoryItemComboBox Properties { get { return (RepositoryItemComboBox)base.Properties; } }
+
+        /// <summary>Opens the list of items under the editor.</summary>
+        public void ShowPopup()
+        {
+            if (mPopup != null) return;
+            List<object> items = new List<object>(Properties.Items);
+            if (Properties.Sorted)
+            {
+                items.Sort(delegate(object x, object y) { return string.Compare(Convert.ToString(x), Convert.ToString(y), StringComparison.CurrentCulture); });
+            }
+            mPopup = new ToolStripDropDown();
+            mChosen = false;
+            foreach (object item in items)
+            {
+                object value = item;
+                ToolStripMenuItem menuItem = new ToolStripMenuItem(Convert.ToString(item));
+                menuItem.Checked = object.Equals(item, EditValue);
+                menuItem.Click += delegate { mChosen = true; mChosenValue = value; };
+                mPopup.Items.Add(menuItem);
+            }
+            mPopup.Closed += new ToolStripDropDownClosedEventHandler(Popup_Closed);
+            mPopup.Show(this, new Point(0, Height));
+        }
+
+        /// <summary>Closes the list without taking a value.</summary>
+        public void CancelPopup()
+        {
+            if (mPopup != null)
+            {
+                mChosen = false;
+                mPopup.Close();
+            }
+        }
+
+        protected override void OnEditorKeyPress(KeyPressEventArgs e)
+        {
+            e.Handled = Properties.TextEditStyle == TextEditStyles.DisableTextEditor;
+            base.OnEditorKeyPress(e);
+        }
+
+        protected override void OnKeyDown(KeyEventArgs e)
+        {
+            base.OnKeyDown(e);
+            if (e.KeyCode == Keys.Delete && Properties.TextEditStyle == TextEditStyles.DisableTextEditor) e.Handled = true;
+        }
+
+        protected override void OnMouseDown(MouseEventArgs e)
+        {
+            base.OnMouseDown(e);
+            if (e.Button == MouseButtons.Left && Properties.ShowDropDown == DevExpress.XtraEditors.Controls.ShowDropDown.SingleClick) ShowPopup();
+        }
+
+        protected override void OnDoubleClick(EventArgs e)
+        {
+            base.OnDoubleClick(e);
+            ShowPopup();
+        }
+
+        private void Popup_Closed(object sender, ToolStripDropDownClosedEventArgs e)
+        {
+            ToolStripDropDown popup = mPopup;
+            mPopup = null;
+            CloseUpEventArgs args = new CloseUpEventArgs(mChosen ? mChosenValue : EditValue, mChosen);
+            if (CloseUp != null) CloseUp(this, args);
+            if (args.AcceptValue) EditValue = args.Value;
+            BeginInvoke(new MethodInvoker(popup.Dispose));
+        }
+    }
+
+    /// <summary>A horizontal scroll bar.</summary>
+    public class HScrollBar : System.Windows.Forms.HScrollBar
+    {
+    }
+
+    /// <summary>A push button with an image, border style and paint style.</summary>
+    public class SimpleButton : Button
+    {
+        private BorderStyles mButtonStyle = BorderStyles.Default;
+        private HorzAlignment mImageAlignment = HorzAlignment.Default;
+        private UserLookAndFeel mLookAndFeel = new UserLookAndFeel();
+
+        /// <summary>Gets or sets the border style; UltraFlat paints the button flat.</summary>
+        public BorderStyles ButtonStyle
+        {
+            get { return mButtonStyle; }
+            set
+            {
+                mButtonStyle = value;
+                FlatStyle = BorderPainter.GetFlatStyle(value);
+            }
+        }
+
+        /// <summary>Gets or sets the horizontal alignment of the image.</summary>
+        public HorzAlignment ImageAlignment
+        {
+            get { return mImageAlignment; }
+            set
+            {
+                mImageAlignment = value;
+                ImageAlign = value == HorzAlignment.Center ? ContentAlignment.MiddleCenter : ContentAlignment.MiddleLeft;
+            }
+        }
+
+        /// <summary>Gets the paint style.</summary>
+        public UserLookAndFeel LookAndFeel { get { return mLookAndFeel; } }
+    }
+}
+
+namespace DevExpress.XtraEditors.ViewInfo
+{
+    /// <summary>The texts an editor shows for a value.</summary>
+    internal static class EditorViewInfo
+    {
+        /// <summary>Text of a value when no editor is open: the display format of a text item.</summary>
+        public static string GetDisplayText(RepositoryItem item, object value)
+        {
+            RepositoryItemTextEdit textItem = item as RepositoryItemTextEdit;
+            if (textItem != null) return textItem.DisplayFormat.GetDisplayText(value);
+            return value == null ? string.Empty : value.ToString();
+        }
+
+        /// <summary>Text of a value while it is edited: the edit format of a text item.</summary>
+        public static string GetEditText(RepositoryItem item, object value)
+        {
+            RepositoryItemTextEdit textItem = item as RepositoryItemTextEdit;
+            if (textItem != null) return textItem.EditFormat.GetDisplayText(value);
+            return value == null ? string.Empty : value.ToString();
+        }
+    }
+}
+
+namespace DevExpress.XtraEditors.Drawing
+{
+    /// <summary>Maps the library's border styles to those of the framework controls.</summary>
+    internal static class BorderPainter
+    {
+        public static BorderStyle GetBorderStyle(BorderStyles style)
+        {
+            switch (style)
+            {
+                case BorderStyles.NoBorder: return BorderStyle.None;
+                case BorderStyles.UltraFlat: return BorderStyle.FixedSingle;
+                default: return BorderStyle.Fixed3D;
+            }
+        }
+
+        public static FlatStyle GetFlatStyle(BorderStyles style)
+        {
+            return style == BorderStyles.UltraFlat ? FlatStyle.Flat : FlatStyle.Standard;
+        }
+    }
+}

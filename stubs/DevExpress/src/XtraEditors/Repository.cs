@@ -1,0 +1,126 @@
+// Stand-in for the third-party UI library (DevExpress.XtraEditors.Repository): written from its
+// callers in this repository, built on System.Windows.Forms.
+using System;
+using System.Collections.Generic;
+using DevExpress.Utils;
+using DevExpress.XtraEditors.Controls;
+
+namespace DevExpress.XtraEditors.Repository
+{
+    /// <summary>The settings of an editor, from which in-place editors are made.</summary>
+    public abstract class RepositoryItem
+    {
+        /// <summary>Creates an editor that these settings are applied to.</summary>
+        public abstract BaseEdit CreateEditor();
+
+        /// <summary>Copies the settings of another item.</summary>
+        public virtual void Assign(RepositoryItem item)
+        {
+        }
+    }
+
+    /// <summary>Mask settings of a text editor.</summary>
+    public class MaskProperties
+    {
+        private bool mShowPlaceHolders = true;
+        private bool mSaveLiteral = true;
+
+        /// <summary>Gets or sets whether placeholders are shown for missing characters.</summary>
+        public bool ShowPlaceHolders { get { return mShowPlaceHolders; } set { mShowPlaceHolders = value; } }
+
+        /// <summary>Gets or sets whether literals are kept in the value.</summary>
+        public bool SaveLiteral { get { return mSaveLiteral; } set { mSaveLiteral = value; } }
+
+        internal void Assign(MaskProperties mask)
+        {
+            mShowPlaceHolders = mask.ShowPlaceHolders;
+            mSaveLiteral = mask.SaveLiteral;
+        }
+    }
+
+    /// <summary>Settings of a text editor: display and edit formats and mask.</summary>
+    public class RepositoryItemTextEdit : RepositoryItem
+    {
+        private FormatInfo mDisplayFormat = new FormatInfo();
+        private FormatInfo mEditFormat = new FormatInfo();
+        private MaskProperties mMask = new MaskProperties();
+
+        /// <summary>Gets the format of the value shown when not editing.</summary>
+        public FormatInfo DisplayFormat { get { return mDisplayFormat; } }
+
+        /// <summary>Gets the format of the value while editing.</summary>
+        public FormatInfo EditFormat { get { return mEditFormat; } }
+
+        /// <summary>Gets the mask settings.</summary>
+        public MaskProperties Mask { get { return mMask; } }
+
+        /// <summary>Creates a text editor.</summary>
+        public override BaseEdit CreateEditor()
+        {
+            return new TextEdit();
+        }
+
+        /// <summary>Copies the formats and mask of another text item.</summary>
+        public override void Assign(RepositoryItem item)
+        {
+            base.Assign(item);
+            RepositoryItemTextEdit source = item as RepositoryItemTextEdit;
+            if (source != null)
+            {
+                mDisplayFormat.Assign(source.DisplayFormat);
+                mEditFormat.Assign(source.EditFormat);
+                mMask.Assign(source.Mask);
+            }
+        }
+    }
+
+    /// <summary>Settings of a drop-down list editor.</summary>
+    public class RepositoryItemComboBox : RepositoryItemTextEdit
+    {
+        private List<object> mItems = new List<object>();
+        private DefaultBoolean mAllowNullInput = DefaultBoolean.Default;
+        private TextEditStyles mTextEditStyle = TextEditStyles.Standard;
+        private ShowDropDown mShowDropDown = DevExpress.XtraEditors.Controls.ShowDropDown.DoubleClick;
+
+        /// <summary>Gets the items of the list.</summary>
+        public List<object> Items { get { return mItems; } }
+
+        /// <summary>Gets or sets whether the value may be cleared (Ctrl+Delete).</summary>
+        public DefaultBoolean AllowNullInput { get { return mAllowNullInput; } set { mAllowNullInput = value; } }
+
+        /// <summary>Gets or sets whether the list is shown sorted.</summary>
+        public bool Sorted { get; set; }
+
+        /// <summary>Gets or sets whether text can be typed.</summary>
+        public TextEditStyles TextEditStyle { get { return mTextEditStyle; } set { mTextEditStyle = value; } }
+
+        /// <summary>Gets or sets whether the item under the mouse is highlighted.</summary>
+        public bool HotTrackItems { get; set; }
+
+        /// <summary>Gets or sets which click opens the list.</summary>
+        public ShowDropDown ShowDropDown { get { return mShowDropDown; } set { mShowDropDown = value; } }
+
+        /// <summary>Creates a drop-down list editor.</summary>
+        public override BaseEdit CreateEditor()
+        {
+            return new ComboBoxEdit();
+        }
+
+        /// <summary>Copies the items and list settings of another combo item.</summary>
+        public override void Assign(RepositoryItem item)
+        {
+            base.Assign(item);
+            RepositoryItemComboBox source = item as RepositoryItemComboBox;
+            if (source != null)
+            {
+                mItems.Clear();
+                mItems.AddRange(source.Items);
+                mAllowNullInput = source.AllowNullInput;
+                Sorted = source.Sorted;
+                mTextEditStyle = source.TextEditStyle;
+                HotTrackItems = source.HotTrackItems;
+                mShowDropDown = source.ShowDropDown;
+            }
+        }
+    }
+}

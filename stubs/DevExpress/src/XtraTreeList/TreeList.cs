@@ -1,0 +1,807 @@
+// Stand-in for the third-party UI library (DevExpress.XtraTreeList.TreeList): written from its
+// callers in this repository, built on System.Windows.Forms.
+using System;
+using System.Collections.Generic;
+using System.ComponentModel;
+using System.Drawing;
+using System.Windows.Forms;
+using DevExpress.Utils.Drawing;
+using DevExpress.XtraEditors;
+using DevExpress.XtraEditors.Repository;
+using DevExpress.XtraEditors.ViewInfo;
+using DevExpress.XtraTreeList.Columns;
+using DevExpress.XtraTreeList.Drawing;
+using DevExpress.XtraTreeList.Handler;
+using DevExpress.XtraTreeList.Nodes;
+using DevExpress.XtraTreeList.ViewInfo;
+
+namespace DevExpress.XtraTreeList
+{
+    /// <summary>
+    /// A tree list: columns and a tree of nodes holding a value per column, shown as rows of
+    /// cells under column headers. It keeps the focused node and column, expands and collapses
+    /// nodes, sorts them by the sorted columns, edits the focused cell in an editor made from the
+    /// column's repository item, and raises its events as these change.
+    /// </summary>
+    public class TreeList : Control
+    {
+        #region Fields
+
+        private VisibleColumnsList mVisibleColumns = new VisibleColumnsList();
+        private TreeListViewInfo mViewInfo;
+        private bool mViewInfoReady;
+        private TreeListHandler mHandler;
+        private TreeListOptionsBehavior mOptionsBehavior = new TreeListOptionsBehavior();
+        private TreeListOptionsSelection mOptionsSelection = new TreeListOptionsSelection();
+        private TreeListOptionsView mOptionsView = new TreeListOptionsView();
+        private TreeListOptionsMenu mOptionsMenu = new TreeListOptionsMenu();
+        private ScrollVisibility mHorzScrollVisibility = ScrollVisibility.Auto;
+        private LineStyle mTreeLineStyle = LineStyle.None;
+        private ShowButtonModeEnum mShowButtonMode = ShowButtonModeEnum.Default;
+        private VScrollBar mVScrollBar = new VScrollBar();
+        private RepositoryItemTextEdit mDefaultEdit = new RepositoryItemTextEdit();
+        private int mRowHeight = -1;
+        private int mColumnPanelRowHeight = -1;
+        private int mLeftCoord;
+        private int mTopVisibleIndex;
+        private int mNextNodeId;
+        private int mLockUpdate;
+        private int mLockSort;
+        private bool mSortNeeded;
+        private TreeListNode mFocusedNode;
+        private TreeListColumn mFocusedColumn;
+        private TreeListColumn mHotColumn;
+        private TreeListColumn mPressedColumn;
+        private TreeListNode mEditNode;
+        private TreeListColumn mEditColumn;
+
+        #endregion
+
+        #region Events
+
+        /// <summary>Raised to paint a node's expand button.</summary>
+        public event CustomDrawNodeButtonEventHandler CustomDrawNodeButton;
+        /// <summary>Raised to paint a cell.</summary>
+        public event CustomDrawNodeCellEventHandler CustomDrawNodeCell;
+        /// <summary>Raised to paint a column header.</summary>
+        public event CustomDrawColumnHeaderEventHandler CustomDrawColumnHeader;
+        /// <summary>Raised while a column is dragged over a drop position.</summary>
+        public event DragObjectOverEventHandler DragObjectOver;
+        /// <summary>Raised to choose the editor settings of a cell.</summary>
+        public event GetCustomNodeCellEditEventHandler CustomNodeCellEdit;
+        /// <summary>Raised to compare two nodes by a column while sorting.</summary>
+        public event CompareNodeValuesEventHandler CompareNodeValues;
+        /// <summary>Raised before an editor opens; it can be cancelled.</summary>
+        public event CancelEventHandler ShowingEditor;
+        /// <summary>Raised after an editor opened.</summary>
+        public event EventHandler ShownEditor;
+        /// <summary>Raised after an editor closed.</summary>
+        public event EventHandler HiddenEditor;
+        /// <summary>Raised on a key press in the editor.</summary>
+        public event KeyEventHandler EditorKeyDown;
+        /// <summary>Raised when another column is focused.</summary>
+        public event FocusedColumnChangedEventHandler FocusedColumnChanged;
+        /// <summary>Raised when another node is focused.</summary>
+        public event FocusedNodeChangedEventHandler FocusedNodeChanged;
+        /// <summary>Raised before a node expands; it can be refused.</summary>
+        public event BeforeExpandEventHandler BeforeExpand;
+        /// <summary>Raised after a node expanded.</summary>
+        public event NodeEventHandler AfterExpand;
+        /// <summary>Raised before a node collapses; it can be refused.</summary>
+        public event BeforeCollapseEventHandler BeforeCollapse;
+        /// <summary>Raised when the horizontal scroll position changes.</summary>
+        public event EventHandler LeftCoordChanged;
+
+        #endregion
+
+        #region Constructor
+
+        /// <summary>Creates an empty tree list.</summary>
+        public TreeList()
+        {
+            SetStyle(ControlStyles.AllPaintingInWmPaint | ControlStyles.OptimizedDoubleBuffer | ControlStyles.ResizeRedraw |
+                ControlStyles.UserPaint | ControlStyles.Selectable, true);
+            Appearance = new TreeListAppearanceCollection(delegate { LayoutChanged(); });
+            Columns = CreateColumns();
+            Nodes = new TreeListNodes(this, null);
+            mViewInfo = new TreeListViewInfo(this);
+            mVScrollBar.Dock = DockStyle.Right;
+            mVScrollBar.Visible = false;
+            mVScrollBar.ValueChanged += delegate { TopVisibleIndex = mVScrollBar.Value; };
+            Controls.Add(mVScrollBar);
+        }
+
+        #endregion
+
+        #region Properties
+
+        /// <summary>Gets the appearances of rows, headers and the focused row.</summary>
+        public TreeListAppearanceCollection Appearance { get; private set; }
+
+        /// <summary>Gets how the tree list behaves.</summary>
+        public TreeListOptionsBehavior OptionsBehavior { get { return mOptionsBehavior; } }
+
+        /// <summary>Gets how nodes and cells are selected.</summary>
+        public TreeListOptionsSelection OptionsSelection { get { return mOptionsSelection; } }
+
+        /// <summary>Gets what the tree list shows.</summary>
+        public TreeListOptionsView OptionsView { get { return mOptionsView; } }
+
+        /// <summary>Gets which menus the tree list shows.</summary>
+        public TreeListOptionsMenu OptionsMenu { get { return mOptionsMenu; } }
+
+        /// <summary>Gets or sets the row height; by default it fits the row font.</summary>
+        public int RowHeight { get { return mRowHeight > 0 ? mRowHeight : Appearance.Row.Font.Height + 4; } set { mRowHeight = value; LayoutChanged(); } }
+
+        /// <summary>Gets or sets the header panel height; 0 or less fits it to the header font.</summary>
+        public int ColumnPanelRowHeight { get { return mColumnPanelRowHeight; } set { mColumnPanelRowHeight = value; LayoutChanged(); } }
+
+        /// <summary>Gets the current layout.</summary>
+        public TreeListViewInfo ViewInfo
+        {
+            get
+            {
+                if (!mViewInfoReady)
+                {
+                    mViewInfoReady = true;
+                    if (mSortNeeded && mLockSort == 0) Sort();
+                    mViewInfo.Calc();
+                }
+                return mViewInfo;
+            }
+        }
+
+        /// <summary>Gets the root nodes.</summary>
+        public TreeListNodes Nodes { get; private set; }
+
+        /// <summary>Gets all columns.</summary>
+        public TreeListColumnCollection Columns { get; private set; }
+
+        /// <summary>Gets the visible columns in their visible order.</summary>
+        public VisibleColumnsList VisibleColumns { get { return mVisibleColumns; } }
+
+        /// <summary>Gets or sets the horizontal scroll position in pixels, kept within the columns' width.</summary>
+        public int LeftCoord
+        {
+            get { return mLeftCoord; }
+            set
+            {
+                int total = 0;
+                foreach (TreeListColumn column in mVisibleColumns) total += column.Width;
+                int coord = Math.Max(0, Math.Min(value, total - ClientWidth));
+                if (coord != mLeftCoord)
+                {
+                    CloseEditor();
+                    mLeftCoord = coord;
+                    LayoutChanged();
+                    if (LeftCoordChanged != null) LeftCoordChanged(this, EventArgs.Empty);
+                }
+            }
+        }
+
+        /// <summary>Gets the width of the client area left of the vertical scroll bar.</summary>
+        public int ClientWidth { get { return ClientSize.Width - (mVScrollBar.Visible ? mVScrollBar.Width : 0); } }
+
+        /// <summary>Gets or sets when the horizontal scroll bar is shown.</summary>
+        public ScrollVisibility HorzScrollVisibility { get { return mHorzScrollVisibility; } set { mHorzScrollVisibility = value; } }
+
+        /// <summary>Gets or sets how tree lines are drawn.</summary>
+        public LineStyle TreeLineStyle { get { return mTreeLineStyle; } set { mTreeLineStyle = value; Invalidate(); } }
+
+        /// <summary>Gets or sets which cells show editor buttons.</summary>
+        public ShowButtonModeEnum ShowButtonMode { get { return mShowButtonMode; } set { mShowButtonMode = value; } }
+
+        /// <summary>Gets or sets the focused node; the open editor closes first.</summary>
+        public TreeListNode FocusedNode
+        {
+            get { return mFocusedNode; }
+            set
+            {
+                if (value == mFocusedNode || (value != null && value.TreeList != this)) return;
+                CloseEditor();
+                mFocusedNode = value;
+                MakeNodeVisible(value);
+                Invalidate();
+                if (FocusedNodeChanged != null) FocusedNodeChanged(this, new FocusedNodeChangedEventArgs(value));
+            }
+        }
+
+        /// <summary>Gets or sets the focused column; only a visible column that allows focus can be focused.</summary>
+        public TreeListColumn FocusedColumn
+        {
+            get { return mFocusedColumn; }
+            set
+            {
+                if (value == mFocusedColumn || (value != null && (!value.Visible || value.TreeList != this || !value.OptionsColumn.AllowFocus)))
+                {
+                    return;
+                }
+                CloseEditor();
+                mFocusedColumn = value;
+                Invalidate();
+                if (FocusedColumnChanged != null) FocusedColumnChanged(this, new FocusedColumnChangedEventArgs(value));
+            }
+        }
+
+        /// <summary>Gets the open editor, or null.</summary>
+        public BaseEdit ActiveEditor { get; private set; }
+
+        /// <summary>Gets the mouse handler.</summary>
+        public TreeListHandler Handler
+        {
+            get
+            {
+                if (mHandler == null) mHandler = CreateHandler();
+                return mHandler;
+            }
+        }
+
+        internal int TopVisibleIndex
+        {
+            get { return mTopVisibleIndex; }
+            set
+            {
+                int index = Math.Max(0, Math.Min(value, mViewInfo.VisibleNodes.Count - mViewInfo.RowsFit));
+                if (index != mTopVisibleIndex)
+                {
+                    CloseEditor();
+                    mTopVisibleIndex = index;
+                    LayoutChanged();
+                }
+            }
+        }
+
+        #endregion
+
+        #region Nodes
+
+        /// <summary>Creates a node under the parent (or at the root), fills it from an object[] in column order, and returns it.</summary>
+        public TreeListNode AppendNode(object nodeData, TreeListNode parentNode)
+        {
+            if (parentNode != null && parentNode.TreeList != this)
+            {
+                throw new InvalidOperationException("The parent node does not belong to this tree list.");
+            }
+            TreeListNodes owner = parentNode == null ? Nodes : parentNode.Nodes;
+            TreeListNode node = CreateNode(mNextNodeId++, owner);
+            owner.Add(node);
+            object[] values = nodeData as object[];
+            int i = 0;
+            foreach (TreeListColumn column in Columns)
+            {
+                if (values == null || i >= values.Length) break;
+                node[column] = values[i++];
+            }
+            NodesChanged();
+            return node;
+        }
+
+        /// <summary>Removes a node with its children.</summary>
+        public void DeleteNode(TreeListNode node)
+        {
+            if (node != null && node.TreeList == this)
+            {
+                node.Owner.Remove(node);
+                NodesChanged();
+            }
+        }
+
+        /// <summary>Moves a node with its children under another node, or to the root when it is null.</summary>
+        public void MoveNode(TreeListNode sourceNode, TreeListNode destinationNode)
+        {
+            if (sourceNode == null || sourceNode.TreeList != this || (destinationNode != null && destinationNode.TreeList != this)) return;
+            for (TreeListNode parent = destinationNode; parent != null; parent = parent.ParentNode) if (parent == sourceNode) return;
+            sourceNode.Owner.Remove(sourceNode);
+            (destinationNode == null ? Nodes : destinationNode.Nodes).Add(sourceNode);
+            NodesChanged();
+        }
+
+        /// <summary>Clears the sort order of all columns.</summary>
+        public void ClearSorting()
+        {
+            foreach (TreeListColumn column in Columns) column.SortOrder = SortOrder.None;
+        }
+
+        /// <summary>Holds repaints until EndUpdate.</summary>
+        public void BeginUpdate()
+        {
+            mLockUpdate++;
+        }
+
+        /// <summary>Ends a BeginUpdate; the last one repaints.</summary>
+        public void EndUpdate()
+        {
+            if (mLockUpdate > 0 && --mLockUpdate == 0) LayoutChanged();
+        }
+
+        /// <summary>Holds sorting until EndSort.</summary>
+        public void BeginSort()
+        {
+            mLockSort++;
+        }
+
+        /// <summary>Ends a BeginSort; the last one sorts.</summary>
+        public void EndSort()
+        {
+            if (mLockSort > 0 && --mLockSort == 0) SortChanged();
+        }
+
+        #endregion
+
+        #region Layout and hit testing
+
+        /// <summary>Returns what is at the client point.</summary>
+        public TreeListHitInfo CalcHitInfo(Point pt)
+        {
+            return ViewInfo.CalcHitTest(pt);
+        }
+
+        /// <summary>Returns the visible column at the visible index, or null.</summary>
+        public TreeListColumn GetColumnByVisibleIndex(int visibleIndex)
+        {
+            return visibleIndex >= 0 && visibleIndex < mVisibleColumns.Count ? mVisibleColumns[visibleIndex] : null;
+        }
+
+        /// <summary>Repaints a cell.</summary>
+        public void InvalidateCell(TreeListNode node, TreeListColumn column)
+        {
+            RowInfo row = node == null || column == null ? null : ViewInfo.RowsInfo[node];
+            CellInfo cell = row == null ? null : row[column];
+            if (cell != null) Invalidate(cell.Bounds);
+        }
+
+        /// <summary>Repaints a node's row.</summary>
+        public void InvalidateNode(TreeListNode node)
+        {
+            RowInfo row = node == null ? null : ViewInfo.RowsInfo[node];
+            if (row != null) Invalidate(row.Bounds);
+        }
+
+        /// <summary>Repaints all rows.</summary>
+        public void InvalidateNodes()
+        {
+            Invalidate(ViewInfo.ViewRects.Rows);
+        }
+
+        /// <summary>Repaints the column headers.</summary>
+        public void InvalidateColumnPanel()
+        {
+            mViewInfoReady = false;
+            Invalidate(ViewInfo.ViewRects.ColumnPanel);
+        }
+
+        internal void LayoutChanged()
+        {
+            mViewInfoReady = false;
+            if (mLockUpdate == 0) Invalidate();
+        }
+
+        internal void NodesChanged()
+        {
+            mSortNeeded = true;
+            if (mFocusedNode != null && mFocusedNode.TreeList != this) FocusedNode = null;
+            if (mEditNode != null && mEditNode.TreeList != this) HideEditor(false);
+            LayoutChanged();
+        }
+
+        internal void NodeValueChanged(TreeListNode node)
+        {
+            // A value of a sorted column moves the node at the next layout; any other value
+            // repaints its row as last laid out.
+            mSortNeeded = true;
+            foreach (TreeListColumn column in Columns)
+            {
+                if (column.SortOrder != SortOrder.None)
+                {
+                    LayoutChanged();
+                    return;
+                }
+            }
+            RowInfo row = mViewInfo.RowsInfo[node];
+            if (row != null && mLockUpdate == 0) Invalidate(row.Bounds);
+        }
+
+        internal void SortChanged()
+        {
+            mSortNeeded = true;
+            LayoutChanged();
+        }
+
+        internal void ChangeExpanded(TreeListNode node, bool expand)
+        {
+            if (node.ExpandedCore == expand) return;
+            if (expand)
+            {
+                BeforeExpandEventArgs e = new BeforeExpandEventArgs(node);
+                if (BeforeExpand != null) BeforeExpand(this, e);
+                if (!e.CanExpand) return;
+                node.ExpandedCore = true;
+                LayoutChanged();
+                if (AfterExpand != null) AfterExpand(this, new NodeEventArgs(node));
+                return;
+            }
+            BeforeCollapseEventArgs c = new BeforeCollapseEventArgs(node);
+            if (BeforeCollapse != null) BeforeCollapse(this, c);
+            if (c.CanCollapse)
+            {
+                node.ExpandedCore = false;
+                for (TreeListNode parent = mFocusedNode == null ? null : mFocusedNode.ParentNode; parent != null; parent = parent.ParentNode)
+                {
+                    if (parent == node)
+                    {
+                        FocusedNode = node;
+                        break;
+                    }
+                }
+                LayoutChanged();
+            }
+        }
+
+        internal void SetColumnVisibleIndex(TreeListColumn column, int index)
+        {
+            int oldIndex = mVisibleColumns.IndexOf(column);
+            if (index == oldIndex || (index < 0 && oldIndex < 0)) return;
+            if (column == mEditColumn) CloseEditor();
+            mVisibleColumns.Remove(column);
+            if (index >= 0)
+            {
+                mVisibleColumns.Insert(index, column);
+            }
+            else if (column == mFocusedColumn) FocusedColumn = null;
+            LayoutChanged();
+        }
+
+        internal void OnColumnRemoving(TreeListColumn column)
+        {
+            column.SortOrder = SortOrder.None;
+            SetColumnVisibleIndex(column, -1);
+            if (column == mHotColumn || column == mPressedColumn) mHotColumn = mPressedColumn = null;
+        }
+
+        internal ObjectState GetHeaderState(TreeListColumn column)
+        {
+            return column == mPressedColumn ? ObjectState.Pressed : (column == mHotColumn ? ObjectState.Hot : ObjectState.Normal);
+        }
+
+        internal void SetHeaderState(TreeListColumn column, bool pressed)
+        {
+            if (pressed ? column != mPressedColumn : column != mHotColumn)
+            {
+                if (pressed)
+                {
+                    mPressedColumn = column;
+                }
+                else mHotColumn = column;
+                InvalidateColumnPanel();
+            }
+        }
+
+        internal void UpdateVScrollBar(int rowCount, int rowsFit)
+        {
+            mTopVisibleIndex = Math.Max(0, Math.Min(mTopVisibleIndex, rowCount - rowsFit));
+            bool visible = rowCount > rowsFit;
+            mVScrollBar.Visible = visible;
+            if (visible)
+            {
+                mVScrollBar.Maximum = rowCount - 1;
+                mVScrollBar.LargeChange = rowsFit;
+                mVScrollBar.Value = mTopVisibleIndex;
+            }
+        }
+
+        private void MakeNodeVisible(TreeListNode node)
+        {
+            int index = node == null ? -1 : ViewInfo.VisibleNodes.IndexOf(node);
+            if (index >= 0 && index < mTopVisibleIndex)
+            {
+                TopVisibleIndex = index;
+            }
+            else if (index >= mTopVisibleIndex + mViewInfo.RowsFit) TopVisibleIndex = index - mViewInfo.RowsFit + 1;
+        }
+
+        private void Sort()
+        {
+            mSortNeeded = false;
+            List<TreeListColumn> sortColumns = new List<TreeListColumn>();
+            foreach (TreeListColumn column in Columns)
+            {
+                if (column.SortOrder != SortOrder.None) sortColumns.Add(column);
+            }
+            if (sortColumns.Count == 0) return;
+            sortColumns.Sort(delegate(TreeListColumn x, TreeListColumn y) { return x.SortIndex.CompareTo(y.SortIndex); });
+            Nodes.Sort(delegate(TreeListNode node1, TreeListNode node2)
+            {
+                foreach (TreeListColumn column in sortColumns)
+                {
+                    int result;
+                    if (CompareNodeValues != null)
+                    {
+                        CompareNodeValuesEventArgs e = new CompareNodeValuesEventArgs(column, node1, node2);
+                        CompareNodeValues(this, e);
+                        result = e.Result;
+                    }
+                    else result = DevExpress.Data.ValueComparer.Compare(node1[column], node2[column]);
+                    if (result != 0) return column.SortOrder == SortOrder.Descending ? -result : result;
+                }
+                return 0;
+            });
+        }
+
+        #endregion
+
+        #region Editing
+
+        /// <summary>Opens an editor on the focused cell when the tree list is editable and the column allows editing.</summary>
+        public void ShowEditor()
+        {
+            TreeListNode node = mFocusedNode;
+            TreeListColumn column = mFocusedColumn;
+            if (ActiveEditor != null || node == null || column == null || !mOptionsBehavior.Editable || !column.OptionsColumn.AllowEdit) return;
+            MakeNodeVisible(node);
+            RowInfo row = ViewInfo.RowsInfo[node];
+            if (row == null || row[column] == null) return;
+            CancelEventArgs showing = new CancelEventArgs();
+            if (ShowingEditor != null) ShowingEditor(this, showing);
+            if (showing.Cancel) return;
+            RepositoryItem item = GetCellEdit(node, column);
+            BaseEdit editor = item.CreateEditor();
+            editor.Properties.Assign(item);
+            editor.EditValue = node[column];
+            editor.ReadOnly = column.OptionsColumn.ReadOnly;
+            ((TextBox)editor).BorderStyle = System.Windows.Forms.BorderStyle.None;
+            editor.Font = Appearance.Row.Font;
+            editor.Bounds = ViewInfo.RowsInfo[node][column].Bounds;
+            editor.KeyDown += new KeyEventHandler(Editor_KeyDown);
+            editor.Leave += new EventHandler(Editor_Leave);
+            ActiveEditor = editor;
+            mEditNode = node;
+            mEditColumn = column;
+            Controls.Add(editor);
+            editor.Focus();
+            if (mOptionsBehavior.AutoSelectAllInEditor)
+            {
+                editor.SelectAll();
+            }
+            else editor.Select(editor.TextLength, 0);
+            if (ShownEditor != null) ShownEditor(this, EventArgs.Empty);
+        }
+
+        /// <summary>Writes the editor's value to the cell and closes the editor.</summary>
+        public void CloseEditor()
+        {
+            HideEditor(true);
+        }
+
+        internal string GetCellDisplayText(TreeListNode node, TreeListColumn column)
+        {
+            return EditorViewInfo.GetDisplayText(GetCellEdit(node, column), node[column]);
+        }
+
+        private RepositoryItem GetCellEdit(TreeListNode node, TreeListColumn column)
+        {
+            RepositoryItem item = column.ColumnEdit ?? mDefaultEdit;
+            GetCustomNodeCellEditEventArgs e = new GetCustomNodeCellEditEventArgs(node, column, item);
+            if (CustomNodeCellEdit != null) CustomNodeCellEdit(this, e);
+            return e.RepositoryItem ?? item;
+        }
+
+        private void HideEditor(bool post)
+        {
+            BaseEdit editor = ActiveEditor;
+            if (editor == null) return;
+            ActiveEditor = null;
+            if (post && !editor.ReadOnly && mEditNode.TreeList == this) mEditNode[mEditColumn] = editor.EditValue;
+            mEditNode = null;
+            mEditColumn = null;
+            editor.KeyDown -= new KeyEventHandler(Editor_KeyDown);
+            editor.Leave -= new EventHandler(Editor_Leave);
+            bool hadFocus = editor.ContainsFocus;
+            Controls.Remove(editor);
+            if (IsHandleCreated)
+            {
+                BeginInvoke(new MethodInvoker(editor.Dispose));
+            }
+            else editor.Dispose();
+            if (hadFocus) Focus();
+            if (HiddenEditor != null) HiddenEditor(this, EventArgs.Empty);
+        }
+
+        private void Editor_KeyDown(object sender, KeyEventArgs e)
+        {
+            if (EditorKeyDown != null) EditorKeyDown(this, e);
+            if (!e.Handled && e.KeyCode == Keys.Escape)
+            {
+                HideEditor(false);
+                e.Handled = true;
+            }
+        }
+
+        private void Editor_Leave(object sender, EventArgs e)
+        {
+            if (mOptionsBehavior.CloseEditorOnLostFocus) CloseEditor();
+        }
+
+        #endregion
+
+        #region Internal raisers
+
+        internal void RaiseCustomDrawNodeButton(CustomDrawNodeButtonEventArgs e)
+        {
+            if (CustomDrawNodeButton != null) CustomDrawNodeButton(this, e);
+        }
+
+        internal void RaiseCustomDrawNodeCell(CustomDrawNodeCellEventArgs e)
+        {
+            if (CustomDrawNodeCell != null) CustomDrawNodeCell(this, e);
+        }
+
+        internal void RaiseCustomDrawColumnHeader(CustomDrawColumnHeaderEventArgs e)
+        {
+            if (CustomDrawColumnHeader != null) CustomDrawColumnHeader(this, e);
+        }
+
+        internal void RaiseDragObjectOver(DragObjectOverEventArgs e)
+        {
+            if (DragObjectOver != null) DragObjectOver(this, e);
+        }
+
+        #endregion
+
+        #region Overrides
+
+        /// <summary>Creates the column collection.</summary>
+        protected virtual TreeListColumnCollection CreateColumns()
+        {
+            return new TreeListColumnCollection(this);
+        }
+
+        /// <summary>Creates a node for the owner collection.</summary>
+        protected virtual TreeListNode CreateNode(int nodeID, TreeListNodes owner)
+        {
+            return new TreeListNode(nodeID, owner);
+        }
+
+        /// <summary>Creates the mouse handler.</summary>
+        protected virtual TreeListHandler CreateHandler()
+        {
+            return new TreeListHandler(this);
+        }
+
+        /// <summary>Returns the width that fits the column's caption and the texts of its shown nodes.</summary>
+        protected virtual int CalcColumnBestWidth(TreeListColumn column)
+        {
+            int width = TextRenderer.MeasureText(column.Caption, Appearance.HeaderPanel.Font).Width + 12;
+            bool first = mVisibleColumns.Count > 0 && mVisibleColumns[0] == column;
+            foreach (TreeListNode node in ViewInfo.VisibleNodes)
+            {
+                int cellWidth = TextRenderer.MeasureText(GetCellDisplayText(node, column), Appearance.Row.Font).Width + 8;
+                if (first) cellWidth += (node.Level + 1) * TreeListViewInfo.IndentWidth;
+                width = Math.Max(width, cellWidth);
+            }
+            return Math.Max(width, column.MinWidth);
+        }
+
+        protected override void OnPaint(PaintEventArgs e)
+        {
+            TreeListPainter.Paint(this, e.Graphics);
+            base.OnPaint(e);
+        }
+
+        protected override void OnMouseDown(MouseEventArgs e)
+        {
+            if (!ContainsFocus) Focus();
+            Handler.OnMouseDown(e);
+            base.OnMouseDown(e);
+        }
+
+        protected override void OnMouseMove(MouseEventArgs e)
+        {
+            Handler.OnMouseMove(e);
+            base.OnMouseMove(e);
+        }
+
+        protected override void OnMouseUp(MouseEventArgs e)
+        {
+            Handler.OnMouseUp(e);
+            base.OnMouseUp(e);
+        }
+
+        protected override void OnMouseDoubleClick(MouseEventArgs e)
+        {
+            TreeListHitInfo hit = CalcHitInfo(e.Location);
+            if (mOptionsBehavior.AllowExpandOnDblClick && hit.Node != null && hit.Node.HasChildren &&
+                (hit.HitInfoType == HitInfoType.Cell || hit.HitInfoType == HitInfoType.Row))
+            {
+                hit.Node.Expanded = !hit.Node.Expanded;
+            }
+            base.OnMouseDoubleClick(e);
+        }
+
+        protected override void OnMouseEnter(EventArgs e)
+        {
+            Handler.OnMouseEnter(PointToClient(Control.MousePosition));
+            base.OnMouseEnter(e);
+        }
+
+        protected override void OnMouseLeave(EventArgs e)
+        {
+            Handler.OnMouseLeave();
+            base.OnMouseLeave(e);
+        }
+
+        protected override void OnMouseWheel(MouseEventArgs e)
+        {
+            base.OnMouseWheel(e);
+            TopVisibleIndex -= e.Delta / 120 * 3;
+        }
+
+        protected override void OnResize(EventArgs e)
+        {
+            base.OnResize(e);
+            LayoutChanged();
+        }
+
+        protected override void OnGotFocus(EventArgs e)
+        {
+            base.OnGotFocus(e);
+            Invalidate();
+        }
+
+        protected override void OnLostFocus(EventArgs e)
+        {
+            base.OnLostFocus(e);
+            Invalidate();
+        }
+
+        protected override bool IsInputKey(Keys keyData)
+        {
+            Keys key = keyData & Keys.KeyCode;
+            if (key == Keys.Up || key == Keys.Down || key == Keys.Left || key == Keys.Right || (key == Keys.Tab && mOptionsBehavior.UseTabKey))
+            {
+                return true;
+            }
+            return base.IsInputKey(keyData);
+        }
+
+        protected override void OnKeyDown(KeyEventArgs e)
+        {
+            base.OnKeyDown(e);
+            if (e.Handled) return;
+            List<TreeListNode> nodes = ViewInfo.VisibleNodes;
+            int row = mFocusedNode == null ? -1 : nodes.IndexOf(mFocusedNode);
+            int column = mFocusedColumn == null ? -1 : mVisibleColumns.IndexOf(mFocusedColumn);
+            switch (e.KeyCode)
+            {
+                case Keys.Up:
+                    row = Math.Max(0, row - 1);
+                    break;
+                case Keys.Down:
+                    row = Math.Min(nodes.Count - 1, row + 1);
+                    break;
+                case Keys.Left:
+                    column = Math.Max(0, column - 1);
+                    break;
+                case Keys.Right:
+                    column = Math.Min(mVisibleColumns.Count - 1, column + 1);
+                    break;
+                case Keys.Tab:
+                    if (!mOptionsBehavior.UseTabKey) return;
+                    column = e.Shift ? Math.Max(0, column - 1) : Math.Min(mVisibleColumns.Count - 1, column + 1);
+                    break;
+                default:
+                    return;
+            }
+            if (row >= 0 && row < nodes.Count) FocusedNode = nodes[row];
+            if (column >= 0 && column < mVisibleColumns.Count) FocusedColumn = mVisibleColumns[column];
+            e.Handled = true;
+        }
+
+        protected override void Dispose(bool disposing)
+        {
+            if (disposing) HideEditor(false);
+            base.Dispose(disposing);
+        }
+
+        #endregion
+    }
+}

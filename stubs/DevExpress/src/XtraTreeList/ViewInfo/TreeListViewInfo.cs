@@ -1,0 +1,321 @@
+// Stand-in for the third-party UI library (DevExpress.XtraTreeList.ViewInfo): written from its
+// callers in this repository, built on System.Windows.Forms.
+using System;
+using System.Collections.ObjectModel;
+using System.Collections.Generic;
+using System.Drawing;
+using DevExpress.Utils;
+using DevExpress.Utils.Drawing;
+using DevExpress.XtraTreeList.Columns;
+using DevExpress.XtraTreeList.Nodes;
+
+namespace DevExpress.XtraTreeList.ViewInfo
+{
+    /// <summary>The visible columns of a tree list, in their visible order.</summary>
+    public class VisibleColumnsList : ReadOnlyCollection<TreeListColumn>
+    {
+        internal VisibleColumnsList() : base(new List<TreeListColumn>())
+        {
+        }
+
+        internal void Insert(int index, TreeListColumn column)
+        {
+            Items.Insert(Math.Max(0, Math.Min(index, Items.Count)), column);
+        }
+
+        internal void Remove(TreeListColumn column)
+        {
+            Items.Remove(column);
+        }
+    }
+
+    /// <summary>The layout of a column header.</summary>
+    public class ColumnInfo
+    {
+        internal ColumnInfo(TreeListColumn column, Rectangle bounds, ObjectState state, AppearanceObject appearance)
+        {
+            Column = column;
+            Bounds = bounds;
+            State = state;
+            Appearance = appearance;
+        }
+
+        /// <summary>Gets the column.</summary>
+        public TreeListColumn Column { get; private set; }
+
+        /// <summary>Gets or sets the bounds of the header.</summary>
+        public Rectangle Bounds { get; set; }
+
+        /// <summary>Gets the state of the header.</summary>
+        public ObjectState State { get; private set; }
+
+        /// <summary>Gets or sets whether the header is pressed.</summary>
+        public bool Pressed { get { return (State & ObjectState.Pressed) != 0; } set { State = value ? State | ObjectState.Pressed : State & ~ObjectState.Pressed; } }
+
+        /// <summary>Gets the appearance of the header.</summary>
+        public AppearanceObject Appearance { get; private set; }
+    }
+
+    /// <summary>The header layouts of the visible columns.</summary>
+    public class ColumnsInfo : ReadOnlyCollection<ColumnInfo>
+    {
+        internal ColumnsInfo() : base(new List<ColumnInfo>())
+        {
+        }
+
+        /// <summary>Gets the header layout of the column, or null when it is hidden.</summary>
+        public ColumnInfo this[TreeListColumn column] { get { return ((List<ColumnInfo>)Items).Find(delegate(ColumnInfo ci) { return ci.Column == column; }); } }
+
+        internal void Add(ColumnInfo info)
+        {
+            Items.Add(info);
+        }
+    }
+
+    /// <summary>The layout of a cell.</summary>
+    public class CellInfo
+    {
+        internal CellInfo(TreeListColumn column, Rectangle bounds)
+        {
+            Column = column;
+            Bounds = bounds;
+        }
+
+        internal TreeListColumn Column { get; private set; }
+
+        /// <summary>Gets the bounds of the cell.</summary>
+        public Rectangle Bounds { get; private set; }
+    }
+
+    /// <summary>The layout of a shown row: its bounds, expand button and cells.</summary>
+    public class RowInfo : ReadOnlyCollection<CellInfo>
+    {
+        internal RowInfo(TreeListNode node, Rectangle bounds, Rectangle buttonBounds) : base(new List<CellInfo>())
+        {
+            Node = node;
+            Bounds = bounds;
+            ButtonBounds = buttonBounds;
+        }
+
+        internal TreeListNode Node { get; private set; }
+
+        internal Rectangle Bounds { get; private set; }
+
+        /// <summary>Gets the cell layout of the column, or null when it is hidden.</summary>
+        public CellInfo this[TreeListColumn column] { get { return ((List<CellInfo>)Items).Find(delegate(CellInfo ci) { return ci.Column == column; }); } }
+
+        internal Rectangle ButtonBounds { get; private set; }
+
+        internal void Add(CellInfo cell)
+        {
+            Items.Add(cell);
+        }
+    }
+
+    /// <summary>The layouts of the shown rows.</summary>
+    public class RowsInfo : ReadOnlyCollection<RowInfo>
+    {
+        internal RowsInfo() : base(new List<RowInfo>())
+        {
+        }
+
+        /// <summary>Gets the layout of the node's row, or null when it is not shown.</summary>
+        public RowInfo this[TreeListNode node] { get { return ((List<RowInfo>)Items).Find(delegate(RowInfo ri) { return ri.Node == node; }); } }
+
+        internal void Add(RowInfo row)
+        {
+            Items.Add(row);
+        }
+    }
+
+    /// <summary>The main areas of a tree list.</summary>
+    public class ViewRects
+    {
+        internal ViewRects(Rectangle columnPanel, Rectangle rows)
+        {
+            ColumnPanel = columnPanel;
+            Rows = rows;
+        }
+
+        /// <summary>Gets the area of the column headers.</summary>
+        public Rectangle ColumnPanel { get; private set; }
+
+        internal Rectangle Rows { get; private set; }
+    }
+
+    /// <summary>What is at a point of a tree list, with the header layout found there.</summary>
+    public class TreeListHitTest : TreeListHitInfo
+    {
+        internal TreeListHitTest(HitInfoType hitInfoType, TreeListColumn column, ColumnInfo columnInfo, TreeListNode node, Rectangle bounds)
+            : base(hitInfoType, column, node, bounds)
+        {
+            ColumnInfo = columnInfo;
+        }
+
+        /// <summary>Gets the header layout of the column, or null.</summary>
+        public ColumnInfo ColumnInfo { get; private set; }
+
+        /// <summary>Gets whether the other hit test found the same part, column and node.</summary>
+        public bool IsEqual(TreeListHitTest hitTest)
+        {
+            return hitTest != null && hitTest.HitInfoType == HitInfoType && hitTest.Column == Column && hitTest.Node == Node;
+        }
+    }
+
+    /// <summary>
+    /// The layout of a tree list: the header panel with one header per visible column (moved
+    /// left by LeftCoord), then rows of fixed height from the top visible node down. The first
+    /// visible column holds the tree indent and the expand button.
+    /// </summary>
+    public class TreeListViewInfo
+    {
+        internal const int IndentWidth = 18;
+        internal const int ButtonSize = 11;
+        private TreeList mTreeList;
+        private List<TreeListNode> mVisibleNodes = new List<TreeListNode>();
+        private ColumnsInfo mColumnsInfo = new ColumnsInfo();
+        private RowsInfo mRowsInfo = new RowsInfo();
+        private ViewRects mViewRects = new ViewRects(Rectangle.Empty, Rectangle.Empty);
+        private int mColumnsWidth;
+
+        internal TreeListViewInfo(TreeList treeList)
+        {
+            mTreeList = treeList;
+        }
+
+        /// <summary>Gets the height of the header panel: ColumnPanelRowHeight, or one fitting the header font.</summary>
+        public int ColumnPanelHeight
+        {
+            get
+            {
+                int height = mTreeList.ColumnPanelRowHeight;
+                return height > 0 ? height : mTreeList.Appearance.HeaderPanel.Font.Height + 8;
+            }
+        }
+
+        /// <summary>Gets the header layouts.</summary>
+        public ColumnsInfo ColumnsInfo { get { return mColumnsInfo; } }
+
+        /// <summary>Gets the row layouts.</summary>
+        public RowsInfo RowsInfo { get { return mRowsInfo; } }
+
+        /// <summary>Gets the area below the last row.</summary>
+        public Rectangle EmptyArea { get; private set; }
+
+        /// <summary>Gets the main areas.</summary>
+        public ViewRects ViewRects { get { return mViewRects; } }
+
+        /// <summary>Returns a copy of a header layout that can be changed without touching the live one.</summary>
+        public ColumnInfo CloneDragInfo(ColumnInfo ci)
+        {
+            return new ColumnInfo(ci.Column, ci.Bounds, ci.State, ci.Appearance);
+        }
+
+        internal List<TreeListNode> VisibleNodes { get { return mVisibleNodes; } }
+
+        internal int ColumnsWidth { get { return mColumnsWidth; } }
+
+        internal int RowsFit { get { return Math.Max(1, (mTreeList.ClientSize.Height - ColumnPanelHeight) / mTreeList.RowHeight); } }
+
+        internal void Calc()
+        {
+            TreeList tl = mTreeList;
+            mVisibleNodes = new List<TreeListNode>();
+            AddVisibleNodes(tl.Nodes);
+            tl.UpdateVScrollBar(mVisibleNodes.Count, RowsFit);
+
+            int width = tl.ClientWidth;
+            int height = tl.ClientSize.Height;
+            int panelHeight = ColumnPanelHeight;
+            int rowHeight = tl.RowHeight;
+            mColumnsInfo = new ColumnsInfo();
+            mRowsInfo = new RowsInfo();
+
+            int x = -tl.LeftCoord;
+            for (int i = 0; i < tl.VisibleColumns.Count; i++)
+            {
+                TreeListColumn column = tl.VisibleColumns[i];
+                int columnWidth = column.Width;
+                if (tl.OptionsView.AutoWidth && i == tl.VisibleColumns.Count - 1 && x + columnWidth < width) columnWidth = width - x;
+                mColumnsInfo.Add(new ColumnInfo(column, new Rectangle(x, 0, columnWidth, panelHeight), tl.GetHeaderState(column), tl.Appearance.HeaderPanel));
+                x += columnWidth;
+            }
+            mColumnsWidth = x + tl.LeftCoord;
+            mViewRects = new ViewRects(new Rectangle(0, 0, width, panelHeight), new Rectangle(0, panelHeight, width, Math.Max(0, height - panelHeight)));
+
+            int y = panelHeight;
+            int right = Math.Min(x, width);
+            for (int i = tl.TopVisibleIndex; i < mVisibleNodes.Count && y < height; i++)
+            {
+                TreeListNode node = mVisibleNodes[i];
+                int level = node.Level;
+                Rectangle buttonBounds = Rectangle.Empty;
+                bool first = true;
+                RowInfo row = null;
+                foreach (ColumnInfo ci in mColumnsInfo)
+                {
+                    Rectangle cell = new Rectangle(ci.Bounds.X, y, ci.Bounds.Width, rowHeight);
+                    if (first)
+                    {
+                        int indent = (tl.OptionsView.ShowButtons ? level + 1 : level) * IndentWidth;
+                        buttonBounds = new Rectangle(cell.X + level * IndentWidth + (IndentWidth - ButtonSize) / 2, y + (rowHeight - ButtonSize) / 2, ButtonSize, ButtonSize);
+                        cell.X += indent;
+                        cell.Width = Math.Max(0, cell.Width - indent);
+                        row = new RowInfo(node, new Rectangle(0, y, right, rowHeight), buttonBounds);
+                        first = false;
+                    }
+                    row.Add(new CellInfo(ci.Column, cell));
+                }
+                if (row == null) row = new RowInfo(node, new Rectangle(0, y, right, rowHeight), Rectangle.Empty);
+                mRowsInfo.Add(row);
+                y += rowHeight;
+            }
+            EmptyArea = new Rectangle(0, y, width, Math.Max(0, height - y));
+        }
+
+        internal TreeListHitTest CalcHitTest(Point p)
+        {
+            if (mViewRects.ColumnPanel.Contains(p))
+            {
+                foreach (ColumnInfo ci in mColumnsInfo)
+                {
+                    if (Math.Abs(p.X - ci.Bounds.Right) <= 3) return new TreeListHitTest(HitInfoType.ColumnEdge, ci.Column, ci, null, ci.Bounds);
+                }
+                foreach (ColumnInfo ci in mColumnsInfo)
+                {
+                    if (ci.Bounds.Contains(p)) return new TreeListHitTest(HitInfoType.Column, ci.Column, ci, null, ci.Bounds);
+                }
+                return new TreeListHitTest(HitInfoType.BehindColumn, null, null, null, Rectangle.Empty);
+            }
+            foreach (RowInfo row in mRowsInfo)
+            {
+                if (!row.Bounds.Contains(p)) continue;
+                if (row.Node.HasChildren && mTreeList.OptionsView.ShowButtons && row.ButtonBounds.Contains(p))
+                {
+                    return new TreeListHitTest(HitInfoType.Button, null, null, row.Node, row.ButtonBounds);
+                }
+                foreach (CellInfo cell in row)
+                {
+                    if (cell.Bounds.Contains(p))
+                    {
+                        return new TreeListHitTest(HitInfoType.Cell, cell.Column, mColumnsInfo[cell.Column], row.Node, cell.Bounds);
+                    }
+                }
+                return new TreeListHitTest(HitInfoType.Row, null, null, row.Node, row.Bounds);
+            }
+            return new TreeListHitTest(HitInfoType.Empty, null, null, null, Rectangle.Empty);
+        }
+
+        private void AddVisibleNodes(TreeListNodes nodes)
+        {
+            foreach (TreeListNode node in nodes)
+            {
+                if (node.Visible)
+                {
+                    mVisibleNodes.Add(node);
+                    if (node.Expanded && node.HasChildren) AddVisibleNodes(node.Nodes);
+                }
+            }
+        }
+    }
+}
