@@ -5,8 +5,9 @@ set -uo pipefail
 cd "$(dirname "$0")/.."
 dotnet build Takeoff.sln -nologo -v quiet || exit 1
 cd tests/bin/Debug
-MONO_IOMAP=all xvfb-run -a mono xunit.console.exe Takeoff.Tests.dll -noappdomain | tee /tmp/takeoff-tests.log
+log=$(mktemp)
+MONO_IOMAP=all xvfb-run -a mono xunit.console.exe Takeoff.Tests.dll -noappdomain | tee "$log"
 status=${PIPESTATUS[0]}
 awk -F'[:,] *' '/Total:/ { for (i = 1; i < NF; i++) { if ($i ~ /Total$/) t = $(i+1); if ($i == "Errors" || $i == "Failed") f += $(i+1); if ($i == "Skipped") s = $(i+1) } }
-  END { printf "%d passed, %d failed, %d skipped\n", t - f - s, f, s }' /tmp/takeoff-tests.log
+  END { printf "%d passed, %d failed, %d skipped\n", t - f - s, f, s }' "$log"
 exit $status
