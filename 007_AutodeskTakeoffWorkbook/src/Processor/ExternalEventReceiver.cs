@@ -76,6 +76,8 @@ namespace Autodesk.Takeoff.Workbook.Processor
         protected virtual void TakeoffEventManager_OnEntityMoved(object sender, MoveEntityEventArgs e)
         {
             mBaseProcessor.UpdateProvider.EntityMoved(e.MovedEntities, e.NewParent);
+            // The old parents lost what moved, so their sums are shown anew.
+            mBaseProcessor.UpdateProvider.EntityUpdate(e.OldParent.Values, false);
             // The flag is raised after the move so that selection events fired while
             // re-highlighting rows are ignored by SelectionSet_SelectionChanged instead of
             // re-entering the update.

@@ -35,15 +35,18 @@ namespace Autodesk.Takeoff.Common.Events
     public class MoveEntityEventArgs : EventArgs
     {
         /// <summary>Creates the data.</summary>
-        public MoveEntityEventArgs(IList<ITakeoffEntity> entities, ITakeoffEntity newParent)
+        public MoveEntityEventArgs(IList<ITakeoffEntity> entities, ITakeoffEntity newParent, IDictionary<ITakeoffEntity, ITakeoffEntity> oldParent)
         {
             MovedEntities = entities;
             NewParent = newParent;
+            OldParent = oldParent;
         }
         /// <summary>The entities moved.</summary>
         public IList<ITakeoffEntity> MovedEntities { get; private set; }
         /// <summary>Their new parent.</summary>
         public ITakeoffEntity NewParent { get; private set; }
+        /// <summary>The parent each moved entity had before.</summary>
+        public IDictionary<ITakeoffEntity, ITakeoffEntity> OldParent { get; private set; }
     }
 
     /// <summary>Data of OnWBSModify and OnNameModify.</summary>

@@ -193,7 +193,7 @@ namespace Autodesk.Takeoff.Core.Commands
         private static UndoableCommand QuantityModify(object context)
         {
             TakeoffEntityQuantityModifyContext c = context as TakeoffEntityQuantityModifyContext;
-            if (c == null || c.Entity == null || GetQuantity(c.Entity, c.QuantityType) == null)
+            if (c == null || c.Entity == null || GetQuantity(c.Entity, c.QuantityType) == null || !IsUnit(c.Unit))
             {
                 return null;
             }
@@ -202,10 +202,16 @@ namespace Autodesk.Takeoff.Core.Commands
                 () => SetQuantity(c.Entity, c.QuantityType, c.Formula, c.Unit, c.IsOverride, snapshot), snapshot.Restore);
         }
 
+        /// <summary>Whether the text names a unit, or names none (which keeps the unit).</summary>
+        private static bool IsUnit(string unit)
+        {
+            return string.IsNullOrWhiteSpace(unit) || UOMStringConverter.ConvertStringToUOM(unit) != UnitOfMeasurement.UOMUnknown;
+        }
+
         private static UndoableCommand AutoFillFormula(object context)
         {
             AutoFillFormulaContext c = context as AutoFillFormulaContext;
-            if (c == null || c.Quantities == null)
+            if (c == null || c.Quantities == null || !IsUnit(c.Unit))
             {
                 return null;
             }

@@ -161,18 +161,20 @@ namespace Autodesk.Takeoff.Core.Entities
             }
         }
 
-        /// <summary>Moves the entities under a new parent.</summary>
+        /// <summary>Moves the entities under a new parent; the event tells each one's old parent too.</summary>
         public void Move(IList<ITakeoffEntity> entities, ITakeoffEntity newParent)
         {
             TakeoffEntity target = (TakeoffEntity)(newParent ?? mRoot);
+            Dictionary<ITakeoffEntity, ITakeoffEntity> oldParent = new Dictionary<ITakeoffEntity, ITakeoffEntity>();
             foreach (TakeoffEntity entity in entities)
             {
+                oldParent[entity] = entity.Parent;
                 ((TakeoffEntity)entity.Parent).ChildList.Remove(entity);
                 target.ChildList.Add(entity);
                 entity.Parent = target;
             }
             mProject.IsDirty = true;
-            mEvents.RaiseMoved(new MoveEntityEventArgs(new List<ITakeoffEntity>(entities), newParent));
+            mEvents.RaiseMoved(new MoveEntityEventArgs(new List<ITakeoffEntity>(entities), newParent, oldParent));
         }
 
         /// <summary>

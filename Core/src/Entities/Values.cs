@@ -38,7 +38,10 @@ namespace Autodesk.Takeoff.Core.Entities
             get { return IsOverridden ? OverrideValue : OriginalValue; }
         }
 
-        /// <summary>The measured value of an object, the sum of the children's values for any other entity.</summary>
+        /// <summary>
+        /// The measured value of an object; for any other entity the sum of the children's values in its unit (others
+        /// can't be added).
+        /// </summary>
         public double OriginalValue
         {
             get
@@ -50,8 +53,8 @@ namespace Autodesk.Takeoff.Core.Entities
                 double sum = 0;
                 foreach (ITakeoffEntity child in mOwner.Children)
                 {
-                    IOverridableValue value = child.GetValue(mType);
-                    if (value != null)
+                    DimensionValue value = child.GetValue(mType) as DimensionValue;
+                    if (value != null && value.UOM == UOM)
                     {
                         sum += value.Value;
                     }
@@ -88,6 +91,7 @@ namespace Autodesk.Takeoff.Core.Entities
     {
         private readonly TakeoffEntity mOwner;
         private readonly int mIndex;
+        private UnitOfMeasurement mUOM;
 
         internal Quantity(TakeoffEntity owner, int index, string defaultFormula, UnitOfMeasurement uom)
         {
@@ -103,8 +107,37 @@ namespace Autodesk.Takeoff.Core.Entities
         /// <summary>The formula given by the user; null when there is none.</summary>
         public string OverrideFormula { get; internal set; }
 
-        /// <summary>The unit.</summary>
-        public UnitOfMeasurement UOM { get; internal set; }
+        /// <summary>
+        /// The unit. A group's (and the root's) is the unit that its children's quantities share; none when they have
+        /// different units.
+        /// </summary>
+        public UnitOfMeasurement UOM
+        {
+            get
+            {
+                if (!(mOwner is TakeoffGroup || mOwner is TakeoffRoot))
+                {
+                    return mUOM;
+                }
+                UnitOfMeasurement shared = UnitOfMeasurement.UOMUnknown;
+                foreach (ITakeoffEntity child in mOwner.Children)
+                {
+                    UnitOfMeasurement unit = Of(child).UOM;
+                    if (unit != UnitOfMeasurement.UOMUnknown && shared != UnitOfMeasurement.UOMUnknown && unit != shared)
+                    {
+                        return UnitOfMeasurement.UOMUnknown;
+                    }
+                    shared = unit != UnitOfMeasurement.UOMUnknown ? unit : shared;
+                }
+                return shared;
+            }
+            internal set { mUOM = value; }
+        }
+
+        private IQuantity Of(ITakeoffEntity entity)
+        {
+            return mIndex == 1 ? entity.Quantity1 : entity.Quantity2;
+        }
 
         /// <summary>The formula in use.</summary>
         public string Formula
@@ -124,7 +157,10 @@ namespace Autodesk.Takeoff.Core.Entities
             get { return IsOverridden ? OverrideValue : OriginalValue; }
         }
 
-        /// <summary>The default formula computed (objects, components) or the sum over the children.</summary>
+        /// <summary>
+        /// The default formula computed (objects, components), or the sum of the children's quantities in the unit
+        /// (others can't be added).
+        /// </summary>
         public double OriginalValue
         {
             get
@@ -134,10 +170,11 @@ namespace Autodesk.Takeoff.Core.Entities
                     return mOwner.Calculate(DefaultFormula);
                 }
                 double sum = 0;
+                UnitOfMeasurement unit = UOM;
                 foreach (ITakeoffEntity child in mOwner.Children)
                 {
-                    IQuantity quantity = mIndex == 1 ? child.Quantity1 : child.Quantity2;
-                    if (quantity != null && !double.IsNaN(quantity.Value))
+                    IQuantity quantity = Of(child);
+                    if (quantity != null && !double.IsNaN(quantity.Value) && quantity.UOM == unit)
                     {
                         sum += quantity.Value;
                     }

@@ -20,7 +20,16 @@ namespace Autodesk.Takeoff.Utilities.UOM
         };
 
         /// <summary>
-        /// The unit written as the given abbreviation (or enum name, in any case); UOMUnknown if none is.
+        /// The names that templates give units ("LF", "SF"; the plugin SDK's defaults "SQ. FT", "CUBIC FT"), with
+        /// the unit each names.
+        /// </summary>
+        private static readonly string[][] mTemplateNames = new string[][]
+        {
+            new string[] { "LF", "ft" }, new string[] { "SF", "ft2" }, new string[] { "SQ. FT", "ft2" }, new string[] { "CUBIC FT", "ft3" }
+        };
+
+        /// <summary>
+        /// The unit written as the given abbreviation, template name (or enum name, in any case); UOMUnknown if none is.
         /// </summary>
         public static UnitOfMeasurement ConvertStringToUOM(string text)
         {
@@ -33,6 +42,8 @@ namespace Autodesk.Takeoff.Utilities.UOM
         {
             UnitOfMeasurement uom = UnitOfMeasurement.UOMUnknown;
             string trimmed = (text ?? string.Empty).Trim();
+            string[] name = Array.Find(mTemplateNames, n => string.Equals(n[0], trimmed, StringComparison.OrdinalIgnoreCase));
+            trimmed = name != null ? name[1] : trimmed;
             int index = Array.FindIndex(mAbbreviations, a => string.Equals(a, trimmed, StringComparison.OrdinalIgnoreCase));
             if (index > 0)
             {
