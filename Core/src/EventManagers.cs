@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Collections.ObjectModel;
 using System.Windows.Forms;
 using Autodesk.Takeoff.Common.Events;
 using Autodesk.Takeoff.Common.Events.Documents;
@@ -65,6 +66,32 @@ namespace Autodesk.Takeoff.Core
         internal void RaiseUnassigned(EntityUnassignedEventArgs e) { Raise(EntitiesUnassigned, e); }
         internal void RaiseWorkbookFilterChanged(WorkbookFilterChangedEventArgs e) { Raise(WorkbookFilterChanged, e); }
 
+        /// <summary>The takeoff tree was replaced: a project was loaded.</summary>
+        public event EventHandler<DataReplaceEventArgs> OnDataReplace;
+        /// <summary>Objects are to be shown in the takeoff list.</summary>
+        public event EventHandler<LocateObjectEventArgs> OnLocateObject;
+        /// <summary>Entities were changed at a new time.</summary>
+        public event EventHandler<SetLastModifiedTimeEventArgs> LastModifiedTimeChanged;
+        /// <summary>Dimensions of objects were mapped to other drawing properties.</summary>
+        public event EventHandler<MappingChangedEventArgs> MappingChanged;
+        /// <summary>Assigned objects became the own objects of their items.</summary>
+        public event EventHandler<EntityAssimilatedEventArgs> EntitiesAssimilated;
+        /// <summary>An entity is to be renamed in place.</summary>
+        public event EventHandler<EntityEditingEventArgs> EntityEditing;
+        /// <summary>An entity is to be shown with what it holds.</summary>
+        public event EventHandler<EntityExpandedEventArgs> EntityExpanded;
+        /// <summary>Entities were copied to the clipboard, or the clipboard was cleared.</summary>
+        public event EventHandler<EntitiesCopiedEventArgs> EntitiesCopied;
+
+        internal void RaiseDataReplace(DataReplaceEventArgs e) { Raise(OnDataReplace, e); }
+        internal void RaiseLocateObject(LocateObjectEventArgs e) { Raise(OnLocateObject, e); }
+        internal void RaiseLastModifiedTimeChanged(SetLastModifiedTimeEventArgs e) { Raise(LastModifiedTimeChanged, e); }
+        internal void RaiseMappingChanged(MappingChangedEventArgs e) { Raise(MappingChanged, e); }
+        internal void RaiseAssimilated(EntityAssimilatedEventArgs e) { Raise(EntitiesAssimilated, e); }
+        internal void RaiseEntityEditing(EntityEditingEventArgs e) { Raise(EntityEditing, e); }
+        internal void RaiseEntityExpanded(EntityExpandedEventArgs e) { Raise(EntityExpanded, e); }
+        internal void RaiseEntitiesCopied(EntitiesCopiedEventArgs e) { Raise(EntitiesCopied, e); }
+
         internal void Raise<T>(EventHandler<T> handler, T e) where T : EventArgs
         {
             if (handler != null)
@@ -108,6 +135,16 @@ namespace Autodesk.Takeoff.Core
         internal void RaiseClosed(ITakeoffProject project)
         {
             if (Closed != null) { Closed(this, new ProjectEventArgs(project, false)); }
+        }
+
+        /// <summary>A project is about to be loaded.</summary>
+        public event EventHandler<ProjectCancelEventArgs> Loading;
+
+        internal bool RaiseLoading(ITakeoffProject project)
+        {
+            ProjectCancelEventArgs e = new ProjectCancelEventArgs(project);
+            if (Loading != null) { Loading(this, e); }
+            return !e.Cancel;
         }
     }
 
@@ -161,7 +198,7 @@ namespace Autodesk.Takeoff.Core
         private readonly List<ITakeoffEntity> mSelected = new List<ITakeoffEntity>();
 
         /// <summary>The selected entities.</summary>
-        public IList<ITakeoffEntity> SelectedEntity
+        public ReadOnlyCollection<ITakeoffEntity> SelectedEntity
         {
             get { return mSelected.AsReadOnly(); }
         }
@@ -203,6 +240,10 @@ namespace Autodesk.Takeoff.Core
             }
             mSelected.Clear();
             mSelected.AddRange(next);
+            if (FocusedEntity == null || !next.Contains(FocusedEntity))
+            {
+                FocusedEntity = next.Count > 0 ? next[0] : null;
+            }
             if (removed.Count > 0 && SelectionChanged != null)
             {
                 SelectionChanged(this, new ObservablesSelectedEventArgs(false, SelectedEntity, removed));
@@ -211,6 +252,18 @@ namespace Autodesk.Takeoff.Core
             {
                 SelectionChanged(this, new ObservablesSelectedEventArgs(true, SelectedEntity, added));
             }
+        }
+
+        /// <summary>Everything selected: here the selected entities.</summary>
+        public ReadOnlyCollection<object> SelectedObservable
+        {
+            get { return new ReadOnlyCollection<object>(mSelected.ConvertAll(e => (object)e)); }
+        }
+
+        /// <summary>Whether the entity is selected.</summary>
+        public bool IsSelected(ITakeoffEntity entity)
+        {
+            return mSelected.Contains(entity);
         }
 
         /// <summary>Gives the focus to the entity.</summary>

@@ -4,3 +4,4 @@ namespace Autodesk.Takeoff.Core.Interfaces { internal static class NamespaceDoc 
 namespace Autodesk.Takeoff.Core.Common { internal static class NamespaceDoc { } }
 namespace Autodesk.Takeoff.Core.Workbook { internal static class NamespaceDoc { } }
 namespace Autodesk.Takeoff.Core.Entities.UI { internal static class NamespaceDoc { } }
+namespace Autodesk.Takeoff.Calculate.RelatedFormulaBinding { internal static class NamespaceDoc { } }

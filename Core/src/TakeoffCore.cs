@@ -30,6 +30,10 @@ namespace Autodesk.Takeoff.Core
             Selection = new TakeoffSelectionSet();
             Commands = new TakeoffCommandsManager();
             CoreCommands.Register(Commands, instance);
+            TakeoffListCommands.Register(Commands, instance);
+            Instance = instance;
+            CCPProcessor = new MarkupCCPProcessor(Events);
+            DbHelper = new TakeoffEntityDbHelper();
             Events.OnEntityDeleted += (sender, e) => Selection.Forget(e.DeletedEntities);
         }
 
@@ -58,6 +62,23 @@ namespace Autodesk.Takeoff.Core
         public ITakeoffInstanceEditor TakeoffInstanceEditor { get { return Editor; } }
         /// <summary>Runs commands by identifier.</summary>
         public ITakeoffCommandsManager TakeoffCommandsManager { get { return Commands; } }
+
+        /// <summary>The running program.</summary>
+        public ITakeoffInstance TakeoffInstance { get { return Instance; } }
+        /// <summary>Copies and clears the takeoff entities on the clipboard.</summary>
+        public IMarkupCCPProcessor MarkupCCPProcessor { get { return CCPProcessor; } }
+        /// <summary>Reads the drawing properties of objects.</summary>
+        public ITakeoffEntityDbHelper TakeoffEntityDbHelper { get { return DbHelper; } }
+
+        internal TakeoffInstance Instance { get; private set; }
+        internal MarkupCCPProcessor CCPProcessor { get; private set; }
+        internal TakeoffEntityDbHelper DbHelper { get; private set; }
+
+        /// <summary>Runs an undoable command that a part made and keeps it on the undo stack.</summary>
+        public void OnCommandEvent(object command)
+        {
+            Commands.Execute((UndoableCommand)command);
+        }
 
         /// <summary>Raised by FormInitialized, when the core and the main window are ready.</summary>
         public event EventHandler TakeoffCoreInitialized;
@@ -121,7 +142,14 @@ namespace Autodesk.Takeoff.Core
             MediumFont = new Font(font.FontFamily, 8.25f);
             LargeFont = new Font(font.FontFamily, 10f);
             WBDisplayOptionsFontSize = "Medium";
+            TLPDisplayOptionsFontSize = "Medium";
+            ShowQuantityToolTips = true;
         }
+
+        /// <summary>The row size of the takeoff list.</summary>
+        public string TLPDisplayOptionsFontSize { get; set; }
+        /// <summary>Whether the takeoff list shows the quantities of the row under the pointer.</summary>
+        public bool ShowQuantityToolTips { get; set; }
 
         /// <summary>The formulas used last in the workbook, most recent first.</summary>
         public StringCollection RecentlyUsedFormula

@@ -4,6 +4,7 @@ using System.Globalization;
 using System.IO;
 using System.Xml;
 using Autodesk.Takeoff.Common.Data;
+using Autodesk.Takeoff.Common.Events;
 using Autodesk.Takeoff.Common.Interfaces;
 using Autodesk.Takeoff.Common.Interfaces.Projects;
 using Autodesk.Takeoff.Core.Entities;
@@ -32,6 +33,8 @@ namespace Autodesk.Takeoff.Core
         public TakeoffProject Project { get; private set; }
         /// <summary>Whether the program's keyboard shortcuts are held back.</summary>
         public bool BlockGlobalKeyboardEvents { get; set; }
+        /// <summary>The main window; it sets itself here when it is created.</summary>
+        public ITakeoffForm TakeoffForm { get; set; }
 
         /// <summary>The open project; null when none is.</summary>
         public ITakeoffProject ActiveProject
@@ -61,6 +64,7 @@ namespace Autodesk.Takeoff.Core
             Project.State = TakeoffProjectState.Normal;
             Project.IsDirty = false;
             Core.Projects.RaiseLoaded(Project, false);
+            Core.Events.RaiseDataReplace(new DataReplaceEventArgs());
             return Project;
         }
 

@@ -51,5 +51,35 @@ namespace Autodesk.Takeoff.Common
         public const string TakeoffValueModifyCmd = "TakeoffValueModifyCmd";
         /// <summary>Shows the properties of an entity.</summary>
         public const string ShowPropertiesCmd = "ShowPropertiesCmd";
+        /// <summary>Creates an item beside or under the selection.</summary>
+        public const string CreateItemCmd = "CreateItemCmd";
+        /// <summary>Creates a group beside or under the selection.</summary>
+        public const string CreateTakeoffGroupCmd = "CreateTakeoffGroupCmd";
+        /// <summary>Creates an item holding the selected objects.</summary>
+        public const string CreateItemFromSelectionCmd = "CreateItemFromSelection";
+        /// <summary>Deletes the selected entities.</summary>
+        public const string DeleteCmd = "DeleteCmd";
+        /// <summary>Merges the selected groups into the first one.</summary>
+        public const string MergeEntityCmd = "MergeEntityCmd";
+        /// <summary>Copies the selected entities beside them.</summary>
+        public const string DuplicateEntityCmd = "DuplicateEntityCmd";
+        /// <summary>Selects all objects of the selected item.</summary>
+        public const string SelectObjectCmd = "SelectObjectCmd";
+        /// <summary>Assigns the objects of the selected model items to a catalog item.</summary>
+        public const string AssignmentCmd = "AssignmentCmd";
+        /// <summary>Takes assigned objects back to the items they came from.</summary>
+        public const string UnassignmentCmd = "UnassignmentCmd";
+        /// <summary>Makes all assigned objects the own objects of their items.</summary>
+        public const string AssimilateCmd = "AssimilateCmd";
+        /// <summary>Shows or hides entities.</summary>
+        public const string EntityVisibleChangedCmd = "EntityVisibleChangedCmd";
+        /// <summary>Locks or unlocks entities.</summary>
+        public const string EntityLockedChangedCmd = "EntityLockedChangedCmd";
+        /// <summary>Moves the selected entities under the entity they were dropped on.</summary>
+        public const string DragDopEntityCmd = "DragDopEntityCmd";
+        /// <summary>Assigns the objects of dropped model items to the catalog item they were dropped on.</summary>
+        public const string DragDropAssignmentCmd = "DragDropAssignmentCmd";
+        /// <summary>Gives items another type.</summary>
+        public const string RedefineItemCmd = "RedefineItemCmd";
     }
 }

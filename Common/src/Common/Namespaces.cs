@@ -14,3 +14,10 @@ namespace Autodesk.Takeoff.Utilities.RawUOM { internal static class NamespaceDoc
 namespace Autodesk.Takeoff.ApplicationCore { internal static class NamespaceDoc { } }
 namespace Autodesk.Takeoff.Estimating { internal static class NamespaceDoc { } }
 namespace Autodesk.Takeoff.Interface { internal static class NamespaceDoc { } }
+namespace Autodesk.Takeoff.Common.Interfaces.Calculate { internal static class NamespaceDoc { } }
+namespace Autodesk.Takeoff.Common.Interfaces.FormulaEditor { internal static class NamespaceDoc { } }
+namespace Autodesk.Takeoff.Common.Interfaces.Helpers { internal static class NamespaceDoc { } }
+namespace Autodesk.Takeoff.Utilities.AutoTakeoffUtilities { internal static class NamespaceDoc { } }
+namespace Autodesk.Takeoff.Utilities.Common.Map { internal static class NamespaceDoc { } }
+namespace Autodesk.Takeoff.Utilities.Data { internal static class NamespaceDoc { } }
+namespace Autodesk.Takeoff.Utilities.Diagnostics { internal static class NamespaceDoc { } }

@@ -75,7 +75,19 @@ namespace Autodesk.Takeoff.Common.Data
         /// <summary>An element that is only printed.</summary>
         PrinterElement,
         /// <summary>A view of the tree.</summary>
-        View
+        View,
+        /// <summary>No kind: an item type that is not chosen.</summary>
+        None,
+        /// <summary>An item or object whose type is not defined yet.</summary>
+        Undefined,
+        /// <summary>An item measured by length.</summary>
+        LinearItem,
+        /// <summary>An item measured by area.</summary>
+        AreaItem,
+        /// <summary>An item measured by count.</summary>
+        CountItem,
+        /// <summary>An item measured by volume.</summary>
+        VolumeItem
     }
 
     /// <summary>What a project is doing.</summary>
@@ -91,19 +103,6 @@ namespace Autodesk.Takeoff.Common.Data
         ImportingLocalFormat,
         /// <summary>Being saved.</summary>
         Saving
-    }
-
-    /// <summary>The kind of entity whose name is checked.</summary>
-    public enum NameType
-    {
-        /// <summary>Any other entity.</summary>
-        None,
-        /// <summary>A group.</summary>
-        Group,
-        /// <summary>An item.</summary>
-        Item,
-        /// <summary>An object.</summary>
-        Object
     }
 
     /// <summary>Columns of the takeoff list that other grids look for by index.</summary>

@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Collections.ObjectModel;
 using Autodesk.Takeoff.Common.Interfaces;
 
 namespace Autodesk.Takeoff.Common.Events
@@ -172,7 +173,7 @@ namespace Autodesk.Takeoff.Common.Events
     public class ObservablesSelectedEventArgs : EventArgs
     {
         /// <summary>Creates the data.</summary>
-        public ObservablesSelectedEventArgs(bool selected, IList<ITakeoffEntity> selectedEntities, IList<object> changedItems)
+        public ObservablesSelectedEventArgs(bool selected, ReadOnlyCollection<ITakeoffEntity> selectedEntities, IList<object> changedItems)
         {
             Selected = selected;
             SelectedEntities = selectedEntities;
@@ -181,7 +182,7 @@ namespace Autodesk.Takeoff.Common.Events
         /// <summary>Whether the changed items were selected (else unselected).</summary>
         public bool Selected { get; private set; }
         /// <summary>The selection after the change.</summary>
-        public IList<ITakeoffEntity> SelectedEntities { get; private set; }
+        public ReadOnlyCollection<ITakeoffEntity> SelectedEntities { get; private set; }
         /// <summary>The items selected or unselected.</summary>
         public IList<object> ChangedItems { get; private set; }
     }

@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Collections.ObjectModel;
 using System.Windows.Forms;
 using Autodesk.Takeoff.Common.Events;
 using Autodesk.Takeoff.Common.Events.Documents;
@@ -32,6 +33,16 @@ namespace Autodesk.Takeoff.Common.Interfaces
         bool IsEnablePlugins(string kind);
         /// <summary>The command registered under the identifier; null if there is none.</summary>
         ACommand GetCommandByIdentifier(string identifier);
+
+        /// <summary>The running program.</summary>
+        ITakeoffInstance TakeoffInstance { get; }
+        /// <summary>Copies and clears the takeoff entities on the clipboard.</summary>
+        IMarkupCCPProcessor MarkupCCPProcessor { get; }
+        /// <summary>Reads the drawing properties of objects.</summary>
+        ITakeoffEntityDbHelper TakeoffEntityDbHelper { get; }
+
+        /// <summary>Runs a command made by a part and keeps it for undo.</summary>
+        void OnCommandEvent(object command);
     }
 
     /// <summary>The events raised when the takeoff tree changes.</summary>
@@ -69,6 +80,22 @@ namespace Autodesk.Takeoff.Common.Interfaces
         event EventHandler<EntityUnassignedEventArgs> EntitiesUnassigned;
         /// <summary>The workbook filter changed.</summary>
         event EventHandler<WorkbookFilterChangedEventArgs> WorkbookFilterChanged;
+        /// <summary>The takeoff tree was replaced: a project was loaded.</summary>
+        event EventHandler<DataReplaceEventArgs> OnDataReplace;
+        /// <summary>Objects are to be shown in the takeoff list.</summary>
+        event EventHandler<LocateObjectEventArgs> OnLocateObject;
+        /// <summary>Entities were changed at a new time.</summary>
+        event EventHandler<SetLastModifiedTimeEventArgs> LastModifiedTimeChanged;
+        /// <summary>Dimensions of objects were mapped to other drawing properties.</summary>
+        event EventHandler<MappingChangedEventArgs> MappingChanged;
+        /// <summary>Assigned objects became the own objects of their items.</summary>
+        event EventHandler<EntityAssimilatedEventArgs> EntitiesAssimilated;
+        /// <summary>An entity is to be renamed in place.</summary>
+        event EventHandler<EntityEditingEventArgs> EntityEditing;
+        /// <summary>An entity is to be shown with what it holds.</summary>
+        event EventHandler<EntityExpandedEventArgs> EntityExpanded;
+        /// <summary>Entities were copied to the clipboard, or the clipboard was cleared.</summary>
+        event EventHandler<EntitiesCopiedEventArgs> EntitiesCopied;
     }
 
     /// <summary>The events raised when projects open, save and close.</summary>
@@ -82,6 +109,8 @@ namespace Autodesk.Takeoff.Common.Interfaces
         event EventHandler<ProjectSavedEventArgs> Saved;
         /// <summary>A project was closed.</summary>
         event EventHandler<ProjectEventArgs> Closed;
+        /// <summary>A project is about to be loaded.</summary>
+        event EventHandler<ProjectCancelEventArgs> Loading;
     }
 
     /// <summary>The events raised when documents change.</summary>
@@ -111,7 +140,7 @@ namespace Autodesk.Takeoff.Common.Interfaces
     public interface ITakeoffSelectionSet
     {
         /// <summary>The selected entities.</summary>
-        IList<ITakeoffEntity> SelectedEntity { get; }
+        ReadOnlyCollection<ITakeoffEntity> SelectedEntity { get; }
         /// <summary>The entity with the focus; null when none has it.</summary>
         ITakeoffEntity FocusedEntity { get; }
 
@@ -122,6 +151,12 @@ namespace Autodesk.Takeoff.Common.Interfaces
         void Select(IList<ITakeoffEntity> entities);
         /// <summary>Gives the focus to the entity.</summary>
         void SetFocus(ITakeoffEntity entity);
+
+        /// <summary>Everything selected: the entities, and whatever else can be picked in the viewer.</summary>
+        ReadOnlyCollection<object> SelectedObservable { get; }
+
+        /// <summary>Whether the entity is selected.</summary>
+        bool IsSelected(ITakeoffEntity entity);
     }
 
     /// <summary>Runs the commands of the core by identifier.</summary>
@@ -136,6 +171,8 @@ namespace Autodesk.Takeoff.Common.Interfaces
     {
         /// <summary>The keyboard shortcuts of the window.</summary>
         IHotkeyManager HotkeyManager { get; }
+        /// <summary>The window.</summary>
+        Form Form { get; }
     }
 
     /// <summary>The keyboard shortcuts of the main window.</summary>
@@ -143,6 +180,24 @@ namespace Autodesk.Takeoff.Common.Interfaces
     {
         /// <summary>A shortcut key was pressed.</summary>
         event EventHandler<KeyEventArgs> HotkeyDown;
+    }
+
+    /// <summary>Copies takeoff entities to the clipboard and clears it.</summary>
+    public interface IMarkupCCPProcessor
+    {
+        /// <summary>Puts the entities of the instance's project on the clipboard; raises EntitiesCopied.</summary>
+        void Copy(ITakeoffInstance instance, IList<ITakeoffEntity> entities);
+        /// <summary>Empties the clipboard; raises EntitiesCopied with no entities.</summary>
+        void ClearClipBoard(ITakeoffInstance instance);
+    }
+
+    /// <summary>Reads the drawing properties of objects.</summary>
+    public interface ITakeoffEntityDbHelper
+    {
+        /// <summary>The properties of the object that a dimension may be mapped to: those with a number.</summary>
+        IList<InstanceDwfProperty> GetMappableObjectProperties(ITakeoffObject obj);
+        /// <summary>The mappable properties that every automatic takeoff object among the entities has.</summary>
+        IEnumerable<InstanceDwfProperty> GetCommonMappableObjectProperties(IEnumerable<ITakeoffEntity> entities);
     }
 
     /// <summary>The workbook, as the main window sees it.</summary>

@@ -22,9 +22,9 @@ namespace Autodesk.Takeoff.Common.Interfaces
         /// <summary>The entities that this one holds.</summary>
         IList<ITakeoffEntity> Children { get; }
         /// <summary>Whether the entity may not be changed.</summary>
-        bool Locked { get; }
+        bool Locked { get; set; }
         /// <summary>Whether the entity is shown.</summary>
-        bool Visible { get; }
+        bool Visible { get; set; }
         /// <summary>Whether the entity is selected.</summary>
         bool Selected { get; set; }
         /// <summary>Whether the entity is an item made of components.</summary>
@@ -58,6 +58,22 @@ namespace Autodesk.Takeoff.Common.Interfaces
         ICollection<InstanceDwfProperty> GetAllObjectProperties();
         /// <summary>The drawing properties of the objects under the entity on the given sheet, one per name.</summary>
         ICollection<InstanceDwfProperty> GetAllObjectProperties(string sectionHref);
+
+        /// <summary>The work breakdown code of the entity.</summary>
+        string WBS { get; }
+        /// <summary>Whether the entity passes the filter of the takeoff list.</summary>
+        bool Filtered { get; set; }
+        /// <summary>Whether the entity came from a template (the catalog).</summary>
+        bool FromTemplate { get; }
+        /// <summary>When the entity was changed last.</summary>
+        LastModifiedTime LastModifiedTime { get; }
+        /// <summary>Whether the entity is an object taken off from a model with its properties.</summary>
+        bool IsAutoTakeoff { get; }
+        /// <summary>The number of the entities that this one holds.</summary>
+        int Count { get; }
+
+        /// <summary>Whether the entity may hold the given one.</summary>
+        bool CanAddChild(ITakeoffEntity entity);
     }
 
     /// <summary>The root of the takeoff tree.</summary>
@@ -93,6 +109,14 @@ namespace Autodesk.Takeoff.Common.Interfaces
         ITakeoffAssembly Assembly { get; }
         /// <summary>Whether all the item's objects were assigned to other items.</summary>
         bool EmptyByAssignment { get; }
+        /// <summary>Whether the item was taken off from a model.</summary>
+        bool IsModelTakeoff { get; }
+        /// <summary>Whether objects of other items are assigned to the item.</summary>
+        bool Assigned { get; }
+        /// <summary>The items whose objects are assigned to the item.</summary>
+        IList<ITakeoffItem> AssignedItem { get; }
+        /// <summary>The name of the item's type.</summary>
+        string NameOfType { get; }
     }
 
     /// <summary>The components of an assembly item.</summary>
@@ -100,6 +124,8 @@ namespace Autodesk.Takeoff.Common.Interfaces
     {
         /// <summary>The components.</summary>
         IList<ITakeoffComponent> Components { get; }
+        /// <summary>The number of components.</summary>
+        int ComponentCount { get; }
     }
 
     /// <summary>A component of an assembly item.</summary>
@@ -121,6 +147,23 @@ namespace Autodesk.Takeoff.Common.Interfaces
 
         /// <summary>Whether the object lies on the given sheet.</summary>
         bool IsOnSection(string sectionHref);
+
+        /// <summary>Whether the object is of a defined type (its item's).</summary>
+        bool Defined { get; }
+        /// <summary>The items the object was assigned from, the first one first.</summary>
+        IList<ITakeoffItem> AssignmentHistory { get; }
+        /// <summary>The drawing property that the object's area is read from; empty for none.</summary>
+        string MapArea { get; }
+        /// <summary>The drawing property that the object's length is read from; empty for none.</summary>
+        string MapLength { get; }
+        /// <summary>The drawing property that the object's volume is read from; empty for none.</summary>
+        string MapVolume { get; }
+        /// <summary>The drawing property that the object's height is read from; empty for none.</summary>
+        string MapHeight { get; }
+        /// <summary>The drawing property that the object's thickness is read from; empty for none.</summary>
+        string MapThickness { get; }
+        /// <summary>The name of the object's type.</summary>
+        string NameOfType { get; }
     }
 
     /// <summary>A value measured or computed, which the user may override.</summary>
@@ -207,5 +250,9 @@ namespace Autodesk.Takeoff.Common.Interfaces
         IEnumerable<ITakeoffComponent> GetCompnents(ITakeoffItem item);
         /// <summary>Whether any object has been measured.</summary>
         bool HasDefinedObject();
+        /// <summary>The views of the object's sheet by address, and the address of the one shown.</summary>
+        void GetViews(ITakeoffObject obj, out Dictionary<string, string> views, out string currentView);
+        /// <summary>Shows the view with the given address of the entity's sheet.</summary>
+        void PickView(ITakeoffEntity entity, string view);
     }
 }

@@ -16,6 +16,8 @@ namespace Autodesk.Takeoff.Common.Interfaces
         ITakeoffSettings TakeoffSettings { get; }
         /// <summary>Whether the program's keyboard shortcuts are held back (while a cell is edited).</summary>
         bool BlockGlobalKeyboardEvents { get; set; }
+        /// <summary>The main window.</summary>
+        ITakeoffForm TakeoffForm { get; }
     }
 
     /// <summary>The settings of the user, kept between sessions.</summary>
@@ -31,5 +33,9 @@ namespace Autodesk.Takeoff.Common.Interfaces
         Font MediumFont { get; }
         /// <summary>The font of large rows.</summary>
         Font LargeFont { get; }
+        /// <summary>The row size of the takeoff list: "Small", "Medium" or "Large".</summary>
+        string TLPDisplayOptionsFontSize { get; set; }
+        /// <summary>Whether the takeoff list shows the quantities of the row under the pointer.</summary>
+        bool ShowQuantityToolTips { get; }
     }
 }

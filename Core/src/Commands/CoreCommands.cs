@@ -397,18 +397,19 @@ namespace Autodesk.Takeoff.Core.Commands
         private static UndoableCommand ShowProperties(object context)
         {
             TakeoffEntityContext c = context as TakeoffEntityContext;
-            if (c == null || c.Entity == null)
+            ITakeoffEntity entity = c != null ? c.Entity : mInstance.Core.Selection.FocusedEntity;
+            if (entity == null)
             {
                 return null;
             }
             return new UndoableCommand(() =>
             {
                 Form form = new Form();
-                form.Text = c.Entity.Name;
+                form.Text = entity.Name;
                 form.FormBorderStyle = FormBorderStyle.SizableToolWindow;
                 PropertyGrid grid = new PropertyGrid();
                 grid.Dock = DockStyle.Fill;
-                grid.SelectedObject = c.Entity;
+                grid.SelectedObject = entity;
                 form.Controls.Add(grid);
                 form.Show();
             }, null);

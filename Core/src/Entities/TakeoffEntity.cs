@@ -25,6 +25,8 @@ namespace Autodesk.Takeoff.Core.Entities
             Remarks = string.Empty;
             WBS = string.Empty;
             Visible = true;
+            Filtered = true;
+            LastModifiedTime = new LastModifiedTime(DateTime.Now);
             Quantity1 = new Quantity(this, 1, q1Formula, processor.DefaultUnit(q1Formula));
             Quantity2 = new Quantity(this, 2, q2Formula, processor.DefaultUnit(q2Formula));
             foreach (TakeoffValueType type in Enum.GetValues(typeof(TakeoffValueType)))
@@ -51,9 +53,9 @@ namespace Autodesk.Takeoff.Core.Entities
         /// <summary>The entity that holds this one.</summary>
         public ITakeoffEntity Parent { get; internal set; }
         /// <summary>Whether the entity may not be changed.</summary>
-        public bool Locked { get; internal set; }
+        public bool Locked { get; set; }
         /// <summary>Whether the entity is shown.</summary>
-        public bool Visible { get; internal set; }
+        public bool Visible { get; set; }
         /// <summary>Whether the entity is selected.</summary>
         public bool Selected { get; set; }
         /// <summary>The first quantity.</summary>
@@ -247,6 +249,76 @@ namespace Autodesk.Takeoff.Core.Entities
         {
             return Name;
         }
+
+        /// <summary>Whether the entity passes the filter of the takeoff list; true until a filter is applied.</summary>
+        public bool Filtered { get; set; }
+        /// <summary>Whether the entity came from a template (the catalog).</summary>
+        public bool FromTemplate { get; internal set; }
+        /// <summary>When the entity was changed last.</summary>
+        public LastModifiedTime LastModifiedTime { get; internal set; }
+        /// <summary>Whether the entity is an object taken off from a model with its properties.</summary>
+        public bool IsAutoTakeoff { get; internal set; }
+
+        /// <summary>The number of the entities that this one holds.</summary>
+        public int Count
+        {
+            get { return mChildren.Count; }
+        }
+
+        /// <summary>Whether the entity may hold the given one; by default it holds none.</summary>
+        public virtual bool CanAddChild(ITakeoffEntity entity)
+        {
+            return false;
+        }
+
+        /// <summary>Whether the entity is a group or an item (not a component) that is not this one or above it.</summary>
+        protected bool CanHoldGroupOrItem(ITakeoffEntity entity)
+        {
+            if (!(entity is ITakeoffGroup || entity is ITakeoffItem) || entity is ITakeoffComponent)
+            {
+                return false;
+            }
+            for (ITakeoffEntity current = this; current != null; current = current.Parent)
+            {
+                if (current == entity)
+                {
+                    return false;
+                }
+            }
+            return true;
+        }
+
+        /// <summary>
+        /// Takes the state of the given entity, which this one replaces or copies: texts, states, quantities and
+        /// measured values, and the place under the same parent.
+        /// </summary>
+        internal virtual void CopyStateFrom(TakeoffEntity source)
+        {
+            Name = source.Name;
+            Remarks = source.Remarks;
+            WBS = source.WBS;
+            Parent = source.Parent;
+            Locked = source.Locked;
+            Visible = source.Visible;
+            Filtered = source.Filtered;
+            FromTemplate = source.FromTemplate;
+            IsAutoTakeoff = source.IsAutoTakeoff;
+            LastModifiedTime = source.LastModifiedTime;
+            Quantity[] quantities = { (Quantity)Quantity1, (Quantity)source.Quantity1, (Quantity)Quantity2, (Quantity)source.Quantity2 };
+            for (int i = 0; i < quantities.Length; i += 2)
+            {
+                quantities[i].DefaultFormula = quantities[i + 1].DefaultFormula;
+                quantities[i].OverrideFormula = quantities[i + 1].OverrideFormula;
+                quantities[i].UOM = quantities[i + 1].UOM;
+            }
+            foreach (KeyValuePair<TakeoffValueType, DimensionValue> value in mValues)
+            {
+                DimensionValue other = source.mValues[value.Key];
+                value.Value.Measured = other.Measured;
+                value.Value.Override = other.Override;
+                value.Value.UOM = other.UOM;
+            }
+        }
     }
 
     /// <summary>The root of the takeoff tree.</summary>
@@ -261,6 +333,12 @@ namespace Autodesk.Takeoff.Core.Entities
         {
             get { return TakeoffEntityType.Summary; }
         }
+
+        /// <summary>The root holds groups and items.</summary>
+        public override bool CanAddChild(ITakeoffEntity entity)
+        {
+            return CanHoldGroupOrItem(entity);
+        }
     }
 
     /// <summary>A group of items.</summary>
@@ -274,6 +352,12 @@ namespace Autodesk.Takeoff.Core.Entities
         public override TakeoffEntityType Type
         {
             get { return TakeoffEntityType.Category; }
+        }
+
+        /// <summary>A group holds groups and items, but none of the groups above it.</summary>
+        public override bool CanAddChild(ITakeoffEntity entity)
+        {
+            return CanHoldGroupOrItem(entity);
         }
     }
 
@@ -347,6 +431,81 @@ namespace Autodesk.Takeoff.Core.Entities
             return quantity == null || double.IsNaN(quantity.Value) ? 0 : quantity.Value;
         }
 
+        /// <summary>Whether the item was taken off from a model.</summary>
+        public bool IsModelTakeoff { get; internal set; }
+
+        /// <summary>The kind of the item: the kind its objects must be of.</summary>
+        internal virtual TakeoffEntityType Kind
+        {
+            get { return TakeoffEntityType.Item; }
+        }
+
+        /// <summary>The name of the item's type.</summary>
+        public virtual string NameOfType
+        {
+            get { return "Item"; }
+        }
+
+        /// <summary>The number of components.</summary>
+        public int ComponentCount
+        {
+            get { return mComponents.Count; }
+        }
+
+        /// <summary>Whether objects of other items are assigned to the item.</summary>
+        public bool Assigned
+        {
+            get { return AssignedItem.Count > 0; }
+        }
+
+        /// <summary>The items whose objects are assigned to the item.</summary>
+        public IList<ITakeoffItem> AssignedItem
+        {
+            get { return Processor.GetAssignedItems(this); }
+        }
+
+        /// <summary>An item holds objects of its own kind.</summary>
+        public override bool CanAddChild(ITakeoffEntity entity)
+        {
+            TakeoffObject obj = entity as TakeoffObject;
+            return obj != null && obj.Kind == Kind;
+        }
+
+        /// <summary>Takes the colour, costs, time, flags and components of the given item too.</summary>
+        internal override void CopyStateFrom(TakeoffEntity source)
+        {
+            base.CopyStateFrom(source);
+            TakeoffItem item = (TakeoffItem)source;
+            Color = item.Color;
+            EmptyByAssignment = item.EmptyByAssignment;
+            IsModelTakeoff = item.IsModelTakeoff;
+            MaterialCost = CopyCost(item.MaterialCost, new Cost(this));
+            LaborCost = CopyCost(item.LaborCost, new Cost(this));
+            SubcontractorCost = CopyCost(item.SubcontractorCost, new Cost(this));
+            EquipmentCost = CopyCost(item.EquipmentCost, new Cost(this));
+            Time time = (Time)CopyCost((Cost)item.Time, new Time(this));
+            time.UOM = item.Time.UOM;
+            Time = time;
+            foreach (TakeoffComponent component in item.ComponentList)
+            {
+                TakeoffComponent copy = new TakeoffComponent(Processor, component.DatabaseID, component.Name, this);
+                copy.CopyStateFrom(component);
+                copy.Parent = this;
+                mComponents.Add(copy);
+            }
+        }
+
+        private static Cost CopyCost(ICost source, Cost copy)
+        {
+            copy.UnitCost = source.UnitCost;
+            copy.QuantityType = source.QuantityType;
+            if (source.IsOverridden)
+            {
+                copy.OverrideValue = source.OverrideValue;
+            }
+            return copy;
+        }
+
         /// <summary>The item's cost of the kind with that of its components.</summary>
         protected override double CostTotal(Func<ITakeoffItem, ICost> cost)
         {
@@ -403,6 +562,7 @@ namespace Autodesk.Takeoff.Core.Entities
             ((Quantity)Quantity1).UOM = item.Quantity1.UOM;
             ((Quantity)Quantity2).UOM = item.Quantity2.UOM;
             Dimension(TakeoffValueType.Count).Measured = 1;
+            MapArea = MapLength = MapVolume = MapHeight = MapThickness = string.Empty;
         }
 
         /// <summary>Object.</summary>
@@ -415,8 +575,6 @@ namespace Autodesk.Takeoff.Core.Entities
         public string SectionHref { get; private set; }
         /// <summary>The factor by which the object is harder than usual.</summary>
         public double Complexity { get; internal set; }
-        /// <summary>Whether the object was taken off from a model with its properties.</summary>
-        public bool IsAutoTakeoff { get; internal set; }
         /// <summary>All the drawing properties of the object.</summary>
         public List<InstanceDwfProperty> AllProperties { get; private set; }
 
@@ -431,6 +589,57 @@ namespace Autodesk.Takeoff.Core.Entities
         public bool IsOnSection(string sectionHref)
         {
             return string.Equals(SectionHref, sectionHref ?? string.Empty, StringComparison.OrdinalIgnoreCase);
+        }
+
+        /// <summary>The kind of the object: that of the items it may be under.</summary>
+        internal virtual TakeoffEntityType Kind
+        {
+            get { return TakeoffEntityType.Item; }
+        }
+
+        /// <summary>The name of the object's type.</summary>
+        public virtual string NameOfType
+        {
+            get { return "Object"; }
+        }
+
+        /// <summary>Whether the object is of a defined type.</summary>
+        public bool Defined
+        {
+            get { return !(this is IUndefinedTakeoffObject); }
+        }
+
+        /// <summary>The items the object was assigned from.</summary>
+        public IList<ITakeoffItem> AssignmentHistory
+        {
+            get { return Processor.GetAssignmentHistory(this); }
+        }
+
+        /// <summary>The drawing property that the object's area is read from; empty for none.</summary>
+        public string MapArea { get; internal set; }
+        /// <summary>The drawing property that the object's length is read from; empty for none.</summary>
+        public string MapLength { get; internal set; }
+        /// <summary>The drawing property that the object's volume is read from; empty for none.</summary>
+        public string MapVolume { get; internal set; }
+        /// <summary>The drawing property that the object's height is read from; empty for none.</summary>
+        public string MapHeight { get; internal set; }
+        /// <summary>The drawing property that the object's thickness is read from; empty for none.</summary>
+        public string MapThickness { get; internal set; }
+
+        /// <summary>Takes the sheet, complexity, drawing properties and mappings of the given object too.</summary>
+        internal override void CopyStateFrom(TakeoffEntity source)
+        {
+            base.CopyStateFrom(source);
+            TakeoffObject obj = (TakeoffObject)source;
+            SectionHref = obj.SectionHref;
+            Complexity = obj.Complexity;
+            AllProperties.AddRange(obj.AllProperties);
+            ObjectProperties = new Dictionary<string, InstanceDwfProperty>(obj.ObjectProperties);
+            MapArea = obj.MapArea;
+            MapLength = obj.MapLength;
+            MapVolume = obj.MapVolume;
+            MapHeight = obj.MapHeight;
+            MapThickness = obj.MapThickness;
         }
 
         /// <summary>The value of the named drawing property, the used ones first.</summary>

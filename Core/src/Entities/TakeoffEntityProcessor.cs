@@ -15,7 +15,7 @@ namespace Autodesk.Takeoff.Core.Entities
     /// The takeoff tree of a project. Every change of the tree goes through it: it changes the entities, marks
     /// the project dirty and raises the event of the change on the core's takeoff event manager.
     /// </summary>
-    public class TakeoffEntityProcessor : ITakeoffEntityProcessor
+    public partial class TakeoffEntityProcessor : ITakeoffEntityProcessor
     {
         private readonly Dictionary<int, TakeoffEntity> mEntities = new Dictionary<int, TakeoffEntity>();
         private readonly TakeoffProject mProject;
@@ -86,7 +86,18 @@ namespace Autodesk.Takeoff.Core.Entities
         /// </summary>
         public ITakeoffItem CreateItem(ITakeoffEntity parent, string name)
         {
-            TakeoffItem item = new TakeoffItem(this, mNextID++, name, TakeoffValueType.Length.ToString(), TakeoffValueType.Area.ToString(), ColorWheel.CurrentColor);
+            return CreateItem(parent, name, TakeoffEntityType.LinearItem, false, false);
+        }
+
+        /// <summary>
+        /// Creates an item of the kind (Undefined, LinearItem, AreaItem, VolumeItem or CountItem) as CreateItem does;
+        /// fromTemplate makes it a catalog item, modelTakeoff an item taken off from a model.
+        /// </summary>
+        public ITakeoffItem CreateItem(ITakeoffEntity parent, string name, TakeoffEntityType kind, bool fromTemplate, bool modelTakeoff)
+        {
+            TakeoffItem item = TakeoffKinds.NewItem(kind, this, mNextID++, name, TakeoffValueType.Length.ToString(), TakeoffValueType.Area.ToString(), ColorWheel.CurrentColor);
+            item.FromTemplate = fromTemplate;
+            item.IsModelTakeoff = modelTakeoff;
             ColorWheel.MoveToNextColor();
             Attach(item, parent ?? mRoot);
             return item;
@@ -98,7 +109,7 @@ namespace Autodesk.Takeoff.Core.Entities
         /// </summary>
         public ITakeoffObject CreateObject(ITakeoffItem item, string name, string sectionHref, IList<InstanceDwfProperty> properties)
         {
-            TakeoffObject obj = new TakeoffObject(this, mNextID++, name, (TakeoffItem)item, sectionHref);
+            TakeoffObject obj = TakeoffKinds.NewObject(this, mNextID++, name, (TakeoffItem)item, sectionHref);
             if (properties != null && properties.Count > 0)
             {
                 obj.AllProperties.AddRange(properties);
@@ -175,6 +186,7 @@ namespace Autodesk.Takeoff.Core.Entities
             }
             mProject.IsDirty = true;
             mEvents.RaiseMoved(new MoveEntityEventArgs(new List<ITakeoffEntity>(entities), newParent, oldParent));
+            Touch(entities);
         }
 
         /// <summary>
@@ -240,6 +252,7 @@ namespace Autodesk.Takeoff.Core.Entities
         private void Forget(TakeoffEntity entity)
         {
             mEntities.Remove(entity.DatabaseID);
+            mAssignedFrom.Remove(entity);
             TakeoffItem item = entity as TakeoffItem;
             if (item != null)
             {
@@ -305,6 +318,7 @@ namespace Autodesk.Takeoff.Core.Entities
             }
             mProject.IsDirty = true;
             mEvents.RaiseNameModify(new NameModifyEventArgs(entities, name));
+            Touch(entities);
         }
 
         /// <summary>Gives the entities a work breakdown code.</summary>
@@ -316,6 +330,7 @@ namespace Autodesk.Takeoff.Core.Entities
             }
             mProject.IsDirty = true;
             mEvents.RaiseWBSModify(new WBSModifyEventArgs(entities, wbs));
+            Touch(entities);
         }
 
         /// <summary>Writes remarks on the entities.</summary>
@@ -327,6 +342,7 @@ namespace Autodesk.Takeoff.Core.Entities
             }
             mProject.IsDirty = true;
             mEvents.RaiseRemarksModify(new RemarksModifyEventArgs(entities, remarks));
+            Touch(entities);
         }
 
         #endregion
@@ -366,6 +382,7 @@ namespace Autodesk.Takeoff.Core.Entities
                 }
             }
             mEvents.RaiseUpdated(new UpdateEntityEventArgs(updated));
+            Touch(entities);
         }
 
         /// <summary>The default unit of a value or formula name in the project's unit system.</summary>

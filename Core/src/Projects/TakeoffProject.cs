@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Globalization;
 using System.IO;
 using Autodesk.Takeoff.Common.Data;
 using Autodesk.Takeoff.Common.Events.Documents;
@@ -70,6 +71,8 @@ namespace Autodesk.Takeoff.Core.Projects
         private IList<ColumnInfo> mDetailColumns = new List<ColumnInfo>();
         private IList<ColumnInfo> mSummaryColumns = new List<ColumnInfo>();
         private Dictionary<int, int> mTabOrder = new Dictionary<int, int>();
+        private List<ColumnInfo> mTLPColumns = new List<ColumnInfo>();
+        private List<CustomFilter> mCustomFilters = new List<CustomFilter>();
 
         /// <summary>The named values.</summary>
         public IDictionary<string, object> Settings
@@ -136,6 +139,44 @@ namespace Autodesk.Takeoff.Core.Projects
             {
                 mSettings[name] = value;
             }
+        }
+
+        /// <summary>Reads a named number; the value is left as it is when there is none.</summary>
+        public bool GetProjectSetting(string name, ref double value)
+        {
+            object stored;
+            if (mSettings.TryGetValue(name, out stored) && stored is IConvertible)
+            {
+                value = Convert.ToDouble(stored, CultureInfo.InvariantCulture);
+                return true;
+            }
+            return false;
+        }
+
+        /// <summary>Reads a named flag; the value is left as it is when there is none.</summary>
+        public bool GetProjectSetting(string name, ref bool value)
+        {
+            object stored;
+            if (mSettings.TryGetValue(name, out stored) && stored is IConvertible)
+            {
+                value = Convert.ToBoolean(stored, CultureInfo.InvariantCulture);
+                return true;
+            }
+            return false;
+        }
+
+        /// <summary>The saved columns of the takeoff list; never null.</summary>
+        public List<ColumnInfo> TLPColumnInfoList
+        {
+            get { return mTLPColumns; }
+            set { mTLPColumns = value ?? new List<ColumnInfo>(); }
+        }
+
+        /// <summary>The custom filters of the takeoff list; never null.</summary>
+        public List<CustomFilter> CustomFilterList
+        {
+            get { return mCustomFilters; }
+            set { mCustomFilters = value ?? new List<CustomFilter>(); }
         }
     }
 

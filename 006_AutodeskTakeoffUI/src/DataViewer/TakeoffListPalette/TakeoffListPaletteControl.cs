@@ -184,12 +184,12 @@ namespace Autodesk.Takeoff.UI.DataViewer.TakeoffListPalette
             {
                 // The item is looked up by its localized caption, and a missing item counts as
                 // checked, so objects are shown by default.
-                ToolStripMenuItem showObjecMenuItem = mToolStrip.Options[Resources.STR_ShowInstance] as ToolStripMenuItem;
+                ToolStripMenuItem showObjecMenuItem = mToolStrip.Options[Resources.STR_SHOWOBJECTS] as ToolStripMenuItem;
                 return showObjecMenuItem == null || showObjecMenuItem.Checked;
             }
             set
             {
-                ToolStripMenuItem showObjecMenuItem = mToolStrip.Options[Resources.STR_ShowInstance] as ToolStripMenuItem;
+                ToolStripMenuItem showObjecMenuItem = mToolStrip.Options[Resources.STR_SHOWOBJECTS] as ToolStripMenuItem;
                 if (showObjecMenuItem != null)
                 {
                     showObjecMenuItem.Checked = value;
@@ -1380,7 +1380,7 @@ namespace Autodesk.Takeoff.UI.DataViewer.TakeoffListPalette
                     }
                     if (hasChildrenExist)
                     {
-                        break;
+                        continue;
                     }
                     itemNode.HasChildren = false;
                 }
@@ -2448,7 +2448,7 @@ namespace Autodesk.Takeoff.UI.DataViewer.TakeoffListPalette
             mTakeoffTreeList.ObjectMappingChanged += new EventHandler<ObjectMappingValueChangedEventArgs>(mTakeoffTreeList_ObjectMappingChanged);
             mTakeoffTreeList.CellValueChanged += new CellValueChangedEventHandler(mTakeoffTreeList_CellValueChanged);
             mTakeoffTreeList.EndSorting += new EventHandler(this.mTakeoffTreeList_EndSorting);
-            mTakeoffTreeList.ColumnWidthChanged += new ColumnWidthChangedEventHandler(this.mTakeoffTreeList_ColumnWidthChanged);
+            mTakeoffTreeList.ColumnWidthChanged += new ColumnChangedEventHandler(this.mTakeoffTreeList_ColumnWidthChanged);
             mTakeoffTreeList.BeforeExpand += new BeforeExpandEventHandler(this.mTakeoffTreeList_BeforeExpand);
             mTakeoffTreeList.DragDropItemAssigned += new EventHandler<DragDropAssignmentEventArgs>(mTakeoffTreeList_ItemAssigned);
             mTakeoffTreeList.DragObjectOver += new DragObjectOverEventHandler(mTakeoffTreeList_DragObjectOver);
@@ -2494,7 +2494,7 @@ namespace Autodesk.Takeoff.UI.DataViewer.TakeoffListPalette
             {
                 return;
             }
-            tep.GetViews(instance, ref urlAndNameList, ref currentUrl);
+            tep.GetViews(instance, out urlAndNameList, out currentUrl);
             // With no views or no current view, the submenu is left empty.
             if (urlAndNameList == null || urlAndNameList.Count == 0 || string.IsNullOrEmpty(currentUrl))
             {

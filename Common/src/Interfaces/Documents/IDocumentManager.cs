@@ -8,7 +8,7 @@ namespace Autodesk.Takeoff.Common.Interfaces.Documents
     }
 
     /// <summary>A sheet of a document.</summary>
-    public interface ISection
+    public interface ISection : IDocumentElement
     {
         /// <summary>The title of the sheet.</summary>
         string Title { get; }

@@ -43,5 +43,14 @@ namespace Autodesk.Takeoff.Common.Interfaces.Projects
         bool GetProjectSetting(string name, ref int value);
         /// <summary>Stores a named value; an existing one is replaced only when overwrite is set.</summary>
         void AddProjectSetting(string name, object value, bool overwrite);
+        /// <summary>Reads a named number; the value is left as it is when there is none.</summary>
+        bool GetProjectSetting(string name, ref double value);
+        /// <summary>Reads a named flag; the value is left as it is when there is none.</summary>
+        bool GetProjectSetting(string name, ref bool value);
+
+        /// <summary>The saved columns of the takeoff list.</summary>
+        List<ColumnInfo> TLPColumnInfoList { get; set; }
+        /// <summary>The custom filters of the takeoff list.</summary>
+        List<CustomFilter> CustomFilterList { get; set; }
     }
 }

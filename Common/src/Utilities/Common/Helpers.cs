@@ -112,6 +112,21 @@ namespace Autodesk.Takeoff.Utilities.Common
         }
     }
 
+    /// <summary>The kind of entity whose name is checked.</summary>
+    public enum NameType
+    {
+        /// <summary>Any other entity.</summary>
+        None,
+        /// <summary>A group.</summary>
+        Group,
+        /// <summary>An item.</summary>
+        Item,
+        /// <summary>An object.</summary>
+        Object,
+        /// <summary>An entity of no known kind.</summary>
+        Undefined
+    }
+
     /// <summary>Checks the names that users give to entities.</summary>
     public static class EntityNameValidator
     {
@@ -119,7 +134,7 @@ namespace Autodesk.Takeoff.Utilities.Common
         /// Whether the name may be given: not blank, without control characters, and (for groups and items)
         /// not the name of a sibling.
         /// </summary>
-        public static bool CheckName(string name, List<string> siblingNames, NameType type)
+        public static bool CheckName(string name, IList<string> siblingNames, NameType type)
         {
             if (string.IsNullOrEmpty(name) || name.Trim().Length == 0)
             {
@@ -143,6 +158,35 @@ namespace Autodesk.Takeoff.Utilities.Common
                 }
             }
             return true;
+        }
+    }
+
+    /// <summary>Measures strings as they are drawn.</summary>
+    public class StringHelper
+    {
+        private static readonly StringHelper mInstance = new StringHelper();
+
+        /// <summary>The helper.</summary>
+        public static StringHelper Instance
+        {
+            get { return mInstance; }
+        }
+
+        /// <summary>The width in pixels of the widest of the strings in the font; 0 for none.</summary>
+        public int GetMaxWidthOfStrings(System.Drawing.Font font, IList<string> strings)
+        {
+            int width = 0;
+            foreach (string text in strings)
+            {
+                width = Math.Max(width, System.Windows.Forms.TextRenderer.MeasureText(text ?? string.Empty, font).Width);
+            }
+            return width;
+        }
+
+        /// <summary>The width in pixels of the widest of the strings in the font; 0 for none.</summary>
+        public int GetMaxWidthOfStrings(System.Drawing.Font font, params string[] strings)
+        {
+            return GetMaxWidthOfStrings(font, (IList<string>)strings);
         }
     }
 }

@@ -24,6 +24,9 @@ namespace Autodesk.Takeoff.Utilities.Common
 
             /// <summary>The background of rows whose entity is partly selected.</summary>
             public static readonly System.Drawing.Color PartialSelection = System.Drawing.Color.FromArgb(220, 230, 245);
+
+            /// <summary>The text of cells that are not selected.</summary>
+            public static readonly System.Drawing.Color Text = System.Drawing.SystemColors.WindowText;
         }
 
         /// <summary>Formats of the numbers shown.</summary>
@@ -34,6 +37,9 @@ namespace Autodesk.Takeoff.Utilities.Common
 
             /// <summary>Two decimal places with group separators.</summary>
             public const string TwoDecimalPlaces = "#,##0.00";
+
+            /// <summary>No decimal places, with group separators.</summary>
+            public const string NoneDecimalPlaces = "#,##0";
         }
     }
 }

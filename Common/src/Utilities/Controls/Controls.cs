@@ -29,6 +29,15 @@ namespace Autodesk.Takeoff.Utilities.Controls
     /// <summary>Tells the user of errors and warnings.</summary>
     public static class ErrMsgReporter
     {
+        private static bool mCanShowExcliamMsgBox = true;
+
+        /// <summary>Whether a message may be shown now; while it may not, edits that would need one are given up.</summary>
+        public static bool CanShowExcliamMsgBox
+        {
+            get { return mCanShowExcliamMsgBox; }
+            set { mCanShowExcliamMsgBox = value; }
+        }
+
         /// <summary>Shows the message with an exclamation icon and waits until the user closes it.</summary>
         public static void ShowExcliamMsgBox(string message)
         {
@@ -43,6 +52,14 @@ namespace Autodesk.Takeoff.Utilities.Controls
         public TakeoffContextMenuStrip()
         {
             ShowImageMargin = true;
+        }
+
+        /// <summary>Adds an item with the text to the collection; a click runs the handler.</summary>
+        public ToolStripMenuItem AddMenuItem(ToolStripItemCollection items, string text, EventHandler handler)
+        {
+            ToolStripMenuItem item = new ToolStripMenuItem(text, null, handler);
+            items.Add(item);
+            return item;
         }
     }
 
@@ -83,6 +100,33 @@ namespace Autodesk.Takeoff.Utilities.Controls
         {
             get { return mCloseButton.Visible; }
             set { mCloseButton.Visible = value; }
+        }
+
+        /// <summary>Adds the item to the options drop-down.</summary>
+        public void AddTakeoffMenuItem(ToolStripMenuItem item)
+        {
+            Options.Add(item);
+        }
+
+        /// <summary>Adds the item to the options drop-down; a click runs the handler.</summary>
+        public void AddTakeoffMenuItem(ToolStripMenuItem item, EventHandler handler)
+        {
+            item.Click += handler;
+            Options.Add(item);
+        }
+
+        /// <summary>Adds a separator to the options drop-down.</summary>
+        public void AddSeparator()
+        {
+            Options.Add(new ToolStripSeparator());
+        }
+
+        /// <summary>Adds an item with the text to the collection; a click runs the handler.</summary>
+        public ToolStripMenuItem AddMenuItem(ToolStripItemCollection items, string text, EventHandler handler)
+        {
+            ToolStripMenuItem item = new ToolStripMenuItem(text, null, handler);
+            items.Add(item);
+            return item;
         }
 
         /// <summary>Raises OptionsClicked.</summary>

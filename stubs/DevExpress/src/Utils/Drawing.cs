@@ -34,6 +34,12 @@ namespace DevExpress.Utils.Drawing
 
         internal System.Drawing.Graphics Graphics { get; private set; }
 
+        /// <summary>Draws the text in the bounds.</summary>
+        public void DrawString(string text, Font font, Brush brush, Rectangle bounds, StringFormat format)
+        {
+            Graphics.DrawString(text, font, brush, bounds, format);
+        }
+
         internal SolidBrush GetSolidBrush(Color color)
         {
             SolidBrush brush;
@@ -71,6 +77,14 @@ namespace DevExpress.Utils.Drawing
     {
         /// <summary>Gets or sets the position among the neighbouring headers.</summary>
         public HeaderPositionKind HeaderPosition { get; set; }
+
+        internal string Caption { get; set; }
+
+        internal SortOrder SortOrder { get; set; }
+
+        internal Rectangle SortShape { get; set; }
+
+        internal AppearanceObject Appearance { get; set; }
     }
 
     /// <summary>Paints the background and border of a header in its state.</summary>
@@ -92,6 +106,20 @@ namespace DevExpress.Utils.Drawing
             {
                 g.DrawRectangle(pen, e.Bounds.X, e.Bounds.Y, e.Bounds.Width - 1, e.Bounds.Height - 1);
             }
+            HeaderObjectInfoArgs header = e as HeaderObjectInfoArgs;
+            if (header == null || header.Caption == null) return;
+            Rectangle text = Rectangle.Inflate(header.Bounds, -3, 0);
+            Rectangle sortShape = header.SortShape;
+            if (header.SortOrder != SortOrder.None)
+            {
+                text.Width -= sortShape.Width + 2;
+                Point[] shape = header.SortOrder == SortOrder.Ascending
+                    ? new Point[] { new Point(sortShape.Left, sortShape.Bottom - 2), new Point(sortShape.Right, sortShape.Bottom - 2), new Point(sortShape.Left + 5, sortShape.Top + 2) }
+                    : new Point[] { new Point(sortShape.Left, sortShape.Top + 2), new Point(sortShape.Right, sortShape.Top + 2), new Point(sortShape.Left + 5, sortShape.Bottom - 2) };
+                g.FillPolygon(SystemBrushes.ControlDark, shape);
+            }
+            TextRenderer.DrawText(g, header.Caption, header.Appearance.Font, text, header.Appearance.ForeColor,
+                TextFormatFlags.VerticalCenter | TextFormatFlags.EndEllipsis | TextFormatFlags.NoPrefix | TextFormatFlags.SingleLine);
         }
     }
 }
@@ -182,6 +210,8 @@ namespace DevExpress.Utils.Win
     internal class HintWindow : Form
     {
         private string mText = string.Empty;
+        private string mTitle = string.Empty;
+        private ToolTipController mController;
 
         public HintWindow()
         {
@@ -207,11 +237,60 @@ namespace DevExpress.Utils.Win
             Invalidate();
         }
 
+        /// <summary>Shows the text under the title at the screen location, sized and painted through the controller.</summary>
+        public void ShowHint(string text, string title, Point location, ToolTipController controller)
+        {
+            mController = controller;
+            mText = text ?? string.Empty;
+            mTitle = title ?? string.Empty;
+            AppearanceObject appearance = controller.Appearance;
+            BackColor = appearance.BackColor;
+            ForeColor = appearance.ForeColor;
+            Font = appearance.Font;
+            Size textSize = TextRenderer.MeasureText(mText, Font);
+            Size caption = mTitle.Length > 0 ? TextRenderer.MeasureText(mTitle, controller.AppearanceTitle.Font) : Size.Empty;
+            ToolTipControllerCalcSizeEventArgs e = new ToolTipControllerCalcSizeEventArgs(new Size(Math.Max(textSize.Width, caption.Width) + 8, textSize.Height + caption.Height + 6));
+            controller.CalcSize(e);
+            Bounds = new Rectangle(location, e.Size);
+            if (!Visible) Show();
+            Invalidate();
+        }
+
         protected override void OnPaint(PaintEventArgs e)
         {
             base.OnPaint(e);
-            TextRenderer.DrawText(e.Graphics, mText, Font, new Point(4, 3), ForeColor);
-            ControlPaint.DrawBorder(e.Graphics, ClientRectangle, SystemColors.WindowFrame, ButtonBorderStyle.Solid);
+            if (mController == null)
+            {
+                TextRenderer.DrawText(e.Graphics, mText, Font, new Point(4, 3), ForeColor);
+                ControlPaint.DrawBorder(e.Graphics, ClientRectangle, SystemColors.WindowFrame, ButtonBorderStyle.Solid);
+                return;
+            }
+            AppearanceObject appearance = mController.Appearance;
+            if (appearance.BackColor2 != Color.Empty && ClientSize.Width > 0 && ClientSize.Height > 0)
+            {
+                using (System.Drawing.Drawing2D.LinearGradientBrush brush = new System.Drawing.Drawing2D.LinearGradientBrush(ClientRectangle, appearance.BackColor, appearance.BackColor2, appearance.GradientMode))
+                {
+                    e.Graphics.FillRectangle(brush, ClientRectangle);
+                }
+            }
+            using (DevExpress.Utils.Drawing.GraphicsCache cache = new DevExpress.Utils.Drawing.GraphicsCache(e.Graphics))
+            {
+                ToolTipControllerCustomDrawEventArgs draw = new ToolTipControllerCustomDrawEventArgs(cache, ClientRectangle,
+                    new ToolTipControllerShowEventArgs(mText, mTitle, appearance, mController.AppearanceTitle));
+                mController.CustomDraw(draw);
+                if (!draw.Handled)
+                {
+                    int y = 3;
+                    if (mTitle.Length > 0)
+                    {
+                        TextRenderer.DrawText(e.Graphics, mTitle, mController.AppearanceTitle.Font, new Point(4, y), mController.AppearanceTitle.ForeColor);
+                        y += TextRenderer.MeasureText(mTitle, mController.AppearanceTitle.Font).Height;
+                    }
+                    TextRenderer.DrawText(e.Graphics, mText, Font, new Point(4, y), ForeColor);
+                }
+            }
+            Color border = appearance.BorderColor != Color.Empty ? appearance.BorderColor : SystemColors.WindowFrame;
+            ControlPaint.DrawBorder(e.Graphics, ClientRectangle, border, ButtonBorderStyle.Solid);
         }
     }
 }

@@ -72,6 +72,51 @@ namespace DevExpress.Utils
     {
         /// <summary>Gets or sets whether BackColor is used.</summary>
         public bool UseBackColor { get; set; }
+
+        /// <summary>Gets or sets whether TextOptions are used.</summary>
+        public bool UseTextOptions { get; set; }
+    }
+
+    /// <summary>How a text too long for its bounds is cut.</summary>
+    public enum Trimming
+    {
+        Default,
+        Character,
+        EllipsisCharacter,
+        EllipsisWord
+    }
+
+    /// <summary>Whether a text wraps onto more lines.</summary>
+    public enum WordWrap
+    {
+        Default,
+        Wrap,
+        NoWrap
+    }
+
+    /// <summary>Where a hint is shown about the pointer.</summary>
+    public enum ToolTipLocation
+    {
+        Default,
+        RightBottom
+    }
+
+    /// <summary>How a text is laid out.</summary>
+    public class TextOptions
+    {
+        /// <summary>Gets or sets how a text too long is cut.</summary>
+        public Trimming Trimming { get; set; }
+
+        /// <summary>Gets or sets whether the text wraps.</summary>
+        public WordWrap WordWrap { get; set; }
+
+        internal StringFormat GetStringFormat()
+        {
+            StringFormat format = new StringFormat(WordWrap == WordWrap.NoWrap ? StringFormatFlags.NoWrap : 0);
+            format.Trimming = Trimming == Trimming.EllipsisWord ? StringTrimming.EllipsisWord
+                : (Trimming == Trimming.EllipsisCharacter ? StringTrimming.EllipsisCharacter : StringTrimming.Character);
+            return format;
+        }
     }
 
     /// <summary>Font and colors of an element.</summary>
@@ -81,6 +126,7 @@ namespace DevExpress.Utils
         private Color mForeColor;
         private Color mBackColor;
         private AppearanceOptions mOptions = new AppearanceOptions();
+        private TextOptions mTextOptions = new TextOptions();
 
         /// <summary>Creates an appearance with the given colors and the default font.</summary>
         internal AppearanceObject(Color foreColor, Color backColor)
@@ -104,6 +150,24 @@ namespace DevExpress.Utils
 
         /// <summary>Gets which settings are in force.</summary>
         public AppearanceOptions Options { get { return mOptions; } }
+
+        /// <summary>Gets or sets the second background color, to which a gradient runs.</summary>
+        public Color BackColor2 { get; set; }
+
+        /// <summary>Gets or sets the direction of the background gradient.</summary>
+        public System.Drawing.Drawing2D.LinearGradientMode GradientMode { get; set; }
+
+        /// <summary>Gets or sets the border color.</summary>
+        public Color BorderColor { get; set; }
+
+        /// <summary>Gets how the text is laid out.</summary>
+        public TextOptions TextOptions { get { return mTextOptions; } }
+
+        /// <summary>Returns a brush of the text color, owned by the cache.</summary>
+        public Brush GetForeBrush(GraphicsCache cache)
+        {
+            return cache.GetSolidBrush(mForeColor);
+        }
 
         /// <summary>Returns a brush of the background color, owned by the cache.</summary>
         public Brush GetBackBrush(GraphicsCache cache)
@@ -129,16 +193,74 @@ namespace DevExpress.Utils
     public class ToolTipController : Component
     {
         private AppearanceObject mAppearance = new AppearanceObject(SystemColors.InfoText, SystemColors.Info);
+        private AppearanceObject mAppearanceTitle = new AppearanceObject(SystemColors.InfoText, SystemColors.Info);
         private DevExpress.Utils.Win.HintWindow mWindow;
+        private System.Windows.Forms.ToolTip mControlToolTips;
+
+        /// <summary>Creates a controller.</summary>
+        public ToolTipController() : this(null)
+        {
+        }
 
         /// <summary>Creates a controller owned by the container.</summary>
         public ToolTipController(IContainer container)
         {
             if (container != null) container.Add(this);
+            mAppearanceTitle.Font = new Font(mAppearanceTitle.Font, FontStyle.Bold);
         }
 
         /// <summary>Gets the appearance of the hint window.</summary>
         public AppearanceObject Appearance { get { return mAppearance; } }
+
+        /// <summary>Gets the appearance of the hint's title.</summary>
+        public AppearanceObject AppearanceTitle { get { return mAppearanceTitle; } }
+
+        /// <summary>Gets or sets how long a hint stays, in milliseconds.</summary>
+        public int AutoPopDelay { get; set; }
+
+        /// <summary>Gets or sets where a hint is shown about the pointer.</summary>
+        public ToolTipLocation ToolTipLocation { get; set; }
+
+        /// <summary>Shows the text under a bold title beside the pointer.</summary>
+        public void ShowHint(string text, string title)
+        {
+            if (string.IsNullOrEmpty(text) && string.IsNullOrEmpty(title))
+            {
+                HideHint();
+                return;
+            }
+            if (mWindow == null || mWindow.IsDisposed) mWindow = new DevExpress.Utils.Win.HintWindow();
+            Point location = System.Windows.Forms.Cursor.Position;
+            location.Offset(16, 16);
+            mWindow.ShowHint(text, title, location, this);
+        }
+
+        /// <summary>Shows the text as the tooltip of the control when the pointer rests on it.</summary>
+        public void SetToolTip(System.Windows.Forms.Control control, string text)
+        {
+            if (mControlToolTips == null) mControlToolTips = new System.Windows.Forms.ToolTip();
+            mControlToolTips.SetToolTip(control, text);
+        }
+
+        /// <summary>Called to size a hint window; the size may be changed.</summary>
+        protected virtual void OnCalcSize(ToolTipControllerCalcSizeEventArgs e)
+        {
+        }
+
+        /// <summary>Called to paint a hint; when Handled is set, the hint's own painting is skipped.</summary>
+        protected virtual void OnCustomDraw(ToolTipControllerCustomDrawEventArgs e)
+        {
+        }
+
+        internal void CalcSize(ToolTipControllerCalcSizeEventArgs e)
+        {
+            OnCalcSize(e);
+        }
+
+        internal void CustomDraw(ToolTipControllerCustomDrawEventArgs e)
+        {
+            OnCustomDraw(e);
+        }
 
         /// <summary>Shows the text at the screen location; the same hint shown twice stays as it is.</summary>
         public void ShowHint(string text, Point location)
@@ -165,7 +287,74 @@ namespace DevExpress.Utils
                 mWindow.Dispose();
                 mWindow = null;
             }
+            if (disposing && mControlToolTips != null)
+            {
+                mControlToolTips.Dispose();
+                mControlToolTips = null;
+            }
             base.Dispose(disposing);
         }
+    }
+}
+
+namespace DevExpress.Utils
+{
+    /// <summary>What a hint shows.</summary>
+    public class ToolTipControllerShowEventArgs : EventArgs
+    {
+        internal ToolTipControllerShowEventArgs(string toolTip, string title, AppearanceObject appearance, AppearanceObject appearanceTitle)
+        {
+            ToolTip = toolTip;
+            Title = title;
+            Appearance = appearance;
+            AppearanceTitle = appearanceTitle;
+        }
+
+        /// <summary>Gets or sets the text.</summary>
+        public string ToolTip { get; set; }
+
+        /// <summary>Gets or sets the title.</summary>
+        public string Title { get; set; }
+
+        /// <summary>Gets the appearance of the text.</summary>
+        public AppearanceObject Appearance { get; private set; }
+
+        /// <summary>Gets the appearance of the title.</summary>
+        public AppearanceObject AppearanceTitle { get; private set; }
+    }
+
+    /// <summary>Data of the sizing of a hint window.</summary>
+    public class ToolTipControllerCalcSizeEventArgs : EventArgs
+    {
+        internal ToolTipControllerCalcSizeEventArgs(Size size)
+        {
+            Size = size;
+        }
+
+        /// <summary>Gets or sets the size of the window.</summary>
+        public Size Size { get; set; }
+    }
+
+    /// <summary>Data of the paint of a hint.</summary>
+    public class ToolTipControllerCustomDrawEventArgs : EventArgs
+    {
+        internal ToolTipControllerCustomDrawEventArgs(GraphicsCache cache, Rectangle bounds, ToolTipControllerShowEventArgs showInfo)
+        {
+            Cache = cache;
+            Bounds = bounds;
+            ShowInfo = showInfo;
+        }
+
+        /// <summary>Gets the cache to draw with.</summary>
+        public GraphicsCache Cache { get; private set; }
+
+        /// <summary>Gets the bounds of the hint.</summary>
+        public Rectangle Bounds { get; private set; }
+
+        /// <summary>Gets what the hint shows.</summary>
+        public ToolTipControllerShowEventArgs ShowInfo { get; private set; }
+
+        /// <summary>Gets or sets whether the hint was painted, so its own painting is skipped.</summary>
+        public bool Handled { get; set; }
     }
 }

@@ -1,6 +1,7 @@
 // Stand-in for the third-party UI library (DevExpress.XtraEditors.Controls): written from its
 // callers in this repository, built on System.Windows.Forms.
 using System;
+using System.Collections.Generic;
 
 namespace DevExpress.XtraEditors.Controls
 {
@@ -9,21 +10,24 @@ namespace DevExpress.XtraEditors.Controls
     {
         Default,
         NoBorder,
-        UltraFlat
+        UltraFlat,
+        Office2003
     }
 
     /// <summary>Whether the text of a drop-down editor can be typed.</summary>
     public enum TextEditStyles
     {
         Standard,
-        DisableTextEditor
+        DisableTextEditor,
+        HideTextEditor
     }
 
     /// <summary>Which click opens a drop-down editor's list.</summary>
     public enum ShowDropDown
     {
         DoubleClick,
-        SingleClick
+        SingleClick,
+        Never
     }
 
     /// <summary>Identifiers of the library's localizable texts.</summary>
@@ -76,6 +80,61 @@ namespace DevExpress.XtraEditors.Controls
 
     /// <summary>Handles a drop-down closing.</summary>
     public delegate void CloseUpEventHandler(object sender, CloseUpEventArgs e);
+
+    /// <summary>Handles the check of an editor's value before it is written to its cell.</summary>
+    public delegate void BaseContainerValidateEditorEventHandler(object sender, BaseContainerValidateEditorEventArgs e);
+
+    /// <summary>How a drop-down list was closed.</summary>
+    public enum PopupCloseMode
+    {
+        Normal,
+        Cancel
+    }
+
+    /// <summary>Data of a drop-down list that closed.</summary>
+    public class ClosedEventArgs : EventArgs
+    {
+        internal ClosedEventArgs(PopupCloseMode closeMode)
+        {
+            CloseMode = closeMode;
+        }
+
+        /// <summary>Gets whether a value was picked (Normal) or not (Cancel).</summary>
+        public PopupCloseMode CloseMode { get; private set; }
+    }
+
+    /// <summary>Handles a drop-down list that closed.</summary>
+    public delegate void ClosedEventHandler(object sender, ClosedEventArgs e);
+
+    /// <summary>The items of a drop-down list.</summary>
+    public class ComboBoxItemCollection : List<object>
+    {
+    }
+
+    /// <summary>The pictures an editor button can show.</summary>
+    public enum ButtonPredefines
+    {
+        Combo,
+        Down
+    }
+
+    /// <summary>A button of an editor.</summary>
+    public class EditorButton
+    {
+        /// <summary>Creates a button with the picture.</summary>
+        public EditorButton(ButtonPredefines kind)
+        {
+            Kind = kind;
+        }
+
+        /// <summary>Gets the picture of the button.</summary>
+        public ButtonPredefines Kind { get; private set; }
+    }
+
+    /// <summary>The buttons of an editor.</summary>
+    public class EditorButtonCollection : List<EditorButton>
+    {
+    }
 
     /// <summary>Data of an editor value check.</summary>
     public class BaseContainerValidateEditorEventArgs : EventArgs

@@ -40,6 +40,7 @@ namespace DevExpress.XtraEditors
             set
             {
                 if (object.Equals(mEditValue, value)) return;
+                OldEditValue = mEditValue;
                 mEditValue = value;
                 mSettingText = true;
                 try
@@ -53,6 +54,12 @@ namespace DevExpress.XtraEditors
                 OnEditValueChanged();
             }
         }
+
+        /// <summary>Gets the value the editor had before its last change.</summary>
+        public object OldEditValue { get; private set; }
+
+        /// <summary>Gets or sets whether the editor shows tooltips.</summary>
+        public bool ShowToolTips { get; set; }
 
         /// <summary>Feeds a key press to the editor as if it was typed.</summary>
         public virtual void SendKey(KeyPressEventArgs e)
@@ -83,6 +90,7 @@ namespace DevExpress.XtraEditors
             base.OnTextChanged(e);
             if (!mSettingText)
             {
+                OldEditValue = mEditValue;
                 mEditValue = Text;
                 OnEditValueChanged();
             }
@@ -172,7 +180,22 @@ namespace DevExpress.XtraEditors
         /// <summary>Raised when the list closes; the value is taken when AcceptValue stays true.</summary>
         public event CloseUpEventHandler CloseUp;
 
-        internal new RepositoryItemComboBox Properties { get { return (RepositoryItemComboBox)base.Properties; } }
+        /// <summary>Gets the settings of the editor.</summary>
+        public new RepositoryItemComboBox Properties { get { return (RepositoryItemComboBox)base.Properties; } }
+
+        /// <summary>Gets or sets the place of the value among the items; -1 when it is none of them.</summary>
+        public int SelectedIndex
+        {
+            get { return Properties.Items.IndexOf(EditValue); }
+            set { EditValue = value >= 0 && value < Properties.Items.Count ? Properties.Items[value] : null; }
+        }
+
+        /// <summary>Gets or sets the item that is the value, or null.</summary>
+        public object SelectedItem
+        {
+            get { return SelectedIndex >= 0 ? EditValue : null; }
+            set { SelectedIndex = Properties.Items.IndexOf(value); }
+        }
 
         /// <summary>Opens the list of items under the editor.</summary>
         public void ShowPopup()
@@ -209,14 +232,14 @@ namespace DevExpress.XtraEditors
 
         protected override void OnEditorKeyPress(KeyPressEventArgs e)
         {
-            e.Handled = Properties.TextEditStyle == TextEditStyles.DisableTextEditor;
+            e.Handled = Properties.TextEditStyle != TextEditStyles.Standard;
             base.OnEditorKeyPress(e);
         }
 
         protected override void OnKeyDown(KeyEventArgs e)
         {
             base.OnKeyDown(e);
-            if (e.KeyCode == Keys.Delete && Properties.TextEditStyle == TextEditStyles.DisableTextEditor) e.Handled = true;
+            if (e.KeyCode == Keys.Delete && Properties.TextEditStyle != TextEditStyles.Standard) e.Handled = true;
         }
 
         protected override void OnMouseDown(MouseEventArgs e)
@@ -228,7 +251,7 @@ namespace DevExpress.XtraEditors
         protected override void OnDoubleClick(EventArgs e)
         {
             base.OnDoubleClick(e);
-            ShowPopup();
+            if (Properties.ShowDropDown != DevExpress.XtraEditors.Controls.ShowDropDown.Never) ShowPopup();
         }
 
         private void Popup_Closed(object sender, ToolStripDropDownClosedEventArgs e)
@@ -238,6 +261,7 @@ namespace DevExpress.XtraEditors
             CloseUpEventArgs args = new CloseUpEventArgs(mChosen ? mChosenValue : EditValue, mChosen);
             if (CloseUp != null) CloseUp(this, args);
             if (args.AcceptValue) EditValue = args.Value;
+            Properties.RaiseClosed(this, mChosen && args.AcceptValue ? PopupCloseMode.Normal : PopupCloseMode.Cancel);
             BeginInvoke(new MethodInvoker(popup.Dispose));
         }
     }

@@ -2,19 +2,36 @@
 // callers in this repository, built on System.Windows.Forms.
 using System;
 using System.Collections.Generic;
+using System.ComponentModel;
 using DevExpress.Utils;
 using DevExpress.XtraEditors.Controls;
 
 namespace DevExpress.XtraEditors.Repository
 {
     /// <summary>The settings of an editor, from which in-place editors are made.</summary>
-    public abstract class RepositoryItem
+    public abstract class RepositoryItem : ISupportInitialize
     {
+        private string mNullText = string.Empty;
+
         /// <summary>Creates an editor that these settings are applied to.</summary>
         public abstract BaseEdit CreateEditor();
 
+        /// <summary>Gets or sets the text shown for an empty value.</summary>
+        public string NullText { get { return mNullText; } set { mNullText = value ?? string.Empty; } }
+
         /// <summary>Copies the settings of another item.</summary>
         public virtual void Assign(RepositoryItem item)
+        {
+            mNullText = item.NullText;
+        }
+
+        /// <summary>Starts setting the item up; nothing is held back.</summary>
+        public void BeginInit()
+        {
+        }
+
+        /// <summary>Ends setting the item up.</summary>
+        public void EndInit()
         {
         }
     }
@@ -77,13 +94,29 @@ namespace DevExpress.XtraEditors.Repository
     /// <summary>Settings of a drop-down list editor.</summary>
     public class RepositoryItemComboBox : RepositoryItemTextEdit
     {
-        private List<object> mItems = new List<object>();
+        private ComboBoxItemCollection mItems = new ComboBoxItemCollection();
+        private EditorButtonCollection mButtons = new EditorButtonCollection();
         private DefaultBoolean mAllowNullInput = DefaultBoolean.Default;
         private TextEditStyles mTextEditStyle = TextEditStyles.Standard;
         private ShowDropDown mShowDropDown = DevExpress.XtraEditors.Controls.ShowDropDown.DoubleClick;
 
         /// <summary>Gets the items of the list.</summary>
-        public List<object> Items { get { return mItems; } }
+        public ComboBoxItemCollection Items { get { return mItems; } }
+
+        /// <summary>Gets the buttons of the editor.</summary>
+        public EditorButtonCollection Buttons { get { return mButtons; } }
+
+        /// <summary>Gets or sets the border style of the editor.</summary>
+        public BorderStyles BorderStyle { get; set; }
+
+        /// <summary>Gets or sets the border style of the editor's buttons.</summary>
+        public BorderStyles ButtonsStyle { get; set; }
+
+        /// <summary>Gets or sets how many items the list shows at once.</summary>
+        public int DropDownRows { get; set; }
+
+        /// <summary>Raised when the list of an editor made from these settings closed.</summary>
+        public event ClosedEventHandler Closed;
 
         /// <summary>Gets or sets whether the value may be cleared (Ctrl+Delete).</summary>
         public DefaultBoolean AllowNullInput { get { return mAllowNullInput; } set { mAllowNullInput = value; } }
@@ -106,6 +139,11 @@ namespace DevExpress.XtraEditors.Repository
             return new ComboBoxEdit();
         }
 
+        internal void RaiseClosed(ComboBoxEdit editor, PopupCloseMode mode)
+        {
+            if (Closed != null) Closed(editor, new ClosedEventArgs(mode));
+        }
+
         /// <summary>Copies the items and list settings of another combo item.</summary>
         public override void Assign(RepositoryItem item)
         {
@@ -120,6 +158,7 @@ namespace DevExpress.XtraEditors.Repository
                 mTextEditStyle = source.TextEditStyle;
                 HotTrackItems = source.HotTrackItems;
                 mShowDropDown = source.ShowDropDown;
+                Closed = source.Closed;
             }
         }
     }

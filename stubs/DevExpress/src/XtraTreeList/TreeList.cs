@@ -5,6 +5,7 @@ using System.Collections.Generic;
 using System.ComponentModel;
 using System.Drawing;
 using System.Windows.Forms;
+using DevExpress.Accessibility;
 using DevExpress.Utils.Drawing;
 using DevExpress.XtraEditors;
 using DevExpress.XtraEditors.Repository;
@@ -23,7 +24,7 @@ namespace DevExpress.XtraTreeList
     /// nodes, sorts them by the sorted columns, edits the focused cell in an editor made from the
     /// column's repository item, and raises its events as these change.
     /// </summary>
-    public class TreeList : Control
+    public partial class TreeList : Control, IAccessibleGrid
     {
         #region Fields
 
@@ -197,7 +198,7 @@ namespace DevExpress.XtraTreeList
             get { return mFocusedNode; }
             set
             {
-                if (value == mFocusedNode || (value != null && value.TreeList != this)) return;
+                if (value == mFocusedNode || (value != null && value.TreeList != this) || !CanFocusNode(value)) return;
                 CloseEditor();
                 mFocusedNode = value;
                 MakeNodeVisible(value);
@@ -256,7 +257,7 @@ namespace DevExpress.XtraTreeList
         #region Nodes
 
         /// <summary>Creates a node under the parent (or at the root), fills it from an object[] in column order, and returns it.</summary>
-        public TreeListNode AppendNode(object nodeData, TreeListNode parentNode)
+        public virtual TreeListNode AppendNode(object nodeData, TreeListNode parentNode)
         {
             if (parentNode != null && parentNode.TreeList != this)
             {
@@ -381,6 +382,7 @@ namespace DevExpress.XtraTreeList
             mSortNeeded = true;
             if (mFocusedNode != null && mFocusedNode.TreeList != this) FocusedNode = null;
             if (mEditNode != null && mEditNode.TreeList != this) HideEditor(false);
+            Selection.RemoveDetached();
             LayoutChanged();
         }
 
@@ -404,12 +406,17 @@ namespace DevExpress.XtraTreeList
         internal void SortChanged()
         {
             mSortNeeded = true;
+            if (mLockSort == 0)
+            {
+                Sort();
+                if (EndSorting != null) EndSorting(this, EventArgs.Empty);
+            }
             LayoutChanged();
         }
 
         internal void ChangeExpanded(TreeListNode node, bool expand)
         {
-            if (node.ExpandedCore == expand) return;
+            if (node.ExpandedCore == expand || !OnBeforeChangeExpanded(node, expand)) return;
             if (expand)
             {
                 BeforeExpandEventArgs e = new BeforeExpandEventArgs(node);
@@ -434,6 +441,7 @@ namespace DevExpress.XtraTreeList
                     }
                 }
                 LayoutChanged();
+                if (AfterCollapse != null) AfterCollapse(this, new NodeEventArgs(node));
             }
         }
 
@@ -479,17 +487,19 @@ namespace DevExpress.XtraTreeList
         internal void UpdateVScrollBar(int rowCount, int rowsFit)
         {
             mTopVisibleIndex = Math.Max(0, Math.Min(mTopVisibleIndex, rowCount - rowsFit));
-            bool visible = rowCount > rowsFit;
+            bool visible = mVertScrollVisibility == ScrollVisibility.Always || (rowCount > rowsFit && mVertScrollVisibility != ScrollVisibility.Never);
             mVScrollBar.Visible = visible;
+            mVScrollBar.Enabled = rowCount > rowsFit;
             if (visible)
             {
-                mVScrollBar.Maximum = rowCount - 1;
+                mVScrollBar.Maximum = Math.Max(0, rowCount - 1);
                 mVScrollBar.LargeChange = rowsFit;
                 mVScrollBar.Value = mTopVisibleIndex;
             }
         }
 
-        private void MakeNodeVisible(TreeListNode node)
+        /// <summary>Scrolls the rows so that the node is shown; it does not expand its parents.</summary>
+        public void MakeNodeVisible(TreeListNode node)
         {
             int index = node == null ? -1 : ViewInfo.VisibleNodes.IndexOf(node);
             if (index >= 0 && index < mTopVisibleIndex)
@@ -552,6 +562,8 @@ namespace DevExpress.XtraTreeList
             editor.Font = Appearance.Row.Font;
             editor.Bounds = ViewInfo.RowsInfo[node][column].Bounds;
             editor.KeyDown += new KeyEventHandler(Editor_KeyDown);
+            editor.KeyPress += new KeyPressEventHandler(Editor_KeyPress);
+            editor.EditValueChanged += new EventHandler(Editor_EditValueChanged);
             editor.Leave += new EventHandler(Editor_Leave);
             ActiveEditor = editor;
             mEditNode = node;
@@ -590,10 +602,12 @@ namespace DevExpress.XtraTreeList
             BaseEdit editor = ActiveEditor;
             if (editor == null) return;
             ActiveEditor = null;
-            if (post && !editor.ReadOnly && mEditNode.TreeList == this) mEditNode[mEditColumn] = editor.EditValue;
+            if (post && !editor.ReadOnly && mEditNode.TreeList == this) PostEditValue(mEditNode, mEditColumn, editor.EditValue);
             mEditNode = null;
             mEditColumn = null;
             editor.KeyDown -= new KeyEventHandler(Editor_KeyDown);
+            editor.KeyPress -= new KeyPressEventHandler(Editor_KeyPress);
+            editor.EditValueChanged -= new EventHandler(Editor_EditValueChanged);
             editor.Leave -= new EventHandler(Editor_Leave);
             bool hadFocus = editor.ContainsFocus;
             Controls.Remove(editor);
@@ -784,6 +798,11 @@ namespace DevExpress.XtraTreeList
                 case Keys.Right:
                     column = Math.Min(mVisibleColumns.Count - 1, column + 1);
                     break;
+                case Keys.A:
+                    if (!e.Control || !mOptionsSelection.MultiSelect) return;
+                    SelectAll();
+                    e.Handled = true;
+                    return;
                 case Keys.Tab:
                     if (!mOptionsBehavior.UseTabKey) return;
                     column = e.Shift ? Math.Max(0, column - 1) : Math.Min(mVisibleColumns.Count - 1, column + 1);
@@ -791,7 +810,11 @@ namespace DevExpress.XtraTreeList
                 default:
                     return;
             }
-            if (row >= 0 && row < nodes.Count) FocusedNode = nodes[row];
+            if (row >= 0 && row < nodes.Count && nodes[row] != mFocusedNode)
+            {
+                FocusedNode = nodes[row];
+                if (mFocusedNode == nodes[row]) SelectOnFocus(nodes[row], e.Control, e.Shift);
+            }
             if (column >= 0 && column < mVisibleColumns.Count) FocusedColumn = mVisibleColumns[column];
             e.Handled = true;
         }

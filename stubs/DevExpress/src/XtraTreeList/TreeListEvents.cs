@@ -25,14 +25,18 @@ namespace DevExpress.XtraTreeList
         ColumnEdge,
         ColumnButton,
         BehindColumn,
-        DragColumn
+        DragColumn,
+        HeaderPanel,
+        EmptyRow,
+        RowIndicator
     }
 
     /// <summary>When a scroll bar is shown.</summary>
     public enum ScrollVisibility
     {
         Auto,
-        Never
+        Never,
+        Always
     }
 
     /// <summary>How the lines between parent and child nodes are drawn.</summary>
@@ -90,6 +94,15 @@ namespace DevExpress.XtraTreeList
 
         /// <summary>Gets or sets whether cut-off cell texts are shown in a tooltip.</summary>
         public bool ShowToolTips { get; set; } = true;
+
+        /// <summary>Gets or sets whether an editor opens when the mouse button is released rather than pressed.</summary>
+        public bool ShowEditorOnMouseUp { get; set; }
+
+        /// <summary>Gets or sets whether the focus moves to the next row after the last cell of a row.</summary>
+        public bool AutoMoveRowFocus { get; set; } = true;
+
+        /// <summary>Gets or sets whether Enter moves the focus to the next column.</summary>
+        public bool EnterMovesNextColumn { get; set; }
     }
 
     /// <summary>How nodes and cells are selected.</summary>
@@ -103,6 +116,9 @@ namespace DevExpress.XtraTreeList
 
         /// <summary>Gets or sets whether the focused row is painted in the selected-row appearance.</summary>
         public bool EnableAppearanceFocusedRow { get; set; } = true;
+
+        /// <summary>Gets or sets whether only the focused cell of a selected row is painted selected.</summary>
+        public bool InvertSelection { get; set; }
     }
 
     /// <summary>What a tree list shows.</summary>
@@ -140,12 +156,16 @@ namespace DevExpress.XtraTreeList
         private AppearanceObject mRow = new AppearanceObject(SystemColors.WindowText, SystemColors.Window);
         private AppearanceObject mHeaderPanel = new AppearanceObject(SystemColors.ControlText, SystemColors.Control);
         private AppearanceObject mSelectedRow = new AppearanceObject(SystemColors.HighlightText, SystemColors.Highlight);
+        private AppearanceObject mEmpty = new AppearanceObject(SystemColors.WindowText, SystemColors.Window);
+        private AppearanceObject mHideSelectionRow = new AppearanceObject(SystemColors.WindowText, SystemColors.InactiveCaption);
 
         internal TreeListAppearanceCollection(EventHandler changed)
         {
             mRow.Changed += changed;
             mHeaderPanel.Changed += changed;
             mSelectedRow.Changed += changed;
+            mEmpty.Changed += changed;
+            mHideSelectionRow.Changed += changed;
         }
 
         /// <summary>Gets the appearance of the rows.</summary>
@@ -156,6 +176,12 @@ namespace DevExpress.XtraTreeList
 
         /// <summary>Gets the appearance of the focused row.</summary>
         public AppearanceObject SelectedRow { get { return mSelectedRow; } }
+
+        /// <summary>Gets the appearance of the area below the rows.</summary>
+        public AppearanceObject Empty { get { return mEmpty; } }
+
+        /// <summary>Gets the appearance of selected rows while the tree list has no focus.</summary>
+        public AppearanceObject HideSelectionRow { get { return mHideSelectionRow; } }
     }
 
     #endregion
@@ -281,6 +307,64 @@ namespace DevExpress.XtraTreeList
 
         /// <summary>Gets the node.</summary>
         public TreeListNode Node { get; private set; }
+
+        /// <summary>Gets whether the node is expanded.</summary>
+        public bool Expanded { get { return Node.Expanded; } }
+    }
+
+    /// <summary>Data of the paint of a row indicator.</summary>
+    public class CustomDrawNodeIndicatorEventArgs : CustomDrawEventArgs
+    {
+        internal CustomDrawNodeIndicatorEventArgs(GraphicsCache cache, Rectangle bounds, AppearanceObject appearance, TreeListNode node)
+            : base(cache, bounds, appearance)
+        {
+            Node = node;
+        }
+
+        /// <summary>Gets the node of the row.</summary>
+        public TreeListNode Node { get; private set; }
+    }
+
+    /// <summary>Data of a node about to be focused; the focus may be refused.</summary>
+    public class BeforeFocusNodeEventArgs : NodeEventArgs
+    {
+        private bool mCanFocus = true;
+
+        internal BeforeFocusNodeEventArgs(TreeListNode node) : base(node)
+        {
+        }
+
+        /// <summary>Gets or sets whether the node may be focused.</summary>
+        public bool CanFocus { get { return mCanFocus; } set { mCanFocus = value; } }
+    }
+
+    /// <summary>Data of a change of a column.</summary>
+    public class ColumnChangedEventArgs : EventArgs
+    {
+        internal ColumnChangedEventArgs(TreeListColumn column)
+        {
+            Column = column;
+        }
+
+        /// <summary>Gets the column.</summary>
+        public TreeListColumn Column { get; private set; }
+    }
+
+    /// <summary>Data of a cell value changing or changed by an editor.</summary>
+    public class CellValueChangedEventArgs : NodeEventArgs
+    {
+        /// <summary>Creates the data of the cell of the column and node.</summary>
+        public CellValueChangedEventArgs(TreeListColumn column, TreeListNode node, object value) : base(node)
+        {
+            Column = column;
+            Value = value;
+        }
+
+        /// <summary>Gets the column.</summary>
+        public TreeListColumn Column { get; private set; }
+
+        /// <summary>Gets the value.</summary>
+        public object Value { get; private set; }
     }
 
     /// <summary>Data of the paint of a cell.</summary>
@@ -399,16 +483,21 @@ namespace DevExpress.XtraTreeList
         /// <summary>Gets or sets whether the drop is allowed.</summary>
         public bool Valid { get; set; }
 
-        internal int Index { get { return mIndex; } }
+        /// <summary>Gets the visible index the column would be dropped at.</summary>
+        public int Index { get { return mIndex; } }
     }
 
     /// <summary>Data of a column dragged over a drop position.</summary>
     public class DragObjectOverEventArgs : EventArgs
     {
-        internal DragObjectOverEventArgs(DragObjectDropInfo dropInfo)
+        internal DragObjectOverEventArgs(object dragObject, DragObjectDropInfo dropInfo)
         {
+            DragObject = dragObject;
             DropInfo = dropInfo;
         }
+
+        /// <summary>Gets what is dragged: the column.</summary>
+        public object DragObject { get; private set; }
 
         /// <summary>Gets the drop position and whether it is allowed.</summary>
         public DragObjectDropInfo DropInfo { get; private set; }
@@ -436,6 +525,14 @@ namespace DevExpress.XtraTreeList
     public delegate void CompareNodeValuesEventHandler(object sender, CompareNodeValuesEventArgs e);
     /// <summary>Handles a column dragged over a drop position.</summary>
     public delegate void DragObjectOverEventHandler(object sender, DragObjectOverEventArgs e);
+    /// <summary>Handles the paint of a row indicator.</summary>
+    public delegate void CustomDrawNodeIndicatorEventHandler(object sender, CustomDrawNodeIndicatorEventArgs e);
+    /// <summary>Handles a node about to be focused.</summary>
+    public delegate void BeforeFocusNodeEventHandler(object sender, BeforeFocusNodeEventArgs e);
+    /// <summary>Handles a change of a column.</summary>
+    public delegate void ColumnChangedEventHandler(object sender, ColumnChangedEventArgs e);
+    /// <summary>Handles a cell value changing or changed.</summary>
+    public delegate void CellValueChangedEventHandler(object sender, CellValueChangedEventArgs e);
 
     #endregion
 }

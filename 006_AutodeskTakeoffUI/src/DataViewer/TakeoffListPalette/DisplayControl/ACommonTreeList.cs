@@ -22,7 +22,7 @@ namespace Autodesk.Takeoff.UI.DataViewer.TakeoffListPalette.DisplayControl
     /// It handles the selection of the list nodes and the name validation of the edited nodes.
     /// It also exposes the SelectedNodesChanged event to outside.
     /// </summary>
-    public abstract class ACommonTreeList : TreeList
+    public abstract class ACommonTreeList : DevExpress.XtraTreeList.TreeList
     {
         #region events
 
@@ -708,7 +708,7 @@ namespace Autodesk.Takeoff.UI.DataViewer.TakeoffListPalette.DisplayControl
         /// </summary>
         /// <param name="treeList"></param>
         /// <returns></returns>
-        private int GetTreeListRowHeight(TreeList treeList)
+        private int GetTreeListRowHeight(DevExpress.XtraTreeList.TreeList treeList)
         {
             int ret = -1;
             using (Graphics g = treeList.CreateGraphics())

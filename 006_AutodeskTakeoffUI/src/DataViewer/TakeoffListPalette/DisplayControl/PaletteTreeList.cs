@@ -368,7 +368,7 @@ namespace Autodesk.Takeoff.UI.DataViewer.TakeoffListPalette.DisplayControl
    FocusedNodeChanged +=new FocusedNodeChangedEventHandler(PaletteTreeList_FocusedNodeChanged);
    FocusedColumnChanged +=new FocusedColumnChangedEventHandler(PaletteTreeList_FocusedColumnChanged);
    BeforeFocusNode +=new BeforeFocusNodeEventHandler(PaletteTreeList_BeforeFocusNode);
-   ColumnWidthChanged +=new ColumnWidthChangedEventHandler(PaletteTreeList_ColumnWidthChanged);
+   ColumnWidthChanged +=new ColumnChangedEventHandler(PaletteTreeList_ColumnWidthChanged);
    SizeChanged +=new EventHandler(PaletteTreeList_SizeChanged);
    CustomNodeCellEdit +=new GetCustomNodeCellEditEventHandler(PaletteTreeList_CustomNodeCellEdit);
    CompareNodeValues +=new CompareNodeValuesEventHandler(PaletteTreeList_CompareNodeValues);
@@ -1120,7 +1120,7 @@ namespace Autodesk.Takeoff.UI.DataViewer.TakeoffListPalette.DisplayControl
    // The indicator column header hosts the "all" toggles as real PictureBox child controls placed
    // over it. They are repositioned on every header paint and recreated if disposed. A
    // 38-pixel-wide, 22-pixel-high header gives 15-pixel boxes at X+2 and X+21, both at Y+4.
-   if (e.ColumnType == HitInfoType.Column)
+   if (e.ColumnType == HitInfoType.ColumnButton)
    {
     objArgs.HeaderPosition = HeaderPositionKind.Center;
     objArgs.State = ObjectState.Normal;
@@ -2516,8 +2516,8 @@ namespace Autodesk.Takeoff.UI.DataViewer.TakeoffListPalette.DisplayControl
    {
     return null;
    }
-   TreeListNode dragNode = data.GetData(typeof(TreeListNode)) as TreeListNode;
-   return dragNode;
+   List<TreeListNode> dragNodes = data.GetData(typeof(List<TreeListNode>)) as List<TreeListNode>;
+   return dragNodes != null && dragNodes.Count > 0 ? dragNodes[0] : null;
   }
 
   /// <summary>
@@ -3387,13 +3387,13 @@ namespace Autodesk.Takeoff.UI.DataViewer.TakeoffListPalette.DisplayControl
      {
       MakeNodeVisible(srcNodeHitInfo.Node.PrevVisibleNode.PrevVisibleNode.PrevVisibleNode);
      }
-     else if(srcNodeHitInfo.Node.PrevVisibleNode.PrevVisibleNode.PrevVisibleNode == null)
-     {
-      MakeNodeVisible(srcNodeHitInfo.Node.PrevVisibleNode.PrevVisibleNode);
-     }
      else if (srcNodeHitInfo.Node.PrevVisibleNode.PrevVisibleNode == null)
      {
       MakeNodeVisible(srcNodeHitInfo.Node.PrevVisibleNode);
+     }
+     else
+     {
+      MakeNodeVisible(srcNodeHitInfo.Node.PrevVisibleNode.PrevVisibleNode);
      }
     }
     else if(pt.Y >= RowHeight * 2 && pt.Y < RowHeight * 3)
@@ -3419,17 +3419,17 @@ namespace Autodesk.Takeoff.UI.DataViewer.TakeoffListPalette.DisplayControl
    {
     if(Bottom - pt.Y > 0 && Bottom - pt.Y < RowHeight * 2)
     {
-     if (srcNodeHitInfo.Node.NextVisibleNode.NextVisibleNode.NextVisibleNode != null && srcNodeHitInfo.Node.NextVisibleNode.NextVisibleNode != null)
+     if (srcNodeHitInfo.Node.NextVisibleNode.NextVisibleNode != null && srcNodeHitInfo.Node.NextVisibleNode.NextVisibleNode.NextVisibleNode != null)
      {
       MakeNodeVisible(srcNodeHitInfo.Node.NextVisibleNode.NextVisibleNode.NextVisibleNode);
-     }
-     else if(srcNodeHitInfo.Node.NextVisibleNode.NextVisibleNode.NextVisibleNode == null)
-     {
-      MakeNodeVisible(srcNodeHitInfo.Node.NextVisibleNode.NextVisibleNode);
      }
      else if (srcNodeHitInfo.Node.NextVisibleNode.NextVisibleNode == null)
      {
       MakeNodeVisible(srcNodeHitInfo.Node.NextVisibleNode);
+     }
+     else
+     {
+      MakeNodeVisible(srcNodeHitInfo.Node.NextVisibleNode.NextVisibleNode);
      }
     }
     else if(Bottom - pt.Y >= RowHeight * 2 && Bottom - pt.Y < RowHeight * 3)

@@ -24,7 +24,7 @@ namespace Autodesk.Takeoff.UI.DataViewer.TakeoffListPalette.Menu
         // selection set
         ITakeoffSelectionSet mSelectionSet;
         // DataViews
-        TreeList mTreeList;
+        DevExpress.XtraTreeList.TreeList mTreeList;
         //takeoff core
         ITakeoffCore mTakeoffCore;
            /// <summary>
@@ -33,7 +33,7 @@ namespace Autodesk.Takeoff.UI.DataViewer.TakeoffListPalette.Menu
         /// <param name="takeoffCore"></param>
         /// <param name="selectionSet"></param>
         /// <param name="treeList"></param>
-        public ContextMenuController(ITakeoffCore takeoffCore, ITakeoffSelectionSet selectionSet, TreeList treeList)
+        public ContextMenuController(ITakeoffCore takeoffCore, ITakeoffSelectionSet selectionSet, DevExpress.XtraTreeList.TreeList treeList)
         {
             mTakeoffCore = takeoffCore;
             mSelectionSet = selectionSet;
@@ -173,6 +173,10 @@ namespace Autodesk.Takeoff.UI.DataViewer.TakeoffListPalette.Menu
         private void BindContextMenuStripEvent()
         {
             mMenu.Opening += new CancelEventHandler(mMenu_Opening);
+            foreach (ToolStripItem item in mMenu.Items)
+            {
+                item.Click += new EventHandler(Item_Clicked);
+            }
         }
 
         // build columns menu & nodes menu

@@ -71,7 +71,11 @@ namespace DevExpress.XtraTreeList.Columns
                 if (width != mWidth)
                 {
                     mWidth = width;
-                    if (mTreeList != null) mTreeList.LayoutChanged();
+                    if (mTreeList != null)
+                    {
+                        mTreeList.LayoutChanged();
+                        mTreeList.RaiseColumnWidthChanged(this);
+                    }
                 }
             }
         }
@@ -154,6 +158,9 @@ namespace DevExpress.XtraTreeList.Columns
 
         /// <summary>Gets the column with the absolute index, or null.</summary>
         public TreeListColumn this[int absoluteIndex] { get { return mColumns.Find(delegate(TreeListColumn c) { return c.AbsoluteIndex == absoluteIndex; }); } }
+
+        /// <summary>Gets the column with the field name, or null.</summary>
+        public TreeListColumn this[string fieldName] { get { return ColumnByFieldName(fieldName); } }
 
         /// <summary>Creates, adds and returns a hidden column with the next free absolute index.</summary>
         public TreeListColumn Add()

@@ -31,6 +31,7 @@ namespace DevExpress.XtraTreeList.Drawing
                 foreach (RowInfo row in vi.RowsInfo)
                 {
                     foreach (CellInfo cell in row) DrawCell(tl, cache, row.Node, cell);
+                    if (vi.IndicatorWidth > 0) DrawIndicator(tl, cache, row);
                     if (tl.OptionsView.ShowButtons && row.Node.HasChildren) DrawButton(tl, cache, row);
                     if (tl.OptionsView.ShowHorzLines)
                     {
@@ -38,6 +39,11 @@ namespace DevExpress.XtraTreeList.Drawing
                     }
                 }
                 foreach (ColumnInfo ci in vi.ColumnsInfo) DrawHeader(tl, cache, ci, HitInfoType.Column);
+                if (vi.IndicatorWidth > 0)
+                {
+                    ColumnInfo corner = new ColumnInfo(null, new Rectangle(0, 0, vi.IndicatorWidth, vi.ColumnPanelHeight), ObjectState.Normal, tl.Appearance.HeaderPanel);
+                    DrawHeader(tl, cache, corner, HitInfoType.ColumnButton);
+                }
                 Rectangle panel = vi.ViewRects.ColumnPanel;
                 int behind = vi.ColumnsWidth - tl.LeftCoord;
                 if (behind < panel.Right)
@@ -64,22 +70,17 @@ namespace DevExpress.XtraTreeList.Drawing
             info.Cache = cache;
             info.HeaderPosition = HeaderPositionKind.Center;
             Rectangle sortShape = new Rectangle(ci.Bounds.Right - 14, ci.Bounds.Y + (ci.Bounds.Height - 10) / 2, 10, 10);
+            if (ci.Column != null)
+            {
+                info.Caption = ci.Column.Caption;
+                info.SortOrder = ci.Column.SortOrder;
+                info.SortShape = sortShape;
+                info.Appearance = ci.Appearance;
+            }
             CustomDrawColumnHeaderEventArgs e = new CustomDrawColumnHeaderEventArgs(cache, ci.Appearance, ci.Column, columnType, info, mHeaderPainter, sortShape);
             tl.RaiseCustomDrawColumnHeader(e);
             if (e.Handled) return;
             mHeaderPainter.DrawObject(info);
-            if (ci.Column == null) return;
-            Rectangle text = Rectangle.Inflate(ci.Bounds, -3, 0);
-            if (ci.Column.SortOrder != SortOrder.None)
-            {
-                text.Width -= sortShape.Width + 2;
-                Point[] shape = ci.Column.SortOrder == SortOrder.Ascending
-                    ? new Point[] { new Point(sortShape.Left, sortShape.Bottom - 2), new Point(sortShape.Right, sortShape.Bottom - 2), new Point(sortShape.Left + 5, sortShape.Top + 2) }
-                    : new Point[] { new Point(sortShape.Left, sortShape.Top + 2), new Point(sortShape.Right, sortShape.Top + 2), new Point(sortShape.Left + 5, sortShape.Bottom - 2) };
-                cache.Graphics.FillPolygon(SystemBrushes.ControlDark, shape);
-            }
-            TextRenderer.DrawText(cache.Graphics, ci.Column.Caption, ci.Appearance.Font, text, ci.Appearance.ForeColor,
-                TextFormatFlags.VerticalCenter | TextFormatFlags.EndEllipsis | TextFormatFlags.NoPrefix | TextFormatFlags.SingleLine);
         }
 
         private static void DrawCell(TreeList tl, GraphicsCache cache, TreeListNode node, CellInfo cell)
@@ -95,6 +96,17 @@ namespace DevExpress.XtraTreeList.Drawing
             {
                 cache.Graphics.DrawLine(SystemPens.ControlLight, cell.Bounds.Right - 1, cell.Bounds.Top, cell.Bounds.Right - 1, cell.Bounds.Bottom);
             }
+        }
+
+        private static void DrawIndicator(TreeList tl, GraphicsCache cache, RowInfo row)
+        {
+            CustomDrawNodeIndicatorEventArgs e = new CustomDrawNodeIndicatorEventArgs(cache, row.IndicatorBounds, tl.Appearance.HeaderPanel, row.Node);
+            tl.RaiseCustomDrawNodeIndicator(e);
+            if (e.Handled) return;
+            HeaderObjectInfoArgs info = new HeaderObjectInfoArgs();
+            info.Bounds = row.IndicatorBounds;
+            info.Cache = cache;
+            mHeaderPainter.DrawObject(info);
         }
 
         private static void DrawButton(TreeList tl, GraphicsCache cache, RowInfo row)
@@ -126,6 +138,11 @@ namespace DevExpress.XtraTreeList.StyleFormatConditions
             bool focusedRow = node == tl.FocusedNode;
             AppearanceObject result = new AppearanceObject(source.ForeColor, source.BackColor);
             result.Font = source.Font;
+            if (tl.OptionsSelection.MultiSelect && node.Selected)
+            {
+                result.ForeColor = tl.Appearance.SelectedRow.ForeColor;
+                result.BackColor = tl.Appearance.SelectedRow.BackColor;
+            }
             if (focusedRow && column == tl.FocusedColumn && tl.OptionsSelection.EnableAppearanceFocusedCell)
             {
                 result.ForeColor = SystemColors.HighlightText;

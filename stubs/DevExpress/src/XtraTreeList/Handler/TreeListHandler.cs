@@ -270,7 +270,7 @@ namespace DevExpress.XtraTreeList.Handler
             }
             else if (ht.HitInfoType == HitInfoType.BehindColumn) index = TreeList.VisibleColumns.Count - 1;
             mDropInfo = new DragObjectDropInfo(index >= 0, index);
-            TreeList.RaiseDragObjectOver(new DragObjectOverEventArgs(mDropInfo));
+            TreeList.RaiseDragObjectOver(new DragObjectOverEventArgs(Data.DownHitTest.Column, mDropInfo));
         }
 
         /// <summary>Ends the drag; a valid drop moves the column to the position.</summary>

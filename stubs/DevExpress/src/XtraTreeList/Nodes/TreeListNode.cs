@@ -46,7 +46,81 @@ namespace DevExpress.XtraTreeList.Nodes
             }
         }
 
-        internal int Level { get { return ParentNode == null ? 0 : ParentNode.Level + 1; } }
+        /// <summary>Gets the depth of the node: 0 for a root node.</summary>
+        public int Level { get { return ParentNode == null ? 0 : ParentNode.Level + 1; } }
+
+        /// <summary>Gets or sets whether the node is in the tree list's selection.</summary>
+        public bool Selected
+        {
+            get { return TreeList != null && TreeList.Selection.Contains(this); }
+            set
+            {
+                if (TreeList == null || value == Selected) return;
+                if (value)
+                {
+                    TreeList.Selection.Add(this);
+                }
+                else TreeList.Selection.Remove(this);
+            }
+        }
+
+        /// <summary>Gets the first child node, or null.</summary>
+        public TreeListNode FirstNode { get { return mNodes == null ? null : mNodes.FirstNode; } }
+
+        /// <summary>Gets the node before this one under the same parent, or null.</summary>
+        public TreeListNode PrevNode { get { return Sibling(-1); } }
+
+        /// <summary>Gets the node after this one under the same parent, or null.</summary>
+        public TreeListNode NextNode { get { return Sibling(1); } }
+
+        /// <summary>Gets the shown row above this one, or null.</summary>
+        public TreeListNode PrevVisibleNode { get { return TreeList == null ? null : TreeList.GetNodeByVisibleIndex(TreeList.GetVisibleIndexByNode(this) - 1); } }
+
+        /// <summary>Gets the shown row below this one, or null; null also when this one is not shown.</summary>
+        public TreeListNode NextVisibleNode
+        {
+            get
+            {
+                int index = TreeList == null ? -1 : TreeList.GetVisibleIndexByNode(this);
+                return index < 0 ? null : TreeList.GetNodeByVisibleIndex(index + 1);
+            }
+        }
+
+        /// <summary>Gets the value of a column, given as the column, its absolute index or its field name.</summary>
+        public object GetValue(object columnID)
+        {
+            return this[columnID];
+        }
+
+        /// <summary>Sets the value of a column, given as the column, its absolute index or its field name.</summary>
+        public void SetValue(object columnID, object value)
+        {
+            this[columnID] = value;
+        }
+
+        /// <summary>Gets the text the cell of the column with the absolute index shows.</summary>
+        public string GetDisplayText(int columnIndex)
+        {
+            TreeListColumn column = TreeList == null ? null : TreeList.Columns[columnIndex];
+            return column == null ? string.Empty : TreeList.GetCellDisplayText(this, column);
+        }
+
+        /// <summary>Whether the given node is above this one.</summary>
+        public bool HasAsParent(TreeListNode node)
+        {
+            for (TreeListNode parent = ParentNode; parent != null; parent = parent.ParentNode)
+            {
+                if (parent == node) return true;
+            }
+            return false;
+        }
+
+        private TreeListNode Sibling(int offset)
+        {
+            if (mOwner == null) return null;
+            int index = mOwner.IndexOf(this) + offset;
+            return index >= 0 && index < mOwner.Count ? mOwner[index] : null;
+        }
 
         /// <summary>Gets or sets whether the node shows an expand button; it has one while it has child nodes.</summary>
         public bool HasChildren
@@ -120,6 +194,12 @@ namespace DevExpress.XtraTreeList.Nodes
         }
 
         internal TreeList TreeList { get { return ParentNode != null ? ParentNode.TreeList : mTreeList; } }
+
+        /// <summary>Gets the first node, or null.</summary>
+        public TreeListNode FirstNode { get { return Count > 0 ? this[0] : null; } }
+
+        /// <summary>Gets the last node, or null.</summary>
+        public TreeListNode LastNode { get { return Count > 0 ? this[Count - 1] : null; } }
 
         internal TreeListNode ParentNode { get; private set; }
 

@@ -66,6 +66,9 @@ namespace DevExpress.XtraTreeList.ViewInfo
         /// <summary>Gets the header layout of the column, or null when it is hidden.</summary>
         public ColumnInfo this[TreeListColumn column] { get { return ((List<ColumnInfo>)Items).Find(delegate(ColumnInfo ci) { return ci.Column == column; }); } }
 
+        /// <summary>Gets the number of shown column headers.</summary>
+        public int ColumnsCount { get { return Count; } }
+
         internal void Add(ColumnInfo info)
         {
             Items.Add(info);
@@ -105,6 +108,11 @@ namespace DevExpress.XtraTreeList.ViewInfo
         public CellInfo this[TreeListColumn column] { get { return ((List<CellInfo>)Items).Find(delegate(CellInfo ci) { return ci.Column == column; }); } }
 
         internal Rectangle ButtonBounds { get; private set; }
+
+        internal Rectangle IndicatorBounds { get; set; }
+
+        /// <summary>Gets the cells of the row.</summary>
+        public ReadOnlyCollection<CellInfo> Cells { get { return this; } }
 
         internal void Add(CellInfo cell)
         {
@@ -217,6 +225,11 @@ namespace DevExpress.XtraTreeList.ViewInfo
 
         internal int RowsFit { get { return Math.Max(1, (mTreeList.ClientSize.Height - ColumnPanelHeight) / mTreeList.RowHeight); } }
 
+        /// <summary>Gets how many rows fit in the view.</summary>
+        public int VisibleRowCount { get { return RowsFit; } }
+
+        internal int IndicatorWidth { get { return mTreeList.OptionsView.ShowIndicator ? mTreeList.IndicatorWidth : 0; } }
+
         internal void Calc()
         {
             TreeList tl = mTreeList;
@@ -231,7 +244,8 @@ namespace DevExpress.XtraTreeList.ViewInfo
             mColumnsInfo = new ColumnsInfo();
             mRowsInfo = new RowsInfo();
 
-            int x = -tl.LeftCoord;
+            int indicator = IndicatorWidth;
+            int x = indicator - tl.LeftCoord;
             for (int i = 0; i < tl.VisibleColumns.Count; i++)
             {
                 TreeListColumn column = tl.VisibleColumns[i];
@@ -257,8 +271,9 @@ namespace DevExpress.XtraTreeList.ViewInfo
                     Rectangle cell = new Rectangle(ci.Bounds.X, y, ci.Bounds.Width, rowHeight);
                     if (first)
                     {
-                        int indent = (tl.OptionsView.ShowButtons ? level + 1 : level) * IndentWidth;
-                        buttonBounds = new Rectangle(cell.X + level * IndentWidth + (IndentWidth - ButtonSize) / 2, y + (rowHeight - ButtonSize) / 2, ButtonSize, ButtonSize);
+                        int levelWidth = tl.TreeLevelWidth;
+                        int indent = (tl.OptionsView.ShowButtons ? level + 1 : level) * levelWidth;
+                        buttonBounds = new Rectangle(cell.X + level * levelWidth + (levelWidth - ButtonSize) / 2, y + (rowHeight - ButtonSize) / 2, ButtonSize, ButtonSize);
                         cell.X += indent;
                         cell.Width = Math.Max(0, cell.Width - indent);
                         row = new RowInfo(node, new Rectangle(0, y, right, rowHeight), buttonBounds);
@@ -267,6 +282,7 @@ namespace DevExpress.XtraTreeList.ViewInfo
                     row.Add(new CellInfo(ci.Column, cell));
                 }
                 if (row == null) row = new RowInfo(node, new Rectangle(0, y, right, rowHeight), Rectangle.Empty);
+                row.IndicatorBounds = new Rectangle(0, y, indicator, rowHeight);
                 mRowsInfo.Add(row);
                 y += rowHeight;
             }
@@ -277,6 +293,7 @@ namespace DevExpress.XtraTreeList.ViewInfo
         {
             if (mViewRects.ColumnPanel.Contains(p))
             {
+                if (p.X < IndicatorWidth) return new TreeListHitTest(HitInfoType.ColumnButton, null, null, null, new Rectangle(0, 0, IndicatorWidth, ColumnPanelHeight));
                 foreach (ColumnInfo ci in mColumnsInfo)
                 {
                     if (Math.Abs(p.X - ci.Bounds.Right) <= 3) return new TreeListHitTest(HitInfoType.ColumnEdge, ci.Column, ci, null, ci.Bounds);
@@ -290,6 +307,7 @@ namespace DevExpress.XtraTreeList.ViewInfo
             foreach (RowInfo row in mRowsInfo)
             {
                 if (!row.Bounds.Contains(p)) continue;
+                if (row.IndicatorBounds.Contains(p)) return new TreeListHitTest(HitInfoType.RowIndicator, null, null, row.Node, row.IndicatorBounds);
                 if (row.Node.HasChildren && mTreeList.OptionsView.ShowButtons && row.ButtonBounds.Contains(p))
                 {
                     return new TreeListHitTest(HitInfoType.Button, null, null, row.Node, row.ButtonBounds);
@@ -301,7 +319,8 @@ namespace DevExpress.XtraTreeList.ViewInfo
                         return new TreeListHitTest(HitInfoType.Cell, cell.Column, mColumnsInfo[cell.Column], row.Node, cell.Bounds);
                     }
                 }
-                return new TreeListHitTest(HitInfoType.Row, null, null, row.Node, row.Bounds);
+                bool pastCells = row.Count > 0 && p.X >= row[row.Count - 1].Bounds.Right;
+                return new TreeListHitTest(pastCells ? HitInfoType.EmptyRow : HitInfoType.Row, null, null, row.Node, row.Bounds);
             }
             return new TreeListHitTest(HitInfoType.Empty, null, null, null, Rectangle.Empty);
         }
