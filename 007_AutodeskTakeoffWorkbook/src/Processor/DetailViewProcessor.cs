@@ -124,17 +124,17 @@ namespace Autodesk.Takeoff.Workbook.Processor
                     break;
                 // Each dimension value column maps to its TakeoffValueType; cancelled edits fall
                 // through and return false.
-                case DetailViewColumnDef.Volume:
+                case DetailViewColumnDef.Thickness:
                     if (!e.Cancel)
                     {
-                        return SendDimensionValueChangedCmd(entity, TakeoffValueType.Volume, e.Value, e.Column, e.Node);
+                        return SendDimensionValueChangedCmd(entity, TakeoffValueType.Thickness, e.Value, e.Column, e.Node);
                     }
                     break;
                 // Each unit column changes the unit of the matching dimension, never its value.
-                case DetailViewColumnDef.VolumeUnit:
+                case DetailViewColumnDef.ThicknessUnit:
                     if (!e.Cancel)
                     {
-                        return SendDimensionUnitChangedCmd(entity, TakeoffValueType.Volume, e);
+                        return SendDimensionUnitChangedCmd(entity, TakeoffValueType.Thickness, e);
                     }
                     break;
                 case DetailViewColumnDef.Area:
@@ -351,12 +351,11 @@ namespace Autodesk.Takeoff.Workbook.Processor
 
             switch (column.AbsoluteIndex)
             {
-                case DetailViewColumnDef.VolumeUnit:
-                    return UnitProvider.GetUnits(UnitType.Volume);
                 case DetailViewColumnDef.AreaUnit:
                     return UnitProvider.GetUnits(UnitType.Area);
                 case DetailViewColumnDef.LengthUnit:
-                // Slope, width and height units are chosen from the length unit list.
+                // Slope, width, height and thickness units are chosen from the length unit list.
+                case DetailViewColumnDef.ThicknessUnit:
                 case DetailViewColumnDef.SlopeUnit:
                 case DetailViewColumnDef.WidthUnit:
                 case DetailViewColumnDef.HeightUnit:
@@ -421,8 +420,8 @@ namespace Autodesk.Takeoff.Workbook.Processor
                 case DetailViewColumnDef.InstanceName:
                     show = GetDescriptionTooltip(entity as ITakeoffItem, ref tooltip);
                     break;
-                case DetailViewColumnDef.Volume:
-                    show = GetDimensionTooltip(entity, TakeoffValueType.Volume, ref tooltip);
+                case DetailViewColumnDef.Thickness:
+                    show = GetDimensionTooltip(entity, TakeoffValueType.Thickness, ref tooltip);
                     break;
                 case DetailViewColumnDef.Area:
                     show = GetDimensionTooltip(entity, TakeoffValueType.Area, ref tooltip);
@@ -702,7 +701,7 @@ namespace Autodesk.Takeoff.Workbook.Processor
                 case DetailViewColumnDef.Complexity:
                 case DetailViewColumnDef.QuantityUnit1:
                 case DetailViewColumnDef.QuantityUnit2:
-                case DetailViewColumnDef.VolumeUnit:
+                case DetailViewColumnDef.ThicknessUnit:
                 case DetailViewColumnDef.AreaUnit:
                 case DetailViewColumnDef.CountUnit:
                 case DetailViewColumnDef.LengthUnit:
@@ -712,8 +711,8 @@ namespace Autodesk.Takeoff.Workbook.Processor
                 case DetailViewColumnDef.Remarks:
                     //These columns should not be taken into consideration for determining the selected dimension/instance property values
                     break;
-                case DetailViewColumnDef.Volume:
-                    GetDimensionCell(entity, TakeoffValueType.Volume, ref dimensionEntities);
+                case DetailViewColumnDef.Thickness:
+                    GetDimensionCell(entity, TakeoffValueType.Thickness, ref dimensionEntities);
                     break;
                 case DetailViewColumnDef.Length:
                     GetDimensionCell(entity, TakeoffValueType.Length, ref dimensionEntities);
@@ -802,12 +801,12 @@ namespace Autodesk.Takeoff.Workbook.Processor
                 case DetailViewColumnDef.Slope:
                     type = TakeoffValueType.Slope;
                     break;
-                case DetailViewColumnDef.VolumeUnit:
+                case DetailViewColumnDef.ThicknessUnit:
                     isUnit = true;
-                    type = TakeoffValueType.Volume;
+                    type = TakeoffValueType.Thickness;
                     break;
-                case DetailViewColumnDef.Volume:
-                    type = TakeoffValueType.Volume;
+                case DetailViewColumnDef.Thickness:
+                    type = TakeoffValueType.Thickness;
                     break;
                 case DetailViewColumnDef.LengthUnit:
                     isUnit = true;

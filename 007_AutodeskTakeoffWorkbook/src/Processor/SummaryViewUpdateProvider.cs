@@ -182,9 +182,9 @@ namespace Autodesk.Takeoff.Workbook.Processor
             {
                 workbook.DimView(summaryViewTreeList);
             }
-            // The view caption follows the group's WBS, the same value CreateSummaryView uses when
-            // it adds or renames the view.
-            workbook.RenameView(summaryViewTreeList, group.WBS);
+            // The view caption follows the group's name, the same value CreateSummaryView uses when
+            // it adds or renames the view, and the one a tab rename changes.
+            workbook.RenameView(summaryViewTreeList, group.Name);
         }
 
         /// <summary>
@@ -230,7 +230,7 @@ namespace Autodesk.Takeoff.Workbook.Processor
                     WorkbookTreeList summaryViewTreeList = null;
                     if (mSummaryViewTreeLists.TryGetValue(group, out summaryViewTreeList))
                     {
-                        CommonInterfacesProvider.Instance.Workbook.RenameView(summaryViewTreeList, newName);
+                        CommonInterfacesProvider.Instance.Workbook.RenameView(summaryViewTreeList, group.Name);
                     }
                 }
                 // Both maps are updated because the same entity can have one node in the sheet and
@@ -866,14 +866,14 @@ namespace Autodesk.Takeoff.Workbook.Processor
             Boolean visible = IsVisible(group);
             WorkbookTreeList list = null;
             // A group without a view gets one only when visible. A group that already has one
-            // loses it when it turns invisible, or keeps it and is renamed to the current WBS.
+            // loses it when it turns invisible, or keeps it and is renamed to the current name.
             if (!mSummaryViewTreeLists.TryGetValue(group, out list))
             {
                 if (!visible)
                 {
                     return null;
                 }
-                list = CommonInterfacesProvider.Instance.Workbook.AddSummaryView(group.WBS);
+                list = CommonInterfacesProvider.Instance.Workbook.AddSummaryView(group.Name);
                 list.Tag = group;
             }
             else
@@ -883,7 +883,7 @@ namespace Autodesk.Takeoff.Workbook.Processor
                     DeleteTreeList(group);
                     return null;
                 }
-                CommonInterfacesProvider.Instance.Workbook.RenameView(list, group.WBS);
+                CommonInterfacesProvider.Instance.Workbook.RenameView(list, group.Name);
             }
 
             if (list != null)

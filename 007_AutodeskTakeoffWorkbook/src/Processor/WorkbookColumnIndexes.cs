@@ -57,8 +57,8 @@ namespace Autodesk.Takeoff.Workbook.Processor
     /// <summary>
     /// Absolute column indexes of the detail view (DetailTreeList.ResetColumns) that the detail
     /// processor edits: 0 name, 1 complexity, 2/3 and 4/5 the quantities, seven dimension pairs
-    /// from 6/7 to 18/19, 20 remarks. The dimensions sit where the update provider shows the same
-    /// value (width 10/11, slope 12/13), and the ones it does not show take the rest.
+    /// from 6/7 to 18/19, 20 remarks. Each dimension sits where the update provider shows the same
+    /// value (width 10/11, slope 12/13, thickness 16/17).
     /// </summary>
     public static class DetailViewColumnDef
     {
@@ -78,8 +78,8 @@ namespace Autodesk.Takeoff.Workbook.Processor
         public const int SlopeUnit = 13;
         public const int Height = 14;
         public const int HeightUnit = 15;
-        public const int Volume = 16;
-        public const int VolumeUnit = 17;
+        public const int Thickness = 16;
+        public const int ThicknessUnit = 17;
         public const int Count = 18;
         public const int CountUnit = 19;
         public const int Remarks = 20;

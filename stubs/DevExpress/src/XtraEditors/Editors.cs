@@ -183,16 +183,17 @@ namespace DevExpress.XtraEditors
             {
                 items.Sort(delegate(object x, object y) { return string.Compare(Convert.ToString(x), Convert.ToString(y), StringComparison.CurrentCulture); });
             }
-            mPopup = new ToolStripDropDown();
+            mPopup = new ToolStripDropDownMenu();
             mChosen = false;
             foreach (object item in items)
             {
-                object value = item;
                 ToolStripMenuItem menuItem = new ToolStripMenuItem(Convert.ToString(item));
                 menuItem.Checked = object.Equals(item, EditValue);
-                menuItem.Click += delegate { mChosen = true; mChosenValue = value; };
+                menuItem.Tag = item;
                 mPopup.Items.Add(menuItem);
             }
+            // The list closes before the clicked item raises Click, so the choice is taken when the item is clicked.
+            mPopup.ItemClicked += delegate(object sender, ToolStripItemClickedEventArgs e) { mChosen = true; mChosenValue = e.ClickedItem.Tag; };
             mPopup.Closed += new ToolStripDropDownClosedEventHandler(Popup_Closed);
             mPopup.Show(this, new Point(0, Height));
         }
