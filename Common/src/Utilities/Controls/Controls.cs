@@ -129,6 +129,16 @@ namespace Autodesk.Takeoff.Utilities.Controls
             return item;
         }
 
+        /// <summary>Paints a transparent strip in the colour of what holds it.</summary>
+        protected override void OnPaint(PaintEventArgs e)
+        {
+            if (BackColor.A < 255 && Parent != null)
+            {
+                e.Graphics.Clear(Parent.BackColor);
+            }
+            base.OnPaint(e);
+        }
+
         /// <summary>Raises OptionsClicked.</summary>
         protected virtual void OnOptionsClicked(EventArgs e)
         {

@@ -37,7 +37,12 @@ namespace DevExpress.Utils.Drawing
         /// <summary>Draws the text in the bounds.</summary>
         public void DrawString(string text, Font font, Brush brush, Rectangle bounds, StringFormat format)
         {
-            Graphics.DrawString(text, font, brush, bounds, format);
+            // A line a little taller than its bounds is still drawn, clipped.
+            using (StringFormat drawFormat = (StringFormat)format.Clone())
+            {
+                drawFormat.FormatFlags &= ~StringFormatFlags.LineLimit;
+                Graphics.DrawString(text, font, brush, bounds, drawFormat);
+            }
         }
 
         internal SolidBrush GetSolidBrush(Color color)
@@ -207,7 +212,7 @@ namespace DevExpress.Utils.Menu
 namespace DevExpress.Utils.Win
 {
     /// <summary>The borderless window a tooltip controller shows its hint in.</summary>
-    internal class HintWindow : Form
+    internal class HintWindow : ToolStripDropDown
     {
         private string mText = string.Empty;
         private string mTitle = string.Empty;
@@ -215,13 +220,12 @@ namespace DevExpress.Utils.Win
 
         public HintWindow()
         {
-            FormBorderStyle = FormBorderStyle.None;
-            ShowInTaskbar = false;
-            StartPosition = FormStartPosition.Manual;
-            TopMost = true;
+            // A drop-down shows on top without taking the focus from the control under the pointer.
+            AutoClose = false;
+            AutoSize = false;
+            DropShadowEnabled = false;
+            Padding = Padding.Empty;
         }
-
-        protected override bool ShowWithoutActivation { get { return true; } }
 
         /// <summary>Shows the text at the screen location; nothing happens when it is already shown there.</summary>
         public void ShowHint(string text, Point location, AppearanceObject appearance)
@@ -232,8 +236,8 @@ namespace DevExpress.Utils.Win
             ForeColor = appearance.ForeColor;
             Font = appearance.Font;
             Size size = TextRenderer.MeasureText(text, Font);
-            Bounds = new Rectangle(location, new Size(size.Width + 8, size.Height + 6));
-            if (!Visible) Show();
+            Size = new Size(size.Width + 8, size.Height + 6);
+            Show(location);
             Invalidate();
         }
 
@@ -251,14 +255,18 @@ namespace DevExpress.Utils.Win
             Size caption = mTitle.Length > 0 ? TextRenderer.MeasureText(mTitle, controller.AppearanceTitle.Font) : Size.Empty;
             ToolTipControllerCalcSizeEventArgs e = new ToolTipControllerCalcSizeEventArgs(new Size(Math.Max(textSize.Width, caption.Width) + 8, textSize.Height + caption.Height + 6));
             controller.CalcSize(e);
-            Bounds = new Rectangle(location, e.Size);
-            if (!Visible) Show();
+            Size = e.Size;
+            Show(location);
             Invalidate();
+        }
+
+        protected override void OnPaintBackground(PaintEventArgs e)
+        {
+            e.Graphics.Clear(BackColor);
         }
 
         protected override void OnPaint(PaintEventArgs e)
         {
-            base.OnPaint(e);
             if (mController == null)
             {
                 TextRenderer.DrawText(e.Graphics, mText, Font, new Point(4, 3), ForeColor);

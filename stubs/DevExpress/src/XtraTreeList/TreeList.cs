@@ -207,10 +207,10 @@ namespace DevExpress.XtraTreeList
             }
         }
 
-        /// <summary>Gets or sets the focused column; only a visible column that allows focus can be focused.</summary>
+        /// <summary>Gets or sets the focused column (the first visible one until another is focused); only a visible column that allows focus can be focused.</summary>
         public TreeListColumn FocusedColumn
         {
-            get { return mFocusedColumn; }
+            get { return mFocusedColumn ?? (mVisibleColumns.Count > 0 ? mVisibleColumns[0] : null); }
             set
             {
                 if (value == mFocusedColumn || (value != null && (!value.Visible || value.TreeList != this || !value.OptionsColumn.AllowFocus)))
@@ -628,6 +628,11 @@ namespace DevExpress.XtraTreeList
                 HideEditor(false);
                 e.Handled = true;
             }
+            else if (!e.Handled && e.KeyCode == Keys.Enter)
+            {
+                CloseEditor();
+                e.Handled = true;
+            }
         }
 
         private void Editor_Leave(object sender, EventArgs e)
@@ -710,6 +715,7 @@ namespace DevExpress.XtraTreeList
 
         protected override void OnMouseMove(MouseEventArgs e)
         {
+            RestartHover(e.Location);
             Handler.OnMouseMove(e);
             base.OnMouseMove(e);
         }

@@ -4,6 +4,7 @@
 using System;
 using System.Collections;
 using System.Collections.Generic;
+using System.Drawing;
 using System.Windows.Forms;
 using DevExpress.Accessibility;
 using DevExpress.XtraEditors;
@@ -90,6 +91,8 @@ namespace DevExpress.XtraTreeList
         private int mIndicatorWidth;
         private int mTreeLevelWidth = DevExpress.XtraTreeList.ViewInfo.TreeListViewInfo.IndentWidth;
         private ScrollVisibility mVertScrollVisibility = ScrollVisibility.Auto;
+        private Timer mHoverTimer;
+        private Point mHoverLocation;
 
         /// <summary>Raised when nodes are selected or unselected.</summary>
         public event EventHandler SelectionChanged;
@@ -219,6 +222,25 @@ namespace DevExpress.XtraTreeList
         {
             base.OnCreateControl();
             OnLoaded();
+        }
+
+        /// <summary>Raises MouseHover whenever the pointer rests on the tree list, not only once after it enters.</summary>
+        private void RestartHover(Point location)
+        {
+            if (mHoverTimer == null)
+            {
+                mHoverTimer = new Timer();
+                mHoverTimer.Interval = SystemInformation.MouseHoverTime;
+                mHoverTimer.Tick += delegate
+                {
+                    mHoverTimer.Stop();
+                    if (!IsDisposed && ClientRectangle.Contains(PointToClient(Control.MousePosition))) OnMouseHover(EventArgs.Empty);
+                };
+            }
+            if (location == mHoverLocation) return;
+            mHoverLocation = location;
+            mHoverTimer.Stop();
+            mHoverTimer.Start();
         }
 
         internal void SelectionChangedCore()

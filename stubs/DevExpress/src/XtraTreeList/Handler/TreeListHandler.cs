@@ -162,12 +162,14 @@ namespace DevExpress.XtraTreeList.Handler
                     break;
                 case HitInfoType.Cell:
                     bool wasFocused = tl.FocusedNode == ht.Node && tl.FocusedColumn == ht.Column;
-                    tl.FocusedNode = ht.Node;
+                    if (!FocusAndSelect(ht.Node)) break;
                     tl.FocusedColumn = ht.Column;
                     if (tl.OptionsBehavior.Editable && (wasFocused || tl.OptionsBehavior.ImmediateEditor)) tl.ShowEditor();
                     break;
                 case HitInfoType.Row:
-                    tl.FocusedNode = ht.Node;
+                case HitInfoType.EmptyRow:
+                case HitInfoType.RowIndicator:
+                    FocusAndSelect(ht.Node);
                     break;
                 case HitInfoType.ColumnEdge:
                     if (ht.Column.OptionsColumn.AllowSize) Handler.SetState(TreeListState.ColumnSizing);
@@ -208,6 +210,17 @@ namespace DevExpress.XtraTreeList.Handler
         }
 
         private Point DownPoint { get { return Handler.DownPoint; } }
+
+        /// <summary>Focuses the pressed node and selects as the modifier keys say; false when the focus was refused.</summary>
+        private bool FocusAndSelect(DevExpress.XtraTreeList.Nodes.TreeListNode node)
+        {
+            TreeList tl = TreeList;
+            DevExpress.XtraTreeList.Nodes.TreeListNode anchor = tl.FocusedNode;
+            tl.FocusedNode = node;
+            if (tl.FocusedNode != node) return false;
+            tl.SelectOnClick(node, anchor, (Control.ModifierKeys & Keys.Control) != 0, (Control.ModifierKeys & Keys.Shift) != 0);
+            return true;
+        }
     }
 
     /// <summary>A header edge is dragged: the pressed column's width follows the mouse.</summary>
