@@ -193,7 +193,9 @@ namespace Autodesk.Takeoff.Core.Commands
             {
                 if (created == null)
                 {
+                    string wbs = NextWBS(parent);
                     created = processor.CreateItem(parent, UniqueName(parent, "New Item"), kind, false, false);
+                    processor.SetWBS(new ITakeoffEntity[] { created }, wbs);
                     index = parent.Children.IndexOf(created);
                 }
                 else

@@ -55,6 +55,7 @@ namespace DevExpress.XtraTreeList
         private TreeListColumn mPressedColumn;
         private TreeListNode mEditNode;
         private TreeListColumn mEditColumn;
+        private bool mHidingEditor;
 
         #endregion
 
@@ -600,9 +601,18 @@ namespace DevExpress.XtraTreeList
         private void HideEditor(bool post)
         {
             BaseEdit editor = ActiveEditor;
-            if (editor == null) return;
+            if (editor == null || mHidingEditor) return;
+            mHidingEditor = true;
+            try
+            {
+                // The editor stays the active one while its value is validated and written.
+                if (post && !editor.ReadOnly && mEditNode.TreeList == this) PostEditValue(mEditNode, mEditColumn, editor.EditValue);
+            }
+            finally
+            {
+                mHidingEditor = false;
+            }
             ActiveEditor = null;
-            if (post && !editor.ReadOnly && mEditNode.TreeList == this) PostEditValue(mEditNode, mEditColumn, editor.EditValue);
             mEditNode = null;
             mEditColumn = null;
             editor.KeyDown -= new KeyEventHandler(Editor_KeyDown);
