@@ -209,25 +209,11 @@ namespace Autodesk.Takeoff.Tests.TakeoffList
             Assert.False(f.Curb.Locked);
         }
 
-        /// <summary>Drags the selected rows from the source entity's row onto the middle of the target entity's row.</summary>
-        private DragEventArgs Drag(ITakeoffEntity source, ITakeoffEntity target)
-        {
-            f.Click(source, "Description", MouseButtons.Left);
-            DataObject data = new DataObject();
-            data.SetData(typeof(List<TreeListNode>), PaletteFixture.Field<List<TreeListNode>>(f.Tree, "mDragNodeSource"));
-            Point screen = f.Tree.PointToScreen(f.Cell(target, "Description"));
-            DragEventArgs e = new DragEventArgs(data, 1, screen.X, screen.Y, DragDropEffects.All, DragDropEffects.None);
-            PaletteFixture.Call(f.Tree, "OnDragEnter", e);
-            Assert.Equal(DragDropEffects.All, e.Effect);
-            PaletteFixture.Call(f.Tree, "OnDragOver", e);
-            return e;
-        }
-
         [Fact]
         public void MovesRowsByDragAndDrop()
         {
             f.Expand(f.Sitework);
-            DragEventArgs e = Drag(f.Paving, f.Electrical);
+            DragEventArgs e = f.Drag(f.Paving, f.Electrical);
             Assert.Equal(DragDropEffects.All, e.Effect);
             PaletteFixture.Call(f.Tree, "OnDragDrop", e);
 
