@@ -1084,13 +1084,13 @@ namespace Autodesk.Takeoff.ContentBrowser.UI
             // property setter. After that the waiting visitor is resumed.
             if (TranslateIDToUINode(nodeID) is ContentBrowserTreeListNode node)
             {
-                if (node.DrawingUnits != UnitOfMeasurement.Inch && node.DrawingUnits != UnitOfMeasurement.Unspecified
+                if (node.DrawingUnits != UnitOfMeasurement.InchIN && node.DrawingUnits != UnitOfMeasurement.UOMUnknown
                     )
                 {
                     node.DrawingUnits = node.DrawingUnits;
                 }
 
-                if (node.DisplayUnits != UnitOfMeasurement.Inch && node.DisplayUnits != UnitOfMeasurement.Unspecified)
+                if (node.DisplayUnits != UnitOfMeasurement.InchIN && node.DisplayUnits != UnitOfMeasurement.UOMUnknown)
                 {
                     node.DisplayUnits = node.DisplayUnits;
                 }
@@ -1159,9 +1159,9 @@ namespace Autodesk.Takeoff.ContentBrowser.UI
         {
             bool bEnabled = !(iComparisonResult == null);
             mAdditionTool.Enabled = bEnabled;
-            if (bEnabled && iComparisonResult.Differences.ContainsKey(DifferenceType.Add))
+            if (bEnabled && iComparisonResult.Differences.ContainsKey(DifferenceType.Added))
             {
-                bool tempAddVis = iComparisonResult.Differences[DifferenceType.Add].Visible;
+                bool tempAddVis = iComparisonResult.Differences[DifferenceType.Added].Visible;
                 mAdditionTool.Checked = tempAddVis;
             }
             else
@@ -1171,9 +1171,9 @@ namespace Autodesk.Takeoff.ContentBrowser.UI
             }
 
             mDeletionTool.Enabled = bEnabled;
-            if (bEnabled && iComparisonResult.Differences.ContainsKey(DifferenceType.Remove))
+            if (bEnabled && iComparisonResult.Differences.ContainsKey(DifferenceType.Deleted))
             {
-                bool tempDelVis = iComparisonResult.Differences[DifferenceType.Remove].Visible;
+                bool tempDelVis = iComparisonResult.Differences[DifferenceType.Deleted].Visible;
                 mDeletionTool.Checked = tempDelVis;
             }
             else
@@ -1307,7 +1307,7 @@ namespace Autodesk.Takeoff.ContentBrowser.UI
             mTreeList.Appearance.SelectedRow.Options.UseForeColor = true;
             mTreeList.BorderStyle = BorderStyles.Simple;
             mTreeList.BusyOperation = false;
-            mTreeList.DefaultUnits = UnitOfMeasurement.Unspecified;
+            mTreeList.DefaultUnits = UnitOfMeasurement.UOMUnknown;
             resources.ApplyResources(mTreeList, "mTreeList");
             mTreeList.Name = "mTreeList";
             mTreeList.OptionsBehavior.AutoNodeHeight = false;

@@ -50,7 +50,7 @@ namespace Autodesk.Takeoff.ContentBrowser.UI
             // Only sheets and sections carry units; a node that is neither never counts as
             // unknown, even though its unit getters return nil.
             if ((this.SectionType == SectionType.Section || this.SectionType == SectionType.Sheet)
-                && (this.DisplayUnits == UnitOfMeasurement.unknown || this.DisplayUnits == UnitOfMeasurement.nil || this.DrawingUnits == UnitOfMeasurement.unknown || this.DrawingUnits == UnitOfMeasurement.nil))
+                && (this.DisplayUnits == UnitOfMeasurement.UOMUnknown || this.DisplayUnits == UnitOfMeasurement.UOMUnknown || this.DrawingUnits == UnitOfMeasurement.UOMUnknown || this.DrawingUnits == UnitOfMeasurement.UOMUnknown))
             {
                 return true;
             }
@@ -69,7 +69,7 @@ namespace Autodesk.Takeoff.ContentBrowser.UI
         {
             if (this.SectionType == SectionType.Sheet || this.SectionType == SectionType.Section)
             {
-                if (DrawingUnits != UnitOfMeasurement.nil)
+                if (DrawingUnits != UnitOfMeasurement.UOMUnknown)
                 {
                     SetValue(ContentBrowserColumns.UnitsFieldName, DocumentUnitStringConverter.ConvertToString(this.DrawingUnits));
                 }
@@ -400,7 +400,7 @@ namespace Autodesk.Takeoff.ContentBrowser.UI
                 {
                     return ((ISheetSection)Element).DrawingUnit;
                 }
-                return UnitOfMeasurement.nil;
+                return UnitOfMeasurement.UOMUnknown;
             }
             set
             {
@@ -419,7 +419,7 @@ namespace Autodesk.Takeoff.ContentBrowser.UI
                 {
                     return ((ISheetSection)Element).DisplayUnit;
                 }
-                return UnitOfMeasurement.nil;
+                return UnitOfMeasurement.UOMUnknown;
             }
             set
             {
@@ -478,7 +478,7 @@ namespace Autodesk.Takeoff.ContentBrowser.UI
             {
                 // The scale text is always rendered against feet, whatever the sheet's drawing or
                 // display units are.
-                return this.Scale.ToString(Autodesk.Takeoff.Utilities.UOM.UnitOfMeasurement.feet);
+                return this.Scale.ToString(Autodesk.Takeoff.Utilities.UOM.UnitOfMeasurement.FootFT);
             }
         }
         public string Href

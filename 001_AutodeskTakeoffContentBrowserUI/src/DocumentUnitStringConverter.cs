@@ -32,29 +32,28 @@ namespace Autodesk.Takeoff.ContentBrowser.UI
             string retVal = string.Empty;
             switch (units)
             {
-                case UnitOfMeasurement.Centimeters:
+                case UnitOfMeasurement.CentimeterCM:
                     retVal = ContentBrowser.Properties.Resources.STR_PROPERTY_SCALE_CENTIMETERS;
                     break;
-                case UnitOfMeasurement.Feet:
+                case UnitOfMeasurement.FootFT:
                     retVal = ContentBrowser.Properties.Resources.STR_PROPERTY_SCALE_FEET;
                     break;
                 case UnitOfMeasurement.FeetAndInches:
                     retVal = ContentBrowser.Properties.Resources.STR_PROPERTY_SCALE_FEETANDINCHES;
                     break;
-                case UnitOfMeasurement.Inches:
+                case UnitOfMeasurement.InchIN:
                     retVal = ContentBrowser.Properties.Resources.STR_PROPERTY_SCALE_INCHES;
                     break;
                 case UnitOfMeasurement.Kilometers:
                     retVal = ContentBrowser.Properties.Resources.STR_PROPERTY_SCALE_KILOMETERS;
                     break;
-                // The enum member is spelled Metes and maps to the meters text.
-                case UnitOfMeasurement.Metes:
+                case UnitOfMeasurement.MeterM:
                     retVal = ContentBrowser.Properties.Resources.STR_PROPERTY_SCALE_METERS;
                     break;
                 case UnitOfMeasurement.Miles:
                     retVal = ContentBrowser.Properties.Resources.STR_PROPERTY_SCALE_MILES;
                     break;
-                case UnitOfMeasurement.Millimeters:
+                case UnitOfMeasurement.MillimeterMM:
                     retVal = ContentBrowser.Properties.Resources.STR_PROPERTY_SCALE_MILLIMETERS;
                     break;
                 case UnitOfMeasurement.Points:
@@ -63,10 +62,10 @@ namespace Autodesk.Takeoff.ContentBrowser.UI
                 case UnitOfMeasurement.Twips:
                     retVal = ContentBrowser.Properties.Resources.STR_PROPERTY_SCALE_TWIPS;
                     break;
-                case UnitOfMeasurement.Unknown:
+                case UnitOfMeasurement.UOMUnknown:
                     retVal = ContentBrowser.Properties.Resources.STR_PROPERTY_SCALE_UNKNOWN;
                     break;
-                case UnitOfMeasurement.Yards:
+                case UnitOfMeasurement.YardYD:
                     retVal = ContentBrowser.Properties.Resources.STR_PROPERTY_SCALE_YARDS;
                     break;
                 // Any unit not listed, including values added to the enum later, shows the same

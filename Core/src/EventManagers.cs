@@ -5,6 +5,7 @@ using Autodesk.Takeoff.Common.Events;
 using Autodesk.Takeoff.Common.Events.Documents;
 using Autodesk.Takeoff.Common.Events.Projects;
 using Autodesk.Takeoff.Common.Interfaces;
+using Autodesk.Takeoff.Common.Interfaces.Data;
 using Autodesk.Takeoff.Common.Interfaces.Documents;
 using Autodesk.Takeoff.Common.Interfaces.Projects;
 
@@ -47,6 +48,12 @@ namespace Autodesk.Takeoff.Core
         public event EventHandler<EntityUnassignedEventArgs> EntitiesUnassigned;
         /// <summary>The workbook filter changed.</summary>
         public event EventHandler<WorkbookFilterChangedEventArgs> WorkbookFilterChanged;
+        /// <summary>The takeoff tree was replaced: a project was loaded.</summary>
+        public event EventHandler<DataReplaceEventArgs> OnDataReplace;
+        /// <summary>Markups were drawn for objects.</summary>
+        public event EventHandler<MarkupViewsEventArgs> EntitiesViewsAdded;
+        /// <summary>The legends of sheets were shown or hidden.</summary>
+        public event EventHandler<LegendVisibilityChangedEventArgs> LegendVisibilityChanged;
 
         internal void RaiseCreated(CreateEntityEventArgs e) { Raise(OnEntityCreated, e); }
         internal void RaiseDeleted(DeleteTakeoffEntityEventArgs e) { Raise(OnEntityDeleted, e); }
@@ -64,6 +71,8 @@ namespace Autodesk.Takeoff.Core
         internal void RaiseAssigned(EntityAssignedEventArgs e) { Raise(EntitiesAssigned, e); }
         internal void RaiseUnassigned(EntityUnassignedEventArgs e) { Raise(EntitiesUnassigned, e); }
         internal void RaiseWorkbookFilterChanged(WorkbookFilterChangedEventArgs e) { Raise(WorkbookFilterChanged, e); }
+        internal void RaiseDataReplace(DataReplaceEventArgs e) { Raise(OnDataReplace, e); }
+        internal void RaiseLegendVisibilityChanged(LegendVisibilityChangedEventArgs e) { Raise(LegendVisibilityChanged, e); }
 
         internal void Raise<T>(EventHandler<T> handler, T e) where T : EventArgs
         {
@@ -87,6 +96,10 @@ namespace Autodesk.Takeoff.Core
         public event EventHandler<ProjectSavedEventArgs> Saved;
         /// <summary>A project was closed.</summary>
         public event EventHandler<ProjectEventArgs> Closed;
+        /// <summary>A project is about to be loaded.</summary>
+        public event EventHandler<ProjectCancelEventArgs> Loading;
+        /// <summary>The open project got changes not saved.</summary>
+        public event EventHandler<ProjectEventArgs> Dirtying;
 
         internal void RaiseLoaded(ITakeoffProject project, bool failed)
         {
@@ -109,26 +122,94 @@ namespace Autodesk.Takeoff.Core
         {
             if (Closed != null) { Closed(this, new ProjectEventArgs(project, false)); }
         }
+
+        internal void RaiseLoading(ITakeoffProject project)
+        {
+            if (Loading != null) { Loading(this, new ProjectCancelEventArgs(project)); }
+        }
+
+        internal void RaiseDirtying(ITakeoffProject project)
+        {
+            if (Dirtying != null) { Dirtying(this, new ProjectEventArgs(project, false)); }
+        }
     }
 
     /// <summary>
-    /// Raises the events of documents; the document manager calls it when a sheet is activated or renamed.
+    /// Raises the events of documents; the document manager and the comparisons call it where each change
+    /// happens. Events are also raised by name through IEventNotifier.
     /// </summary>
-    public class DocumentEventManager : IDocumentEventManager
+    public class DocumentEventManager : IDocumentEventManager, IEventNotifier
     {
         /// <summary>A sheet was activated.</summary>
         public event EventHandler<SectionEventArgs> SectionActivated;
         /// <summary>Properties of document elements changed.</summary>
         public event EventHandler<SectionPropertyChangedEventArgs> PropertiesChanged;
+        /// <summary>A sheet is about to be activated.</summary>
+        public event EventHandler<SectionCancelEventArgs> SectionActivating;
+        /// <summary>The document tree was replaced: a project was loaded.</summary>
+        public event EventHandler<SectionsEventArgs> SectionsReplace;
+        /// <summary>Elements were added to the document tree.</summary>
+        public event EventHandler<SectionsEventArgs> SectionsAdded;
+        /// <summary>Elements were deleted from the document tree.</summary>
+        public event EventHandler<SectionsEventArgs> SectionsDeleted;
+        /// <summary>Elements were moved in the document tree.</summary>
+        public event EventHandler<SectionsEventArgs> Reordered;
+        /// <summary>The documents are about to be updated.</summary>
+        public event EventHandler<DocumentEventArgs> Updating;
+        /// <summary>The documents were updated.</summary>
+        public event EventHandler<DocumentEventArgs> Updated;
+        /// <summary>A folder was made.</summary>
+        public event EventHandler<SectionEventArgs> FolderCreated;
+        /// <summary>A folder was opened.</summary>
+        public event EventHandler<SectionEventArgs> FolderActivated;
+        /// <summary>Two sheets were compared.</summary>
+        public event EventHandler<ComparisonResultEventArgs> SheetComparisonCreated;
+        /// <summary>A comparison was deleted.</summary>
+        public event EventHandler<ComparisonResultEventArgs> SheetComparisonDeleted;
+        /// <summary>A comparison was renamed, or its differences shown or hidden.</summary>
+        public event EventHandler<ComparisonResultEventArgs> SheetComparisonModified;
+        /// <summary>A comparison became the one shown.</summary>
+        public event EventHandler<ComparisonResultEventArgs> SheetComparisonSelected;
+        /// <summary>A comparison was selected in the documents palette.</summary>
+        public event EventHandler<ComparisonResultEventArgs> ComparisonResultSelected;
 
-        internal void RaiseSectionActivated(ISection section)
+        /// <summary>Raises the event of the given name with the data; an unknown name raises nothing.</summary>
+        public void Notify<T>(string eventName, T e) where T : EventArgs
         {
-            if (SectionActivated != null) { SectionActivated(this, new SectionEventArgs(section)); }
+            System.Reflection.FieldInfo field = GetType().GetField(eventName, System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic);
+            Delegate handler = field == null ? null : field.GetValue(this) as Delegate;
+            if (handler != null)
+            {
+                handler.DynamicInvoke(this, e);
+            }
         }
 
-        internal void RaisePropertiesChanged(IList<PropertyChangedData> data)
+        internal void RaiseSectionActivated(IDocumentElement section) { Raise(SectionActivated, new SectionEventArgs(section)); }
+        internal void RaiseFolderActivated(IDocumentElement folder) { Raise(FolderActivated, new SectionEventArgs(folder)); }
+        internal void RaiseFolderCreated(IDocumentElement folder) { Raise(FolderCreated, new SectionEventArgs(folder)); }
+        internal void RaisePropertiesChanged(TakeoffDocumentProperties type, IDocumentElement element)
         {
-            if (PropertiesChanged != null) { PropertiesChanged(this, new SectionPropertyChangedEventArgs(data)); }
+            Raise(PropertiesChanged, new SectionPropertyChangedEventArgs(new PropertyChangedData[] { new PropertyChangedData(type, element) }));
+        }
+        internal void RaiseSectionsReplace(IList<IDocumentElement> elements) { Raise(SectionsReplace, new SectionsEventArgs(elements)); }
+        internal void RaiseSectionsAdded(IList<IDocumentElement> elements) { Raise(SectionsAdded, new SectionsEventArgs(elements)); }
+        internal void RaiseSectionsDeleted(IList<IDocumentElement> elements) { Raise(SectionsDeleted, new SectionsEventArgs(elements)); }
+        internal void RaiseReordered(IList<IDocumentElement> elements) { Raise(Reordered, new SectionsEventArgs(elements)); }
+        internal void RaiseComparison(string eventName, IComparisonResult result) { Notify(eventName, new ComparisonResultEventArgs(result)); }
+
+        internal bool RaiseSectionActivating(IDocumentElement section)
+        {
+            SectionCancelEventArgs e = new SectionCancelEventArgs(section);
+            Raise(SectionActivating, e);
+            return !e.Cancel;
+        }
+
+        private void Raise<T>(EventHandler<T> handler, T e) where T : EventArgs
+        {
+            if (handler != null)
+            {
+                handler(this, e);
+            }
         }
     }
 

@@ -2,10 +2,14 @@ using System;
 using System.Collections.Generic;
 using System.Collections.Specialized;
 using System.Drawing;
+using System.Windows.Forms;
 using Autodesk.Takeoff.Common;
 using Autodesk.Takeoff.Common.Interfaces;
+using Autodesk.Takeoff.Common.Interfaces.Data;
 using Autodesk.Takeoff.Common.Interfaces.Projects;
 using Autodesk.Takeoff.Core.Commands;
+using Autodesk.Takeoff.Core.Projects;
+using Autodesk.Takeoff.Interop;
 using Autodesk.Takeoff.Plugin;
 using Autodesk.Takeoff.Plugin.Helpers;
 
@@ -18,9 +22,12 @@ namespace Autodesk.Takeoff.Core
     public class TakeoffCore : ITakeoffCore
     {
         private readonly Dictionary<string, ACommand> mCommands = new Dictionary<string, ACommand>(StringComparer.OrdinalIgnoreCase);
+        private readonly HashSet<string> mSheetsToVisit = new HashSet<string>();
+        private readonly CompositeViewer mViewer = new CompositeViewer();
 
         internal TakeoffCore(TakeoffInstance instance)
         {
+            Instance = instance;
             Events = new TakeoffEventManager();
             Projects = new ProjectEventManager();
             Documents = new DocumentEventManager();
@@ -31,6 +38,93 @@ namespace Autodesk.Takeoff.Core
             Commands = new TakeoffCommandsManager();
             CoreCommands.Register(Commands, instance);
             Events.OnEntityDeleted += (sender, e) => Selection.Forget(e.DeletedEntities);
+            BookmarksControl = new ViewerPanel("Bookmarks");
+            LayersControl = new ViewerPanel("Layers");
+            ModelControl = new ViewerPanel("Model");
+            NavigatorControl = new ViewerPanel("Navigator");
+            SearchControl = new ViewerPanel("Search");
+            CustomScaleTool = new CustomScaleTool(mViewer);
+            Comparisons = new CompareProcessor(instance);
+            Legends = new SheetLegendProcessor(Events);
+            DocumentCommands.Register(this, instance);
+            Documents.SectionActivated += (sender, e) => mViewer.Text = e.Section.Title;
+            Projects.Closed += (sender, e) =>
+            {
+                mSheetsToVisit.Clear();
+                mViewer.Text = string.Empty;
+            };
+        }
+
+        internal TakeoffInstance Instance { get; private set; }
+        internal CompareProcessor Comparisons { get; private set; }
+        internal SheetLegendProcessor Legends { get; private set; }
+
+        /// <summary>The running program.</summary>
+        public ITakeoffInstance TakeoffInstance { get { return Instance; } }
+        /// <summary>The drawing viewer.</summary>
+        public Control ViewerControl { get { return mViewer; } }
+        /// <summary>The bookmarks panel of the viewer.</summary>
+        public Control BookmarksControl { get; private set; }
+        /// <summary>The layers panel of the viewer.</summary>
+        public Control LayersControl { get; private set; }
+        /// <summary>The model panel of the viewer.</summary>
+        public Control ModelControl { get; private set; }
+        /// <summary>The navigator panel of the viewer.</summary>
+        public Control NavigatorControl { get; private set; }
+        /// <summary>The search panel of the viewer.</summary>
+        public Control SearchControl { get; private set; }
+        /// <summary>The sheet comparisons of the open project.</summary>
+        public ICompareProcessor CompareProcessor { get { return Comparisons; } }
+        /// <summary>Shows and hides the legends of sheets.</summary>
+        public ISheetLegendProcessor SheetLegendProcessor { get { return Legends; } }
+        /// <summary>The viewer's tool that measures a length to set a scale.</summary>
+        public ICustomScaleTool CustomScaleTool { get; private set; }
+
+        /// <summary>Runs an undoable command made by a part and keeps it for undo.</summary>
+        public void OnCommandEvent(object command)
+        {
+            Commands.Run((UndoableCommand)command);
+        }
+
+        /// <summary>Makes the viewer tool named by the command identifier (as "PAN") the active one.</summary>
+        public void ChangeActiveTool(string toolCommand)
+        {
+            ViewerTool tool;
+            if (Enum.TryParse(toolCommand, true, out tool))
+            {
+                mViewer.CurrentViewerTool = tool;
+            }
+        }
+
+        /// <summary>Whether any sheet still has to be visited in the viewer.</summary>
+        public bool HasPendingVisiting()
+        {
+            return mSheetsToVisit.Count > 0;
+        }
+
+        /// <summary>Whether the sheet has to be visited in the viewer: it was added or its units or scale changed.</summary>
+        public bool GetSheetVisitingDirty(string href)
+        {
+            return mSheetsToVisit.Contains(href);
+        }
+
+        /// <summary>Marks the sheet as to be visited in the viewer, or as visited.</summary>
+        public void SetSheetVisitingDirty(string href, bool dirty)
+        {
+            if (dirty)
+            {
+                mSheetsToVisit.Add(href);
+            }
+            else
+            {
+                mSheetsToVisit.Remove(href);
+            }
+        }
+
+        /// <summary>Whether the sheet has changes that the viewer has to take in: the same as having to be visited.</summary>
+        public bool GetSheetNeedHandle(string href)
+        {
+            return GetSheetVisitingDirty(href);
         }
 
         internal TakeoffEventManager Events { get; private set; }
@@ -138,5 +232,15 @@ namespace Autodesk.Takeoff.Core
         public Font MediumFont { get; private set; }
         /// <summary>The font of large rows.</summary>
         public Font LargeFont { get; private set; }
+        /// <summary>The view of the documents palette.</summary>
+        public string HContentBrowserViewName { get; set; } = "List";
+        /// <summary>The columns shown in the documents palette.</summary>
+        public string HCBVisibleColumns { get; set; } = "Name,Takeoff,Legend,DateModified,Size,Scale,Units";
+        /// <summary>The column the documents palette is sorted by.</summary>
+        public string HCBSortedColumnName { get; set; } = "Name";
+        /// <summary>Whether the documents palette is sorted in ascending order.</summary>
+        public bool HCBAssending { get; set; } = true;
+        /// <summary>The folder published to last.</summary>
+        public string PublishToDWFPath { get; set; } = string.Empty;
     }
 }

@@ -4,6 +4,7 @@ using System.Globalization;
 using System.IO;
 using System.Xml;
 using Autodesk.Takeoff.Common.Data;
+using Autodesk.Takeoff.Common.Events;
 using Autodesk.Takeoff.Common.Interfaces;
 using Autodesk.Takeoff.Common.Interfaces.Projects;
 using Autodesk.Takeoff.Core.Entities;
@@ -15,7 +16,7 @@ namespace Autodesk.Takeoff.Core
     /// The running takeoff program: its core, the user's settings and the open project. It opens, saves and
     /// closes projects and raises the project events.
     /// </summary>
-    public class TakeoffInstance : ITakeoffInstance
+    public class TakeoffInstance : ITakeoffInstance, ITakeoffApplication
     {
         /// <summary>Creates the program's core and settings, with no project open.</summary>
         public TakeoffInstance()
@@ -32,6 +33,20 @@ namespace Autodesk.Takeoff.Core
         public TakeoffProject Project { get; private set; }
         /// <summary>Whether the program's keyboard shortcuts are held back.</summary>
         public bool BlockGlobalKeyboardEvents { get; set; }
+        /// <summary>The main window; null until the window is made.</summary>
+        public ITakeoffForm TakeoffForm { get; set; }
+
+        /// <summary>The program as a product.</summary>
+        public ITakeoffApplication TakeoffApplication
+        {
+            get { return this; }
+        }
+
+        /// <summary>The name of the product.</summary>
+        public string ApplicationProductName
+        {
+            get { return "Takeoff"; }
+        }
 
         /// <summary>The open project; null when none is.</summary>
         public ITakeoffProject ActiveProject
@@ -57,10 +72,13 @@ namespace Autodesk.Takeoff.Core
         public TakeoffProject NewProject(string filePath, bool isMetric, string currency)
         {
             CloseProject();
-            Project = new TakeoffProject(Core, filePath, isMetric, currency);
+            Project = new TakeoffProject(this, filePath, isMetric, currency);
+            Core.Projects.RaiseLoading(Project);
             Project.State = TakeoffProjectState.Normal;
             Project.IsDirty = false;
             Core.Projects.RaiseLoaded(Project, false);
+            Core.Events.RaiseDataReplace(new DataReplaceEventArgs(Project.EntityProcessor.RootEntity));
+            Core.Documents.RaiseSectionsReplace(Project.DocumentManager.Elements);
             return Project;
         }
 

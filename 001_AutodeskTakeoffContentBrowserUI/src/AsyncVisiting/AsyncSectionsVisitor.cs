@@ -18,7 +18,7 @@ namespace Autodesk.Takeoff.ContentBrowser.UI.AsyncVisiting
     //---------------------------------------
     //  CLASS AsyncSectionsVisitor
     //---------------------------------------
-    internal class AsyncSectionsVisitor : AsyncOperation
+    internal class AsyncSectionsVisitor : Autodesk.Takeoff.Utilities.Common.AsyncOperation
     {
         #region Constructors
 

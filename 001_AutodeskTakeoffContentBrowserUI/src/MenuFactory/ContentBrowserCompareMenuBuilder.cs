@@ -47,9 +47,9 @@ namespace Autodesk.Takeoff.ContentBrowser.UI.MenuFactory
                     {
                         // A check mark mirrors the Visible flag of the matching difference set; a
                         // comparison with no such set disables its toggle and clears the mark.
-                        if (comp.Differences.ContainsKey(DifferenceType.Addition))
+                        if (comp.Differences.ContainsKey(DifferenceType.Added))
                         {
-                            add.Checked = comp.Differences[DifferenceType.Addition].Visible;
+                            add.Checked = comp.Differences[DifferenceType.Added].Visible;
                         }
                         else
                         {
@@ -61,9 +61,9 @@ namespace Autodesk.Takeoff.ContentBrowser.UI.MenuFactory
                     var del = ContextMenuStrip.Items[Resources.STR_HCBDELETION] as ToolStripMenuItem;
                     if (del != null)
                     {
-                        if (comp.Differences.ContainsKey(DifferenceType.Delete))
+                        if (comp.Differences.ContainsKey(DifferenceType.Deleted))
                         {
-                            del.Checked = comp.Differences[DifferenceType.Delete].Visible;
+                            del.Checked = comp.Differences[DifferenceType.Deleted].Visible;
                         }
                         else
                         {

@@ -24,7 +24,7 @@ using Autodesk.Takeoff.ContentBrowser.UI.PropertyFactory;
 using Autodesk.Takeoff.Utilities.Common;
 using Autodesk.Takeoff.Utilities.Parsers;
 using Autodesk.Takeoff.Utilities.UOM;
-using TakeoffImportExport;
+using Autodesk.Takeoff.TakeoffImportExport;
 using Autodesk.Takeoff.CustomMessageBox;
 using Autodesk.Takeoff.ContentBrowser.Properties;
 using Autodesk.Takeoff.Common;
@@ -518,11 +518,11 @@ namespace Autodesk.Takeoff.ContentBrowser.UI.PropertiesDialogs
 
 			if (BindingNode.SectionType == SectionType.Sheet || BindingNode.SectionType == SectionType.Raster)
 			{
-				if ((BindingNode.DisplayUnits == UnitOfMeasurement.Unknown ||
-					BindingNode.DisplayUnits == UnitOfMeasurement.Unset) ||
+				if ((BindingNode.DisplayUnits == UnitOfMeasurement.UOMUnknown ||
+					BindingNode.DisplayUnits == UnitOfMeasurement.UOMUnknown) ||
 
-					(BindingNode.DrawingUnits == UnitOfMeasurement.Unset ||
-					BindingNode.DrawingUnits == UnitOfMeasurement.Unknown)
+					(BindingNode.DrawingUnits == UnitOfMeasurement.UOMUnknown ||
+					BindingNode.DrawingUnits == UnitOfMeasurement.UOMUnknown)
 					)
 				{
 					// Only brings the scale tab forward when units are missing; the close itself
@@ -754,7 +754,7 @@ namespace Autodesk.Takeoff.ContentBrowser.UI.PropertiesDialogs
 			// mSavedRealDrawingUnits and mSavedScale.
 			mSavedRealDrawingUnits = BindingNode.DrawingUnits;
 
-			UnitOfMeasurement sheetDrawingUnits = UnitOfMeasurement.Inches;
+			UnitOfMeasurement sheetDrawingUnits = UnitOfMeasurement.InchIN;
 
 			// Unknown falls back to inches, so measuring always has a unit.
 			if (!mDrawingUnitsComboBox.SelectedItem.Equals(Resources.STR_PROPERTY_SCALE_UNKNOWN))
@@ -1300,7 +1300,7 @@ namespace Autodesk.Takeoff.ContentBrowser.UI.PropertiesDialogs
 					{
 						// With the project default on, opening the dialog overwrites the node's
 						// units with the project default, when one is set.
-						if (setting.DefaultUnitOfDrawingUnit != UnitOfMeasurement.Unset)
+						if (setting.DefaultUnitOfDrawingUnit != UnitOfMeasurement.UOMUnknown)
 						{
 							// sheet : model should get client value
 							// both of need
@@ -1344,12 +1344,12 @@ namespace Autodesk.Takeoff.ContentBrowser.UI.PropertiesDialogs
 			{
 				if (!ApplyUOMToNode(groupCommand, updateApply))
 				{
-					applyOk = applyOk;
+					applyOk = false;
 				}
 
 				if (!ApplyScaleToNode(groupCommand, updateApply))
 				{
-					applyOk = applyOk;
+					applyOk = false;
 				}
 			}
 
@@ -1359,12 +1359,12 @@ namespace Autodesk.Takeoff.ContentBrowser.UI.PropertiesDialogs
 			{
 				if (!ApplyPropertiesToNode(groupCommand, updateApply))
 				{
-					applyOk = applyOk;
+					applyOk = false;
 				}
 
 				if (!ApplyNameToNode(groupCommand, updateApply))
 				{
-					applyOk = applyOk;
+					applyOk = false;
 				}
 			}
 
@@ -1979,7 +1979,7 @@ namespace Autodesk.Takeoff.ContentBrowser.UI.PropertiesDialogs
 		/// </summary>
 		private SectionScaleProperties mCurrentScale = null;
 
-		private UnitOfMeasurement mSavedRealDrawingUnits = UnitOfMeasurement.Unset;
+		private UnitOfMeasurement mSavedRealDrawingUnits = UnitOfMeasurement.UOMUnknown;
 		private bool mTempSetUnits = false;
 
 		private string mDefaultEngineerItem;

@@ -142,22 +142,22 @@ namespace Autodesk.Takeoff.ContentBrowser.UI.PropertiesDialogs
             // Rounded to 5 decimals before both display and conversion, so 2.1234567 becomes
             // 2.12346.
             double inputMeasurement = MathUtilities.Round((double)eventArgs.TakeoffToolData.Measurement, 5);
-            if (UnitOfMeasurement.NoMeasurement == eventArgs.TakeoffToolData.Unit)
+            if (UnitOfMeasurement.UOMUnknown == eventArgs.TakeoffToolData.Unit)
             {
                 return;
             }
             UnitOfMeasurement unit = eventArgs.TakeoffToolData.Unit;
-            if (UnitOfMeasurement.NoMeasurement == unit)
+            if (UnitOfMeasurement.UOMUnknown == unit)
             {
                 return;
             }
 
             // Only the label falls back to the feet name. The conversion below still uses the
             // reported unit.
-            string unitString = UOMStringConverter.ConvertUOMToString(unit, UnitType.Distance, Quantifier.Full);
+            string unitString = UOMStringConverter.ConvertUOMToString(unit, UnitType.Length, Quantifier.Full);
             if (string.IsNullOrEmpty(unitString))
             {
-                unitString = UOMStringConverter.ConvertUOMToString(UnitOfMeasurement.Feet, UnitType.Distance, Quantifier.Full);
+                unitString = UOMStringConverter.ConvertUOMToString(UnitOfMeasurement.FootFT, UnitType.Length, Quantifier.Full);
             }
 
             mMeasuredLengthLabelText.Text = inputMeasurement.ToString(CultureInfo.CurrentCulture)

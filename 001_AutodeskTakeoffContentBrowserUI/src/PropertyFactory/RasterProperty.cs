@@ -79,7 +79,7 @@ namespace Autodesk.Takeoff.ContentBrowser.UI.PropertyFactory
 
         public string Type
         {
-            get { return Properties.Resources.STR_HCBSHEET; }
+            get { return Properties.Resources.STR_HCBRASTER; }
         }
 
         public string Location

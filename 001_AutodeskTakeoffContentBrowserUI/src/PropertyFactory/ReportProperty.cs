@@ -1,5 +1,4 @@
 using System;
-using Autodesk.Takeoff.ContentBrowser.UI.RepositoryItemGenerator;
 using Autodesk.Takeoff.Utilities.Common;
 
 using Autodesk.Takeoff.Common.Interfaces.Data;

@@ -6,7 +6,6 @@ using DevExpress.XtraTreeList.StyleFormatConditions;
 using DevExpress.XtraTreeList.Nodes.Operations;
 
 using Autodesk.Takeoff.Common.Interfaces.Documents;
-using Autodesk.Takeoff.ContentBrowser.TreeListNode;
 
 namespace Autodesk.Takeoff.ContentBrowser.UI.TreeListOperations
 {

@@ -20,7 +20,6 @@ using Autodesk.Takeoff.Core;
 
 using Autodesk.Takeoff.ContentBrowser.UI.TreeListOperations;
 using Autodesk.Takeoff.ContentBrowser.Properties;
-using Autodesk.Takeoff.ContentBrowser.TreeListNode;
 
 namespace Autodesk.Takeoff.ContentBrowser.UI.ViewFactory
 {

@@ -270,7 +270,7 @@ namespace Autodesk.Takeoff.ContentBrowser.UI.VisitorSeries
                         ISection section = data.Element as ISection;
                         ISheetSection sheetSection = data.Element as ISheetSection;
                         TreeListNode node = mNodesCollection[data.Element];
-                        if (data.Type == TakeoffDocumentProperties.Title)
+                        if (data.Type == TakeoffDocumentProperties.DocumentTitle)
                         {
                             node[ContentBrowserColumns.TitleFieldName] = data.Element.Title;
                         }

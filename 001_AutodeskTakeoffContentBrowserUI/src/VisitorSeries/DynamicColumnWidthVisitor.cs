@@ -54,7 +54,7 @@ namespace Autodesk.Takeoff.ContentBrowser.UI.VisitorSeries
                return null;
             }
 
-			      if (info.Bounds.Left > info.MousePoint.X - HoverColumnArea)
+			      if (info.Bounds.Left > info.MousePoint.X - HoverColumnArea && info.Column.AbsoluteIndex > 0)
 			      {
 				      TreeListColumn column = mTreeList.Columns[info.Column.AbsoluteIndex - 1];
 				      if (column != null)
@@ -430,7 +430,7 @@ namespace Autodesk.Takeoff.ContentBrowser.UI.VisitorSeries
          treeList.MouseDown += new MouseEventHandler(treeList_MouseDown);
          treeList.MouseUp += new MouseEventHandler(treeList_MouseUp);
          treeList.MouseMove += new MouseEventHandler(treeList_MouseMove);
-         treeList.ColumnWidthChanged += new ColumnWidthChangedEventHandler(treeList_ColumnWidthChanged);
+         treeList.ColumnWidthChanged += new DevExpress.XtraTreeList.ColumnWidthChangedEventHandler(treeList_ColumnWidthChanged);
          treeList.DragObjectOver += new DragObjectOverEventHandler(treeList_DragObjectOver);
          // Painting and MouseUpFired need ContentBrowserTreeList; with any other tree list, the
          // line is never drawn and the sort lock is never released.
@@ -451,7 +451,7 @@ namespace Autodesk.Takeoff.ContentBrowser.UI.VisitorSeries
          treeList.MouseDown -= new MouseEventHandler(treeList_MouseDown);
          treeList.MouseUp -= new MouseEventHandler(treeList_MouseUp);
          treeList.MouseMove -= new MouseEventHandler(treeList_MouseMove);
-         treeList.ColumnWidthChanged -= new ColumnWidthChangedEventHandler(treeList_ColumnWidthChanged);
+         treeList.ColumnWidthChanged -= new DevExpress.XtraTreeList.ColumnWidthChangedEventHandler(treeList_ColumnWidthChanged);
          treeList.DragObjectOver -= new DragObjectOverEventHandler(treeList_DragObjectOver);
          mTreeList = treeList as ContentBrowserTreeList;
          if (mTreeList != null)

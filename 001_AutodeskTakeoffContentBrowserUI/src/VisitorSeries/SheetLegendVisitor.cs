@@ -14,7 +14,7 @@ using DevExpress.Utils;
 using Autodesk.Takeoff.Common;
 using Autodesk.Takeoff.Core;
 using Autodesk.Takeoff.Core.XmlComModel;
-using Autodesk.Takeoff.Common.Interface;
+using Autodesk.Takeoff.Common.Interfaces;
 using Autodesk.Takeoff.Core.Commands;
 using Autodesk.Takeoff.Common.Interfaces.Data;
 using Autodesk.Takeoff.Core.Commands.Undoable;
@@ -55,7 +55,7 @@ namespace Autodesk.Takeoff.ContentBrowser.UI.VisitorSeries
 
                 // Only sheets and sheet comparisons carry a legend; clicks on other section types
                 // change nothing.
-                if (sec.SectionType == SectionType.SHEET || sec.SectionType == SectionType.SHEET_COMPARE)
+                if (sec.SectionType == SectionType.Sheet || sec.SectionType == SectionType.SHEET_COMPARE)
                 {
                     List<string> shActions = new List<string>();
                     shActions.Add(sec.Href);
@@ -88,7 +88,7 @@ namespace Autodesk.Takeoff.ContentBrowser.UI.VisitorSeries
                     ContentBrowserTreeListNode node = e.Node as ContentBrowserTreeListNode;
                     if (node != null)
                     {
-                        if (node.SectionType == SectionType.SHEET || node.SectionType == SectionType.SHEET_COMPARE)
+                        if (node.SectionType == SectionType.Sheet || node.SectionType == SectionType.SHEET_COMPARE)
                         {
 
                         

@@ -109,7 +109,7 @@ namespace Autodesk.Takeoff.ContentBrowser.UI.VisitorSeries
          // Compare Deletion column
          else if (e.Column.FieldName == ContentBrowserColumns.DeletionFieldName)
          {
-            e.Result = SortComparisonResults(node1, node2, DifferenceType.Removed);
+            e.Result = SortComparisonResults(node1, node2, DifferenceType.Deleted);
             return;
          }
 

@@ -5,6 +5,8 @@ namespace Autodesk.Takeoff.Common
     /// <summary>A command of the program that can be run on its own (a menu or toolbar action).</summary>
     public abstract class ACommand
     {
+        private bool mEnabled = true;
+
         /// <summary>Creates a command with its identifier.</summary>
         protected ACommand(string identifier)
         {
@@ -16,6 +18,43 @@ namespace Autodesk.Takeoff.Common
 
         /// <summary>Runs the command.</summary>
         public abstract void DoExecute();
+
+        /// <summary>Whether the command can be run; while the command is locked the value stays as it is.</summary>
+        public bool Enabled
+        {
+            get { return mEnabled; }
+            set
+            {
+                if (!Locked)
+                {
+                    mEnabled = value;
+                }
+            }
+        }
+
+        /// <summary>Whether Enabled is held as it is.</summary>
+        public bool Locked { get; set; }
+
+        /// <summary>Runs the command when it is enabled.</summary>
+        public void Execute()
+        {
+            Execute(null);
+        }
+
+        /// <summary>Runs the command on the object given when it is enabled.</summary>
+        public void Execute(object parameter)
+        {
+            if (Enabled)
+            {
+                DoExecute(parameter);
+            }
+        }
+
+        /// <summary>Runs the command on the object given; by default the object is not used.</summary>
+        protected virtual void DoExecute(object parameter)
+        {
+            DoExecute();
+        }
     }
 
     /// <summary>The identifiers of the commands that the core runs through its commands manager.</summary>
@@ -51,5 +90,17 @@ namespace Autodesk.Takeoff.Common
         public const string TakeoffValueModifyCmd = "TakeoffValueModifyCmd";
         /// <summary>Shows the properties of an entity.</summary>
         public const string ShowPropertiesCmd = "ShowPropertiesCmd";
+        /// <summary>Copies document elements to the clipboard.</summary>
+        public const string CopySectionCmd = "CopySectionCmd";
+        /// <summary>Cuts document elements to the clipboard.</summary>
+        public const string CutSectionCmd = "CutSectionCmd";
+        /// <summary>Pastes the document elements of the clipboard at an element.</summary>
+        public const string PasteSectionCmd = "PasteSectionCmd";
+        /// <summary>Deletes document elements.</summary>
+        public const string DeleteSectionCmd = "DeleteSectionCmd";
+        /// <summary>Moves document elements to a target element.</summary>
+        public const string MoveSectionCmd = "MoveSectionCmd";
+        /// <summary>The identifier of the documents palette.</summary>
+        public static readonly Guid GuidDocuments = new Guid("5B1C7A2E-3D4F-4E6A-9B8C-1D2E3F4A5B6C");
     }
 }

@@ -14,3 +14,11 @@ namespace Autodesk.Takeoff.Utilities.RawUOM { internal static class NamespaceDoc
 namespace Autodesk.Takeoff.ApplicationCore { internal static class NamespaceDoc { } }
 namespace Autodesk.Takeoff.Estimating { internal static class NamespaceDoc { } }
 namespace Autodesk.Takeoff.Interface { internal static class NamespaceDoc { } }
+namespace Autodesk.Takeoff.Common.Utilities { internal static class NamespaceDoc { } }
+namespace Autodesk.Takeoff.Common.Utils { internal static class NamespaceDoc { } }
+namespace Autodesk.Takeoff.Common.Interfaces.Calculate { internal static class NamespaceDoc { } }
+namespace Autodesk.Takeoff.Common.Interfaces.Documents.Basics { internal static class NamespaceDoc { } }
+namespace Autodesk.Takeoff.Common.Interfaces.Projects.Drawings.InfoData { internal static class NamespaceDoc { } }
+namespace Autodesk.Takeoff.Exceptions { internal static class NamespaceDoc { } }
+namespace Autodesk.Takeoff.CustomMessageBox { internal static class NamespaceDoc { } }
+namespace Autodesk.Takeoff.Utilities.UI.Extensions { internal static class NamespaceDoc { } }

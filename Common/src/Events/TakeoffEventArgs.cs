@@ -229,20 +229,20 @@ namespace Autodesk.Takeoff.Common.Events.Documents
 {
     using Autodesk.Takeoff.Common.Interfaces.Documents;
 
-    /// <summary>Data of SectionActivated.</summary>
+    /// <summary>Data of SectionActivated, FolderActivated and FolderCreated.</summary>
     public class SectionEventArgs : EventArgs
     {
         /// <summary>Creates the data.</summary>
-        public SectionEventArgs(ISection section) { Section = section; }
-        /// <summary>The sheet.</summary>
-        public ISection Section { get; private set; }
+        public SectionEventArgs(IDocumentElement section) { Section = section; }
+        /// <summary>The sheet or folder.</summary>
+        public IDocumentElement Section { get; private set; }
     }
 
     /// <summary>A property of a document element that changed.</summary>
     public class PropertyChangedData
     {
         /// <summary>Creates the data.</summary>
-        public PropertyChangedData(TakeoffDocumentProperties type, object element)
+        public PropertyChangedData(TakeoffDocumentProperties type, IDocumentElement element)
         {
             Type = type;
             Element = element;
@@ -250,7 +250,7 @@ namespace Autodesk.Takeoff.Common.Events.Documents
         /// <summary>The property.</summary>
         public TakeoffDocumentProperties Type { get; private set; }
         /// <summary>The element.</summary>
-        public object Element { get; private set; }
+        public IDocumentElement Element { get; private set; }
     }
 
     /// <summary>Data of PropertiesChanged.</summary>

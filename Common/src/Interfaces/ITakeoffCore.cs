@@ -4,6 +4,8 @@ using System.Windows.Forms;
 using Autodesk.Takeoff.Common.Events;
 using Autodesk.Takeoff.Common.Events.Documents;
 using Autodesk.Takeoff.Common.Events.Projects;
+using Autodesk.Takeoff.Common.Interfaces.Data;
+using Autodesk.Takeoff.Common.Interfaces.Documents;
 
 namespace Autodesk.Takeoff.Common.Interfaces
 {
@@ -32,6 +34,40 @@ namespace Autodesk.Takeoff.Common.Interfaces
         bool IsEnablePlugins(string kind);
         /// <summary>The command registered under the identifier; null if there is none.</summary>
         ACommand GetCommandByIdentifier(string identifier);
+
+        /// <summary>The running program.</summary>
+        ITakeoffInstance TakeoffInstance { get; }
+        /// <summary>Runs a command made by a part and keeps it for undo.</summary>
+        void OnCommandEvent(object command);
+        /// <summary>The drawing viewer.</summary>
+        Control ViewerControl { get; }
+        /// <summary>The bookmarks panel of the viewer.</summary>
+        Control BookmarksControl { get; }
+        /// <summary>The layers panel of the viewer.</summary>
+        Control LayersControl { get; }
+        /// <summary>The model panel of the viewer.</summary>
+        Control ModelControl { get; }
+        /// <summary>The navigator panel of the viewer.</summary>
+        Control NavigatorControl { get; }
+        /// <summary>The search panel of the viewer.</summary>
+        Control SearchControl { get; }
+        /// <summary>The sheet comparisons of the open project.</summary>
+        ICompareProcessor CompareProcessor { get; }
+        /// <summary>Shows and hides the legends of sheets.</summary>
+        ISheetLegendProcessor SheetLegendProcessor { get; }
+        /// <summary>The viewer's tool that measures a length to set a scale.</summary>
+        ICustomScaleTool CustomScaleTool { get; }
+
+        /// <summary>Makes the tool with the given command identifier the active one.</summary>
+        void ChangeActiveTool(string toolCommand);
+        /// <summary>Whether any sheet still has to be visited in the viewer.</summary>
+        bool HasPendingVisiting();
+        /// <summary>Whether the sheet has to be visited in the viewer.</summary>
+        bool GetSheetVisitingDirty(string href);
+        /// <summary>Marks the sheet as to be visited in the viewer, or as visited.</summary>
+        void SetSheetVisitingDirty(string href, bool dirty);
+        /// <summary>Whether the sheet has changes that the viewer has to take in.</summary>
+        bool GetSheetNeedHandle(string href);
     }
 
     /// <summary>The events raised when the takeoff tree changes.</summary>
@@ -69,6 +105,12 @@ namespace Autodesk.Takeoff.Common.Interfaces
         event EventHandler<EntityUnassignedEventArgs> EntitiesUnassigned;
         /// <summary>The workbook filter changed.</summary>
         event EventHandler<WorkbookFilterChangedEventArgs> WorkbookFilterChanged;
+        /// <summary>The takeoff tree was replaced: a project was loaded.</summary>
+        event EventHandler<DataReplaceEventArgs> OnDataReplace;
+        /// <summary>Markups were drawn for objects.</summary>
+        event EventHandler<MarkupViewsEventArgs> EntitiesViewsAdded;
+        /// <summary>The legends of sheets were shown or hidden.</summary>
+        event EventHandler<LegendVisibilityChangedEventArgs> LegendVisibilityChanged;
     }
 
     /// <summary>The events raised when projects open, save and close.</summary>
@@ -82,6 +124,10 @@ namespace Autodesk.Takeoff.Common.Interfaces
         event EventHandler<ProjectSavedEventArgs> Saved;
         /// <summary>A project was closed.</summary>
         event EventHandler<ProjectEventArgs> Closed;
+        /// <summary>A project is about to be loaded.</summary>
+        event EventHandler<ProjectCancelEventArgs> Loading;
+        /// <summary>The open project got changes not saved.</summary>
+        event EventHandler<ProjectEventArgs> Dirtying;
     }
 
     /// <summary>The events raised when documents change.</summary>
@@ -91,6 +137,32 @@ namespace Autodesk.Takeoff.Common.Interfaces
         event EventHandler<SectionEventArgs> SectionActivated;
         /// <summary>Properties of document elements changed.</summary>
         event EventHandler<SectionPropertyChangedEventArgs> PropertiesChanged;
+        /// <summary>A sheet is about to be activated.</summary>
+        event EventHandler<SectionCancelEventArgs> SectionActivating;
+        /// <summary>The document tree was replaced: a project was loaded.</summary>
+        event EventHandler<SectionsEventArgs> SectionsReplace;
+        /// <summary>Elements were added to the document tree.</summary>
+        event EventHandler<SectionsEventArgs> SectionsAdded;
+        /// <summary>Elements were deleted from the document tree.</summary>
+        event EventHandler<SectionsEventArgs> SectionsDeleted;
+        /// <summary>Elements were moved in the document tree.</summary>
+        event EventHandler<SectionsEventArgs> Reordered;
+        /// <summary>The documents are about to be updated.</summary>
+        event EventHandler<DocumentEventArgs> Updating;
+        /// <summary>The documents were updated.</summary>
+        event EventHandler<DocumentEventArgs> Updated;
+        /// <summary>A folder was made.</summary>
+        event EventHandler<SectionEventArgs> FolderCreated;
+        /// <summary>A folder was opened.</summary>
+        event EventHandler<SectionEventArgs> FolderActivated;
+        /// <summary>Two sheets were compared.</summary>
+        event EventHandler<ComparisonResultEventArgs> SheetComparisonCreated;
+        /// <summary>A comparison was deleted.</summary>
+        event EventHandler<ComparisonResultEventArgs> SheetComparisonDeleted;
+        /// <summary>A comparison was renamed, or its differences shown or hidden.</summary>
+        event EventHandler<ComparisonResultEventArgs> SheetComparisonModified;
+        /// <summary>A comparison became the one shown.</summary>
+        event EventHandler<ComparisonResultEventArgs> SheetComparisonSelected;
     }
 
     /// <summary>The events of the program window.</summary>
@@ -136,6 +208,17 @@ namespace Autodesk.Takeoff.Common.Interfaces
     {
         /// <summary>The keyboard shortcuts of the window.</summary>
         IHotkeyManager HotkeyManager { get; }
+        /// <summary>The window.</summary>
+        Form Form { get; }
+        /// <summary>The documents palette.</summary>
+        IHContentBrowser HContentBrowser { get; }
+        /// <summary>The control of the documents palette.</summary>
+        Control DocumentsControl { get; }
+        /// <summary>The toolbar that follows the active tool.</summary>
+        IContextualToolbar ContextualToolbar { get; }
+
+        /// <summary>The palette with the given identifier; null if there is none.</summary>
+        IControlPalette FindControlPalette(Guid identifier);
     }
 
     /// <summary>The keyboard shortcuts of the main window.</summary>

@@ -121,6 +121,9 @@ namespace Autodesk.Takeoff.Common.Interfaces
 
         /// <summary>Whether the object lies on the given sheet.</summary>
         bool IsOnSection(string sectionHref);
+
+        /// <summary>The marks drawn for the object on its sheets.</summary>
+        IList<Markup> MarkupInstanceBrokerList { get; }
     }
 
     /// <summary>A value measured or computed, which the user may override.</summary>

@@ -16,6 +16,10 @@ namespace Autodesk.Takeoff.Common.Interfaces
         ITakeoffSettings TakeoffSettings { get; }
         /// <summary>Whether the program's keyboard shortcuts are held back (while a cell is edited).</summary>
         bool BlockGlobalKeyboardEvents { get; set; }
+        /// <summary>The main window.</summary>
+        ITakeoffForm TakeoffForm { get; }
+        /// <summary>The program as a product.</summary>
+        ITakeoffApplication TakeoffApplication { get; }
     }
 
     /// <summary>The settings of the user, kept between sessions.</summary>
@@ -31,5 +35,15 @@ namespace Autodesk.Takeoff.Common.Interfaces
         Font MediumFont { get; }
         /// <summary>The font of large rows.</summary>
         Font LargeFont { get; }
+        /// <summary>The view of the documents palette: a DocumentViewType name.</summary>
+        string HContentBrowserViewName { get; set; }
+        /// <summary>The field names of the columns shown in the documents palette, in order, comma-separated.</summary>
+        string HCBVisibleColumns { get; set; }
+        /// <summary>The field name of the column the documents palette is sorted by; empty for none.</summary>
+        string HCBSortedColumnName { get; set; }
+        /// <summary>Whether the documents palette is sorted in ascending order.</summary>
+        bool HCBAssending { get; set; }
+        /// <summary>The folder published to last.</summary>
+        string PublishToDWFPath { get; set; }
     }
 }

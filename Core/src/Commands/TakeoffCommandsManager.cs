@@ -83,13 +83,19 @@ namespace Autodesk.Takeoff.Core.Commands
             {
                 return false;
             }
+            Run(command);
+            return true;
+        }
+
+        /// <summary>Executes the command and keeps it on the undo stack when it can be undone.</summary>
+        public void Run(UndoableCommand command)
+        {
             command.Execute();
             if (command.CanUndo)
             {
                 mUndo.Push(command);
                 mRedo.Clear();
             }
-            return true;
         }
 
         /// <summary>Undoes the last command.</summary>

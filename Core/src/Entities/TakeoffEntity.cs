@@ -413,6 +413,12 @@ namespace Autodesk.Takeoff.Core.Entities
 
         /// <summary>The address of the sheet the object was measured on.</summary>
         public string SectionHref { get; private set; }
+
+        /// <summary>The mark of the object on its sheet; none when it was measured on no sheet.</summary>
+        public IList<Markup> MarkupInstanceBrokerList
+        {
+            get { return SectionHref.Length == 0 ? new Markup[0] : new Markup[] { new Markup(SectionHref, this) }; }
+        }
         /// <summary>The factor by which the object is harder than usual.</summary>
         public double Complexity { get; internal set; }
         /// <summary>Whether the object was taken off from a model with its properties.</summary>

@@ -1,26 +1,38 @@
 using System;
 using System.Collections.Generic;
 using System.IO;
+using System.Runtime.Serialization;
 using Autodesk.Takeoff.Common.Data;
 using Autodesk.Takeoff.Common.Events.Documents;
 using Autodesk.Takeoff.Common.Interfaces;
 using Autodesk.Takeoff.Common.Interfaces.Documents;
 using Autodesk.Takeoff.Common.Interfaces.Projects;
 using Autodesk.Takeoff.Core.Entities;
+using Autodesk.Takeoff.Utilities.UOM;
 
 namespace Autodesk.Takeoff.Core.Projects
 {
-    /// <summary>An open takeoff project: its documents, its takeoff tree and its settings.</summary>
-    public class TakeoffProject : ITakeoffProject
+    /// <summary>
+    /// An open takeoff project: its documents, its takeoff tree and its settings. Projects are equal when they are
+    /// the same open project; a copy made by serializing (as the clipboard does) keeps only that identity.
+    /// </summary>
+    [Serializable]
+    public class TakeoffProject : ITakeoffProject, ITakeoffDbConnection, ISerializable
     {
-        internal TakeoffProject(TakeoffCore core, string filePath, bool isMetric, string currency)
+        private readonly Guid mIdentity = Guid.NewGuid();
+        private readonly TakeoffInstance mInstance;
+        private bool mIsDirty;
+
+        internal TakeoffProject(TakeoffInstance instance, string filePath, bool isMetric, string currency)
         {
+            TakeoffCore core = instance.Core;
+            mInstance = instance;
             FilePath = filePath ?? string.Empty;
             IsMetric = isMetric;
             Currency = currency ?? "$";
             State = TakeoffProjectState.Creating;
             ProjectSettings = new TakeoffProjectSettings();
-            DocumentManager = new DocumentManager(core);
+            DocumentManager = new DocumentManager(core, this);
             EntityProcessor = new TakeoffEntityProcessor(this, core.Events);
         }
 
@@ -36,8 +48,20 @@ namespace Autodesk.Takeoff.Core.Projects
         public string Currency { get; private set; }
         /// <summary>What the project is doing.</summary>
         public TakeoffProjectState State { get; internal set; }
-        /// <summary>Whether the project has changes not saved.</summary>
-        public bool IsDirty { get; set; }
+        /// <summary>Whether the project has changes not saved; becoming so raises Dirtying.</summary>
+        public bool IsDirty
+        {
+            get { return mIsDirty; }
+            set
+            {
+                bool dirtying = value && !mIsDirty;
+                mIsDirty = value;
+                if (dirtying && mInstance != null && mInstance.Project == this)
+                {
+                    mInstance.Core.Projects.RaiseDirtying(this);
+                }
+            }
+        }
         /// <summary>The file of the project.</summary>
         public string FilePath { get; internal set; }
 
@@ -45,6 +69,61 @@ namespace Autodesk.Takeoff.Core.Projects
         public string ProjectName
         {
             get { return Path.GetFileNameWithoutExtension(FilePath); }
+        }
+
+        /// <summary>The file of the project on this machine.</summary>
+        public string LocalFilePath
+        {
+            get { return FilePath; }
+        }
+
+        /// <summary>The password of the project file: none.</summary>
+        public string Password
+        {
+            get { return string.Empty; }
+        }
+
+        /// <summary>The connection to the project's store: the project itself, whose store is its file.</summary>
+        public ITakeoffDbConnection ActiveDbConnection
+        {
+            get { return this; }
+        }
+
+        /// <summary>The store itself: the project's file.</summary>
+        public object NativeConnection
+        {
+            get { return FilePath; }
+        }
+
+        /// <summary>Saves the project to its file; false when it failed or was cancelled.</summary>
+        public bool Save(bool innerSave)
+        {
+            return mInstance.SaveProject(null, innerSave);
+        }
+
+        /// <summary>Whether the other object is this open project or a copy of it.</summary>
+        public override bool Equals(object obj)
+        {
+            TakeoffProject other = obj as TakeoffProject;
+            return other != null && other.mIdentity == mIdentity;
+        }
+
+        /// <summary>The hash of the identity.</summary>
+        public override int GetHashCode()
+        {
+            return mIdentity.GetHashCode();
+        }
+
+        /// <summary>Writes the identity only.</summary>
+        public void GetObjectData(SerializationInfo info, StreamingContext context)
+        {
+            info.AddValue("Identity", mIdentity);
+        }
+
+        /// <summary>Reads the identity of a copy.</summary>
+        protected TakeoffProject(SerializationInfo info, StreamingContext context)
+        {
+            mIdentity = (Guid)info.GetValue("Identity", typeof(Guid));
         }
 
         ITakeoffEntityProcessor ITakeoffProject.EntityProcessor
@@ -137,66 +216,24 @@ namespace Autodesk.Takeoff.Core.Projects
                 mSettings[name] = value;
             }
         }
-    }
 
-    /// <summary>A sheet of a document.</summary>
-    public class Section : ISection
-    {
-        internal Section(string title, string href)
+        /// <summary>Reads a named number; the value is left as it is when there is none.</summary>
+        public bool GetProjectSetting(string name, ref double value)
         {
-            Title = title;
-            Href = href;
+            object stored;
+            if (mSettings.TryGetValue(name, out stored) && stored is IConvertible)
+            {
+                value = Convert.ToDouble(stored);
+                return true;
+            }
+            return false;
         }
 
-        /// <summary>The title of the sheet.</summary>
-        public string Title { get; internal set; }
-        /// <summary>The address of the sheet in its document.</summary>
-        public string Href { get; private set; }
-    }
-
-    /// <summary>
-    /// The sheets of a project and the active one; activating or renaming a sheet raises its document event.
-    /// </summary>
-    public class DocumentManager : IDocumentManager
-    {
-        private readonly List<Section> mSections = new List<Section>();
-        private readonly TakeoffCore mCore;
-
-        internal DocumentManager(TakeoffCore core)
-        {
-            mCore = core;
-        }
-
-        /// <summary>The sheets.</summary>
-        public IList<Section> Sections
-        {
-            get { return mSections.AsReadOnly(); }
-        }
-
-        /// <summary>The sheet shown in the viewer; null when none is.</summary>
-        public ISection ActivatedSection { get; private set; }
-
-        /// <summary>Adds a sheet.</summary>
-        public Section AddSection(string title, string href)
-        {
-            Section section = new Section(title, href);
-            mSections.Add(section);
-            return section;
-        }
-
-        /// <summary>Makes the sheet the active one.</summary>
-        public void ActivateSection(Section section)
-        {
-            ActivatedSection = section;
-            mCore.Editor.CurrentSectionHref = section != null ? section.Href : string.Empty;
-            mCore.Documents.RaiseSectionActivated(section);
-        }
-
-        /// <summary>Renames the sheet.</summary>
-        public void SetSectionTitle(Section section, string title)
-        {
-            section.Title = title;
-            mCore.Documents.RaisePropertiesChanged(new PropertyChangedData[] { new PropertyChangedData(TakeoffDocumentProperties.DocumentTitle, section) });
-        }
+        /// <summary>Whether every sheet takes the project's default drawing unit.</summary>
+        public bool DrawingUnitsDefaultCheckBoxChecked { get; set; }
+        /// <summary>Whether the default check box of the properties dialog is bound to the setting.</summary>
+        public bool DrawingUnitCheckBoxBinding { get; set; }
+        /// <summary>The project's default drawing unit; UOMUnknown when none is set.</summary>
+        public UnitOfMeasurement DefaultUnitOfDrawingUnit { get; set; }
     }
 }

@@ -25,7 +25,30 @@ namespace Autodesk.Takeoff.Common.Interfaces.Projects
         string FilePath { get; }
         /// <summary>The name of the project.</summary>
         string ProjectName { get; }
+        /// <summary>The file the project is kept in on this machine.</summary>
+        string LocalFilePath { get; }
+        /// <summary>The password of the project file; empty for none.</summary>
+        string Password { get; }
+        /// <summary>The connection to the project's store.</summary>
+        ITakeoffDbConnection ActiveDbConnection { get; }
+
+        /// <summary>Saves the project to its file; an inner save leaves it marked as changed.</summary>
+        bool Save(bool innerSave);
     }
+
+    /// <summary>The connection to the store of a project.</summary>
+    public interface ITakeoffDbConnection
+    {
+        /// <summary>The connection of the store itself.</summary>
+        object NativeConnection { get; }
+    }
+
+}
+
+namespace Autodesk.Takeoff.Common.Interfaces
+{
+    using Autodesk.Takeoff.Common.Data;
+    using Autodesk.Takeoff.Utilities.UOM;
 
     /// <summary>Settings saved with a project: named integers and objects, and the workbook layout.</summary>
     public interface ITakeoffProjectSettings
@@ -43,5 +66,14 @@ namespace Autodesk.Takeoff.Common.Interfaces.Projects
         bool GetProjectSetting(string name, ref int value);
         /// <summary>Stores a named value; an existing one is replaced only when overwrite is set.</summary>
         void AddProjectSetting(string name, object value, bool overwrite);
+        /// <summary>Reads a named number; the value is left as it is when there is none.</summary>
+        bool GetProjectSetting(string name, ref double value);
+
+        /// <summary>Whether every sheet takes the project's default drawing unit.</summary>
+        bool DrawingUnitsDefaultCheckBoxChecked { get; set; }
+        /// <summary>Whether the default check box of the properties dialog is bound to the setting.</summary>
+        bool DrawingUnitCheckBoxBinding { get; set; }
+        /// <summary>The project's default drawing unit; UOMUnknown when none is set.</summary>
+        UnitOfMeasurement DefaultUnitOfDrawingUnit { get; set; }
     }
 }

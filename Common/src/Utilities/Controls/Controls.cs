@@ -44,6 +44,26 @@ namespace Autodesk.Takeoff.Utilities.Controls
         {
             ShowImageMargin = true;
         }
+
+        /// <summary>Adds an item, named after its text, that runs the handler when clicked.</summary>
+        public ToolStripMenuItem AddMenuItem(string text, EventHandler onClick)
+        {
+            return AddMenuItem(Items, text, onClick);
+        }
+
+        /// <summary>Adds an item, named after its text, to the collection.</summary>
+        public ToolStripMenuItem AddMenuItem(ToolStripItemCollection items, string text, EventHandler onClick)
+        {
+            ToolStripMenuItem item = new ToolStripMenuItem(text, null, onClick, text);
+            items.Add(item);
+            return item;
+        }
+
+        /// <summary>Adds a separator.</summary>
+        public void AddSeparator()
+        {
+            Items.Add(new ToolStripSeparator());
+        }
     }
 
     /// <summary>A small tool strip with an options drop-down and, if wanted, a close button.</summary>
@@ -62,13 +82,46 @@ namespace Autodesk.Takeoff.Utilities.Controls
             mOptionsButton.Alignment = ToolStripItemAlignment.Right;
             mOptionsButton.DropDownOpening += (sender, e) => OnOptionsClicked(EventArgs.Empty);
             mCloseButton.Alignment = ToolStripItemAlignment.Right;
-            mCloseButton.Click += (sender, e) => { if (Parent != null) { Parent.Hide(); } };
+            mCloseButton.Click += (sender, e) =>
+            {
+                if (CloseClicked != null)
+                {
+                    CloseClicked(this, e);
+                }
+                else if (Parent != null)
+                {
+                    Parent.Hide();
+                }
+            };
             Items.Add(mCloseButton);
             Items.Add(mOptionsButton);
         }
 
         /// <summary>Raised when the options drop-down is about to open, so that its items can be filled.</summary>
         public event EventHandler OptionsClicked;
+
+        /// <summary>Raised when the close button is clicked; without a handler the button hides the parent.</summary>
+        public event EventHandler CloseClicked;
+
+        /// <summary>Adds an item, named after its text, to the options drop-down.</summary>
+        public ToolStripMenuItem AddMenuItem(string text, EventHandler onClick)
+        {
+            return AddMenuItem(Options, text, onClick);
+        }
+
+        /// <summary>Adds an item, named after its text, to the collection.</summary>
+        public ToolStripMenuItem AddMenuItem(ToolStripItemCollection items, string text, EventHandler onClick)
+        {
+            ToolStripMenuItem item = new ToolStripMenuItem(text, null, onClick, text);
+            items.Add(item);
+            return item;
+        }
+
+        /// <summary>Adds a separator to the options drop-down.</summary>
+        public void AddSeparator()
+        {
+            Options.Add(new ToolStripSeparator());
+        }
 
         /// <summary>The items of the options drop-down.</summary>
         [Browsable(false)]

@@ -7,16 +7,17 @@ namespace Autodesk.Takeoff.Utilities.UOM
     {
         private static readonly string[] mAbbreviations = new string[]
         {
-            "", "ea", "mm", "cm", "m", "in", "ft", "yd", "m2", "ft2", "yd2", "m3", "ft3", "yd3",
-            "kg", "t", "lb", "ton", "min", "h", "d"
+            "", "in", "ft", "ft-in", "yd", "mi", "mm", "cm", "m", "km", "pt", "twip", "ea", "m2", "ft2", "yd2",
+            "m3", "ft3", "yd3", "kg", "t", "lb", "ton", "min", "h", "d"
         };
 
         private static readonly UnitType[] mUnitTypes = new UnitType[]
         {
-            UnitType.Unknown, UnitType.Count, UnitType.Length, UnitType.Length, UnitType.Length, UnitType.Length,
-            UnitType.Length, UnitType.Length, UnitType.Area, UnitType.Area, UnitType.Area, UnitType.Volume,
-            UnitType.Volume, UnitType.Volume, UnitType.Weight, UnitType.Weight, UnitType.Weight, UnitType.Weight,
-            UnitType.Time, UnitType.Time, UnitType.Time
+            UnitType.Unknown, UnitType.Length, UnitType.Length, UnitType.Length, UnitType.Length, UnitType.Length,
+            UnitType.Length, UnitType.Length, UnitType.Length, UnitType.Length, UnitType.Length, UnitType.Length,
+            UnitType.Count, UnitType.Area, UnitType.Area, UnitType.Area, UnitType.Volume, UnitType.Volume,
+            UnitType.Volume, UnitType.Weight, UnitType.Weight, UnitType.Weight, UnitType.Weight, UnitType.Time,
+            UnitType.Time, UnitType.Time
         };
 
         /// <summary>

@@ -21,25 +21,38 @@ namespace Autodesk.Takeoff.Utilities.UOM
         Time
     }
 
-    /// <summary>The units of measurement, named after their abbreviation.</summary>
+    /// <summary>
+    /// The units of measurement, named after their abbreviation. The lengths come first in the order of the
+    /// drawing unit lists (inches is 1), which turn a list index into a unit.
+    /// </summary>
     public enum UnitOfMeasurement
     {
         /// <summary>No unit: not specified or not known.</summary>
         UOMUnknown,
-        /// <summary>Each (ea).</summary>
-        EachEA,
+        /// <summary>Inch (in).</summary>
+        InchIN,
+        /// <summary>Foot (ft).</summary>
+        FootFT,
+        /// <summary>Feet and inches (ft-in).</summary>
+        FeetAndInches,
+        /// <summary>Yard (yd).</summary>
+        YardYD,
+        /// <summary>Mile (mi).</summary>
+        Miles,
         /// <summary>Millimetre (mm).</summary>
         MillimeterMM,
         /// <summary>Centimetre (cm).</summary>
         CentimeterCM,
         /// <summary>Metre (m).</summary>
         MeterM,
-        /// <summary>Inch (in).</summary>
-        InchIN,
-        /// <summary>Foot (ft).</summary>
-        FootFT,
-        /// <summary>Yard (yd).</summary>
-        YardYD,
+        /// <summary>Kilometre (km).</summary>
+        Kilometers,
+        /// <summary>Point, 1/72 inch (pt).</summary>
+        Points,
+        /// <summary>Twip, 1/1440 inch (twip).</summary>
+        Twips,
+        /// <summary>Each (ea).</summary>
+        EachEA,
         /// <summary>Square metre (m2).</summary>
         SquareMeterM2,
         /// <summary>Square foot (ft2).</summary>
@@ -72,7 +85,9 @@ namespace Autodesk.Takeoff.Utilities.UOM
     public enum Quantifier
     {
         /// <summary>The bare abbreviation.</summary>
-        None
+        None,
+        /// <summary>The unit in full, as after a value.</summary>
+        Full
     }
 
     /// <summary>The systems of units.</summary>

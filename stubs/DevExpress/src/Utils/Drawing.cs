@@ -32,7 +32,8 @@ namespace DevExpress.Utils.Drawing
             Graphics = graphics;
         }
 
-        internal System.Drawing.Graphics Graphics { get; private set; }
+        /// <summary>Gets the graphics.</summary>
+        public System.Drawing.Graphics Graphics { get; private set; }
 
         internal SolidBrush GetSolidBrush(Color color)
         {
@@ -112,6 +113,12 @@ namespace DevExpress.Utils.Paint
             ControlPaint.DrawFocusRectangle(g, r, foreColor, backColor);
         }
 
+        /// <summary>Draws a check box in the state given.</summary>
+        public virtual void DrawCheckBox(System.Drawing.Graphics g, Rectangle r, ButtonState state)
+        {
+            ControlPaint.DrawCheckBox(g, r, state);
+        }
+
         /// <summary>Fills a polygon.</summary>
         public virtual void FillPolygon(System.Drawing.Graphics g, Brush brush, Point[] points)
         {
@@ -178,10 +185,13 @@ namespace DevExpress.Utils.Menu
 
 namespace DevExpress.Utils.Win
 {
+    using DevExpress.Utils.Drawing;
+
     /// <summary>The borderless window a tooltip controller shows its hint in.</summary>
     internal class HintWindow : Form
     {
         private string mText = string.Empty;
+        private Func<GraphicsCache, Rectangle, bool> mCustomDraw;
 
         public HintWindow()
         {
@@ -193,11 +203,15 @@ namespace DevExpress.Utils.Win
 
         protected override bool ShowWithoutActivation { get { return true; } }
 
-        /// <summary>Shows the text at the screen location; nothing happens when it is already shown there.</summary>
-        public void ShowHint(string text, Point location, AppearanceObject appearance)
+        /// <summary>
+        /// Shows the text at the screen location, painted by the custom draw when it returns true; nothing happens
+        /// when it is already shown there.
+        /// </summary>
+        public void ShowHint(string text, Point location, AppearanceObject appearance, Func<GraphicsCache, Rectangle, bool> customDraw)
         {
             if (Visible && text == mText && Location == location) return;
             mText = text;
+            mCustomDraw = customDraw;
             BackColor = appearance.BackColor;
             ForeColor = appearance.ForeColor;
             Font = appearance.Font;
@@ -210,7 +224,13 @@ namespace DevExpress.Utils.Win
         protected override void OnPaint(PaintEventArgs e)
         {
             base.OnPaint(e);
-            TextRenderer.DrawText(e.Graphics, mText, Font, new Point(4, 3), ForeColor);
+            using (GraphicsCache cache = new GraphicsCache(e.Graphics))
+            {
+                if (mCustomDraw == null || !mCustomDraw(cache, new Rectangle(4, 3, Width - 8, Height - 6)))
+                {
+                    TextRenderer.DrawText(e.Graphics, mText, Font, new Point(4, 3), ForeColor);
+                }
+            }
             ControlPaint.DrawBorder(e.Graphics, ClientRectangle, SystemColors.WindowFrame, ButtonBorderStyle.Solid);
         }
     }

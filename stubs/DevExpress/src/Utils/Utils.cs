@@ -26,7 +26,21 @@ namespace DevExpress.Utils
     public enum HorzAlignment
     {
         Default,
-        Center
+        Center,
+        Far
+    }
+
+    /// <summary>Where a tooltip is shown relative to the mouse.</summary>
+    public enum ToolTipLocation
+    {
+        BottomCenter
+    }
+
+    /// <summary>How text is laid out in an element.</summary>
+    public class TextOptions
+    {
+        /// <summary>Gets or sets the horizontal alignment.</summary>
+        public HorzAlignment HAlignment { get; set; }
     }
 
     /// <summary>A format type and format string applied to a value.</summary>
@@ -72,6 +86,9 @@ namespace DevExpress.Utils
     {
         /// <summary>Gets or sets whether BackColor is used.</summary>
         public bool UseBackColor { get; set; }
+
+        /// <summary>Gets or sets whether ForeColor is used.</summary>
+        public bool UseForeColor { get; set; }
     }
 
     /// <summary>Font and colors of an element.</summary>
@@ -81,6 +98,7 @@ namespace DevExpress.Utils
         private Color mForeColor;
         private Color mBackColor;
         private AppearanceOptions mOptions = new AppearanceOptions();
+        private TextOptions mTextOptions = new TextOptions();
 
         /// <summary>Creates an appearance with the given colors and the default font.</summary>
         internal AppearanceObject(Color foreColor, Color backColor)
@@ -105,6 +123,12 @@ namespace DevExpress.Utils
         /// <summary>Gets which settings are in force.</summary>
         public AppearanceOptions Options { get { return mOptions; } }
 
+        /// <summary>Gets or sets the second color of a gradient background.</summary>
+        public Color BackColor2 { get; set; }
+
+        /// <summary>Gets how text is laid out.</summary>
+        public TextOptions TextOptions { get { return mTextOptions; } }
+
         /// <summary>Returns a brush of the background color, owned by the cache.</summary>
         public Brush GetBackBrush(GraphicsCache cache)
         {
@@ -125,16 +149,188 @@ namespace DevExpress.Utils
         }
     }
 
+    /// <summary>What a tooltip shows for an object: the object and its text.</summary>
+    public class ToolTipControlInfo
+    {
+        /// <summary>Gets or sets the object the tooltip is for; moving within it keeps the tooltip.</summary>
+        public object Object { get; set; }
+
+        /// <summary>Gets or sets the text.</summary>
+        public string Text { get; set; }
+    }
+
+    /// <summary>Data of GetActiveObjectInfo: the control and point under the mouse, and the tooltip to show there.</summary>
+    public class ToolTipControllerGetActiveObjectInfoEventArgs : EventArgs
+    {
+        internal ToolTipControllerGetActiveObjectInfoEventArgs(System.Windows.Forms.Control control, Point position)
+        {
+            SelectedControl = control;
+            ControlMousePosition = position;
+        }
+
+        /// <summary>Gets the control under the mouse.</summary>
+        public System.Windows.Forms.Control SelectedControl { get; private set; }
+
+        /// <summary>Gets the mouse position in the control.</summary>
+        public Point ControlMousePosition { get; private set; }
+
+        /// <summary>Gets or sets the tooltip to show; null shows none.</summary>
+        public ToolTipControlInfo Info { get; set; }
+    }
+
+    /// <summary>Data of a tooltip about to be shown: the control, the text and whether it is shown.</summary>
+    public class ToolTipControllerShowEventArgs : EventArgs
+    {
+        internal ToolTipControllerShowEventArgs(System.Windows.Forms.Control control, string toolTip, Point position, AppearanceObject appearance)
+        {
+            SelectedControl = control;
+            ToolTip = toolTip;
+            Position = position;
+            Appearance = appearance;
+            Show = true;
+        }
+
+        /// <summary>Gets the control the tooltip is for.</summary>
+        public System.Windows.Forms.Control SelectedControl { get; private set; }
+
+        /// <summary>Gets the text.</summary>
+        public string ToolTip { get; private set; }
+
+        /// <summary>Gets or sets the screen position of the tooltip.</summary>
+        public Point Position { get; set; }
+
+        /// <summary>Gets the appearance of the tooltip.</summary>
+        public AppearanceObject Appearance { get; private set; }
+
+        /// <summary>Gets or sets whether the tooltip is shown.</summary>
+        public bool Show { get; set; }
+    }
+
+    /// <summary>Data of a tooltip's placement: the control, the object and the position.</summary>
+    public class ToolTipControllerCalcSizeEventArgs : EventArgs
+    {
+        /// <summary>Creates the data of the tooltip about to be shown.</summary>
+        public ToolTipControllerCalcSizeEventArgs(System.Windows.Forms.Control control, object obj, ToolTipControllerShowEventArgs showArgs)
+        {
+            SelectedControl = control;
+            SelectedObject = obj;
+            Position = showArgs.Position;
+        }
+
+        /// <summary>Gets the control the tooltip is for.</summary>
+        public System.Windows.Forms.Control SelectedControl { get; private set; }
+
+        /// <summary>Gets the object the tooltip is for.</summary>
+        public object SelectedObject { get; private set; }
+
+        /// <summary>Gets or sets the screen position of the tooltip.</summary>
+        public Point Position { get; set; }
+    }
+
+    /// <summary>Data of the paint of a tooltip.</summary>
+    public class ToolTipControllerCustomDrawEventArgs : EventArgs
+    {
+        internal ToolTipControllerCustomDrawEventArgs(GraphicsCache cache, ToolTipControllerShowEventArgs showInfo, Rectangle bounds)
+        {
+            Cache = cache;
+            ShowInfo = showInfo;
+            Bounds = bounds;
+        }
+
+        /// <summary>Gets the surface to paint on.</summary>
+        public GraphicsCache Cache { get; private set; }
+
+        /// <summary>Gets what the tooltip shows.</summary>
+        public ToolTipControllerShowEventArgs ShowInfo { get; private set; }
+
+        /// <summary>Gets the bounds of the tooltip's text.</summary>
+        public Rectangle Bounds { get; private set; }
+
+        /// <summary>Gets or sets whether the handler painted the text, so the default paint is skipped.</summary>
+        public bool Handled { get; set; }
+    }
+
+    /// <summary>Handles GetActiveObjectInfo.</summary>
+    public delegate void ToolTipControllerGetActiveObjectInfoEventHandler(object sender, ToolTipControllerGetActiveObjectInfoEventArgs e);
+    /// <summary>Handles a tooltip about to be shown.</summary>
+    public delegate void ToolTipControllerBeforeShowEventHandler(object sender, ToolTipControllerShowEventArgs e);
+    /// <summary>Handles the placement of a tooltip.</summary>
+    public delegate void ToolTipControllerCalcSizeEventHandler(object sender, ToolTipControllerCalcSizeEventArgs e);
+    /// <summary>Handles the paint of a tooltip.</summary>
+    public delegate void ToolTipControllerCustomDrawEventHandler(object sender, ToolTipControllerCustomDrawEventArgs e);
+
     /// <summary>Shows hint windows with text at a screen location.</summary>
     public class ToolTipController : Component
     {
         private AppearanceObject mAppearance = new AppearanceObject(SystemColors.InfoText, SystemColors.Info);
         private DevExpress.Utils.Win.HintWindow mWindow;
 
+        /// <summary>Creates a controller.</summary>
+        public ToolTipController() : this(null)
+        {
+        }
+
         /// <summary>Creates a controller owned by the container.</summary>
         public ToolTipController(IContainer container)
         {
             if (container != null) container.Add(this);
+        }
+
+        /// <summary>Raised to find the tooltip of the object under the mouse in a control.</summary>
+        public event ToolTipControllerGetActiveObjectInfoEventHandler GetActiveObjectInfo;
+        /// <summary>Raised before a tooltip is shown; it can be refused.</summary>
+        public event ToolTipControllerBeforeShowEventHandler BeforeShow;
+        /// <summary>Raised to paint a tooltip's text.</summary>
+        public event ToolTipControllerCustomDrawEventHandler CustomDraw;
+
+        /// <summary>Gets or sets where the tooltip is shown relative to the mouse.</summary>
+        public ToolTipLocation ToolTipLocation { get; set; }
+
+        /// <summary>Gets or sets whether the tooltip has a beak toward the mouse.</summary>
+        public bool ShowBeak { get; set; }
+
+        /// <summary>Gets or sets whether the tooltip has rounded corners.</summary>
+        public bool Rounded { get; set; }
+
+        /// <summary>Gets the control whose tooltip is shown.</summary>
+        public System.Windows.Forms.Control ActiveControl { get; private set; }
+
+        /// <summary>Gets the object whose tooltip is shown.</summary>
+        public object ActiveObject { get; private set; }
+
+        /// <summary>
+        /// Shows the tooltip of the object at the point of the control, as GetActiveObjectInfo finds it, below the
+        /// mouse; the same object keeps its tooltip, and none hides it.
+        /// </summary>
+        public void ProcessMouseHover(System.Windows.Forms.Control control, Point point)
+        {
+            ToolTipControllerGetActiveObjectInfoEventArgs e = new ToolTipControllerGetActiveObjectInfoEventArgs(control, point);
+            if (GetActiveObjectInfo != null) GetActiveObjectInfo(this, e);
+            if (e.Info == null || string.IsNullOrEmpty(e.Info.Text))
+            {
+                ActiveObject = null;
+                HideHint();
+                return;
+            }
+            if (Equals(e.Info.Object, ActiveObject) && mWindow != null && mWindow.Visible) return;
+            ActiveControl = control;
+            ActiveObject = e.Info.Object;
+            Point screen = control.PointToScreen(point);
+            ToolTipControllerShowEventArgs show = new ToolTipControllerShowEventArgs(control, e.Info.Text, new Point(screen.X, screen.Y + 20), mAppearance);
+            if (BeforeShow != null) BeforeShow(this, show);
+            if (show.Show) ShowHintCore(show);
+        }
+
+        /// <summary>Shows the tooltip as the data says.</summary>
+        protected virtual void ShowHintCore(ToolTipControllerShowEventArgs eShow)
+        {
+            if (mWindow == null || mWindow.IsDisposed) mWindow = new DevExpress.Utils.Win.HintWindow();
+            mWindow.ShowHint(eShow.ToolTip, eShow.Position, mAppearance, delegate(GraphicsCache cache, Rectangle bounds)
+            {
+                ToolTipControllerCustomDrawEventArgs draw = new ToolTipControllerCustomDrawEventArgs(cache, eShow, bounds);
+                if (CustomDraw != null) CustomDraw(this, draw);
+                return draw.Handled;
+            });
         }
 
         /// <summary>Gets the appearance of the hint window.</summary>
@@ -149,12 +345,13 @@ namespace DevExpress.Utils
                 return;
             }
             if (mWindow == null || mWindow.IsDisposed) mWindow = new DevExpress.Utils.Win.HintWindow();
-            mWindow.ShowHint(text, location, mAppearance);
+            mWindow.ShowHint(text, location, mAppearance, null);
         }
 
         /// <summary>Hides the hint window.</summary>
         public void HideHint()
         {
+            ActiveObject = null;
             if (mWindow != null && !mWindow.IsDisposed && mWindow.Visible) mWindow.Hide();
         }
 

@@ -9,7 +9,17 @@ namespace DevExpress.XtraEditors.Controls
     {
         Default,
         NoBorder,
-        UltraFlat
+        UltraFlat,
+        Simple
+    }
+
+    /// <summary>What a tree list does with a value that failed its check.</summary>
+    public enum ExceptionMode
+    {
+        /// <summary>Shows the error and keeps the editor open.</summary>
+        DisplayError,
+        /// <summary>Drops the value and closes the editor.</summary>
+        Ignore
     }
 
     /// <summary>Whether the text of a drop-down editor can be typed.</summary>
@@ -76,6 +86,48 @@ namespace DevExpress.XtraEditors.Controls
 
     /// <summary>Handles a drop-down closing.</summary>
     public delegate void CloseUpEventHandler(object sender, CloseUpEventArgs e);
+
+    /// <summary>Data of an editor value about to change: the old and the new value; setting Cancel refuses it.</summary>
+    public class ChangingEventArgs : System.ComponentModel.CancelEventArgs
+    {
+        internal ChangingEventArgs(object oldValue, object newValue)
+        {
+            OldValue = oldValue;
+            NewValue = newValue;
+        }
+
+        /// <summary>Gets the value before the change.</summary>
+        public object OldValue { get; private set; }
+
+        /// <summary>Gets the value after the change.</summary>
+        public object NewValue { get; private set; }
+    }
+
+    /// <summary>Data of a value that failed its check: the error text and what is done with it.</summary>
+    public class InvalidValueExceptionEventArgs : EventArgs
+    {
+        internal InvalidValueExceptionEventArgs(string errorText, object value)
+        {
+            ErrorText = errorText;
+            Value = value;
+        }
+
+        /// <summary>Gets or sets the error text.</summary>
+        public string ErrorText { get; set; }
+
+        /// <summary>Gets the value.</summary>
+        public object Value { get; private set; }
+
+        /// <summary>Gets or sets what is done with the value.</summary>
+        public ExceptionMode ExceptionMode { get; set; }
+    }
+
+    /// <summary>Handles an editor value about to change.</summary>
+    public delegate void ChangingEventHandler(object sender, ChangingEventArgs e);
+    /// <summary>Handles an editor value check.</summary>
+    public delegate void BaseContainerValidateEditorEventHandler(object sender, BaseContainerValidateEditorEventArgs e);
+    /// <summary>Handles a value that failed its check.</summary>
+    public delegate void InvalidValueExceptionEventHandler(object sender, InvalidValueExceptionEventArgs e);
 
     /// <summary>Data of an editor value check.</summary>
     public class BaseContainerValidateEditorEventArgs : EventArgs

@@ -22,6 +22,7 @@ namespace DevExpress.XtraEditors
     {
         private object mEditValue;
         private bool mSettingText;
+        private BorderStyles mBorderStyle = BorderStyles.Default;
 
         internal BaseEdit(RepositoryItem properties)
         {
@@ -30,6 +31,20 @@ namespace DevExpress.XtraEditors
 
         /// <summary>Raised when the value changes, by typing or by code.</summary>
         public event EventHandler EditValueChanged;
+
+        /// <summary>Raised when typing is about to change the value; a cancel puts the old text back.</summary>
+        public event ChangingEventHandler EditValueChanging;
+
+        /// <summary>Gets or sets the border style.</summary>
+        public new BorderStyles BorderStyle
+        {
+            get { return mBorderStyle; }
+            set
+            {
+                mBorderStyle = value;
+                base.BorderStyle = BorderPainter.GetBorderStyle(value);
+            }
+        }
 
         internal RepositoryItem Properties { get; private set; }
 
@@ -83,6 +98,15 @@ namespace DevExpress.XtraEditors
             base.OnTextChanged(e);
             if (!mSettingText)
             {
+                ChangingEventArgs changing = new ChangingEventArgs(mEditValue, Text);
+                if (EditValueChanging != null) EditValueChanging(this, changing);
+                if (changing.Cancel)
+                {
+                    mSettingText = true;
+                    Text = EditorViewInfo.GetEditText(Properties, mEditValue);
+                    mSettingText = false;
+                    return;
+                }
                 mEditValue = Text;
                 OnEditValueChanged();
             }
@@ -99,7 +123,6 @@ namespace DevExpress.XtraEditors
     {
         private const int WM_CONTEXTMENU = 0x007B;
         private DXSubMenuItem mMenu;
-        private BorderStyles mBorderStyle = BorderStyles.Default;
 
         /// <summary>Creates a text editor.</summary>
         public TextEdit() : this(new RepositoryItemTextEdit())
@@ -112,17 +135,6 @@ namespace DevExpress.XtraEditors
 
         /// <summary>Gets the settings of the editor.</summary>
         public new RepositoryItemTextEdit Properties { get { return (RepositoryItemTextEdit)base.Properties; } }
-
-        /// <summary>Gets or sets the border style.</summary>
-        public new BorderStyles BorderStyle
-        {
-            get { return mBorderStyle; }
-            set
-            {
-                mBorderStyle = value;
-                base.BorderStyle = BorderPainter.GetBorderStyle(value);
-            }
-        }
 
         /// <summary>Gets the context menu, built when it is about to be shown.</summary>
         protected DXSubMenuItem Menu { get { return mMenu; } }
@@ -284,6 +296,22 @@ namespace DevExpress.XtraEditors
 namespace DevExpress.XtraEditors.ViewInfo
 {
     /// <summary>The texts an editor shows for a value.</summary>
+    /// <summary>The layout of an editor drawn in a cell: its bounds and the area of its text.</summary>
+    public class BaseEditViewInfo
+    {
+        internal BaseEditViewInfo(Rectangle bounds)
+        {
+            Bounds = bounds;
+            ContentRect = Rectangle.Inflate(bounds, -2, 0);
+        }
+
+        /// <summary>Gets the bounds of the editor.</summary>
+        public Rectangle Bounds { get; internal set; }
+
+        /// <summary>Gets the area of the editor's text.</summary>
+        public Rectangle ContentRect { get; internal set; }
+    }
+
     internal static class EditorViewInfo
     {
         /// <summary>Text of a value when no editor is open: the display format of a text item.</summary>
@@ -314,7 +342,8 @@ namespace DevExpress.XtraEditors.Drawing
             switch (style)
             {
                 case BorderStyles.NoBorder: return BorderStyle.None;
-                case BorderStyles.UltraFlat: return BorderStyle.FixedSingle;
+                case BorderStyles.UltraFlat:
+                case BorderStyles.Simple: return BorderStyle.FixedSingle;
                 default: return BorderStyle.Fixed3D;
             }
         }

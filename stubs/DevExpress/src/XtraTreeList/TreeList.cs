@@ -6,13 +6,16 @@ using System.ComponentModel;
 using System.Drawing;
 using System.Windows.Forms;
 using DevExpress.Utils.Drawing;
+using DevExpress.Utils;
 using DevExpress.XtraEditors;
+using DevExpress.XtraEditors.Controls;
 using DevExpress.XtraEditors.Repository;
 using DevExpress.XtraEditors.ViewInfo;
 using DevExpress.XtraTreeList.Columns;
 using DevExpress.XtraTreeList.Drawing;
 using DevExpress.XtraTreeList.Handler;
 using DevExpress.XtraTreeList.Nodes;
+using DevExpress.XtraTreeList.Nodes.Operations;
 using DevExpress.XtraTreeList.ViewInfo;
 
 namespace DevExpress.XtraTreeList
@@ -21,9 +24,10 @@ namespace DevExpress.XtraTreeList
     /// A tree list: columns and a tree of nodes holding a value per column, shown as rows of
     /// cells under column headers. It keeps the focused node and column, expands and collapses
     /// nodes, sorts them by the sorted columns, edits the focused cell in an editor made from the
-    /// column's repository item, and raises its events as these change.
+    /// column's repository item, and raises its events as these change. A click selects the node
+    /// (with Ctrl and Shift, several when MultiSelect is on); setting the focus does not.
     /// </summary>
-    public class TreeList : Control
+    public class TreeList : Control, ISupportInitialize
     {
         #region Fields
 
@@ -54,6 +58,10 @@ namespace DevExpress.XtraTreeList
         private TreeListColumn mPressedColumn;
         private TreeListNode mEditNode;
         private TreeListColumn mEditColumn;
+        private TreeListMultiSelection mSelection;
+        private TreeListNodesIterator mNodesIterator;
+        private BorderStyles mBorderStyle = BorderStyles.Default;
+        private object mSelectImageList;
 
         #endregion
 
@@ -91,6 +99,32 @@ namespace DevExpress.XtraTreeList
         public event BeforeCollapseEventHandler BeforeCollapse;
         /// <summary>Raised when the horizontal scroll position changes.</summary>
         public event EventHandler LeftCoordChanged;
+        /// <summary>Raised when nodes are selected or unselected.</summary>
+        public event EventHandler SelectionChanged;
+        /// <summary>Raised when a node's values change.</summary>
+        public event NodeChangedEventHandler NodeChanged;
+        /// <summary>Raised when a column's width, place or sort changes.</summary>
+        public event ColumnChangedEventHandler ColumnChanged;
+        /// <summary>Raised when a column's width changes.</summary>
+        public event ColumnWidthChangedEventHandler ColumnWidthChanged;
+        /// <summary>Raised when the column button of the indicator is clicked; the stand-in has none.</summary>
+        public event EventHandler ColumnButtonClick;
+        /// <summary>Raised to check an editor's value before it is written to the cell.</summary>
+        public event BaseContainerValidateEditorEventHandler ValidatingEditor;
+        /// <summary>Raised when an editor's value failed its check.</summary>
+        public event InvalidValueExceptionEventHandler InvalidValueException;
+        /// <summary>Raised to paint a node's images.</summary>
+        public event CustomDrawNodeImagesEventHandler CustomDrawNodeImages;
+        /// <summary>Raised to find the height of a node's row.</summary>
+        public event CalcNodeHeightEventHandler CalcNodeHeight;
+        /// <summary>Raised to choose the appearance of a cell.</summary>
+        public event GetCustomNodeCellStyleEventHandler NodeCellStyle;
+        /// <summary>Raised to choose the image of dragged nodes; the stand-in drags no nodes itself.</summary>
+        public event CalcNodeDragImageIndexEventHandler CalcNodeDragImageIndex;
+        /// <summary>Raised before the tree list drags a node; the stand-in drags no nodes itself.</summary>
+        public event BeforeDragNodeEventHandler BeforeDragNode;
+        /// <summary>Raised after the nodes were sorted.</summary>
+        public event EventHandler EndSorting;
 
         #endregion
 
@@ -104,6 +138,8 @@ namespace DevExpress.XtraTreeList
             Appearance = new TreeListAppearanceCollection(delegate { LayoutChanged(); });
             Columns = CreateColumns();
             Nodes = new TreeListNodes(this, null);
+            mSelection = new TreeListMultiSelection(this);
+            mNodesIterator = new TreeListNodesIterator(this);
             mViewInfo = new TreeListViewInfo(this);
             mVScrollBar.Dock = DockStyle.Right;
             mVScrollBar.Visible = false;
@@ -226,6 +262,38 @@ namespace DevExpress.XtraTreeList
         /// <summary>Gets the open editor, or null.</summary>
         public BaseEdit ActiveEditor { get; private set; }
 
+        /// <summary>Gets the selected nodes.</summary>
+        public TreeListMultiSelection Selection { get { return mSelection; } }
+
+        /// <summary>Gets the runner of operations on the nodes.</summary>
+        public TreeListNodesIterator NodesIterator { get { return mNodesIterator; } }
+
+        /// <summary>Gets or sets the tooltip controller that shows the tooltips of the rows.</summary>
+        public ToolTipController ToolTipController { get; set; }
+
+        /// <summary>Gets or sets the image list (an ImageList) whose image size makes room for an image before each node's text.</summary>
+        public object SelectImageList { get { return mSelectImageList; } set { mSelectImageList = value; LayoutChanged(); } }
+
+        /// <summary>Gets or sets the border style; any but NoBorder draws a line around the tree list.</summary>
+        public new BorderStyles BorderStyle { get { return mBorderStyle; } set { mBorderStyle = value; Invalidate(); } }
+
+        /// <summary>Gets the number of nodes shown (under expanded parents).</summary>
+        public int VisibleNodesCount { get { return ViewInfo.VisibleNodes.Count; } }
+
+        /// <summary>Gets the number of all nodes.</summary>
+        public int AllNodesCount { get { return CountNodes(Nodes); } }
+
+        /// <summary>Gets the number of columns sorted by.</summary>
+        public int SortedColumnCount
+        {
+            get
+            {
+                int count = 0;
+                foreach (TreeListColumn column in Columns) if (column.SortOrder != SortOrder.None) count++;
+                return count;
+            }
+        }
+
         /// <summary>Gets the mouse handler.</summary>
         public TreeListHandler Handler
         {
@@ -283,6 +351,100 @@ namespace DevExpress.XtraTreeList
             {
                 node.Owner.Remove(node);
                 NodesChanged();
+            }
+        }
+
+        /// <summary>Removes all nodes.</summary>
+        public void ClearNodes()
+        {
+            Nodes.Clear();
+        }
+
+        /// <summary>Adds a copy of a node with its values and children under another node, or at the root; returns it.</summary>
+        public TreeListNode CopyNode(TreeListNode sourceNode, TreeListNode destinationNode)
+        {
+            TreeListNode copy = AppendNode(null, destinationNode);
+            sourceNode.CopyValuesTo(copy);
+            foreach (TreeListNode child in new List<TreeListNode>(sourceNode.Nodes)) CopyNode(child, copy);
+            return copy;
+        }
+
+        /// <summary>Moves a node to the index among its siblings.</summary>
+        public void SetNodeIndex(TreeListNode node, int index)
+        {
+            if (node == null || node.TreeList != this) return;
+            TreeListNodes owner = node.Owner;
+            owner.Remove(node);
+            owner.Insert(index, node);
+            NodesChanged();
+        }
+
+        /// <summary>Returns the node shown at the index, or null.</summary>
+        public TreeListNode GetNodeByVisibleIndex(int visibleIndex)
+        {
+            List<TreeListNode> nodes = ViewInfo.VisibleNodes;
+            return visibleIndex >= 0 && visibleIndex < nodes.Count ? nodes[visibleIndex] : null;
+        }
+
+        /// <summary>Returns the index at which the node is shown, or -1.</summary>
+        public int GetVisibleIndexByNode(TreeListNode node)
+        {
+            return ViewInfo.VisibleNodes.IndexOf(node);
+        }
+
+        /// <summary>Focuses the next node shown.</summary>
+        public void MoveNextVisible()
+        {
+            TreeListNode next = GetNodeByVisibleIndex(GetVisibleIndexByNode(mFocusedNode) + 1);
+            if (next != null) FocusedNode = next;
+        }
+
+        /// <summary>Focuses the previous node shown.</summary>
+        public void MovePrevVisible()
+        {
+            TreeListNode previous = GetNodeByVisibleIndex(GetVisibleIndexByNode(mFocusedNode) - 1);
+            if (previous != null) FocusedNode = previous;
+        }
+
+        /// <summary>Selects every node.</summary>
+        public void SelectAll()
+        {
+            List<TreeListNode> all = new List<TreeListNode>();
+            AddAll(Nodes, all);
+            mSelection.Set(all);
+        }
+
+        /// <summary>Sets the width of every visible column to fit its caption and texts.</summary>
+        public void BestFitColumns(bool applyAutoWidth)
+        {
+            foreach (TreeListColumn column in new List<TreeListColumn>(mVisibleColumns)) column.Width = CalcColumnBestWidth(column);
+        }
+
+        /// <summary>Starts initializing; the tree list does not repaint until EndInit.</summary>
+        public void BeginInit()
+        {
+            BeginUpdate();
+        }
+
+        /// <summary>Ends initializing.</summary>
+        public void EndInit()
+        {
+            EndUpdate();
+        }
+
+        private static int CountNodes(TreeListNodes nodes)
+        {
+            int count = nodes.Count;
+            foreach (TreeListNode node in nodes) count += CountNodes(node.Nodes);
+            return count;
+        }
+
+        private static void AddAll(TreeListNodes nodes, List<TreeListNode> all)
+        {
+            foreach (TreeListNode node in nodes)
+            {
+                all.Add(node);
+                AddAll(node.Nodes, all);
             }
         }
 
@@ -378,6 +540,7 @@ namespace DevExpress.XtraTreeList
 
         internal void NodesChanged()
         {
+            if (mSelection.Forget()) RaiseSelectionChanged();
             mSortNeeded = true;
             if (mFocusedNode != null && mFocusedNode.TreeList != this) FocusedNode = null;
             if (mEditNode != null && mEditNode.TreeList != this) HideEditor(false);
@@ -386,6 +549,7 @@ namespace DevExpress.XtraTreeList
 
         internal void NodeValueChanged(TreeListNode node)
         {
+            if (NodeChanged != null) NodeChanged(this, new NodeChangedEventArgs(node));
             // A value of a sorted column moves the node at the next layout; any other value
             // repaints its row as last laid out.
             mSortNeeded = true;
@@ -449,6 +613,50 @@ namespace DevExpress.XtraTreeList
             }
             else if (column == mFocusedColumn) FocusedColumn = null;
             LayoutChanged();
+            ColumnChangedCore(column);
+        }
+
+        internal void ColumnChangedCore(TreeListColumn column)
+        {
+            if (ColumnChanged != null) ColumnChanged(this, new ColumnChangedEventArgs(column));
+        }
+
+        internal void ColumnWidthChangedCore(TreeListColumn column)
+        {
+            LayoutChanged();
+            if (ColumnWidthChanged != null) ColumnWidthChanged(this, new ColumnChangedEventArgs(column));
+            ColumnChangedCore(column);
+        }
+
+        internal void RaiseSelectionChanged()
+        {
+            Invalidate();
+            if (SelectionChanged != null) SelectionChanged(this, EventArgs.Empty);
+        }
+
+        internal int RaiseCalcNodeHeight(TreeListNode node, int nodeHeight)
+        {
+            CalcNodeHeightEventArgs e = new CalcNodeHeightEventArgs(node, nodeHeight);
+            if (CalcNodeHeight != null) CalcNodeHeight(this, e);
+            return e.NodeHeight;
+        }
+
+        internal void RaiseCustomDrawNodeImages(CustomDrawNodeImagesEventArgs e)
+        {
+            if (CustomDrawNodeImages != null) CustomDrawNodeImages(this, e);
+        }
+
+        internal void RaiseNodeCellStyle(GetCustomNodeCellStyleEventArgs e)
+        {
+            if (NodeCellStyle != null) NodeCellStyle(this, e);
+        }
+
+        /// <summary>The width that fits the node's text in the column, with the indent and image in the first column.</summary>
+        internal int CalcCellBestWidth(TreeListNode node, TreeListColumn column)
+        {
+            int width = TextRenderer.MeasureText(GetCellDisplayText(node, column), Appearance.Row.Font).Width + 8;
+            if (mVisibleColumns.Count > 0 && mVisibleColumns[0] == column) width += (node.Level + 1) * TreeListViewInfo.IndentWidth + ViewInfo.SelectImageWidth;
+            return width;
         }
 
         internal void OnColumnRemoving(TreeListColumn column)
@@ -513,18 +721,14 @@ namespace DevExpress.XtraTreeList
             {
                 foreach (TreeListColumn column in sortColumns)
                 {
-                    int result;
-                    if (CompareNodeValues != null)
-                    {
-                        CompareNodeValuesEventArgs e = new CompareNodeValuesEventArgs(column, node1, node2);
-                        CompareNodeValues(this, e);
-                        result = e.Result;
-                    }
-                    else result = DevExpress.Data.ValueComparer.Compare(node1[column], node2[column]);
-                    if (result != 0) return column.SortOrder == SortOrder.Descending ? -result : result;
+                    CompareNodeValuesEventArgs e = new CompareNodeValuesEventArgs(column, node1, node2);
+                    e.Result = DevExpress.Data.ValueComparer.Compare(node1[column], node2[column]);
+                    if (CompareNodeValues != null) CompareNodeValues(this, e);
+                    if (e.Result != 0) return column.SortOrder == SortOrder.Descending ? -e.Result : e.Result;
                 }
                 return 0;
             });
+            if (EndSorting != null) EndSorting(this, EventArgs.Empty);
         }
 
         #endregion
@@ -550,7 +754,7 @@ namespace DevExpress.XtraTreeList
             editor.ReadOnly = column.OptionsColumn.ReadOnly;
             ((TextBox)editor).BorderStyle = System.Windows.Forms.BorderStyle.None;
             editor.Font = Appearance.Row.Font;
-            editor.Bounds = ViewInfo.RowsInfo[node][column].Bounds;
+            editor.Bounds = ViewInfo.RowsInfo[node][column].EditViewInfo.Bounds;
             editor.KeyDown += new KeyEventHandler(Editor_KeyDown);
             editor.Leave += new EventHandler(Editor_Leave);
             ActiveEditor = editor;
@@ -585,12 +789,32 @@ namespace DevExpress.XtraTreeList
             return e.RepositoryItem ?? item;
         }
 
+        /// <summary>
+        /// Closes the editor; a posted value is checked by ValidatingEditor first, and one that fails raises
+        /// InvalidValueException, which either drops it (Ignore) or shows the error and keeps the editor open.
+        /// </summary>
         private void HideEditor(bool post)
         {
             BaseEdit editor = ActiveEditor;
             if (editor == null) return;
+            if (post && !editor.ReadOnly && mEditNode.TreeList == this)
+            {
+                BaseContainerValidateEditorEventArgs validate = new BaseContainerValidateEditorEventArgs(editor.EditValue);
+                if (ValidatingEditor != null) ValidatingEditor(this, validate);
+                if (!validate.Valid)
+                {
+                    InvalidValueExceptionEventArgs invalid = new InvalidValueExceptionEventArgs(validate.ErrorText, validate.Value);
+                    if (InvalidValueException != null) InvalidValueException(this, invalid);
+                    if (invalid.ExceptionMode != ExceptionMode.Ignore)
+                    {
+                        MessageBox.Show(this, invalid.ErrorText);
+                        return;
+                    }
+                }
+                else mEditNode[mEditColumn] = validate.Value;
+            }
             ActiveEditor = null;
-            if (post && !editor.ReadOnly && mEditNode.TreeList == this) mEditNode[mEditColumn] = editor.EditValue;
+            editor.Visible = false;
             mEditNode = null;
             mEditColumn = null;
             editor.KeyDown -= new KeyEventHandler(Editor_KeyDown);
@@ -671,13 +895,7 @@ namespace DevExpress.XtraTreeList
         protected virtual int CalcColumnBestWidth(TreeListColumn column)
         {
             int width = TextRenderer.MeasureText(column.Caption, Appearance.HeaderPanel.Font).Width + 12;
-            bool first = mVisibleColumns.Count > 0 && mVisibleColumns[0] == column;
-            foreach (TreeListNode node in ViewInfo.VisibleNodes)
-            {
-                int cellWidth = TextRenderer.MeasureText(GetCellDisplayText(node, column), Appearance.Row.Font).Width + 8;
-                if (first) cellWidth += (node.Level + 1) * TreeListViewInfo.IndentWidth;
-                width = Math.Max(width, cellWidth);
-            }
+            foreach (TreeListNode node in ViewInfo.VisibleNodes) width = Math.Max(width, CalcCellBestWidth(node, column));
             return Math.Max(width, column.MinWidth);
         }
 
@@ -690,20 +908,31 @@ namespace DevExpress.XtraTreeList
         protected override void OnMouseDown(MouseEventArgs e)
         {
             if (!ContainsFocus) Focus();
-            Handler.OnMouseDown(e);
             base.OnMouseDown(e);
+            Handler.OnMouseDown(e);
         }
 
         protected override void OnMouseMove(MouseEventArgs e)
         {
-            Handler.OnMouseMove(e);
             base.OnMouseMove(e);
+            Handler.OnMouseMove(e);
+            if (ToolTipController != null && ToolTipController.ActiveObject != null && ToolTipController.ActiveObject != CalcHitInfo(e.Location).Node)
+            {
+                ToolTipController.HideHint();
+                ResetMouseEventArgs();
+            }
         }
 
         protected override void OnMouseUp(MouseEventArgs e)
         {
-            Handler.OnMouseUp(e);
             base.OnMouseUp(e);
+            Handler.OnMouseUp(e);
+        }
+
+        protected override void OnMouseHover(EventArgs e)
+        {
+            base.OnMouseHover(e);
+            if (ToolTipController != null) ToolTipController.ProcessMouseHover(this, PointToClient(Control.MousePosition));
         }
 
         protected override void OnMouseDoubleClick(MouseEventArgs e)
@@ -725,6 +954,7 @@ namespace DevExpress.XtraTreeList
 
         protected override void OnMouseLeave(EventArgs e)
         {
+            if (ToolTipController != null) ToolTipController.HideHint();
             Handler.OnMouseLeave();
             base.OnMouseLeave(e);
         }

@@ -25,7 +25,10 @@ namespace DevExpress.XtraTreeList
         ColumnEdge,
         ColumnButton,
         BehindColumn,
-        DragColumn
+        DragColumn,
+        Indicator,
+        FixedLeftDiv,
+        FixedRightDiv
     }
 
     /// <summary>When a scroll bar is shown.</summary>
@@ -64,6 +67,12 @@ namespace DevExpress.XtraTreeList
     /// <summary>How a tree list behaves.</summary>
     public class TreeListOptionsBehavior
     {
+        /// <summary>Gets or sets whether rows are as high as their content.</summary>
+        public bool AutoNodeHeight { get; set; } = true;
+
+        /// <summary>Gets or sets whether the tree list drags nodes itself.</summary>
+        public bool DragNodes { get; set; }
+
         /// <summary>Gets or sets whether a click keeps the selected nodes selected.</summary>
         public bool KeepSelectedOnClick { get; set; } = true;
 
@@ -103,6 +112,9 @@ namespace DevExpress.XtraTreeList
 
         /// <summary>Gets or sets whether the focused row is painted in the selected-row appearance.</summary>
         public bool EnableAppearanceFocusedRow { get; set; } = true;
+
+        /// <summary>Gets or sets whether the focused cell alone is painted as selected.</summary>
+        public bool InvertSelection { get; set; }
     }
 
     /// <summary>What a tree list shows.</summary>
@@ -132,6 +144,9 @@ namespace DevExpress.XtraTreeList
     {
         /// <summary>Gets or sets whether a right click on a header shows the column menu.</summary>
         public bool EnableColumnMenu { get; set; } = true;
+
+        /// <summary>Gets or sets whether a right click on the footer shows its menu.</summary>
+        public bool EnableFooterMenu { get; set; } = true;
     }
 
     /// <summary>The appearances of the parts of a tree list.</summary>
@@ -140,6 +155,7 @@ namespace DevExpress.XtraTreeList
         private AppearanceObject mRow = new AppearanceObject(SystemColors.WindowText, SystemColors.Window);
         private AppearanceObject mHeaderPanel = new AppearanceObject(SystemColors.ControlText, SystemColors.Control);
         private AppearanceObject mSelectedRow = new AppearanceObject(SystemColors.HighlightText, SystemColors.Highlight);
+        private AppearanceObject mHideSelectionRow = new AppearanceObject(SystemColors.ControlText, SystemColors.Control);
 
         internal TreeListAppearanceCollection(EventHandler changed)
         {
@@ -156,6 +172,9 @@ namespace DevExpress.XtraTreeList
 
         /// <summary>Gets the appearance of the focused row.</summary>
         public AppearanceObject SelectedRow { get { return mSelectedRow; } }
+
+        /// <summary>Gets the appearance of selected rows while the tree list has no focus.</summary>
+        public AppearanceObject HideSelectionRow { get { return mHideSelectionRow; } }
     }
 
     #endregion
@@ -170,6 +189,9 @@ namespace DevExpress.XtraTreeList
             Node = node;
             Bounds = bounds;
         }
+
+        /// <summary>Gets the point tested.</summary>
+        public Point MousePoint { get; internal set; }
 
         /// <summary>Gets the part at the point.</summary>
         public HitInfoType HitInfoType { get; private set; }
@@ -281,6 +303,9 @@ namespace DevExpress.XtraTreeList
 
         /// <summary>Gets the node.</summary>
         public TreeListNode Node { get; private set; }
+
+        /// <summary>Gets whether the node is expanded.</summary>
+        public bool Expanded { get { return Node.Expanded; } }
     }
 
     /// <summary>Data of the paint of a cell.</summary>
@@ -304,6 +329,9 @@ namespace DevExpress.XtraTreeList
 
         /// <summary>Gets or sets the text painted in the cell.</summary>
         public string CellText { get { return mCellText; } set { mCellText = value ?? string.Empty; } }
+
+        /// <summary>Gets the layout of the cell's editor: its bounds and text area.</summary>
+        public DevExpress.XtraEditors.ViewInfo.BaseEditViewInfo EditViewInfo { get; internal set; }
     }
 
     /// <summary>Data of the paint of a column header.</summary>
@@ -399,16 +427,21 @@ namespace DevExpress.XtraTreeList
         /// <summary>Gets or sets whether the drop is allowed.</summary>
         public bool Valid { get; set; }
 
-        internal int Index { get { return mIndex; } }
+        /// <summary>Gets the visible index the object would drop at.</summary>
+        public int Index { get { return mIndex; } }
     }
 
     /// <summary>Data of a column dragged over a drop position.</summary>
     public class DragObjectOverEventArgs : EventArgs
     {
-        internal DragObjectOverEventArgs(DragObjectDropInfo dropInfo)
+        internal DragObjectOverEventArgs(object dragObject, DragObjectDropInfo dropInfo)
         {
+            DragObject = dragObject;
             DropInfo = dropInfo;
         }
+
+        /// <summary>Gets the object dragged: a column.</summary>
+        public object DragObject { get; private set; }
 
         /// <summary>Gets the drop position and whether it is allowed.</summary>
         public DragObjectDropInfo DropInfo { get; private set; }

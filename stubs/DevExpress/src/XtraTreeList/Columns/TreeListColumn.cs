@@ -4,6 +4,7 @@ using System;
 using System.Collections;
 using System.Collections.Generic;
 using System.Windows.Forms;
+using DevExpress.Utils;
 using DevExpress.XtraEditors.Repository;
 
 namespace DevExpress.XtraTreeList.Columns
@@ -48,6 +49,7 @@ namespace DevExpress.XtraTreeList.Columns
         private int mSortIndex = -1;
         private RepositoryItem mColumnEdit;
         private TreeListOptionsColumn mOptionsColumn = new TreeListOptionsColumn();
+        private AppearanceObject mAppearanceCell = new AppearanceObject(System.Drawing.SystemColors.WindowText, System.Drawing.SystemColors.Window);
 
         /// <summary>Gets the tree list the column belongs to.</summary>
         public TreeList TreeList { get { return mTreeList; } internal set { mTreeList = value; } }
@@ -71,7 +73,7 @@ namespace DevExpress.XtraTreeList.Columns
                 if (width != mWidth)
                 {
                     mWidth = width;
-                    if (mTreeList != null) mTreeList.LayoutChanged();
+                    if (mTreeList != null) mTreeList.ColumnWidthChangedCore(this);
                 }
             }
         }
@@ -131,6 +133,9 @@ namespace DevExpress.XtraTreeList.Columns
         /// <summary>Gets what the user may do with the column.</summary>
         public TreeListOptionsColumn OptionsColumn { get { return mOptionsColumn; } }
 
+        /// <summary>Gets the appearance of the column's cells: its text alignment.</summary>
+        public AppearanceObject AppearanceCell { get { return mAppearanceCell; } }
+
         private void Invalidate()
         {
             if (mTreeList != null) mTreeList.Invalidate();
@@ -154,6 +159,9 @@ namespace DevExpress.XtraTreeList.Columns
 
         /// <summary>Gets the column with the absolute index, or null.</summary>
         public TreeListColumn this[int absoluteIndex] { get { return mColumns.Find(delegate(TreeListColumn c) { return c.AbsoluteIndex == absoluteIndex; }); } }
+
+        /// <summary>Gets the column with the field name, or null.</summary>
+        public TreeListColumn this[string fieldName] { get { return ColumnByFieldName(fieldName); } }
 
         /// <summary>Creates, adds and returns a hidden column with the next free absolute index.</summary>
         public TreeListColumn Add()

@@ -30,6 +30,11 @@ namespace DevExpress.XtraTreeList.Drawing
                 g.FillRectangle(tl.Appearance.Row.GetBackBrush(cache), tl.ClientRectangle);
                 foreach (RowInfo row in vi.RowsInfo)
                 {
+                    if (!row.SelectImageBounds.IsEmpty)
+                    {
+                        tl.RaiseCustomDrawNodeImages(new CustomDrawNodeImagesEventArgs(cache, row.SelectImageBounds, tl.Appearance.Row, row.Node,
+                            row.SelectImageIndex, row.StateImageIndex, row.SelectImageBounds, row.StateImageBounds, row.SelectImageLocation, row.StateImageLocation));
+                    }
                     foreach (CellInfo cell in row) DrawCell(tl, cache, row.Node, cell);
                     if (tl.OptionsView.ShowButtons && row.Node.HasChildren) DrawButton(tl, cache, row);
                     if (tl.OptionsView.ShowHorzLines)
@@ -52,6 +57,10 @@ namespace DevExpress.XtraTreeList.Drawing
                     XPaint.Graphics.DrawFocusRectangle(g, focusedCell.Bounds, tl.Appearance.Row.ForeColor, tl.Appearance.Row.BackColor);
                 }
                 if (tl.Handler.Data.DragMaster.IsDragging) g.DrawImage(tl.Handler.Data.DragMaster.Image, tl.Handler.Data.DragMaster.ClientLocation);
+                if (tl.BorderStyle != DevExpress.XtraEditors.Controls.BorderStyles.NoBorder)
+                {
+                    g.DrawRectangle(SystemPens.ControlDark, 0, 0, tl.Width - 1, tl.Height - 1);
+                }
             }
         }
 
@@ -86,11 +95,14 @@ namespace DevExpress.XtraTreeList.Drawing
         {
             AppearanceObject appearance = CellStyle.GetAppearance(tl, node, cell.Column);
             CustomDrawNodeCellEventArgs e = new CustomDrawNodeCellEventArgs(cache, cell.Bounds, appearance, node, cell.Column, tl.GetCellDisplayText(node, cell.Column));
+            e.EditViewInfo = cell.EditViewInfo;
             tl.RaiseCustomDrawNodeCell(e);
             if (e.Handled) return;
             if (appearance.BackColor.A > 0) cache.Graphics.FillRectangle(appearance.GetBackBrush(cache), cell.Bounds);
+            HorzAlignment alignment = cell.Column.AppearanceCell.TextOptions.HAlignment;
             TextRenderer.DrawText(cache.Graphics, e.CellText, appearance.Font, Rectangle.Inflate(cell.Bounds, -2, 0), appearance.ForeColor,
-                TextFormatFlags.VerticalCenter | TextFormatFlags.EndEllipsis | TextFormatFlags.NoPrefix | TextFormatFlags.SingleLine);
+                TextFormatFlags.VerticalCenter | TextFormatFlags.EndEllipsis | TextFormatFlags.NoPrefix | TextFormatFlags.SingleLine |
+                (alignment == HorzAlignment.Far ? TextFormatFlags.Right : alignment == HorzAlignment.Center ? TextFormatFlags.HorizontalCenter : TextFormatFlags.Left));
             if (tl.OptionsView.ShowVertLines)
             {
                 cache.Graphics.DrawLine(SystemPens.ControlLight, cell.Bounds.Right - 1, cell.Bounds.Top, cell.Bounds.Right - 1, cell.Bounds.Bottom);
@@ -117,7 +129,10 @@ namespace DevExpress.XtraTreeList.Drawing
 
 namespace DevExpress.XtraTreeList.StyleFormatConditions
 {
-    /// <summary>Chooses the appearance of a cell from the focus state.</summary>
+    /// <summary>
+    /// Chooses the appearance of a cell from the focus and selection state (selected rows in the selected-row
+    /// appearance, or the hide-selection one while the tree list has no focus), then lets NodeCellStyle change it.
+    /// </summary>
     internal static class CellStyle
     {
         public static AppearanceObject GetAppearance(TreeList tl, TreeListNode node, TreeListColumn column)
@@ -126,16 +141,18 @@ namespace DevExpress.XtraTreeList.StyleFormatConditions
             bool focusedRow = node == tl.FocusedNode;
             AppearanceObject result = new AppearanceObject(source.ForeColor, source.BackColor);
             result.Font = source.Font;
+            AppearanceObject selected = tl.ContainsFocus ? tl.Appearance.SelectedRow : tl.Appearance.HideSelectionRow;
             if (focusedRow && column == tl.FocusedColumn && tl.OptionsSelection.EnableAppearanceFocusedCell)
             {
                 result.ForeColor = SystemColors.HighlightText;
                 result.BackColor = SystemColors.Highlight;
             }
-            else if (focusedRow && tl.OptionsSelection.EnableAppearanceFocusedRow)
+            else if ((focusedRow && tl.OptionsSelection.EnableAppearanceFocusedRow) || (tl.OptionsSelection.MultiSelect && tl.Selection.Contains(node)))
             {
-                result.ForeColor = tl.Appearance.SelectedRow.ForeColor;
-                result.BackColor = tl.Appearance.SelectedRow.BackColor;
+                result.ForeColor = selected.ForeColor;
+                result.BackColor = selected.BackColor;
             }
+            tl.RaiseNodeCellStyle(new GetCustomNodeCellStyleEventArgs(node, column, result));
             return result;
         }
     }

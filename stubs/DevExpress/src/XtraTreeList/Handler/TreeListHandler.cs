@@ -1,6 +1,7 @@
 // Stand-in for the third-party UI library (DevExpress.XtraTreeList.Handler): written from its
 // callers in this repository, built on System.Windows.Forms.
 using System;
+using System.Collections.Generic;
 using System.Drawing;
 using System.Windows.Forms;
 using DevExpress.Utils.Drawing;
@@ -162,11 +163,13 @@ namespace DevExpress.XtraTreeList.Handler
                     break;
                 case HitInfoType.Cell:
                     bool wasFocused = tl.FocusedNode == ht.Node && tl.FocusedColumn == ht.Column;
+                    SelectOnClick(tl, ht.Node);
                     tl.FocusedNode = ht.Node;
                     tl.FocusedColumn = ht.Column;
                     if (tl.OptionsBehavior.Editable && (wasFocused || tl.OptionsBehavior.ImmediateEditor)) tl.ShowEditor();
                     break;
                 case HitInfoType.Row:
+                    SelectOnClick(tl, ht.Node);
                     tl.FocusedNode = ht.Node;
                     break;
                 case HitInfoType.ColumnEdge:
@@ -208,6 +211,28 @@ namespace DevExpress.XtraTreeList.Handler
         }
 
         private Point DownPoint { get { return Handler.DownPoint; } }
+
+        /// <summary>
+        /// Selects the clicked node alone; with MultiSelect, Ctrl adds or removes it, and Shift selects the
+        /// nodes shown from the focused one to it.
+        /// </summary>
+        private static void SelectOnClick(TreeList tl, DevExpress.XtraTreeList.Nodes.TreeListNode node)
+        {
+            Keys modifiers = Control.ModifierKeys;
+            if (tl.OptionsSelection.MultiSelect && (modifiers & Keys.Control) != 0)
+            {
+                node.Selected = !node.Selected;
+            }
+            else if (tl.OptionsSelection.MultiSelect && (modifiers & Keys.Shift) != 0 && tl.FocusedNode != null)
+            {
+                int from = tl.GetVisibleIndexByNode(tl.FocusedNode);
+                int to = tl.GetVisibleIndexByNode(node);
+                List<DevExpress.XtraTreeList.Nodes.TreeListNode> range = new List<DevExpress.XtraTreeList.Nodes.TreeListNode>();
+                for (int i = Math.Min(from, to); i <= Math.Max(from, to); i++) range.Add(tl.GetNodeByVisibleIndex(i));
+                tl.Selection.Set(range);
+            }
+            else tl.Selection.Set(node);
+        }
     }
 
     /// <summary>A header edge is dragged: the pressed column's width follows the mouse.</summary>
@@ -270,7 +295,7 @@ namespace DevExpress.XtraTreeList.Handler
             }
             else if (ht.HitInfoType == HitInfoType.BehindColumn) index = TreeList.VisibleColumns.Count - 1;
             mDropInfo = new DragObjectDropInfo(index >= 0, index);
-            TreeList.RaiseDragObjectOver(new DragObjectOverEventArgs(mDropInfo));
+            TreeList.RaiseDragObjectOver(new DragObjectOverEventArgs(Data.DownHitTest.Column, mDropInfo));
         }
 
         /// <summary>Ends the drag; a valid drop moves the column to the position.</summary>

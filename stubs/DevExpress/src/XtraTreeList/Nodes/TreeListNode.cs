@@ -90,19 +90,59 @@ namespace DevExpress.XtraTreeList.Nodes
         public object Tag { get; set; }
 
         /// <summary>Gets or sets the value of a column, given as the column, its absolute index or its field name.</summary>
-        public object this[object columnID]
+        public virtual object this[object columnID]
         {
-            get
-            {
-                object value;
-                mValues.TryGetValue(NodeDataKey.Get(TreeList, columnID), out value);
-                return value;
-            }
+            get { return GetValue(columnID); }
+            set { SetValue(columnID, value); }
+        }
+
+        /// <summary>Gets the first child node, or null.</summary>
+        public TreeListNode FirstNode { get { return mNodes == null || mNodes.Count == 0 ? null : mNodes[0]; } }
+
+        /// <summary>Gets or sets whether the node is selected in its tree list.</summary>
+        public bool Selected
+        {
+            get { return TreeList != null && TreeList.Selection.Contains(this); }
             set
             {
-                mValues[NodeDataKey.Get(TreeList, columnID)] = value;
-                if (TreeList != null) TreeList.NodeValueChanged(this);
+                if (TreeList == null) return;
+                if (value)
+                {
+                    TreeList.Selection.Add(this);
+                }
+                else TreeList.Selection.Remove(this);
             }
+        }
+
+        /// <summary>Returns the value of a column, given as the column, its absolute index or its field name.</summary>
+        public virtual object GetValue(object columnID)
+        {
+            object value;
+            mValues.TryGetValue(NodeDataKey.Get(TreeList, columnID), out value);
+            return value;
+        }
+
+        /// <summary>Sets the value of a column; the tree list repaints and raises NodeChanged.</summary>
+        public virtual void SetValue(object columnID, object value)
+        {
+            mValues[NodeDataKey.Get(TreeList, columnID)] = value;
+            if (TreeList != null) TreeList.NodeValueChanged(this);
+        }
+
+        /// <summary>Gets whether the node lies under the given one.</summary>
+        public bool HasAsParent(TreeListNode node)
+        {
+            for (TreeListNode parent = ParentNode; parent != null; parent = parent.ParentNode)
+            {
+                if (parent == node) return true;
+            }
+            return false;
+        }
+
+        internal void CopyValuesTo(TreeListNode node)
+        {
+            node.mValues = new Dictionary<object, object>(mValues);
+            node.Tag = Tag;
         }
 
         internal TreeListNodes Owner { get { return mOwner; } set { mOwner = value; } }
@@ -119,7 +159,11 @@ namespace DevExpress.XtraTreeList.Nodes
             ParentNode = parentNode;
         }
 
-        internal TreeList TreeList { get { return ParentNode != null ? ParentNode.TreeList : mTreeList; } }
+        /// <summary>Gets the tree list, or null once the nodes are removed.</summary>
+        public TreeList TreeList { get { return ParentNode != null ? ParentNode.TreeList : mTreeList; } }
+
+        /// <summary>Gets the last node, or null.</summary>
+        public TreeListNode LastNode { get { return Count == 0 ? null : this[Count - 1]; } }
 
         internal TreeListNode ParentNode { get; private set; }
 
@@ -139,6 +183,12 @@ namespace DevExpress.XtraTreeList.Nodes
         {
             node.Owner = this;
             Items.Add(node);
+        }
+
+        internal void Insert(int index, TreeListNode node)
+        {
+            node.Owner = this;
+            Items.Insert(Math.Max(0, Math.Min(index, Items.Count)), node);
         }
 
         internal void Remove(TreeListNode node)

@@ -6,6 +6,7 @@ using System.Collections.Generic;
 using System.Drawing;
 using DevExpress.Utils;
 using DevExpress.Utils.Drawing;
+using DevExpress.XtraEditors.ViewInfo;
 using DevExpress.XtraTreeList.Columns;
 using DevExpress.XtraTreeList.Nodes;
 
@@ -72,19 +73,67 @@ namespace DevExpress.XtraTreeList.ViewInfo
         }
     }
 
-    /// <summary>The layout of a cell.</summary>
+    /// <summary>The layout of a cell, and of the editor that shows its value.</summary>
     public class CellInfo
     {
         internal CellInfo(TreeListColumn column, Rectangle bounds)
         {
             Column = column;
             Bounds = bounds;
+            EditViewInfo = new BaseEditViewInfo(bounds);
         }
 
         internal TreeListColumn Column { get; private set; }
 
         /// <summary>Gets the bounds of the cell.</summary>
         public Rectangle Bounds { get; private set; }
+
+        /// <summary>Gets the layout of the cell's editor; an in-place editor opens over its bounds.</summary>
+        public BaseEditViewInfo EditViewInfo { get; private set; }
+
+        /// <summary>Lays the cell's editor out in the bounds given (as a custom paint drew it).</summary>
+        public void CalcViewInfo(Graphics g, Point mousePosition, Rectangle bounds)
+        {
+            EditViewInfo.Bounds = bounds;
+            EditViewInfo.ContentRect = bounds;
+        }
+    }
+
+    /// <summary>The graphics the layout measures with, made from the tree list while added.</summary>
+    public class GraphicsInfo
+    {
+        private readonly TreeList mTreeList;
+        private Graphics mGraphics;
+        private bool mOwnGraphics;
+        private int mCount;
+
+        internal GraphicsInfo(TreeList treeList)
+        {
+            mTreeList = treeList;
+        }
+
+        /// <summary>Gets the graphics while added, else null.</summary>
+        public Graphics Graphics { get { return mGraphics; } }
+
+        /// <summary>Adds a user of the graphics given, or of one made from the tree list when null.</summary>
+        public void AddGraphics(Graphics g)
+        {
+            if (mCount++ == 0)
+            {
+                mOwnGraphics = g == null;
+                mGraphics = g ?? mTreeList.CreateGraphics();
+            }
+        }
+
+        /// <summary>Removes a user; the last one releases the graphics.</summary>
+        public void ReleaseGraphics()
+        {
+            if (mCount > 0 && --mCount == 0)
+            {
+                if (mOwnGraphics) mGraphics.Dispose();
+                mGraphics = null;
+            }
+        }
     }
 
     /// <summary>The layout of a shown row: its bounds, expand button and cells.</summary>
@@ -95,11 +144,39 @@ namespace DevExpress.XtraTreeList.ViewInfo
             Node = node;
             Bounds = bounds;
             ButtonBounds = buttonBounds;
+            SelectImageIndex = -1;
+            StateImageIndex = -1;
         }
 
-        internal TreeListNode Node { get; private set; }
+        /// <summary>Gets the node.</summary>
+        public TreeListNode Node { get; private set; }
 
-        internal Rectangle Bounds { get; private set; }
+        /// <summary>Gets the bounds of the row.</summary>
+        public Rectangle Bounds { get; private set; }
+
+        /// <summary>Gets the height of the row.</summary>
+        public int NodeHeight { get { return Bounds.Height; } }
+
+        /// <summary>Gets the cells.</summary>
+        public IList<CellInfo> Cells { get { return this; } }
+
+        /// <summary>Gets or sets the bounds of the node's select image; empty without a select image list.</summary>
+        public Rectangle SelectImageBounds { get; set; }
+
+        /// <summary>Gets the index of the select image; -1 for none.</summary>
+        public int SelectImageIndex { get; private set; }
+
+        /// <summary>Gets the index of the state image; -1 for none.</summary>
+        public int StateImageIndex { get; private set; }
+
+        /// <summary>Gets the bounds of the state image: the stand-in shows none.</summary>
+        public Rectangle StateImageBounds { get { return Rectangle.Empty; } }
+
+        /// <summary>Gets where the select image is drawn.</summary>
+        public Point SelectImageLocation { get { return SelectImageBounds.Location; } }
+
+        /// <summary>Gets where the state image is drawn.</summary>
+        public Point StateImageLocation { get { return StateImageBounds.Location; } }
 
         /// <summary>Gets the cell layout of the column, or null when it is hidden.</summary>
         public CellInfo this[TreeListColumn column] { get { return ((List<CellInfo>)Items).Find(delegate(CellInfo ci) { return ci.Column == column; }); } }
@@ -176,12 +253,17 @@ namespace DevExpress.XtraTreeList.ViewInfo
         private ColumnsInfo mColumnsInfo = new ColumnsInfo();
         private RowsInfo mRowsInfo = new RowsInfo();
         private ViewRects mViewRects = new ViewRects(Rectangle.Empty, Rectangle.Empty);
+        private List<int> mHeights = new List<int>();
         private int mColumnsWidth;
 
         internal TreeListViewInfo(TreeList treeList)
         {
             mTreeList = treeList;
+            GInfo = new GraphicsInfo(treeList);
         }
+
+        /// <summary>Gets the graphics the layout measures with.</summary>
+        public GraphicsInfo GInfo { get; private set; }
 
         /// <summary>Gets the height of the header panel: ColumnPanelRowHeight, or one fitting the header font.</summary>
         public int ColumnPanelHeight
@@ -215,19 +297,44 @@ namespace DevExpress.XtraTreeList.ViewInfo
 
         internal int ColumnsWidth { get { return mColumnsWidth; } }
 
-        internal int RowsFit { get { return Math.Max(1, (mTreeList.ClientSize.Height - ColumnPanelHeight) / mTreeList.RowHeight); } }
+        /// <summary>The width of the select image and its margin; 0 without a select image list.</summary>
+        internal int SelectImageWidth
+        {
+            get
+            {
+                System.Windows.Forms.ImageList images = mTreeList.SelectImageList as System.Windows.Forms.ImageList;
+                return images == null ? 0 : images.ImageSize.Width + 2;
+            }
+        }
+
+        /// <summary>The number of the last rows that fit in the rows area, at least one.</summary>
+        internal int RowsFit
+        {
+            get
+            {
+                int space = mTreeList.ClientSize.Height - ColumnPanelHeight;
+                int fit = 0;
+                for (int i = mHeights.Count - 1; i >= 0 && space >= mHeights[i]; i--)
+                {
+                    space -= mHeights[i];
+                    fit++;
+                }
+                return Math.Max(1, fit);
+            }
+        }
 
         internal void Calc()
         {
             TreeList tl = mTreeList;
             mVisibleNodes = new List<TreeListNode>();
             AddVisibleNodes(tl.Nodes);
+            mHeights = mVisibleNodes.ConvertAll(node => tl.RaiseCalcNodeHeight(node, tl.RowHeight));
             tl.UpdateVScrollBar(mVisibleNodes.Count, RowsFit);
 
             int width = tl.ClientWidth;
             int height = tl.ClientSize.Height;
             int panelHeight = ColumnPanelHeight;
-            int rowHeight = tl.RowHeight;
+            int imageWidth = SelectImageWidth;
             mColumnsInfo = new ColumnsInfo();
             mRowsInfo = new RowsInfo();
 
@@ -249,24 +356,25 @@ namespace DevExpress.XtraTreeList.ViewInfo
             {
                 TreeListNode node = mVisibleNodes[i];
                 int level = node.Level;
-                Rectangle buttonBounds = Rectangle.Empty;
+                int rowHeight = mHeights[i];
+                RowInfo row = new RowInfo(node, new Rectangle(0, y, right, rowHeight), Rectangle.Empty);
                 bool first = true;
-                RowInfo row = null;
                 foreach (ColumnInfo ci in mColumnsInfo)
                 {
                     Rectangle cell = new Rectangle(ci.Bounds.X, y, ci.Bounds.Width, rowHeight);
                     if (first)
                     {
                         int indent = (tl.OptionsView.ShowButtons ? level + 1 : level) * IndentWidth;
-                        buttonBounds = new Rectangle(cell.X + level * IndentWidth + (IndentWidth - ButtonSize) / 2, y + (rowHeight - ButtonSize) / 2, ButtonSize, ButtonSize);
+                        Rectangle buttonBounds = new Rectangle(cell.X + level * IndentWidth + (IndentWidth - ButtonSize) / 2, y + (rowHeight - ButtonSize) / 2, ButtonSize, ButtonSize);
+                        row = new RowInfo(node, row.Bounds, buttonBounds);
                         cell.X += indent;
-                        cell.Width = Math.Max(0, cell.Width - indent);
-                        row = new RowInfo(node, new Rectangle(0, y, right, rowHeight), buttonBounds);
+                        if (imageWidth > 0) row.SelectImageBounds = new Rectangle(cell.X, y, imageWidth, rowHeight);
+                        cell.X += imageWidth;
+                        cell.Width = Math.Max(0, ci.Bounds.Right - cell.X);
                         first = false;
                     }
                     row.Add(new CellInfo(ci.Column, cell));
                 }
-                if (row == null) row = new RowInfo(node, new Rectangle(0, y, right, rowHeight), Rectangle.Empty);
                 mRowsInfo.Add(row);
                 y += rowHeight;
             }
@@ -274,6 +382,13 @@ namespace DevExpress.XtraTreeList.ViewInfo
         }
 
         internal TreeListHitTest CalcHitTest(Point p)
+        {
+            TreeListHitTest hit = CalcHitTestCore(p);
+            hit.MousePoint = p;
+            return hit;
+        }
+
+        private TreeListHitTest CalcHitTestCore(Point p)
         {
             if (mViewRects.ColumnPanel.Contains(p))
             {

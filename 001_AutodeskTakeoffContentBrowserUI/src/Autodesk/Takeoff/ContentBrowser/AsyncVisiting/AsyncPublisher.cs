@@ -25,7 +25,7 @@ namespace Autodesk.Takeoff.ContentBrowser.AsyncVisiting
     /// <summary>
     /// This is an asynchronous operation that will publish a document
     /// </summary>
-    class AsyncPublisher : AsyncOperation
+    class AsyncPublisher : Autodesk.Takeoff.Utilities.Common.AsyncOperation
     {
         /// <summary>
         /// Set once in the constructor and used for every lookup, so the project it points at must
@@ -237,7 +237,7 @@ namespace Autodesk.Takeoff.ContentBrowser.AsyncVisiting
             IOverridableValue value = null;
 
             // Query dimension value one by one
-            value = entity.GetValue(TakeoffValueType.Dimension1);
+            value = entity.GetValue(TakeoffValueType.Length);
 
             if (null != value)
             {
@@ -247,7 +247,7 @@ namespace Autodesk.Takeoff.ContentBrowser.AsyncVisiting
                 dimensions.Add(1, szDimension);
             }
 
-            value = entity.GetValue(TakeoffValueType.Dimension2);
+            value = entity.GetValue(TakeoffValueType.Width);
 
             if (null != value)
             {
@@ -257,7 +257,7 @@ namespace Autodesk.Takeoff.ContentBrowser.AsyncVisiting
                 dimensions.Add(2, szDimension);
             }
 
-            value = entity.GetValue(TakeoffValueType.Dimension3);
+            value = entity.GetValue(TakeoffValueType.Height);
 
             if (null != value)
             {
@@ -267,7 +267,7 @@ namespace Autodesk.Takeoff.ContentBrowser.AsyncVisiting
                 dimensions.Add(3, szDimension);
             }
 
-            value = entity.GetValue(TakeoffValueType.Dimension4);
+            value = entity.GetValue(TakeoffValueType.Thickness);
 
             if (null != value)
             {
@@ -277,7 +277,7 @@ namespace Autodesk.Takeoff.ContentBrowser.AsyncVisiting
                 dimensions.Add(4, szDimension);
             }
 
-            value = entity.GetValue(TakeoffValueType.Dimension5);
+            value = entity.GetValue(TakeoffValueType.Area);
 
             if (null != value)
             {
@@ -287,7 +287,7 @@ namespace Autodesk.Takeoff.ContentBrowser.AsyncVisiting
                 dimensions.Add(5, szDimension);
             }
 
-            value = entity.GetValue(TakeoffValueType.Dimension6);
+            value = entity.GetValue(TakeoffValueType.Volume);
 
             if (null != value)
             {
@@ -297,7 +297,7 @@ namespace Autodesk.Takeoff.ContentBrowser.AsyncVisiting
                 dimensions.Add(6, szDimension);
             }
 
-            value = entity.GetValue(TakeoffValueType.Dimension7);
+            value = entity.GetValue(TakeoffValueType.Count);
 
             if (null != value)
             {
