@@ -18,6 +18,8 @@ namespace Autodesk.Takeoff.Common.Interfaces
         bool BlockGlobalKeyboardEvents { get; set; }
         /// <summary>The main window.</summary>
         ITakeoffForm TakeoffForm { get; }
+        /// <summary>The program as a product.</summary>
+        ITakeoffApplication TakeoffApplication { get; }
     }
 
     /// <summary>The settings of the user, kept between sessions.</summary>
@@ -37,5 +39,15 @@ namespace Autodesk.Takeoff.Common.Interfaces
         string TLPDisplayOptionsFontSize { get; set; }
         /// <summary>Whether the takeoff list shows the quantities of the row under the pointer.</summary>
         bool ShowQuantityToolTips { get; }
+        /// <summary>The view of the documents palette: a DocumentViewType name.</summary>
+        string HContentBrowserViewName { get; set; }
+        /// <summary>The field names of the columns shown in the documents palette, in order, comma-separated.</summary>
+        string HCBVisibleColumns { get; set; }
+        /// <summary>The field name of the column the documents palette is sorted by; empty for none.</summary>
+        string HCBSortedColumnName { get; set; }
+        /// <summary>Whether the documents palette is sorted in ascending order.</summary>
+        bool HCBAssending { get; set; }
+        /// <summary>The folder published to last.</summary>
+        string PublishToDWFPath { get; set; }
     }
 }

@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using Autodesk.Takeoff.Common.Data;
 using Autodesk.Takeoff.Common.Events;
 using Autodesk.Takeoff.Common.Interfaces;
+using Autodesk.Takeoff.Common.Interfaces.Documents;
 using Autodesk.Takeoff.Core.Projects;
 
 namespace Autodesk.Takeoff.Core.Entities
@@ -225,7 +226,7 @@ namespace Autodesk.Takeoff.Core.Entities
         public void GetViews(ITakeoffObject obj, out Dictionary<string, string> views, out string currentView)
         {
             views = new Dictionary<string, string>();
-            foreach (Section section in mProject.DocumentManager.Sections)
+            foreach (ISection section in mProject.DocumentManager.Sections)
             {
                 if (obj.IsOnSection(section.Href))
                 {
@@ -238,10 +239,10 @@ namespace Autodesk.Takeoff.Core.Entities
         /// <summary>Activates the sheet with the address in the viewer.</summary>
         public void PickView(ITakeoffEntity entity, string view)
         {
-            Section section = new List<Section>(mProject.DocumentManager.Sections).Find(s => s.Href == view);
+            ISection section = mProject.DocumentManager.FindSection(view);
             if (section != null)
             {
-                mProject.DocumentManager.ActivateSection(section);
+                mProject.DocumentManager.Activate(section);
             }
         }
 

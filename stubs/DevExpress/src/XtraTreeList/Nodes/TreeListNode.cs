@@ -86,18 +86,6 @@ namespace DevExpress.XtraTreeList.Nodes
             }
         }
 
-        /// <summary>Gets the value of a column, given as the column, its absolute index or its field name.</summary>
-        public object GetValue(object columnID)
-        {
-            return this[columnID];
-        }
-
-        /// <summary>Sets the value of a column, given as the column, its absolute index or its field name.</summary>
-        public void SetValue(object columnID, object value)
-        {
-            this[columnID] = value;
-        }
-
         /// <summary>Gets the text the cell of the column with the absolute index shows.</summary>
         public string GetDisplayText(int columnIndex)
         {
@@ -164,19 +152,31 @@ namespace DevExpress.XtraTreeList.Nodes
         public object Tag { get; set; }
 
         /// <summary>Gets or sets the value of a column, given as the column, its absolute index or its field name.</summary>
-        public object this[object columnID]
+        public virtual object this[object columnID]
         {
-            get
-            {
-                object value;
-                mValues.TryGetValue(NodeDataKey.Get(TreeList, columnID), out value);
-                return value;
-            }
-            set
-            {
-                mValues[NodeDataKey.Get(TreeList, columnID)] = value;
-                if (TreeList != null) TreeList.NodeValueChanged(this);
-            }
+            get { return GetValue(columnID); }
+            set { SetValue(columnID, value); }
+        }
+
+        /// <summary>Returns the value of a column, given as the column, its absolute index or its field name.</summary>
+        public virtual object GetValue(object columnID)
+        {
+            object value;
+            mValues.TryGetValue(NodeDataKey.Get(TreeList, columnID), out value);
+            return value;
+        }
+
+        /// <summary>Sets the value of a column; the tree list repaints and raises NodeChanged.</summary>
+        public virtual void SetValue(object columnID, object value)
+        {
+            mValues[NodeDataKey.Get(TreeList, columnID)] = value;
+            if (TreeList != null) TreeList.NodeValueChanged(this);
+        }
+
+        internal void CopyValuesTo(TreeListNode node)
+        {
+            node.mValues = new Dictionary<object, object>(mValues);
+            node.Tag = Tag;
         }
 
         internal TreeListNodes Owner { get { return mOwner; } set { mOwner = value; } }
@@ -193,7 +193,8 @@ namespace DevExpress.XtraTreeList.Nodes
             ParentNode = parentNode;
         }
 
-        internal TreeList TreeList { get { return ParentNode != null ? ParentNode.TreeList : mTreeList; } }
+        /// <summary>Gets the tree list, or null once the nodes are removed.</summary>
+        public TreeList TreeList { get { return ParentNode != null ? ParentNode.TreeList : mTreeList; } }
 
         /// <summary>Gets the first node, or null.</summary>
         public TreeListNode FirstNode { get { return Count > 0 ? this[0] : null; } }
@@ -219,6 +220,12 @@ namespace DevExpress.XtraTreeList.Nodes
         {
             node.Owner = this;
             Items.Add(node);
+        }
+
+        internal void Insert(int index, TreeListNode node)
+        {
+            node.Owner = this;
+            Items.Insert(Math.Max(0, Math.Min(index, Items.Count)), node);
         }
 
         internal void Remove(TreeListNode node)
