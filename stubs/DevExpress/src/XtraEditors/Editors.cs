@@ -246,6 +246,12 @@ namespace DevExpress.XtraEditors
     /// <summary>A horizontal scroll bar.</summary>
     public class HScrollBar : System.Windows.Forms.HScrollBar
     {
+        /// <summary>Gets or sets the position; a value out of the range is taken as the nearest end.</summary>
+        public new int Value
+        {
+            get { return base.Value; }
+            set { base.Value = Math.Max(Minimum, Math.Min(Maximum, value)); }
+        }
     }
 
     /// <summary>A push button with an image, border style and paint style.</summary>
