@@ -1,26 +1,35 @@
 using System;
+using System.Collections;
 using System.Collections.Generic;
 using System.Collections.Specialized;
 using System.Drawing;
+using System.Windows.Forms;
 using Autodesk.Takeoff.Common;
+using Autodesk.Takeoff.Common.Enums;
+using Autodesk.Takeoff.Common.Events;
+using Autodesk.Takeoff.Common.Events.Documents;
 using Autodesk.Takeoff.Common.Interfaces;
 using Autodesk.Takeoff.Common.Interfaces.Projects;
 using Autodesk.Takeoff.Core.Commands;
 using Autodesk.Takeoff.Plugin;
 using Autodesk.Takeoff.Plugin.Helpers;
+using Autodesk.Takeoff.Viewer;
 
 namespace Autodesk.Takeoff.Core
 {
     /// <summary>
     /// The core of the program: its event managers, the selection, the commands manager with the core's
-    /// commands, and the commands that the window registers.
+    /// commands, the commands of the main window, the tools and the viewers.
     /// </summary>
     public class TakeoffCore : ITakeoffCore
     {
         private readonly Dictionary<string, ACommand> mCommands = new Dictionary<string, ACommand>(StringComparer.OrdinalIgnoreCase);
 
+        private readonly TakeoffInstance mInstance;
+
         internal TakeoffCore(TakeoffInstance instance)
         {
+            mInstance = instance;
             Events = new TakeoffEventManager();
             Projects = new ProjectEventManager();
             Documents = new DocumentEventManager();
@@ -31,6 +40,24 @@ namespace Autodesk.Takeoff.Core
             Commands = new TakeoffCommandsManager();
             CoreCommands.Register(Commands, instance);
             Events.OnEntityDeleted += (sender, e) => Selection.Forget(e.DeletedEntities);
+            Tools = new ToolsManager();
+            Viewer = new TakeoffViewer();
+            Viewer.MouseDown += Viewer_MouseDown;
+            ReportViewerControl = new Autodesk.Takeoff.Viewer.ReportViewer();
+            BookmarksPanel = new ViewerPanel("Bookmarks");
+            LayersPanel = new ViewerPanel("Layers");
+            ModelPanel = new ViewerPanel("Models");
+            NavigatorPanel = new ViewerPanel("Navigator");
+            SearchResults = new ListBox();
+            SearchResults.DoubleClick += SearchResults_DoubleClick;
+            PropertiesGrid = new PropertyGrid();
+            PropertiesGrid.ToolbarVisible = false;
+            Selection.SelectionChanged += (sender, e) => PropertiesGrid.SelectedObject = Selection.SelectedEntity.Count > 0 ? Selection.SelectedEntity[0] : null;
+            Documents.SectionActivated += Documents_SectionActivated;
+            Projects.Loaded += (sender, e) => MainWindowCommands.EnableTools(this);
+            Projects.Closed += (sender, e) => ShowSheetTitle(string.Empty);
+            Palettes = new List<PaletteCommand>();
+            MainWindowCommands.Register(this, instance);
         }
 
         internal TakeoffEventManager Events { get; private set; }
@@ -59,15 +86,168 @@ namespace Autodesk.Takeoff.Core
         /// <summary>Runs commands by identifier.</summary>
         public ITakeoffCommandsManager TakeoffCommandsManager { get { return Commands; } }
 
-        /// <summary>Raised by FormInitialized, when the core and the main window are ready.</summary>
-        public event EventHandler TakeoffCoreInitialized;
+        /// <summary>The tools of the viewer.</summary>
+        public ToolsManager Tools { get; private set; }
+        /// <summary>The drawing viewer.</summary>
+        public TakeoffViewer Viewer { get; private set; }
+        /// <summary>The report viewer.</summary>
+        public Autodesk.Takeoff.Viewer.ReportViewer ReportViewerControl { get; private set; }
+        /// <summary>The entities the last search found.</summary>
+        public ListBox SearchResults { get; private set; }
+        /// <summary>The properties of the selected entity.</summary>
+        public PropertyGrid PropertiesGrid { get; private set; }
+        internal ViewerPanel BookmarksPanel { get; private set; }
+        internal ViewerPanel LayersPanel { get; private set; }
+        internal ViewerPanel ModelPanel { get; private set; }
+        internal ViewerPanel NavigatorPanel { get; private set; }
+        internal List<PaletteCommand> Palettes { get; private set; }
 
-        /// <summary>Tells the core that the main window is ready; raises TakeoffCoreInitialized.</summary>
-        public void FormInitialized()
+        /// <summary>The tools of the viewer.</summary>
+        public IToolsManager ToolsManager { get { return Tools; } }
+        /// <summary>The drawing viewer.</summary>
+        public Control ViewerControl { get { return Viewer; } }
+        /// <summary>The report viewer.</summary>
+        public Control ReportViewer { get { return ReportViewerControl; } }
+        /// <summary>The bookmarks panel of the viewer.</summary>
+        public Control BookmarksControl { get { return BookmarksPanel; } }
+        /// <summary>The layers panel of the viewer.</summary>
+        public Control LayersControl { get { return LayersPanel; } }
+        /// <summary>The model panel of the viewer.</summary>
+        public Control ModelControl { get { return ModelPanel; } }
+        /// <summary>The navigator panel of the viewer.</summary>
+        public Control NavigatorControl { get { return NavigatorPanel; } }
+        /// <summary>The search panel: the entities the last search found.</summary>
+        public Control SearchControl { get { return SearchResults; } }
+        /// <summary>The properties panel: the properties of the selected entity.</summary>
+        public Control PropertiesControl { get { return PropertiesGrid; } }
+
+        /// <summary>Raised when the main window has been given to the instance: the core and the window are ready.</summary>
+        public event EventHandler TakeoffCoreInitialized;
+        /// <summary>Raised first when the core builds a context menu, with where it is to appear.</summary>
+        public event EventHandler<PreCreateContextMenuEventArgs> PreCreateContextMenu;
+        /// <summary>Raised for each item of the context menu being built.</summary>
+        public event EventHandler<CreateUIContextMenuEventArgs> CreateContextMenu;
+        /// <summary>Raised when the context menu is built and is to be shown.</summary>
+        public event EventHandler ShowContextMenu;
+        /// <summary>Raised when the context menu is to be closed: the user acts in the viewer again.</summary>
+        public event EventHandler CloseContextMenu;
+
+        /// <summary>Raises TakeoffCoreInitialized; the instance calls it when it is given its main window.</summary>
+        internal void Initialize()
         {
             if (TakeoffCoreInitialized != null)
             {
                 TakeoffCoreInitialized(this, EventArgs.Empty);
+            }
+        }
+
+        /// <summary>
+        /// Tells the core that the main window has its bars and palettes. At the first start the
+        /// default layout is made; later, the bar commands follow the bars restored by the window and
+        /// the palettes open at the last close are opened again. The select tool starts.
+        /// </summary>
+        public void FormInitialized()
+        {
+            ITakeoffForm form = mInstance.TakeoffForm;
+            if (form == null)
+            {
+                return;
+            }
+            if (mInstance.Settings.FirstLaunch)
+            {
+                GetCommandByIdentifier(ECommand.VIEWRESETLAYOUT.ToString()).Execute();
+            }
+            else
+            {
+                GetCommandByIdentifier(ECommand.VIEWTOOLS.ToString()).Checked = form.ToolPaletteVisible;
+                GetCommandByIdentifier(ECommand.VIEWTOOLBAR.ToString()).Checked = form.ContextualToolbar != null && form.ContextualToolbar.Visible;
+                foreach (PaletteCommand palette in Palettes)
+                {
+                    if (mInstance.Settings.OpenWindows.Contains(palette.Identifier))
+                    {
+                        palette.Execute();
+                    }
+                }
+            }
+            ACommand select = GetCommandByIdentifier("SELECT");
+            select.Checked = true;
+            select.Execute();
+        }
+
+        /// <summary>
+        /// Builds the context menu of the viewer at the screen point through the context menu
+        /// events: the select and pan tools, fit to window, labels and the colour modes.
+        /// </summary>
+        public void ShowViewerContextMenu(System.Drawing.Point screenPoint)
+        {
+            if (PreCreateContextMenu != null)
+            {
+                PreCreateContextMenu(this, new PreCreateContextMenuEventArgs(screenPoint.X, screenPoint.Y));
+            }
+            ContextMenuItem colors = new ContextMenuItem("COLORS", "Colors", null, null);
+            colors.SubMenus.Add(CommandItem(ECommand.VIEWCOLOR.ToString(), "Color"));
+            colors.SubMenus.Add(CommandItem(ECommand.VIEWGRAYSCALE.ToString(), "Gray Scale"));
+            colors.SubMenus.Add(CommandItem(ECommand.VIEWBLACKANDWHITE.ToString(), "Black and White"));
+            ContextMenuItem[] items =
+            {
+                CommandItem("SELECT", "Select"),
+                CommandItem("PAN", "Pan"),
+                new ContextMenuItem("SEPARATOR", "-", null, null),
+                CommandItem(ECommand.FITTOWINDOW.ToString(), "Fit to Window"),
+                CommandItem(ECommand.VIEWLABELS.ToString(), "Labels"),
+                colors
+            };
+            foreach (ContextMenuItem item in items)
+            {
+                if (CreateContextMenu != null)
+                {
+                    CreateContextMenu(this, new CreateUIContextMenuEventArgs(item));
+                }
+            }
+            if (ShowContextMenu != null)
+            {
+                ShowContextMenu(this, EventArgs.Empty);
+            }
+        }
+
+        private ContextMenuItem CommandItem(string identifier, string caption)
+        {
+            ACommand command = GetCommandByIdentifier(identifier);
+            return new ContextMenuItem(identifier, caption, new ContextMenuItemState(true, command.Enabled, command.Checked), (sender, e) => command.Execute());
+        }
+
+        private void Viewer_MouseDown(object sender, MouseEventArgs e)
+        {
+            if (e.Button == MouseButtons.Right)
+            {
+                ShowViewerContextMenu(Viewer.PointToScreen(e.Location));
+            }
+            else if (CloseContextMenu != null)
+            {
+                CloseContextMenu(this, EventArgs.Empty);
+            }
+        }
+
+        private void SearchResults_DoubleClick(object sender, EventArgs e)
+        {
+            SearchResult result = SearchResults.SelectedItem as SearchResult;
+            if (result != null)
+            {
+                Selection.Select(new ITakeoffEntity[] { result.Entity });
+            }
+        }
+
+        private void Documents_SectionActivated(object sender, SectionEventArgs e)
+        {
+            ShowSheetTitle(e.Section != null ? e.Section.Title : string.Empty);
+        }
+
+        private void ShowSheetTitle(string title)
+        {
+            Viewer.SheetTitle = title;
+            foreach (ViewerPanel panel in new ViewerPanel[] { BookmarksPanel, LayersPanel, ModelPanel, NavigatorPanel })
+            {
+                panel.SheetTitle = title;
             }
         }
 
@@ -138,5 +318,74 @@ namespace Autodesk.Takeoff.Core
         public Font MediumFont { get; private set; }
         /// <summary>The font of large rows.</summary>
         public Font LargeFont { get; private set; }
+
+        private Font mDefaultFont = SystemFonts.DefaultFont;
+        private Font mMenuFont = SystemFonts.MenuFont;
+        private ArrayList mRecentFileList = new ArrayList();
+        private StringCollection mOpenWindows = new StringCollection();
+
+        /// <summary>The font of the main window.</summary>
+        public Font DefaultFont
+        {
+            get { return mDefaultFont; }
+            set { mDefaultFont = value ?? SystemFonts.DefaultFont; }
+        }
+
+        /// <summary>The font of the menus and bars.</summary>
+        public Font MenuFont
+        {
+            get { return mMenuFont; }
+            set { mMenuFont = value ?? SystemFonts.MenuFont; }
+        }
+
+        /// <summary>Whether the program runs for the first time: no window was closed yet.</summary>
+        public bool FirstLaunch { get; set; } = true;
+
+        /// <summary>The number of monitors at the last start; -1 when none was recorded.</summary>
+        public int LastMonitorCount { get; set; } = -1;
+
+        /// <summary>The size of the primary screen at the last start; empty when none was recorded.</summary>
+        public Size LastDisplayResolution { get; set; }
+
+        /// <summary>Whether the main window was maximized.</summary>
+        public bool MainFormMaximized { get; set; }
+
+        /// <summary>The size of the main window when it is not maximized.</summary>
+        public Size MainFormSize { get; set; } = new Size(1024, 768);
+
+        /// <summary>The place of the main window when it is not maximized.</summary>
+        public Point MainFormLocation { get; set; }
+
+        /// <summary>The projects opened last, most recent first.</summary>
+        public ArrayList RecentFileList
+        {
+            get { return mRecentFileList; }
+            set { mRecentFileList = value ?? new ArrayList(); }
+        }
+
+        /// <summary>The identifiers of the window commands whose palettes were open when the program closed.</summary>
+        public StringCollection OpenWindows
+        {
+            get { return mOpenWindows; }
+            set { mOpenWindows = value ?? new StringCollection(); }
+        }
+
+        /// <summary>The file the settings are kept in, under the user's application data.</summary>
+        public static string SettingsFilePath
+        {
+            get { return System.IO.Path.Combine(System.Windows.Forms.Application.LocalUserAppDataPath, "Settings.xml"); }
+        }
+
+        /// <summary>Writes the settings to their file.</summary>
+        public void SaveLocalSettings()
+        {
+            SettingsFile.Save(this, SettingsFilePath);
+        }
+
+        /// <summary>Reads the settings written last from their file; without a file they stay as they are.</summary>
+        public void LoadLocalSettings()
+        {
+            SettingsFile.Load(this, SettingsFilePath);
+        }
     }
 }

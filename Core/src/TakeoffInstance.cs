@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.Globalization;
 using System.IO;
+using System.Windows.Forms;
 using System.Xml;
 using Autodesk.Takeoff.Common.Data;
 using Autodesk.Takeoff.Common.Interfaces;
@@ -17,11 +18,50 @@ namespace Autodesk.Takeoff.Core
     /// </summary>
     public class TakeoffInstance : ITakeoffInstance
     {
-        /// <summary>Creates the program's core and settings, with no project open.</summary>
+        private ITakeoffForm mTakeoffForm;
+
+        /// <summary>Creates the program's core and the settings kept from the last run, with no project open.</summary>
         public TakeoffInstance()
         {
             Settings = new TakeoffSettings();
+            Settings.LoadLocalSettings();
             Core = new TakeoffCore(this);
+            TakeoffApplication = new TakeoffApplication();
+        }
+
+        /// <summary>Raised when a key is pressed anywhere in the program; Handled keeps the key from the window.</summary>
+        public event EventHandler<KeyEventArgs> GlobalKeyDown;
+        /// <summary>Raised when a key is released anywhere in the program.</summary>
+        public event EventHandler<KeyEventArgs> GlobalKeyUp;
+
+        /// <summary>The program as a product.</summary>
+        public ITakeoffApplication TakeoffApplication { get; private set; }
+
+        /// <summary>
+        /// The main window. Setting it completes the start: the keys of the program reach
+        /// GlobalKeyDown and GlobalKeyUp, and TakeoffCoreInitialized is raised.
+        /// </summary>
+        public ITakeoffForm TakeoffForm
+        {
+            get { return mTakeoffForm; }
+            set
+            {
+                mTakeoffForm = value;
+                Application.AddMessageFilter(new GlobalKeyFilter(this));
+                Core.Initialize();
+            }
+        }
+
+        /// <summary>Raises GlobalKeyDown for a key pressed with the modifiers; true when a handler handled it.</summary>
+        internal bool RaiseGlobalKey(Keys keyData, bool down)
+        {
+            KeyEventArgs e = new KeyEventArgs(keyData);
+            EventHandler<KeyEventArgs> handler = down ? GlobalKeyDown : GlobalKeyUp;
+            if (handler != null)
+            {
+                handler(this, e);
+            }
+            return e.Handled;
         }
 
         /// <summary>The core.</summary>
@@ -127,6 +167,32 @@ namespace Autodesk.Takeoff.Core
                 Core.Commands.Clear();
                 Core.Projects.RaiseClosed(project);
                 Project = null;
+            }
+        }
+
+        /// <summary>Passes the keys of all windows of the program to GlobalKeyDown and GlobalKeyUp; a handled key goes no further.</summary>
+        private class GlobalKeyFilter : IMessageFilter
+        {
+            private const int WM_KEYDOWN = 0x0100;
+            private const int WM_KEYUP = 0x0101;
+            private const int WM_SYSKEYDOWN = 0x0104;
+            private const int WM_SYSKEYUP = 0x0105;
+            private readonly TakeoffInstance mInstance;
+
+            internal GlobalKeyFilter(TakeoffInstance instance)
+            {
+                mInstance = instance;
+            }
+
+            public bool PreFilterMessage(ref Message m)
+            {
+                bool down = m.Msg == WM_KEYDOWN || m.Msg == WM_SYSKEYDOWN;
+                if (!down && m.Msg != WM_KEYUP && m.Msg != WM_SYSKEYUP)
+                {
+                    return false;
+                }
+                Keys key = (Keys)(int)m.WParam & Keys.KeyCode;
+                return mInstance.RaiseGlobalKey(key | Control.ModifierKeys, down) && down;
             }
         }
 

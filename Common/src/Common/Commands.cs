@@ -1,9 +1,14 @@
 using System;
+using System.ComponentModel;
 
 namespace Autodesk.Takeoff.Common
 {
-    /// <summary>A command of the program that can be run on its own (a menu or toolbar action).</summary>
-    public abstract class ACommand
+    /// <summary>
+    /// A command of the program that can be run on its own (a menu or toolbar action). Its Enabled
+    /// and Checked states raise PropertyChanged and EnabledChanged or CheckedChanged when they change,
+    /// so that bound menu items and buttons follow them.
+    /// </summary>
+    public abstract class ACommand : INotifyPropertyChanged
     {
         /// <summary>Creates a command with its identifier.</summary>
         protected ACommand(string identifier)
@@ -16,6 +21,96 @@ namespace Autodesk.Takeoff.Common
 
         /// <summary>Runs the command.</summary>
         public abstract void DoExecute();
+
+        private bool mEnabled = true;
+        private bool mChecked;
+
+        /// <summary>Raised when Enabled or Checked changes, with the name of the property.</summary>
+        public event PropertyChangedEventHandler PropertyChanged;
+
+        /// <summary>Raised when Enabled changes.</summary>
+        public event EventHandler EnabledChanged;
+
+        /// <summary>Raised when Checked changes.</summary>
+        public event EventHandler CheckedChanged;
+
+        /// <summary>Whether the command can be run; while the command is locked the value stays as it is.</summary>
+        public bool Enabled
+        {
+            get { return mEnabled; }
+            set
+            {
+                if (!Locked && mEnabled != value)
+                {
+                    mEnabled = value;
+                    OnStateChanged("Enabled", EnabledChanged);
+                }
+            }
+        }
+
+        /// <summary>Whether Enabled is held as it is.</summary>
+        public bool Locked { get; set; }
+
+        /// <summary>Whether the command is on: its panel shown, its mode or tool chosen.</summary>
+        public bool Checked
+        {
+            get { return mChecked; }
+            set
+            {
+                if (mChecked != value)
+                {
+                    mChecked = value;
+                    OnStateChanged("Checked", CheckedChanged);
+                }
+            }
+        }
+
+        /// <summary>Data the caller gives the next run, such as the text to search.</summary>
+        public object Tag { get; set; }
+
+        /// <summary>The identifier of the palette the command shows; empty for commands without one.</summary>
+        public virtual Guid CommandId
+        {
+            get { return Guid.Empty; }
+        }
+
+        /// <summary>Runs the command when it is enabled.</summary>
+        public void Execute()
+        {
+            Execute(null);
+        }
+
+        /// <summary>Runs the command on the object given when it is enabled.</summary>
+        public void Execute(object parameter)
+        {
+            if (Enabled)
+            {
+                DoExecute(parameter);
+            }
+        }
+
+        /// <summary>Keeps the state of the command in the user's settings; by default nothing is kept.</summary>
+        public virtual void SaveSettings()
+        {
+        }
+
+        /// <summary>Runs the command on the object given; by default the object is not used.</summary>
+        protected virtual void DoExecute(object parameter)
+        {
+            DoExecute();
+        }
+
+        private void OnStateChanged(string propertyName, EventHandler handler)
+        {
+            if (PropertyChanged != null)
+            {
+                PropertyChanged(this, new PropertyChangedEventArgs(propertyName));
+            }
+            if (handler != null)
+            {
+                handler(this, EventArgs.Empty);
+            }
+        }
     }
 
     /// <summary>The identifiers of the commands that the core runs through its commands manager.</summary>
@@ -51,5 +146,57 @@ namespace Autodesk.Takeoff.Common
         public const string TakeoffValueModifyCmd = "TakeoffValueModifyCmd";
         /// <summary>Shows the properties of an entity.</summary>
         public const string ShowPropertiesCmd = "ShowPropertiesCmd";
+        /// <summary>Creates a project.</summary>
+        public const string CMD_NEWPROJECT = "NEWPROJECT";
+        /// <summary>Opens a project.</summary>
+        public const string CMD_OPEN = "OPEN";
+        /// <summary>Opens the project of the recent-files list the user clicked.</summary>
+        public const string CMD_RECENTFILE = "RECENTFILE";
+        /// <summary>Closes the project.</summary>
+        public const string CMD_CLOSE = "CLOSE";
+        /// <summary>Saves the project.</summary>
+        public const string CMD_SAVE = "SAVE";
+        /// <summary>Saves the project in another file.</summary>
+        public const string CMD_SAVEAS = "SAVEAS";
+        /// <summary>Changes the settings of the project.</summary>
+        public const string CMD_PROJECTSETTING = "PROJECTSETTING";
+        /// <summary>Publishes the sheets to a drawing file.</summary>
+        public const string CMD_PUBLISHTODWF = "PUBLISHTODWF";
+        /// <summary>Imports sheets.</summary>
+        public const string CMD_IMPORT = "IMPORT";
+        /// <summary>Imports templates.</summary>
+        public const string CMD_ADDTEMPLATE = "ADDTEMPLATE";
+        /// <summary>Exports a report.</summary>
+        public const string CMD_SAVEREPORT = "SAVEREPORT";
+        /// <summary>Exports the project as a template.</summary>
+        public const string CMD_SAVEPROJECTASTEMPLATE = "SAVEPROJECTASTEMPLATE";
+        /// <summary>Exports the workbook.</summary>
+        public const string CMD_EXPORT = "EXPORT";
+        /// <summary>Prints sheets and models.</summary>
+        public const string CMD_PRINT = "PRINT";
+        /// <summary>Prints the workbook.</summary>
+        public const string CMD_PRINTWORKBOOK = "PRINTWORKBOOK";
+        /// <summary>Prints a report.</summary>
+        public const string CMD_PRINTREPORT = "PRINTREPORT";
+        /// <summary>Closes the program.</summary>
+        public const string CMD_EXIT = "EXIT";
+        /// <summary>Undoes the last change.</summary>
+        public const string CMD_UNDO = "UNDO";
+        /// <summary>Redoes the last change undone.</summary>
+        public const string CMD_REDO = "REDO";
+        /// <summary>Cuts the selection.</summary>
+        public const string CMD_CUT = "CUT";
+        /// <summary>Pastes the clipboard.</summary>
+        public const string CMD_PASTE = "PASTE";
+        /// <summary>Deletes the selection.</summary>
+        public const string CMD_DELETE = "DELETE";
+        /// <summary>Selects everything.</summary>
+        public const string CMD_SELECTALL = "SELECTALL";
+        /// <summary>Changes the preferences of the user.</summary>
+        public const string CMD_PREFERECES = "PREFERENCES";
+        /// <summary>Searches the project for the text in Tag; a cancelled search is not kept.</summary>
+        public const string CMD_SEARCH = "SEARCH";
+        /// <summary>The identifier of the documents palette.</summary>
+        public static readonly Guid GuidDocuments = new Guid("5B1C7A2E-3D4F-4E6A-9B8C-1D2E3F4A5B6C");
     }
 }

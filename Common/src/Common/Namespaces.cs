@@ -14,3 +14,5 @@ namespace Autodesk.Takeoff.Utilities.RawUOM { internal static class NamespaceDoc
 namespace Autodesk.Takeoff.ApplicationCore { internal static class NamespaceDoc { } }
 namespace Autodesk.Takeoff.Estimating { internal static class NamespaceDoc { } }
 namespace Autodesk.Takeoff.Interface { internal static class NamespaceDoc { } }
+namespace Autodesk.Takeoff.Common.Interfaces.Tool { internal static class NamespaceDoc { } }
+namespace Autodesk.Takeoff.Common.Interfaces.View { internal static class NamespaceDoc { } }

@@ -25,8 +25,26 @@ namespace Autodesk.Takeoff.Common.Interfaces
         /// <summary>Runs commands by identifier.</summary>
         ITakeoffCommandsManager TakeoffCommandsManager { get; }
 
+        /// <summary>The tools of the viewer.</summary>
+        IToolsManager ToolsManager { get; }
+        /// <summary>The drawing viewer.</summary>
+        Control ViewerControl { get; }
+        /// <summary>The report viewer.</summary>
+        Control ReportViewer { get; }
+
         /// <summary>Raised when the core and the main window are ready.</summary>
         event EventHandler TakeoffCoreInitialized;
+        /// <summary>Raised first when the core builds a context menu, with where it is to appear.</summary>
+        event EventHandler<PreCreateContextMenuEventArgs> PreCreateContextMenu;
+        /// <summary>Raised for each item of the context menu being built.</summary>
+        event EventHandler<CreateUIContextMenuEventArgs> CreateContextMenu;
+        /// <summary>Raised when the context menu is built and is to be shown.</summary>
+        event EventHandler ShowContextMenu;
+        /// <summary>Raised when the context menu is to be closed.</summary>
+        event EventHandler CloseContextMenu;
+
+        /// <summary>Tells the core that the main window has its bars and palettes: the windows the user had open are shown again.</summary>
+        void FormInitialized();
 
         /// <summary>Whether plugins of the given kind ("EXPORT", "SAVEPROJECTASTEMPLATE", or a component type) are there.</summary>
         bool IsEnablePlugins(string kind);
@@ -136,6 +154,25 @@ namespace Autodesk.Takeoff.Common.Interfaces
     {
         /// <summary>The keyboard shortcuts of the window.</summary>
         IHotkeyManager HotkeyManager { get; }
+        /// <summary>The control of the documents palette.</summary>
+        Control DocumentsControl { get; }
+        /// <summary>The takeoff list palette.</summary>
+        ITakeoffListPalette TakeoffListPalette { get; }
+        /// <summary>The workbook.</summary>
+        IWorkbookProcessor WorkbookProcessor { get; }
+        /// <summary>The toolbar that follows the active tool.</summary>
+        IContextualToolbar ContextualToolbar { get; }
+        /// <summary>Whether the tool palette is shown.</summary>
+        bool ToolPaletteVisible { get; set; }
+        /// <summary>Whether the window is the active one.</summary>
+        bool IsActivated { get; }
+
+        /// <summary>Creates a palette with the given identifier, docked on the window.</summary>
+        IControlPalette CreateControlPalette(Guid identifier);
+        /// <summary>The palette with the given identifier; null if there is none.</summary>
+        IControlPalette FindControlPalette(Guid identifier);
+        /// <summary>Restores the layout of bars and palettes saved on close, or the default layout.</summary>
+        void RestoreLayoutFromXml(bool defaultLayout);
     }
 
     /// <summary>The keyboard shortcuts of the main window.</summary>

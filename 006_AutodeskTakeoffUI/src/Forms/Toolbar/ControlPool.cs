@@ -1098,6 +1098,136 @@ namespace Autodesk.Takeoff.UI.Forms.Toolbar
                 mToolbarItemPool.Add(ContextualToolbarControlIdentify.CountSymbolSize, barItemSymbolSize);
             }
             #endregion symbolSize
+            #region layout items
+            // The layouts of ToolbarHandler also ask for these controls: number and text edits,
+            // checks, buttons, pairs of buttons of which one is down, and the start angle of lines.
+            // Each change is reported through ItemValueChanged like the controls above.
+            foreach (ContextualToolbarControlIdentify identify in new ContextualToolbarControlIdentify[] {
+                ContextualToolbarControlIdentify.OffsetX, ContextualToolbarControlIdentify.OffsetY, ContextualToolbarControlIdentify.OffsetZ,
+                ContextualToolbarControlIdentify.Height, ContextualToolbarControlIdentify.Depth, ContextualToolbarControlIdentify.Width,
+                ContextualToolbarControlIdentify.TakeoffHeight })
+            {
+                AddEditItem(identify, true);
+            }
+            foreach (ContextualToolbarControlIdentify identify in new ContextualToolbarControlIdentify[] {
+                ContextualToolbarControlIdentify.MemberLayers, ContextualToolbarControlIdentify.SlaveLayers, ContextualToolbarControlIdentify.PlanLayers,
+                ContextualToolbarControlIdentify.CalculationContext, ContextualToolbarControlIdentify.SelectedItemText,
+                ContextualToolbarControlIdentify.CalloutText, ContextualToolbarControlIdentify.TakeoffTool })
+            {
+                AddEditItem(identify, false);
+            }
+            foreach (ContextualToolbarControlIdentify identify in new ContextualToolbarControlIdentify[] {
+                ContextualToolbarControlIdentify.IgnoreAboveFFL, ContextualToolbarControlIdentify.IgnoreBelowFFL, ContextualToolbarControlIdentify.IntersectWholeMember })
+            {
+                BarEditItem barEditItemCheck = new BarEditItem();
+                barEditItemCheck.Caption = GetCaption(identify);
+                barEditItemCheck.PaintStyle = BarItemPaintStyle.Caption;
+                barEditItemCheck.Width = 24;
+                RepositoryItemCheckEdit repositoryItemCheck = new RepositoryItemCheckEdit();
+                repositoryItemCheck.ValueChecked = true;
+                repositoryItemCheck.ValueUnchecked = false;
+                barEditItemCheck.Edit = repositoryItemCheck;
+                barEditItemCheck.EditValue = false;
+                barEditItemCheck.EditValueChanged += (sender, e) => ReportValue(identify, barEditItemCheck.EditValue);
+                mToolbarItemPool.Add(identify, barEditItemCheck);
+            }
+            foreach (ContextualToolbarControlIdentify identify in new ContextualToolbarControlIdentify[] {
+                ContextualToolbarControlIdentify.SetCutout, ContextualToolbarControlIdentify.AddCutout, ContextualToolbarControlIdentify.RemoveCutout })
+            {
+                DevExpress.XtraBars.BarButtonItem cutoutButtonItem = new DevExpress.XtraBars.BarButtonItem();
+                cutoutButtonItem.Caption = GetCaption(identify);
+                cutoutButtonItem.ItemClick += (sender, e) => ReportValue(identify, true);
+                mToolbarItemPool.Add(identify, cutoutButtonItem);
+            }
+            AddTogglePair(ContextualToolbarControlIdentify.TwoPointPolyline, ContextualToolbarControlIdentify.ThreePointPolyline);
+            AddTogglePair(ContextualToolbarControlIdentify.TwoPointRectangle, ContextualToolbarControlIdentify.ThreePointRectangle);
+            AddTogglePair(ContextualToolbarControlIdentify.TwoPointAreaPolyline, ContextualToolbarControlIdentify.ThreePointAreaPolyline);
+            AddTogglePair(ContextualToolbarControlIdentify.LineBackOut, ContextualToolbarControlIdentify.PointBackOut);
+
+            AngleBarItem barItemLineStartAngle = new AngleBarItem(GetCaption(ContextualToolbarControlIdentify.LineStartAngle), "0");
+            barItemLineStartAngle.AngleChanged += (sender, e) => ReportValue(ContextualToolbarControlIdentify.LineStartAngle, barItemLineStartAngle.Angle);
+            barItemLineStartAngle.Edit.Enter += testEditableControl_Enter;
+            barItemLineStartAngle.Edit.Leave += testEditableControl_Leave;
+            mToolbarItemPool.Add(ContextualToolbarControlIdentify.LineStartAngle, barItemLineStartAngle);
+            #endregion layout items
+        }
+
+        /// <summary>
+        /// Gets the caption of a layout item from the resources.
+        /// </summary>
+        /// <param name="identify">The identify.</param>
+        /// <returns></returns>
+        private static string GetCaption(ContextualToolbarControlIdentify identify)
+        {
+            return Autodesk.Takeoff.UI.Properties.Resources.ResourceManager.GetString("STR_TOOLBARDISPLAY_" + identify.ToString().ToUpperInvariant() + "_CAPTION");
+        }
+
+        /// <summary>
+        /// Adds an edit that reports its text, or the number it holds.
+        /// </summary>
+        /// <param name="identify">The identify.</param>
+        /// <param name="number">if set to <c>true</c> only numbers are reported, as double.</param>
+        private void AddEditItem(ContextualToolbarControlIdentify identify, bool number)
+        {
+            BarEditItem barEditItem = new BarEditItem();
+            barEditItem.Caption = GetCaption(identify);
+            barEditItem.PaintStyle = BarItemPaintStyle.Caption;
+            barEditItem.Width = number ? 60 : 100;
+            barEditItem.Edit = new RepositoryItemTextEdit();
+            barEditItem.EditValueChanged += (sender, e) =>
+            {
+                string text = barEditItem.EditValue as string;
+                double value;
+                if (!number)
+                {
+                    ReportValue(identify, text ?? string.Empty);
+                }
+                else if (double.TryParse(text, NumberStyles.Float, CultureInfo.CurrentCulture, out value))
+                {
+                    ReportValue(identify, value);
+                }
+            };
+            barEditItem.Edit.Enter += testEditableControl_Enter;
+            barEditItem.Edit.Leave += testEditableControl_Leave;
+            mToolbarItemPool.Add(identify, barEditItem);
+        }
+
+        /// <summary>
+        /// Adds two check buttons of which one is down, the first at the start.
+        /// </summary>
+        /// <param name="first">The first button.</param>
+        /// <param name="second">The second button.</param>
+        private void AddTogglePair(ContextualToolbarControlIdentify first, ContextualToolbarControlIdentify second)
+        {
+            foreach (ContextualToolbarControlIdentify identify in new ContextualToolbarControlIdentify[] { first, second })
+            {
+                DevExpress.XtraBars.BarButtonItem toggleButtonItem = new DevExpress.XtraBars.BarButtonItem();
+                toggleButtonItem.ButtonStyle = DevExpress.XtraBars.BarButtonStyle.Check;
+                toggleButtonItem.Caption = GetCaption(identify);
+                toggleButtonItem.Down = identify == first;
+                ContextualToolbarControlIdentify partner = identify == first ? second : first;
+                toggleButtonItem.ItemClick += (sender, e) =>
+                {
+                    if (!mLock)
+                    {
+                        ToggleButton(identify, partner);
+                    }
+                };
+                mToolbarItemPool.Add(identify, toggleButtonItem);
+            }
+        }
+
+        /// <summary>
+        /// Reports a value given by the user, unless the controls are being set from code.
+        /// </summary>
+        /// <param name="identify">The identify.</param>
+        /// <param name="value">The value.</param>
+        private void ReportValue(ContextualToolbarControlIdentify identify, object value)
+        {
+            if (!mLock && this.ItemValueChanged != null)
+            {
+                this.ItemValueChanged(this, new ItemValueChangeEventArgs(identify, value));
+            }
         }
 
         /// <summary>

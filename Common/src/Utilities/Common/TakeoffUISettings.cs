@@ -35,5 +35,18 @@ namespace Autodesk.Takeoff.Utilities.Common
             /// <summary>Two decimal places with group separators.</summary>
             public const string TwoDecimalPlaces = "#,##0.00";
         }
+
+        /// <summary>The scale of hatches, in percent.</summary>
+        public static class HatchScale
+        {
+            /// <summary>The smallest scale.</summary>
+            public const int MinScaleInPercentage = 10;
+
+            /// <summary>The largest scale.</summary>
+            public const int MaxScaleInPercentage = 1000;
+
+            /// <summary>The scale of a new hatch.</summary>
+            public const int DefaultScaleInPercentage = 100;
+        }
     }
 }

@@ -7,7 +7,8 @@ namespace DevExpress.LookAndFeel
     /// <summary>Paint styles of the controls.</summary>
     public enum LookAndFeelStyle
     {
-        UltraFlat
+        UltraFlat,
+        Style3D
     }
 
     /// <summary>The paint style a control uses; changes are reported to the control.</summary>
@@ -21,6 +22,9 @@ namespace DevExpress.LookAndFeel
 
         /// <summary>Gets or sets the paint style.</summary>
         public LookAndFeelStyle Style { get { return mStyle; } set { mStyle = value; OnStyleChanged(); } }
+
+        /// <summary>Gets or sets whether the system's theme is used.</summary>
+        public bool UseWindowsXPTheme { get; set; }
 
         /// <summary>Gets or sets whether the application's default style is used instead of Style.</summary>
         public bool UseDefaultLookAndFeel { get { return mUseDefaultLookAndFeel; } set { mUseDefaultLookAndFeel = value; OnStyleChanged(); } }

@@ -22,6 +22,18 @@ namespace DevExpress.Utils
         Numeric
     }
 
+    /// <summary>The kind of hints a tooltip controller shows.</summary>
+    public enum ToolTipType
+    {
+        Default,
+        SuperTip
+    }
+
+    /// <summary>A hint made of several parts.</summary>
+    public class SuperToolTip
+    {
+    }
+
     /// <summary>Horizontal alignment of content.</summary>
     public enum HorzAlignment
     {
@@ -96,6 +108,9 @@ namespace DevExpress.Utils
         /// <summary>Gets or sets the font.</summary>
         public Font Font { get { return mFont; } set { mFont = value ?? System.Windows.Forms.Control.DefaultFont; OnChanged(); } }
 
+        /// <summary>Gets the height of the font.</summary>
+        public int FontHeight { get { return mFont.Height; } }
+
         /// <summary>Gets or sets the text color.</summary>
         public Color ForeColor { get { return mForeColor; } set { mForeColor = value; OnChanged(); } }
 
@@ -130,6 +145,7 @@ namespace DevExpress.Utils
     {
         private AppearanceObject mAppearance = new AppearanceObject(SystemColors.InfoText, SystemColors.Info);
         private DevExpress.Utils.Win.HintWindow mWindow;
+        private System.Windows.Forms.ToolTip mToolTip;
 
         /// <summary>Creates a controller owned by the container.</summary>
         public ToolTipController(IContainer container)
@@ -139,6 +155,21 @@ namespace DevExpress.Utils
 
         /// <summary>Gets the appearance of the hint window.</summary>
         public AppearanceObject Appearance { get { return mAppearance; } }
+
+        /// <summary>Gets or sets the kind of hints shown.</summary>
+        public ToolTipType ToolTipType { get; set; }
+
+        /// <summary>Sets the hint of a control; null removes it.</summary>
+        public void SetSuperTip(System.Windows.Forms.Control control, SuperToolTip tip)
+        {
+        }
+
+        /// <summary>Sets the text shown when the pointer rests on the control.</summary>
+        public void SetToolTip(System.Windows.Forms.Control control, string text)
+        {
+            if (mToolTip == null) mToolTip = new System.Windows.Forms.ToolTip();
+            mToolTip.SetToolTip(control, text);
+        }
 
         /// <summary>Shows the text at the screen location; the same hint shown twice stays as it is.</summary>
         public void ShowHint(string text, Point location)
@@ -164,6 +195,11 @@ namespace DevExpress.Utils
             {
                 mWindow.Dispose();
                 mWindow = null;
+            }
+            if (disposing && mToolTip != null)
+            {
+                mToolTip.Dispose();
+                mToolTip = null;
             }
             base.Dispose(disposing);
         }

@@ -16,7 +16,8 @@ namespace DevExpress.XtraEditors
 {
     /// <summary>
     /// Base of the editors: a text box that edits a value. EditValue and the text follow each
-    /// other, and EditValueChanged is raised whenever the value changes.
+    /// other, and EditValueChanged is raised whenever the value changes. The editor raises the
+    /// events of its repository item with itself as sender.
     /// </summary>
     public class BaseEdit : TextBox
     {
@@ -31,7 +32,10 @@ namespace DevExpress.XtraEditors
         /// <summary>Raised when the value changes, by typing or by code.</summary>
         public event EventHandler EditValueChanged;
 
-        internal RepositoryItem Properties { get; private set; }
+        internal RepositoryItem Properties { get; set; }
+
+        /// <summary>Whether the value was last changed by typing and is not yet taken by the editor's owner.</summary>
+        internal bool Typing { get; set; }
 
         /// <summary>Gets or sets the edited value; the text shows it in the edit format.</summary>
         public object EditValue
@@ -40,16 +44,11 @@ namespace DevExpress.XtraEditors
             set
             {
                 if (object.Equals(mEditValue, value)) return;
+                ChangingEventArgs changing = new ChangingEventArgs(mEditValue, value);
+                OnEditValueChanging(changing);
+                if (changing.Cancel) return;
                 mEditValue = value;
-                mSettingText = true;
-                try
-                {
-                    Text = EditorViewInfo.GetEditText(Properties, value);
-                }
-                finally
-                {
-                    mSettingText = false;
-                }
+                ShowValue();
                 OnEditValueChanged();
             }
         }
@@ -70,7 +69,14 @@ namespace DevExpress.XtraEditors
         protected override void OnKeyPress(KeyPressEventArgs e)
         {
             base.OnKeyPress(e);
+            if (!e.Handled) Properties.RaiseKeyPress(this, e);
             if (!e.Handled) OnEditorKeyPress(e);
+        }
+
+        protected override void OnKeyDown(KeyEventArgs e)
+        {
+            Properties.RaiseKeyDown(this, e);
+            base.OnKeyDown(e);
         }
 
         /// <summary>Checks a typed key; setting Handled refuses it.</summary>
@@ -78,19 +84,89 @@ namespace DevExpress.XtraEditors
         {
         }
 
+        /// <summary>Called before the value changes; setting Cancel keeps the old value.</summary>
+        protected virtual void OnEditValueChanging(ChangingEventArgs e)
+        {
+        }
+
+        protected override void OnEnter(EventArgs e)
+        {
+            OnEditorEnter(e);
+            base.OnEnter(e);
+        }
+
+        protected override void OnLeave(EventArgs e)
+        {
+            OnEditorLeave(e);
+            base.OnLeave(e);
+        }
+
+        /// <summary>Called when the editor gets the focus; raises the repository item's Enter.</summary>
+        protected virtual void OnEditorEnter(EventArgs e)
+        {
+            Properties.RaiseEnter(this, e);
+        }
+
+        /// <summary>Called when the editor loses the focus; raises the repository item's Leave.</summary>
+        protected virtual void OnEditorLeave(EventArgs e)
+        {
+            Properties.RaiseLeave(this, e);
+        }
+
         protected override void OnTextChanged(EventArgs e)
         {
             base.OnTextChanged(e);
             if (!mSettingText)
             {
+                ChangingEventArgs changing = new ChangingEventArgs(mEditValue, Text);
+                OnEditValueChanging(changing);
+                if (changing.Cancel)
+                {
+                    ShowValue();
+                    return;
+                }
                 mEditValue = Text;
+                Typing = true;
                 OnEditValueChanged();
             }
         }
 
-        private void OnEditValueChanged()
+        /// <summary>Opens the editor's list when it has one (a bar shows a button for it).</summary>
+        internal virtual void ShowPopupList()
+        {
+        }
+
+        /// <summary>Whether the editor has a list to open.</summary>
+        internal virtual bool HasPopupList
+        {
+            get { return false; }
+        }
+
+        /// <summary>The text shown for the value.</summary>
+        internal virtual string GetValueText(object value)
+        {
+            return EditorViewInfo.GetEditText(Properties, value);
+        }
+
+        /// <summary>Shows the value as the text.</summary>
+        private void ShowValue()
+        {
+            mSettingText = true;
+            try
+            {
+                Text = GetValueText(mEditValue);
+            }
+            finally
+            {
+                mSettingText = false;
+            }
+        }
+
+        /// <summary>Raises EditValueChanged and the repository item's EditValueChanged.</summary>
+        protected virtual void OnEditValueChanged()
         {
             if (EditValueChanged != null) EditValueChanged(this, EventArgs.Empty);
+            Properties.RaiseEditValueChanged(this);
         }
     }
 
@@ -112,6 +188,9 @@ namespace DevExpress.XtraEditors
 
         /// <summary>Gets the settings of the editor.</summary>
         public new RepositoryItemTextEdit Properties { get { return (RepositoryItemTextEdit)base.Properties; } }
+
+        /// <summary>Gets the text box that is typed in.</summary>
+        public TextBox MaskBox { get { return this; } }
 
         /// <summary>Gets or sets the border style.</summary>
         public new BorderStyles BorderStyle
@@ -217,6 +296,16 @@ namespace DevExpress.XtraEditors
         {
             base.OnKeyDown(e);
             if (e.KeyCode == Keys.Delete && Properties.TextEditStyle == TextEditStyles.DisableTextEditor) e.Handled = true;
+        }
+
+        internal override bool HasPopupList
+        {
+            get { return true; }
+        }
+
+        internal override void ShowPopupList()
+        {
+            ShowPopup();
         }
 
         protected override void OnMouseDown(MouseEventArgs e)

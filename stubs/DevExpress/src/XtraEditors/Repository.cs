@@ -2,16 +2,89 @@
 // callers in this repository, built on System.Windows.Forms.
 using System;
 using System.Collections.Generic;
+using System.ComponentModel;
+using System.Drawing;
+using System.Windows.Forms;
 using DevExpress.Utils;
 using DevExpress.XtraEditors.Controls;
 
 namespace DevExpress.XtraEditors.Repository
 {
-    /// <summary>The settings of an editor, from which in-place editors are made.</summary>
-    public abstract class RepositoryItem
+    /// <summary>
+    /// The settings of an editor, from which in-place editors are made. The events are raised by
+    /// the editors that show it, with the editor as sender.
+    /// </summary>
+    public abstract class RepositoryItem : ISupportInitialize
     {
+        private readonly AppearanceObject mAppearance = new AppearanceObject(SystemColors.WindowText, SystemColors.Window);
+
+        /// <summary>Raised when an editor gets the focus.</summary>
+        public event EventHandler Enter;
+
+        /// <summary>Raised when an editor loses the focus.</summary>
+        public event EventHandler Leave;
+
+        /// <summary>Raised when the value of an editor changes.</summary>
+        public event EventHandler EditValueChanged;
+
+        /// <summary>Raised when a character is typed in an editor; Handled refuses it.</summary>
+        public event KeyPressEventHandler KeyPress;
+
+        /// <summary>Raised when a key is pressed in an editor.</summary>
+        public event KeyEventHandler KeyDown;
+
+        /// <summary>Gets or sets the name of the item.</summary>
+        public string Name { get; set; }
+
+        /// <summary>Gets or sets whether the value cannot be changed in the editors.</summary>
+        public bool ReadOnly { get; set; }
+
+        /// <summary>Gets or sets the border of the editors.</summary>
+        public BorderStyles BorderStyle { get; set; }
+
+        /// <summary>Gets the appearance of the editors.</summary>
+        public AppearanceObject Appearance
+        {
+            get { return mAppearance; }
+        }
+
         /// <summary>Creates an editor that these settings are applied to.</summary>
         public abstract BaseEdit CreateEditor();
+
+        /// <summary>Starts initialization.</summary>
+        public void BeginInit()
+        {
+        }
+
+        /// <summary>Ends initialization.</summary>
+        public void EndInit()
+        {
+        }
+
+        internal void RaiseEnter(BaseEdit editor, EventArgs e)
+        {
+            if (Enter != null) Enter(editor, e);
+        }
+
+        internal void RaiseLeave(BaseEdit editor, EventArgs e)
+        {
+            if (Leave != null) Leave(editor, e);
+        }
+
+        internal void RaiseEditValueChanged(BaseEdit editor)
+        {
+            if (EditValueChanged != null) EditValueChanged(editor, EventArgs.Empty);
+        }
+
+        internal void RaiseKeyPress(BaseEdit editor, KeyPressEventArgs e)
+        {
+            if (KeyPress != null) KeyPress(editor, e);
+        }
+
+        internal void RaiseKeyDown(BaseEdit editor, KeyEventArgs e)
+        {
+            if (KeyDown != null) KeyDown(editor, e);
+        }
 
         /// <summary>Copies the settings of another item.</summary>
         public virtual void Assign(RepositoryItem item)
@@ -54,6 +127,9 @@ namespace DevExpress.XtraEditors.Repository
         /// <summary>Gets the mask settings.</summary>
         public MaskProperties Mask { get { return mMask; } }
 
+        /// <summary>Gets or sets whether the editor's height follows its font.</summary>
+        public bool AutoHeight { get; set; }
+
         /// <summary>Creates a text editor.</summary>
         public override BaseEdit CreateEditor()
         {
@@ -77,13 +153,23 @@ namespace DevExpress.XtraEditors.Repository
     /// <summary>Settings of a drop-down list editor.</summary>
     public class RepositoryItemComboBox : RepositoryItemTextEdit
     {
-        private List<object> mItems = new List<object>();
+        private ComboBoxItemCollection mItems = new ComboBoxItemCollection();
+        private EditorButtonCollection mButtons = new EditorButtonCollection();
         private DefaultBoolean mAllowNullInput = DefaultBoolean.Default;
         private TextEditStyles mTextEditStyle = TextEditStyles.Standard;
         private ShowDropDown mShowDropDown = DevExpress.XtraEditors.Controls.ShowDropDown.DoubleClick;
 
         /// <summary>Gets the items of the list.</summary>
-        public List<object> Items { get { return mItems; } }
+        public ComboBoxItemCollection Items { get { return mItems; } }
+
+        /// <summary>Gets the buttons of the editor.</summary>
+        public EditorButtonCollection Buttons { get { return mButtons; } }
+
+        /// <summary>Gets or sets whether typed text is completed from the list.</summary>
+        public bool AutoComplete { get; set; }
+
+        /// <summary>Gets or sets the text shown when there is no value.</summary>
+        public string NullText { get; set; }
 
         /// <summary>Gets or sets whether the value may be cleared (Ctrl+Delete).</summary>
         public DefaultBoolean AllowNullInput { get { return mAllowNullInput; } set { mAllowNullInput = value; } }
