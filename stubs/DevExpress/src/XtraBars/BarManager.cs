@@ -190,7 +190,7 @@ namespace DevExpress.XtraBars
                 mStrip.GripStyle = ToolStripGripStyle.Hidden;
                 mStrip.Text = Text;
                 mStrip.BackColor = mAppearance.BackColor;
-                mHolder.InMenu = false;
+                mHolder.InMenu = mainMenu;
                 mHolder.Attach(mStrip.Items);
             }
             return mStrip;
@@ -337,7 +337,7 @@ namespace DevExpress.XtraBars
         public new void Add(BarDockControl control)
         {
             control.Dock = mSides[Count % mSides.Length];
-            control.Height = 0;
+            control.Size = Size.Empty;
             base.Add(control);
         }
     }
