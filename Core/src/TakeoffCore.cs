@@ -39,6 +39,10 @@ namespace Autodesk.Takeoff.Core
             Selection = new TakeoffSelectionSet();
             Commands = new TakeoffCommandsManager();
             CoreCommands.Register(Commands, instance);
+            TakeoffListCommands.Register(Commands, instance);
+            Instance = instance;
+            CCPProcessor = new MarkupCCPProcessor(Events);
+            DbHelper = new TakeoffEntityDbHelper();
             Events.OnEntityDeleted += (sender, e) => Selection.Forget(e.DeletedEntities);
             Tools = new ToolsManager();
             Viewer = new TakeoffViewer();
@@ -101,6 +105,23 @@ namespace Autodesk.Takeoff.Core
         internal ViewerPanel ModelPanel { get; private set; }
         internal ViewerPanel NavigatorPanel { get; private set; }
         internal List<PaletteCommand> Palettes { get; private set; }
+        /// <summary>The running program.</summary>
+        public ITakeoffInstance TakeoffInstance { get { return Instance; } }
+        /// <summary>Copies and clears the takeoff entities on the clipboard.</summary>
+        public IMarkupCCPProcessor MarkupCCPProcessor { get { return CCPProcessor; } }
+        /// <summary>Reads the drawing properties of objects.</summary>
+        public ITakeoffEntityDbHelper TakeoffEntityDbHelper { get { return DbHelper; } }
+
+        internal TakeoffInstance Instance { get; private set; }
+        internal MarkupCCPProcessor CCPProcessor { get; private set; }
+        internal TakeoffEntityDbHelper DbHelper { get; private set; }
+
+        /// <summary>Runs an undoable command that a part made and keeps it on the undo stack.</summary>
+        public void OnCommandEvent(object command)
+        {
+            Commands.Execute((UndoableCommand)command);
+        }
+
 
         /// <summary>The tools of the viewer.</summary>
         public IToolsManager ToolsManager { get { return Tools; } }
@@ -301,7 +322,14 @@ namespace Autodesk.Takeoff.Core
             MediumFont = new Font(font.FontFamily, 8.25f);
             LargeFont = new Font(font.FontFamily, 10f);
             WBDisplayOptionsFontSize = "Medium";
+            TLPDisplayOptionsFontSize = "Medium";
+            ShowQuantityToolTips = true;
         }
+
+        /// <summary>The row size of the takeoff list.</summary>
+        public string TLPDisplayOptionsFontSize { get; set; }
+        /// <summary>Whether the takeoff list shows the quantities of the row under the pointer.</summary>
+        public bool ShowQuantityToolTips { get; set; }
 
         /// <summary>The formulas used last in the workbook, most recent first.</summary>
         public StringCollection RecentlyUsedFormula

@@ -5,6 +5,7 @@ using System.IO;
 using System.Windows.Forms;
 using System.Xml;
 using Autodesk.Takeoff.Common.Data;
+using Autodesk.Takeoff.Common.Events;
 using Autodesk.Takeoff.Common.Interfaces;
 using Autodesk.Takeoff.Common.Interfaces.Projects;
 using Autodesk.Takeoff.Core.Entities;
@@ -101,6 +102,7 @@ namespace Autodesk.Takeoff.Core
             Project.State = TakeoffProjectState.Normal;
             Project.IsDirty = false;
             Core.Projects.RaiseLoaded(Project, false);
+            Core.Events.RaiseDataReplace(new DataReplaceEventArgs());
             return Project;
         }
 

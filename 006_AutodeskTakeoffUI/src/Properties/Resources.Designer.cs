@@ -382,6 +382,106 @@ namespace Autodesk.Takeoff.UI.Properties {
         }
         
         /// <summary>
+        ///   Looks up a localized resource of type System.Drawing.Icon.
+        /// </summary>
+        internal static System.Drawing.Icon ICO_REFRESH16X16 {
+            get {
+                object obj = ResourceManager.GetObject("ICO_REFRESH16X16", resourceCulture);
+                return ((System.Drawing.Icon)(obj));
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized resource of type System.Drawing.Icon.
+        /// </summary>
+        internal static System.Drawing.Icon ICO_TLP_NewGroup {
+            get {
+                object obj = ResourceManager.GetObject("ICO_TLP_NewGroup", resourceCulture);
+                return ((System.Drawing.Icon)(obj));
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized resource of type System.Drawing.Icon.
+        /// </summary>
+        internal static System.Drawing.Icon ICO_TLP_NewObject {
+            get {
+                object obj = ResourceManager.GetObject("ICO_TLP_NewObject", resourceCulture);
+                return ((System.Drawing.Icon)(obj));
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized resource of type System.Drawing.Bitmap.
+        /// </summary>
+        internal static System.Drawing.Bitmap IMG_DELETE {
+            get {
+                object obj = ResourceManager.GetObject("IMG_DELETE", resourceCulture);
+                return ((System.Drawing.Bitmap)(obj));
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized resource of type System.Drawing.Bitmap.
+        /// </summary>
+        internal static System.Drawing.Bitmap IMG_LINK {
+            get {
+                object obj = ResourceManager.GetObject("IMG_LINK", resourceCulture);
+                return ((System.Drawing.Bitmap)(obj));
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized resource of type System.Drawing.Bitmap.
+        /// </summary>
+        internal static System.Drawing.Bitmap IMG_TLP_LOCKED {
+            get {
+                object obj = ResourceManager.GetObject("IMG_TLP_LOCKED", resourceCulture);
+                return ((System.Drawing.Bitmap)(obj));
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized resource of type System.Drawing.Bitmap.
+        /// </summary>
+        internal static System.Drawing.Bitmap IMG_TLP_UNCHECKED {
+            get {
+                object obj = ResourceManager.GetObject("IMG_TLP_UNCHECKED", resourceCulture);
+                return ((System.Drawing.Bitmap)(obj));
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized resource of type System.Drawing.Bitmap.
+        /// </summary>
+        internal static System.Drawing.Bitmap IMG_TLP_VISIBLE {
+            get {
+                object obj = ResourceManager.GetObject("IMG_TLP_VISIBLE", resourceCulture);
+                return ((System.Drawing.Bitmap)(obj));
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized resource of type System.Drawing.Bitmap.
+        /// </summary>
+        internal static System.Drawing.Bitmap IMG_UNLOCKED_DISABLED {
+            get {
+                object obj = ResourceManager.GetObject("IMG_UNLOCKED_DISABLED", resourceCulture);
+                return ((System.Drawing.Bitmap)(obj));
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized resource of type System.Drawing.Bitmap.
+        /// </summary>
+        internal static System.Drawing.Bitmap IMG_UNSHOW_DISABLED {
+            get {
+                object obj = ResourceManager.GetObject("IMG_UNSHOW_DISABLED", resourceCulture);
+                return ((System.Drawing.Bitmap)(obj));
+            }
+        }
+        
+        /// <summary>
         ///   Looks up a localized resource of type System.Drawing.Bitmap.
         /// </summary>
         internal static System.Drawing.Bitmap Line {
@@ -641,6 +741,33 @@ namespace Autodesk.Takeoff.UI.Properties {
         }
         
         /// <summary>
+        ///   Looks up a localized string similar to Assign.
+        /// </summary>
+        internal static string STR_ASSIGN {
+            get {
+                return ResourceManager.GetString("STR_ASSIGN", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to Assignment.
+        /// </summary>
+        internal static string STR_ASSIGNMENTTOOLTIPTITLE {
+            get {
+                return ResourceManager.GetString("STR_ASSIGNMENTTOOLTIPTITLE", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to Assimilate All Assigned Items.
+        /// </summary>
+        internal static string STR_ASSIMILATEALLASSIGNEDITEMS {
+            get {
+                return ResourceManager.GetString("STR_ASSIMILATEALLASSIGNEDITEMS", resourceCulture);
+            }
+        }
+        
+        /// <summary>
         ///   Looks up a localized string similar to Bottom.
         /// </summary>
         internal static string STR_AUROTAKEOFFLABELPOS_BOTTOM {
@@ -812,6 +939,159 @@ namespace Autodesk.Takeoff.UI.Properties {
         }
         
         /// <summary>
+        ///   Looks up a localized string similar to Create Object from Selection.
+        /// </summary>
+        internal static string STR_CREATEOBJECTFROMSELECTION {
+            get {
+                return ResourceManager.GetString("STR_CREATEOBJECTFROMSELECTION", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to Custom.
+        /// </summary>
+        internal static string STR_Custom {
+            get {
+                return ResourceManager.GetString("STR_Custom", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to Custom Filter....
+        /// </summary>
+        internal static string STR_CustomFilter {
+            get {
+                return ResourceManager.GetString("STR_CustomFilter", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to Delete.
+        /// </summary>
+        internal static string STR_DELETE {
+            get {
+                return ResourceManager.GetString("STR_DELETE", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to Display Options.
+        /// </summary>
+        internal static string STR_DISPLAYOPTIONS {
+            get {
+                return ResourceManager.GetString("STR_DISPLAYOPTIONS", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to Duplicate.
+        /// </summary>
+        internal static string STR_DUPLICACTE {
+            get {
+                return ResourceManager.GetString("STR_DUPLICACTE", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to Assignment.
+        /// </summary>
+        internal static string STR_DataView_Assignment {
+            get {
+                return ResourceManager.GetString("STR_DataView_Assignment", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to Catalog.
+        /// </summary>
+        internal static string STR_DataView_Catalog {
+            get {
+                return ResourceManager.GetString("STR_DataView_Catalog", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to Project.
+        /// </summary>
+        internal static string STR_DataView_Project {
+            get {
+                return ResourceManager.GetString("STR_DataView_Project", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to View All.
+        /// </summary>
+        internal static string STR_DataView_ViewAll {
+            get {
+                return ResourceManager.GetString("STR_DataView_ViewAll", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to View Defined.
+        /// </summary>
+        internal static string STR_DataView_ViewDefined {
+            get {
+                return ResourceManager.GetString("STR_DataView_ViewDefined", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to View Undefined.
+        /// </summary>
+        internal static string STR_DataView_ViewUndefined {
+            get {
+                return ResourceManager.GetString("STR_DataView_ViewUndefined", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to Any Time.
+        /// </summary>
+        internal static string STR_DateModified_AnyTime {
+            get {
+                return ResourceManager.GetString("STR_DateModified_AnyTime", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to Last 24 Hours.
+        /// </summary>
+        internal static string STR_DateModified_Last24Hours {
+            get {
+                return ResourceManager.GetString("STR_DateModified_Last24Hours", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to Last 36 Hours.
+        /// </summary>
+        internal static string STR_DateModified_Last36Hours {
+            get {
+                return ResourceManager.GetString("STR_DateModified_Last36Hours", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to Last 48 Hours.
+        /// </summary>
+        internal static string STR_DateModified_Last48Hours {
+            get {
+                return ResourceManager.GetString("STR_DateModified_Last48Hours", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to Past Week.
+        /// </summary>
+        internal static string STR_DateModified_PastWeek {
+            get {
+                return ResourceManager.GetString("STR_DateModified_PastWeek", resourceCulture);
+            }
+        }
+        
+        /// <summary>
         ///   Looks up a localized string similar to pt.
         /// </summary>
         internal static string STR_FONTSIZE {
@@ -947,6 +1227,15 @@ namespace Autodesk.Takeoff.UI.Properties {
         }
         
         /// <summary>
+        ///   Looks up a localized string similar to Merge.
+        /// </summary>
+        internal static string STR_MERGE {
+            get {
+                return ResourceManager.GetString("STR_MERGE", resourceCulture);
+            }
+        }
+        
+        /// <summary>
         ///   Looks up a localized string similar to Model Takeoff.
         /// </summary>
         internal static string STR_MODELTAKEOFF {
@@ -961,6 +1250,78 @@ namespace Autodesk.Takeoff.UI.Properties {
         internal static string STR_MULTI_SEGMENT_MODE {
             get {
                 return ResourceManager.GetString("STR_MULTI_SEGMENT_MODE", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to New Group.
+        /// </summary>
+        internal static string STR_NEWGROUP {
+            get {
+                return ResourceManager.GetString("STR_NEWGROUP", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to New Item.
+        /// </summary>
+        internal static string STR_NEWITEM {
+            get {
+                return ResourceManager.GetString("STR_NEWITEM", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to Object.
+        /// </summary>
+        internal static string STR_OBJECT {
+            get {
+                return ResourceManager.GetString("STR_OBJECT", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to Area.
+        /// </summary>
+        internal static string STR_OBJECT_AREATYPE {
+            get {
+                return ResourceManager.GetString("STR_OBJECT_AREATYPE", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to Count.
+        /// </summary>
+        internal static string STR_OBJECT_COUNTTYPE {
+            get {
+                return ResourceManager.GetString("STR_OBJECT_COUNTTYPE", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to Linear.
+        /// </summary>
+        internal static string STR_OBJECT_LINEARTYPE {
+            get {
+                return ResourceManager.GetString("STR_OBJECT_LINEARTYPE", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to Undefined.
+        /// </summary>
+        internal static string STR_OBJECT_UNDEFINEDTYPE {
+            get {
+                return ResourceManager.GetString("STR_OBJECT_UNDEFINEDTYPE", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to Volume.
+        /// </summary>
+        internal static string STR_OBJECT_VOLUMETYPE {
+            get {
+                return ResourceManager.GetString("STR_OBJECT_VOLUMETYPE", resourceCulture);
             }
         }
         
@@ -988,6 +1349,24 @@ namespace Autodesk.Takeoff.UI.Properties {
         internal static string STR_PAN {
             get {
                 return ResourceManager.GetString("STR_PAN", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to Refresh.
+        /// </summary>
+        internal static string STR_REFRESH {
+            get {
+                return ResourceManager.GetString("STR_REFRESH", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to Save as Template.
+        /// </summary>
+        internal static string STR_SAVEASTEMPLATE {
+            get {
+                return ResourceManager.GetString("STR_SAVEASTEMPLATE", resourceCulture);
             }
         }
         
@@ -1051,6 +1430,24 @@ namespace Autodesk.Takeoff.UI.Properties {
         internal static string STR_SHAPERECTANGLE {
             get {
                 return ResourceManager.GetString("STR_SHAPERECTANGLE", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to Show All Items.
+        /// </summary>
+        internal static string STR_SHOWALLITEMS {
+            get {
+                return ResourceManager.GetString("STR_SHOWALLITEMS", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to Show Objects.
+        /// </summary>
+        internal static string STR_SHOWOBJECTS {
+            get {
+                return ResourceManager.GetString("STR_SHOWOBJECTS", resourceCulture);
             }
         }
         
@@ -1208,11 +1605,245 @@ namespace Autodesk.Takeoff.UI.Properties {
         }
         
         /// <summary>
+        ///   Looks up a localized string similar to Delete.
+        /// </summary>
+        internal static string STR_TAKEOOFCONTEXTMENUEDELETE {
+            get {
+                return ResourceManager.GetString("STR_TAKEOOFCONTEXTMENUEDELETE", resourceCulture);
+            }
+        }
+        
+        /// <summary>
         ///   Looks up a localized string similar to Text.
         /// </summary>
         internal static string STR_TEXTTOOL {
             get {
                 return ResourceManager.GetString("STR_TEXTTOOL", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to Hide All.
+        /// </summary>
+        internal static string STR_TLPALLHIDETOOLTIPS {
+            get {
+                return ResourceManager.GetString("STR_TLPALLHIDETOOLTIPS", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to Lock All.
+        /// </summary>
+        internal static string STR_TLPALLLOCKEDTOOTIPS {
+            get {
+                return ResourceManager.GetString("STR_TLPALLLOCKEDTOOTIPS", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to Show All.
+        /// </summary>
+        internal static string STR_TLPALLSHOWTOOLTIPS {
+            get {
+                return ResourceManager.GetString("STR_TLPALLSHOWTOOLTIPS", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to Unlock All.
+        /// </summary>
+        internal static string STR_TLPALLUNLOCKEDTOOLTIPS {
+            get {
+                return ResourceManager.GetString("STR_TLPALLUNLOCKEDTOOLTIPS", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to Import Objects.
+        /// </summary>
+        internal static string STR_TLPCONTEXTMENUIMPORTOBJECTS {
+            get {
+                return ResourceManager.GetString("STR_TLPCONTEXTMENUIMPORTOBJECTS", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to Select All Instances.
+        /// </summary>
+        internal static string STR_TLPCONTEXTMENUSELECTALLINSTANCES {
+            get {
+                return ResourceManager.GetString("STR_TLPCONTEXTMENUSELECTALLINSTANCES", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to Area.
+        /// </summary>
+        internal static string STR_TLPColumnCaption_Area {
+            get {
+                return ResourceManager.GetString("STR_TLPColumnCaption_Area", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to Assigned.
+        /// </summary>
+        internal static string STR_TLPColumnCaption_Assigned {
+            get {
+                return ResourceManager.GetString("STR_TLPColumnCaption_Assigned", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to Description.
+        /// </summary>
+        internal static string STR_TLPColumnCaption_Description {
+            get {
+                return ResourceManager.GetString("STR_TLPColumnCaption_Description", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to Height.
+        /// </summary>
+        internal static string STR_TLPColumnCaption_Height {
+            get {
+                return ResourceManager.GetString("STR_TLPColumnCaption_Height", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to Last Modified.
+        /// </summary>
+        internal static string STR_TLPColumnCaption_LastModified {
+            get {
+                return ResourceManager.GetString("STR_TLPColumnCaption_LastModified", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to Length.
+        /// </summary>
+        internal static string STR_TLPColumnCaption_Length {
+            get {
+                return ResourceManager.GetString("STR_TLPColumnCaption_Length", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to Remarks.
+        /// </summary>
+        internal static string STR_TLPColumnCaption_Remarks {
+            get {
+                return ResourceManager.GetString("STR_TLPColumnCaption_Remarks", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to Thickness.
+        /// </summary>
+        internal static string STR_TLPColumnCaption_Thickness {
+            get {
+                return ResourceManager.GetString("STR_TLPColumnCaption_Thickness", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to Type.
+        /// </summary>
+        internal static string STR_TLPColumnCaption_Type {
+            get {
+                return ResourceManager.GetString("STR_TLPColumnCaption_Type", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to Volume.
+        /// </summary>
+        internal static string STR_TLPColumnCaption_Volume {
+            get {
+                return ResourceManager.GetString("STR_TLPColumnCaption_Volume", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to WBS.
+        /// </summary>
+        internal static string STR_TLPColumnCaption_WBS {
+            get {
+                return ResourceManager.GetString("STR_TLPColumnCaption_WBS", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to Hide.
+        /// </summary>
+        internal static string STR_TLPNODEHIDETOOTIPS {
+            get {
+                return ResourceManager.GetString("STR_TLPNODEHIDETOOTIPS", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to Lock.
+        /// </summary>
+        internal static string STR_TLPNODELOCKEDTOOTIPS {
+            get {
+                return ResourceManager.GetString("STR_TLPNODELOCKEDTOOTIPS", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to Show.
+        /// </summary>
+        internal static string STR_TLPNODESHOWTOOTIPS {
+            get {
+                return ResourceManager.GetString("STR_TLPNODESHOWTOOTIPS", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to Unlock.
+        /// </summary>
+        internal static string STR_TLPNODEUNLOCKEDTOOTIPS {
+            get {
+                return ResourceManager.GetString("STR_TLPNODEUNLOCKEDTOOTIPS", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to Assembly.
+        /// </summary>
+        internal static string STR_TLP_TOOLTIP_ASSEMBLY {
+            get {
+                return ResourceManager.GetString("STR_TLP_TOOLTIP_ASSEMBLY", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to None.
+        /// </summary>
+        internal static string STR_TLP_TOOLTIP_NONE {
+            get {
+                return ResourceManager.GetString("STR_TLP_TOOLTIP_NONE", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to Objects.
+        /// </summary>
+        internal static string STR_TLP_TOOLTIP_OBJECTS {
+            get {
+                return ResourceManager.GetString("STR_TLP_TOOLTIP_OBJECTS", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to Type.
+        /// </summary>
+        internal static string STR_TLP_TOOLTIP_TYPE {
+            get {
+                return ResourceManager.GetString("STR_TLP_TOOLTIP_TYPE", resourceCulture);
             }
         }
         
@@ -1717,6 +2348,33 @@ namespace Autodesk.Takeoff.UI.Properties {
         internal static string STR_TURNTABLE {
             get {
                 return ResourceManager.GetString("STR_TURNTABLE", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to Unassign.
+        /// </summary>
+        internal static string STR_UNASSIGN {
+            get {
+                return ResourceManager.GetString("STR_UNASSIGN", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to Varies.
+        /// </summary>
+        internal static string STR_VARIES {
+            get {
+                return ResourceManager.GetString("STR_VARIES", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to Views.
+        /// </summary>
+        internal static string STR_VIEWS {
+            get {
+                return ResourceManager.GetString("STR_VIEWS", resourceCulture);
             }
         }
         

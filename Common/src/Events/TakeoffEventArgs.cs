@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Collections.ObjectModel;
 using Autodesk.Takeoff.Common.Interfaces;
 
 namespace Autodesk.Takeoff.Common.Events
@@ -35,15 +36,18 @@ namespace Autodesk.Takeoff.Common.Events
     public class MoveEntityEventArgs : EventArgs
     {
         /// <summary>Creates the data.</summary>
-        public MoveEntityEventArgs(IList<ITakeoffEntity> entities, ITakeoffEntity newParent)
+        public MoveEntityEventArgs(IList<ITakeoffEntity> entities, ITakeoffEntity newParent, IDictionary<ITakeoffEntity, ITakeoffEntity> oldParent)
         {
             MovedEntities = entities;
             NewParent = newParent;
+            OldParent = oldParent;
         }
         /// <summary>The entities moved.</summary>
         public IList<ITakeoffEntity> MovedEntities { get; private set; }
         /// <summary>Their new parent.</summary>
         public ITakeoffEntity NewParent { get; private set; }
+        /// <summary>The parent each moved entity had before.</summary>
+        public IDictionary<ITakeoffEntity, ITakeoffEntity> OldParent { get; private set; }
     }
 
     /// <summary>Data of OnWBSModify and OnNameModify.</summary>
@@ -169,7 +173,7 @@ namespace Autodesk.Takeoff.Common.Events
     public class ObservablesSelectedEventArgs : EventArgs
     {
         /// <summary>Creates the data.</summary>
-        public ObservablesSelectedEventArgs(bool selected, IList<ITakeoffEntity> selectedEntities, IList<object> changedItems)
+        public ObservablesSelectedEventArgs(bool selected, ReadOnlyCollection<ITakeoffEntity> selectedEntities, IList<object> changedItems)
         {
             Selected = selected;
             SelectedEntities = selectedEntities;
@@ -178,7 +182,7 @@ namespace Autodesk.Takeoff.Common.Events
         /// <summary>Whether the changed items were selected (else unselected).</summary>
         public bool Selected { get; private set; }
         /// <summary>The selection after the change.</summary>
-        public IList<ITakeoffEntity> SelectedEntities { get; private set; }
+        public ReadOnlyCollection<ITakeoffEntity> SelectedEntities { get; private set; }
         /// <summary>The items selected or unselected.</summary>
         public IList<object> ChangedItems { get; private set; }
     }

@@ -26,13 +26,6 @@ namespace Autodesk.Takeoff.Common.Interfaces
         event EventHandler VisibleChanged;
     }
 
-    /// <summary>The takeoff list palette, as the main window sees it.</summary>
-    public interface ITakeoffListPalette
-    {
-        /// <summary>The control to put on the window.</summary>
-        Control Control { get; }
-    }
-
     /// <summary>The program as a product.</summary>
     public interface ITakeoffApplication
     {

@@ -63,5 +63,9 @@ namespace Autodesk.Takeoff.Common.Interfaces
 
         /// <summary>Writes the settings to their file, to be read at the next start.</summary>
         void SaveLocalSettings();
+        /// <summary>The row size of the takeoff list: "Small", "Medium" or "Large".</summary>
+        string TLPDisplayOptionsFontSize { get; set; }
+        /// <summary>Whether the takeoff list shows the quantities of the row under the pointer.</summary>
+        bool ShowQuantityToolTips { get; }
     }
 }

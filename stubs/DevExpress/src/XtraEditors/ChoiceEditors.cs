@@ -272,35 +272,6 @@ namespace DevExpress.XtraEditors
 
 namespace DevExpress.XtraEditors.Controls
 {
-    /// <summary>The kinds of editor buttons.</summary>
-    public enum ButtonPredefines
-    {
-        Combo = -5
-    }
-
-    /// <summary>A button of an editor.</summary>
-    public class EditorButton
-    {
-        /// <summary>Creates a button of the kind.</summary>
-        public EditorButton(ButtonPredefines kind)
-        {
-            Kind = kind;
-        }
-
-        /// <summary>Gets the kind of the button.</summary>
-        public ButtonPredefines Kind { get; private set; }
-    }
-
-    /// <summary>The buttons of an editor.</summary>
-    public class EditorButtonCollection : List<EditorButton>
-    {
-    }
-
-    /// <summary>The entries of a combo editor.</summary>
-    public class ComboBoxItemCollection : List<object>
-    {
-    }
-
     /// <summary>Data of a change of value about to happen; Cancel keeps the old value.</summary>
     public class ChangingEventArgs : CancelEventArgs
     {

@@ -47,11 +47,18 @@ namespace DevExpress.XtraEditors
                 ChangingEventArgs changing = new ChangingEventArgs(mEditValue, value);
                 OnEditValueChanging(changing);
                 if (changing.Cancel) return;
+                OldEditValue = mEditValue;
                 mEditValue = value;
                 ShowValue();
                 OnEditValueChanged();
             }
         }
+
+        /// <summary>Gets the value the editor had before its last change.</summary>
+        public object OldEditValue { get; private set; }
+
+        /// <summary>Gets or sets whether the editor shows tooltips.</summary>
+        public bool ShowToolTips { get; set; }
 
         /// <summary>Feeds a key press to the editor as if it was typed.</summary>
         public virtual void SendKey(KeyPressEventArgs e)
@@ -125,6 +132,7 @@ namespace DevExpress.XtraEditors
                     ShowValue();
                     return;
                 }
+                OldEditValue = mEditValue;
                 mEditValue = Text;
                 Typing = true;
                 OnEditValueChanged();
@@ -251,7 +259,22 @@ namespace DevExpress.XtraEditors
         /// <summary>Raised when the list closes; the value is taken when AcceptValue stays true.</summary>
         public event CloseUpEventHandler CloseUp;
 
-        internal new RepositoryItemComboBox Properties { get { return (RepositoryItemComboBox)base.Properties; } }
+        /// <summary>Gets the settings of the editor.</summary>
+        public new RepositoryItemComboBox Properties { get { return (RepositoryItemComboBox)base.Properties; } }
+
+        /// <summary>Gets or sets the place of the value among the items; -1 when it is none of them.</summary>
+        public int SelectedIndex
+        {
+            get { return Properties.Items.IndexOf(EditValue); }
+            set { EditValue = value >= 0 && value < Properties.Items.Count ? Properties.Items[value] : null; }
+        }
+
+        /// <summary>Gets or sets the item that is the value, or null.</summary>
+        public object SelectedItem
+        {
+            get { return SelectedIndex >= 0 ? EditValue : null; }
+            set { SelectedIndex = Properties.Items.IndexOf(value); }
+        }
 
         /// <summary>Opens the list of items under the editor.</summary>
         public void ShowPopup()
@@ -262,16 +285,17 @@ namespace DevExpress.XtraEditors
             {
                 items.Sort(delegate(object x, object y) { return string.Compare(Convert.ToString(x), Convert.ToString(y), StringComparison.CurrentCulture); });
             }
-            mPopup = new ToolStripDropDown();
+            mPopup = new ToolStripDropDownMenu();
             mChosen = false;
             foreach (object item in items)
             {
-                object value = item;
                 ToolStripMenuItem menuItem = new ToolStripMenuItem(Convert.ToString(item));
                 menuItem.Checked = object.Equals(item, EditValue);
-                menuItem.Click += delegate { mChosen = true; mChosenValue = value; };
+                menuItem.Tag = item;
                 mPopup.Items.Add(menuItem);
             }
+            // The list closes before the clicked item raises Click, so the choice is taken when the item is clicked.
+            mPopup.ItemClicked += delegate(object sender, ToolStripItemClickedEventArgs e) { mChosen = true; mChosenValue = e.ClickedItem.Tag; };
             mPopup.Closed += new ToolStripDropDownClosedEventHandler(Popup_Closed);
             mPopup.Show(this, new Point(0, Height));
         }
@@ -288,14 +312,14 @@ namespace DevExpress.XtraEditors
 
         protected override void OnEditorKeyPress(KeyPressEventArgs e)
         {
-            e.Handled = Properties.TextEditStyle == TextEditStyles.DisableTextEditor;
+            e.Handled = Properties.TextEditStyle != TextEditStyles.Standard;
             base.OnEditorKeyPress(e);
         }
 
         protected override void OnKeyDown(KeyEventArgs e)
         {
             base.OnKeyDown(e);
-            if (e.KeyCode == Keys.Delete && Properties.TextEditStyle == TextEditStyles.DisableTextEditor) e.Handled = true;
+            if (e.KeyCode == Keys.Delete && Properties.TextEditStyle != TextEditStyles.Standard) e.Handled = true;
         }
 
         internal override bool HasPopupList
@@ -317,7 +341,7 @@ namespace DevExpress.XtraEditors
         protected override void OnDoubleClick(EventArgs e)
         {
             base.OnDoubleClick(e);
-            ShowPopup();
+            if (Properties.ShowDropDown != DevExpress.XtraEditors.Controls.ShowDropDown.Never) ShowPopup();
         }
 
         private void Popup_Closed(object sender, ToolStripDropDownClosedEventArgs e)
@@ -327,6 +351,7 @@ namespace DevExpress.XtraEditors
             CloseUpEventArgs args = new CloseUpEventArgs(mChosen ? mChosenValue : EditValue, mChosen);
             if (CloseUp != null) CloseUp(this, args);
             if (args.AcceptValue) EditValue = args.Value;
+            Properties.RaiseClosed(this, mChosen && args.AcceptValue ? PopupCloseMode.Normal : PopupCloseMode.Cancel);
             BeginInvoke(new MethodInvoker(popup.Dispose));
         }
     }

@@ -48,18 +48,10 @@ namespace DevExpress.XtraEditors.Repository
             get { return mAppearance; }
         }
 
+        private string mNullText = string.Empty;
+
         /// <summary>Creates an editor that these settings are applied to.</summary>
         public abstract BaseEdit CreateEditor();
-
-        /// <summary>Starts initialization.</summary>
-        public void BeginInit()
-        {
-        }
-
-        /// <summary>Ends initialization.</summary>
-        public void EndInit()
-        {
-        }
 
         internal void RaiseEnter(BaseEdit editor, EventArgs e)
         {
@@ -86,8 +78,22 @@ namespace DevExpress.XtraEditors.Repository
             if (KeyDown != null) KeyDown(editor, e);
         }
 
+        /// <summary>Gets or sets the text shown for an empty value.</summary>
+        public string NullText { get { return mNullText; } set { mNullText = value ?? string.Empty; } }
+
         /// <summary>Copies the settings of another item.</summary>
         public virtual void Assign(RepositoryItem item)
+        {
+            mNullText = item.NullText;
+        }
+
+        /// <summary>Starts setting the item up; nothing is held back.</summary>
+        public void BeginInit()
+        {
+        }
+
+        /// <summary>Ends setting the item up.</summary>
+        public void EndInit()
         {
         }
     }
@@ -168,8 +174,15 @@ namespace DevExpress.XtraEditors.Repository
         /// <summary>Gets or sets whether typed text is completed from the list.</summary>
         public bool AutoComplete { get; set; }
 
-        /// <summary>Gets or sets the text shown when there is no value.</summary>
-        public string NullText { get; set; }
+
+        /// <summary>Gets or sets the border style of the editor's buttons.</summary>
+        public BorderStyles ButtonsStyle { get; set; }
+
+        /// <summary>Gets or sets how many items the list shows at once.</summary>
+        public int DropDownRows { get; set; }
+
+        /// <summary>Raised when the list of an editor made from these settings closed.</summary>
+        public event ClosedEventHandler Closed;
 
         /// <summary>Gets or sets whether the value may be cleared (Ctrl+Delete).</summary>
         public DefaultBoolean AllowNullInput { get { return mAllowNullInput; } set { mAllowNullInput = value; } }
@@ -192,6 +205,11 @@ namespace DevExpress.XtraEditors.Repository
             return new ComboBoxEdit();
         }
 
+        internal void RaiseClosed(ComboBoxEdit editor, PopupCloseMode mode)
+        {
+            if (Closed != null) Closed(editor, new ClosedEventArgs(mode));
+        }
+
         /// <summary>Copies the items and list settings of another combo item.</summary>
         public override void Assign(RepositoryItem item)
         {
@@ -206,6 +224,7 @@ namespace DevExpress.XtraEditors.Repository
                 mTextEditStyle = source.TextEditStyle;
                 HotTrackItems = source.HotTrackItems;
                 mShowDropDown = source.ShowDropDown;
+                Closed = source.Closed;
             }
         }
     }
