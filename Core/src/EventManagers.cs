@@ -170,10 +170,21 @@ namespace Autodesk.Takeoff.Core
     }
 
     /// <summary>The events of the program window, raised by the window through this manager.</summary>
-    public class CoreEventManager : ICoreEventManager
+    public class CoreEventManager : ICoreEventManager, IEventNotifier
     {
         /// <summary>The main menu was opened.</summary>
         public event EventHandler<EventArgs> MainMenuShown;
+
+        /// <summary>Raises the event of the given name (such as "MainMenuShown") with the data; an unknown name raises nothing.</summary>
+        public void Notify<T>(string eventName, T e) where T : EventArgs
+        {
+            System.Reflection.FieldInfo field = GetType().GetField(eventName, System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic);
+            Delegate handler = field != null ? field.GetValue(this) as Delegate : null;
+            if (handler != null)
+            {
+                handler.DynamicInvoke(this, e);
+            }
+        }
 
         /// <summary>Tells the listeners that the main menu was opened.</summary>
         public void RaiseMainMenuShown()

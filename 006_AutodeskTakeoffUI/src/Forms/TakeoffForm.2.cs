@@ -233,8 +233,8 @@ namespace Autodesk.Takeoff.UI.Forms
         private void TakeoffForm_FormClosing(object sender, FormClosingEventArgs e)
         {
             // Listeners run first and may set e.Cancel, which is checked further below.
-            if (null != FormClosingEvent)
-                FormClosingEvent(this, e);
+            if (null != TakeoffFormClosing)
+                TakeoffFormClosing(this, e);
 
             // Settings and layout are saved only when the user closes the window, not on a Windows
             // shutdown or an Application.Exit close.

@@ -346,5 +346,15 @@ namespace Autodesk.Takeoff.UI.Forms
             cmd.Enabled = new Autodesk.Takeoff.UI.MenuState.EditPasteMenuState(mTakeoffInstance).Enable;
         }
 
+
+        /// <summary>
+        /// The names of the properties that the menu items are bound to.
+        /// </summary>
+        private static class E
+        {
+            public const string ENABLED = "Enabled";
+            public const string DOWN = "Down";
+            public const string CHECKED = "Checked";
+        }
     }
 }

@@ -183,6 +183,9 @@ namespace Autodesk.Takeoff.UI.Forms
 
         bool mbResetLayout = false;
 
+        //the number of searches the search box keeps, and the layout identifier of Save As
+        private const int MAX = 10;
+
         //hotkey handler
         private HotkeyManager mHotkeyManager;
         private bool mActivated = false;

@@ -35,6 +35,13 @@ namespace Autodesk.Takeoff.Common.Interfaces
         System.Drawing.Icon ApplicationIcon { get; }
     }
 
+    /// <summary>An event manager that raises its events by name.</summary>
+    public interface IEventNotifier
+    {
+        /// <summary>Raises the event of the given name with the data.</summary>
+        void Notify<T>(string eventName, T e) where T : EventArgs;
+    }
+
     /// <summary>The central area of the main window, where the viewers are.</summary>
     public interface IWorkingArea
     {

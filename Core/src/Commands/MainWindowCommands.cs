@@ -185,7 +185,7 @@ namespace Autodesk.Takeoff.Core.Commands
 
     /// <summary>
     /// The commands of the main window: its tools, its View menu acting on the viewer, its Window
-    /// menu showing palettes and bars, and the search.
+    /// menu showing palettes and bars, the search, and the exit that closes the window.
     /// </summary>
     internal static class MainWindowCommands
     {
@@ -296,6 +296,13 @@ namespace Autodesk.Takeoff.Core.Commands
                 }
             }));
             core.RegisterCommand(new SearchCommand(instance));
+            core.RegisterCommand(new CoreCommand(CommandIdentifiers.CMD_EXIT, c =>
+            {
+                if (instance.TakeoffForm != null)
+                {
+                    instance.TakeoffForm.Form.Close();
+                }
+            }));
         }
 
         /// <summary>Enables the tool commands again (when a project is loaded).</summary>

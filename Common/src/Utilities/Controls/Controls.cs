@@ -61,6 +61,18 @@ namespace Autodesk.Takeoff.Utilities.Controls
             items.Add(item);
             return item;
         }
+
+        /// <summary>Adds an item with the text to the menu; a click runs the handler.</summary>
+        public ToolStripMenuItem AddMenuItem(string text, EventHandler handler)
+        {
+            return AddMenuItem(Items, text, handler);
+        }
+
+        /// <summary>Adds a separator to the menu.</summary>
+        public void AddSeparator()
+        {
+            Items.Add(new ToolStripSeparator());
+        }
     }
 
     /// <summary>A small tool strip with an options drop-down and, if wanted, a close button.</summary>
