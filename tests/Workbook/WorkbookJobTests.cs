@@ -254,7 +254,7 @@ namespace Autodesk.Takeoff.Tests.Workbook
             mWindow.Reveal(Sheet, mWindow.Conduit);
 
             ITakeoffItem gravel = mWindow.Model.CreateItem(mWindow.Sitework, "Gravel");
-            mWindow.Model.SetMeasuredValue(mWindow.Model.CreateObject(gravel, "Gravel 1", "sheet1", null), TakeoffValueType.Length, 6.5);
+            mWindow.Model.SetMeasuredValue(mWindow.Model.CreateObject(gravel, "Gravel 1", mWindow.GroundFloor.Href, null), TakeoffValueType.Length, 6.5);
             Assert.Equal(6.5, WorkbookWindow.Cell(sitework, gravel, 1));
             Assert.Equal(400.0, WorkbookWindow.Cell(Sheet, mWindow.Sitework, 1));
 

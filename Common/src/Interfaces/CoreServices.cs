@@ -12,13 +12,6 @@ namespace Autodesk.Takeoff.Common.Interfaces
         void ReleaseFrom(T host);
     }
 
-    /// <summary>An event manager that raises its events by name.</summary>
-    public interface IEventNotifier
-    {
-        /// <summary>Raises the event of the given name with the data.</summary>
-        void Notify<T>(string eventName, T e) where T : EventArgs;
-    }
-
     /// <summary>Shows and hides the legends of sheets.</summary>
     public interface ISheetLegendProcessor
     {
@@ -37,12 +30,5 @@ namespace Autodesk.Takeoff.Common.Interfaces
         event EventHandler CustomScaleModified;
         /// <summary>Whether the tool is active in the viewer.</summary>
         bool Enable { get; set; }
-    }
-
-    /// <summary>The program as a product.</summary>
-    public interface ITakeoffApplication
-    {
-        /// <summary>The name of the product.</summary>
-        string ApplicationProductName { get; }
     }
 }

@@ -22,6 +22,18 @@ namespace DevExpress.Utils
         Numeric
     }
 
+    /// <summary>The kind of hints a tooltip controller shows.</summary>
+    public enum ToolTipType
+    {
+        Default,
+        SuperTip
+    }
+
+    /// <summary>A hint made of several parts.</summary>
+    public class SuperToolTip
+    {
+    }
+
     /// <summary>Horizontal alignment of content.</summary>
     public enum HorzAlignment
     {
@@ -149,6 +161,9 @@ namespace DevExpress.Utils
 
         /// <summary>Gets or sets the font.</summary>
         public Font Font { get { return mFont; } set { mFont = value ?? System.Windows.Forms.Control.DefaultFont; OnChanged(); } }
+
+        /// <summary>Gets the height of the font.</summary>
+        public int FontHeight { get { return mFont.Height; } }
 
         /// <summary>Gets or sets the text color.</summary>
         public Color ForeColor { get { return mForeColor; } set { mForeColor = value; OnChanged(); } }
@@ -414,6 +429,14 @@ namespace DevExpress.Utils
 
         /// <summary>Gets the appearance of the hint window.</summary>
         public AppearanceObject Appearance { get { return mAppearance; } }
+
+        /// <summary>Gets or sets the kind of hints shown.</summary>
+        public ToolTipType ToolTipType { get; set; }
+
+        /// <summary>Sets the hint of a control; null removes it.</summary>
+        public void SetSuperTip(System.Windows.Forms.Control control, SuperToolTip tip)
+        {
+        }
 
         /// <summary>Gets the appearance of the hint's title.</summary>
         public AppearanceObject AppearanceTitle { get { return mAppearanceTitle; } }

@@ -124,7 +124,7 @@ namespace DevExpress.XtraEditors.Controls
     /// <summary>The pictures an editor button can show.</summary>
     public enum ButtonPredefines
     {
-        Combo,
+        Combo = -5,
         Down
     }
 
@@ -144,21 +144,6 @@ namespace DevExpress.XtraEditors.Controls
     /// <summary>The buttons of an editor.</summary>
     public class EditorButtonCollection : List<EditorButton>
     {
-    }
-    /// <summary>Data of an editor value about to change: the old and the new value; setting Cancel refuses it.</summary>
-    public class ChangingEventArgs : System.ComponentModel.CancelEventArgs
-    {
-        internal ChangingEventArgs(object oldValue, object newValue)
-        {
-            OldValue = oldValue;
-            NewValue = newValue;
-        }
-
-        /// <summary>Gets the value before the change.</summary>
-        public object OldValue { get; private set; }
-
-        /// <summary>Gets the value after the change.</summary>
-        public object NewValue { get; private set; }
     }
 
     /// <summary>Data of a value that failed its check: the error text and what is done with it.</summary>
