@@ -304,7 +304,7 @@ namespace Autodesk.Takeoff.Tests.TakeoffList
             f.Tree.Columns["Remarks"].Width = 80;
             FilterMenu.MenuItems[0].PerformClick();
 
-            PaletteFixture.Call(f.Palette, "mTakeoffEventManager_OnDataReplace", null, new DataReplaceEventArgs());
+            PaletteFixture.Call(f.Palette, "mTakeoffEventManager_OnDataReplace", null, new DataReplaceEventArgs(f.Processor.RootEntity));
 
             Assert.Equal(f.Tree.Columns["Description"], f.Tree.GetSortColumn(f.Tree.SortedColumnCount - 1));
             Assert.Equal(SortOrder.Descending, f.Tree.Columns["Description"].SortOrder);

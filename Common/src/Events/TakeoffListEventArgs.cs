@@ -5,11 +5,6 @@ using Autodesk.Takeoff.Common.Interfaces;
 
 namespace Autodesk.Takeoff.Common.Events
 {
-    /// <summary>Data of OnDataReplace: the takeoff tree of the project was replaced (a project was loaded).</summary>
-    public class DataReplaceEventArgs : EventArgs
-    {
-    }
-
     /// <summary>Data of OnLocateObject.</summary>
     public class LocateObjectEventArgs : EventArgs
     {

@@ -5,6 +5,8 @@ using System.Windows.Forms;
 using Autodesk.Takeoff.Common.Events;
 using Autodesk.Takeoff.Common.Events.Documents;
 using Autodesk.Takeoff.Common.Events.Projects;
+using Autodesk.Takeoff.Common.Interfaces.Data;
+using Autodesk.Takeoff.Common.Interfaces.Documents;
 
 namespace Autodesk.Takeoff.Common.Interfaces
 {
@@ -26,8 +28,26 @@ namespace Autodesk.Takeoff.Common.Interfaces
         /// <summary>Runs commands by identifier.</summary>
         ITakeoffCommandsManager TakeoffCommandsManager { get; }
 
+        /// <summary>The tools of the viewer.</summary>
+        IToolsManager ToolsManager { get; }
+        /// <summary>The drawing viewer.</summary>
+        Control ViewerControl { get; }
+        /// <summary>The report viewer.</summary>
+        Control ReportViewer { get; }
+
         /// <summary>Raised when the core and the main window are ready.</summary>
         event EventHandler TakeoffCoreInitialized;
+        /// <summary>Raised first when the core builds a context menu, with where it is to appear.</summary>
+        event EventHandler<PreCreateContextMenuEventArgs> PreCreateContextMenu;
+        /// <summary>Raised for each item of the context menu being built.</summary>
+        event EventHandler<CreateUIContextMenuEventArgs> CreateContextMenu;
+        /// <summary>Raised when the context menu is built and is to be shown.</summary>
+        event EventHandler ShowContextMenu;
+        /// <summary>Raised when the context menu is to be closed.</summary>
+        event EventHandler CloseContextMenu;
+
+        /// <summary>Tells the core that the main window has its bars and palettes: the windows the user had open are shown again.</summary>
+        void FormInitialized();
 
         /// <summary>Whether plugins of the given kind ("EXPORT", "SAVEPROJECTASTEMPLATE", or a component type) are there.</summary>
         bool IsEnablePlugins(string kind);
@@ -43,6 +63,33 @@ namespace Autodesk.Takeoff.Common.Interfaces
 
         /// <summary>Runs a command made by a part and keeps it for undo.</summary>
         void OnCommandEvent(object command);
+        /// <summary>The bookmarks panel of the viewer.</summary>
+        Control BookmarksControl { get; }
+        /// <summary>The layers panel of the viewer.</summary>
+        Control LayersControl { get; }
+        /// <summary>The model panel of the viewer.</summary>
+        Control ModelControl { get; }
+        /// <summary>The navigator panel of the viewer.</summary>
+        Control NavigatorControl { get; }
+        /// <summary>The search panel of the viewer.</summary>
+        Control SearchControl { get; }
+        /// <summary>The sheet comparisons of the open project.</summary>
+        ICompareProcessor CompareProcessor { get; }
+        /// <summary>Shows and hides the legends of sheets.</summary>
+        ISheetLegendProcessor SheetLegendProcessor { get; }
+        /// <summary>The viewer's tool that measures a length to set a scale.</summary>
+        ICustomScaleTool CustomScaleTool { get; }
+
+        /// <summary>Makes the tool with the given command identifier the active one.</summary>
+        void ChangeActiveTool(string toolCommand);
+        /// <summary>Whether any sheet still has to be visited in the viewer.</summary>
+        bool HasPendingVisiting();
+        /// <summary>Whether the sheet has to be visited in the viewer.</summary>
+        bool GetSheetVisitingDirty(string href);
+        /// <summary>Marks the sheet as to be visited in the viewer, or as visited.</summary>
+        void SetSheetVisitingDirty(string href, bool dirty);
+        /// <summary>Whether the sheet has changes that the viewer has to take in.</summary>
+        bool GetSheetNeedHandle(string href);
     }
 
     /// <summary>The events raised when the takeoff tree changes.</summary>
@@ -96,6 +143,10 @@ namespace Autodesk.Takeoff.Common.Interfaces
         event EventHandler<EntityExpandedEventArgs> EntityExpanded;
         /// <summary>Entities were copied to the clipboard, or the clipboard was cleared.</summary>
         event EventHandler<EntitiesCopiedEventArgs> EntitiesCopied;
+        /// <summary>Markups were drawn for objects.</summary>
+        event EventHandler<MarkupViewsEventArgs> EntitiesViewsAdded;
+        /// <summary>The legends of sheets were shown or hidden.</summary>
+        event EventHandler<LegendVisibilityChangedEventArgs> LegendVisibilityChanged;
     }
 
     /// <summary>The events raised when projects open, save and close.</summary>
@@ -111,6 +162,8 @@ namespace Autodesk.Takeoff.Common.Interfaces
         event EventHandler<ProjectEventArgs> Closed;
         /// <summary>A project is about to be loaded.</summary>
         event EventHandler<ProjectCancelEventArgs> Loading;
+        /// <summary>The open project got changes not saved.</summary>
+        event EventHandler<ProjectEventArgs> Dirtying;
     }
 
     /// <summary>The events raised when documents change.</summary>
@@ -120,6 +173,32 @@ namespace Autodesk.Takeoff.Common.Interfaces
         event EventHandler<SectionEventArgs> SectionActivated;
         /// <summary>Properties of document elements changed.</summary>
         event EventHandler<SectionPropertyChangedEventArgs> PropertiesChanged;
+        /// <summary>A sheet is about to be activated.</summary>
+        event EventHandler<SectionCancelEventArgs> SectionActivating;
+        /// <summary>The document tree was replaced: a project was loaded.</summary>
+        event EventHandler<SectionsEventArgs> SectionsReplace;
+        /// <summary>Elements were added to the document tree.</summary>
+        event EventHandler<SectionsEventArgs> SectionsAdded;
+        /// <summary>Elements were deleted from the document tree.</summary>
+        event EventHandler<SectionsEventArgs> SectionsDeleted;
+        /// <summary>Elements were moved in the document tree.</summary>
+        event EventHandler<SectionsEventArgs> Reordered;
+        /// <summary>The documents are about to be updated.</summary>
+        event EventHandler<DocumentEventArgs> Updating;
+        /// <summary>The documents were updated.</summary>
+        event EventHandler<DocumentEventArgs> Updated;
+        /// <summary>A folder was made.</summary>
+        event EventHandler<SectionEventArgs> FolderCreated;
+        /// <summary>A folder was opened.</summary>
+        event EventHandler<SectionEventArgs> FolderActivated;
+        /// <summary>Two sheets were compared.</summary>
+        event EventHandler<ComparisonResultEventArgs> SheetComparisonCreated;
+        /// <summary>A comparison was deleted.</summary>
+        event EventHandler<ComparisonResultEventArgs> SheetComparisonDeleted;
+        /// <summary>A comparison was renamed, or its differences shown or hidden.</summary>
+        event EventHandler<ComparisonResultEventArgs> SheetComparisonModified;
+        /// <summary>A comparison became the one shown.</summary>
+        event EventHandler<ComparisonResultEventArgs> SheetComparisonSelected;
     }
 
     /// <summary>The events of the program window.</summary>
@@ -171,8 +250,29 @@ namespace Autodesk.Takeoff.Common.Interfaces
     {
         /// <summary>The keyboard shortcuts of the window.</summary>
         IHotkeyManager HotkeyManager { get; }
+        /// <summary>The control of the documents palette.</summary>
+        Control DocumentsControl { get; }
+        /// <summary>The takeoff list palette.</summary>
+        ITakeoffListPalette TakeoffListPalette { get; }
+        /// <summary>The workbook.</summary>
+        IWorkbookProcessor WorkbookProcessor { get; }
+        /// <summary>The toolbar that follows the active tool.</summary>
+        IContextualToolbar ContextualToolbar { get; }
+        /// <summary>Whether the tool palette is shown.</summary>
+        bool ToolPaletteVisible { get; set; }
+        /// <summary>Whether the window is the active one.</summary>
+        bool IsActivated { get; }
+
+        /// <summary>Creates a palette with the given identifier, docked on the window.</summary>
+        IControlPalette CreateControlPalette(Guid identifier);
+        /// <summary>The palette with the given identifier; null if there is none.</summary>
+        IControlPalette FindControlPalette(Guid identifier);
+        /// <summary>Restores the layout of bars and palettes saved on close, or the default layout.</summary>
+        void RestoreLayoutFromXml(bool defaultLayout);
         /// <summary>The window.</summary>
         Form Form { get; }
+        /// <summary>The documents palette.</summary>
+        IHContentBrowser HContentBrowser { get; }
     }
 
     /// <summary>The keyboard shortcuts of the main window.</summary>

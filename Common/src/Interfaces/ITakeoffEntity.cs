@@ -164,6 +164,8 @@ namespace Autodesk.Takeoff.Common.Interfaces
         string MapThickness { get; }
         /// <summary>The name of the object's type.</summary>
         string NameOfType { get; }
+        /// <summary>The marks drawn for the object on its sheets.</summary>
+        IList<Markup> MarkupInstanceBrokerList { get; }
     }
 
     /// <summary>A value measured or computed, which the user may override.</summary>

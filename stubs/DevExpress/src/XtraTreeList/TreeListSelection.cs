@@ -71,31 +71,46 @@ namespace DevExpress.XtraTreeList
             return GetEnumerator();
         }
 
-        internal void Set(IList<TreeListNode> nodes)
+        /// <summary>Makes the node the only selected one; null clears the selection.</summary>
+        public void Set(TreeListNode node)
         {
-            if (mNodes.Count == nodes.Count && mNodes.TrueForAll(nodes.Contains)) return;
+            Set(node == null ? new TreeListNode[0] : new TreeListNode[] { node });
+        }
+
+        /// <summary>Makes the nodes of the tree list the selected ones; null clears the selection.</summary>
+        public void Set(IEnumerable nodes)
+        {
+            List<TreeListNode> list = new List<TreeListNode>();
+            foreach (TreeListNode node in nodes ?? new TreeListNode[0])
+            {
+                if (node != null && node.TreeList == mTreeList && !list.Contains(node)) list.Add(node);
+            }
+            if (mNodes.Count == list.Count && mNodes.TrueForAll(list.Contains)) return;
             mNodes.Clear();
-            mNodes.AddRange(nodes);
+            mNodes.AddRange(list);
             mTreeList.SelectionChangedCore();
         }
 
         internal void RemoveDetached()
         {
-            if (mNodes.RemoveAll(n => n.TreeList != mTreeList) > 0) mTreeList.SelectionChangedCore();
+            if (Forget()) mTreeList.SelectionChangedCore();
+        }
+
+        /// <summary>Drops the nodes no longer in the tree list, without raising SelectionChanged.</summary>
+        internal bool Forget()
+        {
+            return mNodes.RemoveAll(n => n.TreeList != mTreeList) > 0;
         }
     }
 
     public partial class TreeList
     {
-        private TreeListMultiSelection mSelection;
         private int mIndicatorWidth;
         private int mTreeLevelWidth = DevExpress.XtraTreeList.ViewInfo.TreeListViewInfo.IndentWidth;
         private ScrollVisibility mVertScrollVisibility = ScrollVisibility.Auto;
         private Timer mHoverTimer;
         private Point mHoverLocation;
 
-        /// <summary>Raised when nodes are selected or unselected.</summary>
-        public event EventHandler SelectionChanged;
         /// <summary>Raised when the width of a column changed.</summary>
         public event ColumnChangedEventHandler ColumnWidthChanged;
         /// <summary>Raised while the value in an editor changes.</summary>
@@ -106,24 +121,10 @@ namespace DevExpress.XtraTreeList
         public event CustomDrawNodeIndicatorEventHandler CustomDrawNodeIndicator;
         /// <summary>Raised on a character typed in the editor.</summary>
         public event KeyPressEventHandler EditorKeyPress;
-        /// <summary>Raised before an editor's value is written to its cell; the value may be changed or refused.</summary>
-        public event BaseContainerValidateEditorEventHandler ValidatingEditor;
         /// <summary>Raised before a node is focused; the focus may be refused.</summary>
         public event BeforeFocusNodeEventHandler BeforeFocusNode;
         /// <summary>Raised after a node collapsed.</summary>
         public event NodeEventHandler AfterCollapse;
-        /// <summary>Raised after the nodes were sorted anew.</summary>
-        public event EventHandler EndSorting;
-
-        /// <summary>Gets the selected nodes.</summary>
-        public TreeListMultiSelection Selection
-        {
-            get
-            {
-                if (mSelection == null) mSelection = new TreeListMultiSelection(this);
-                return mSelection;
-            }
-        }
 
         /// <summary>Gets or sets the width of the row indicators left of the cells; 0 shows none.</summary>
         public int IndicatorWidth { get { return mIndicatorWidth; } set { mIndicatorWidth = Math.Max(0, value); LayoutChanged(); } }
@@ -137,33 +138,14 @@ namespace DevExpress.XtraTreeList
         /// <summary>Gets or sets the visible index of the top row.</summary>
         public int TopVisibleNodeIndex { get { return TopVisibleIndex; } set { TopVisibleIndex = value; } }
 
-        /// <summary>Gets the number of rows that can be shown: the nodes whose parents are expanded.</summary>
-        public int VisibleNodesCount { get { return ViewInfo.VisibleNodes.Count; } }
-
         /// <summary>Gets the place of the focused row among the rows on the screen.</summary>
         public int FocusedRowIndex { get { return GetVisibleIndexByNode(FocusedNode) - TopVisibleIndex; } }
-
-        /// <summary>Gets the number of columns the nodes are sorted by.</summary>
-        public int SortedColumnCount { get { return SortedColumns().Count; } }
 
         /// <summary>Gets the column the nodes are sorted by at the sort index, or null.</summary>
         public TreeListColumn GetSortColumn(int sortIndex)
         {
             List<TreeListColumn> columns = SortedColumns();
             return sortIndex >= 0 && sortIndex < columns.Count ? columns[sortIndex] : null;
-        }
-
-        /// <summary>Gets the visible index of the node's row; -1 when it is not shown.</summary>
-        public int GetVisibleIndexByNode(TreeListNode node)
-        {
-            return node == null ? -1 : ViewInfo.VisibleNodes.IndexOf(node);
-        }
-
-        /// <summary>Gets the node of the row at the visible index, or null.</summary>
-        public TreeListNode GetNodeByVisibleIndex(int index)
-        {
-            List<TreeListNode> nodes = ViewInfo.VisibleNodes;
-            return index >= 0 && index < nodes.Count ? nodes[index] : null;
         }
 
         /// <summary>Moves the focus by the number of visible columns, within the row.</summary>
@@ -177,12 +159,6 @@ namespace DevExpress.XtraTreeList
         public void SetFocusedNode(TreeListNode node)
         {
             FocusedNode = node;
-        }
-
-        /// <summary>Removes all nodes.</summary>
-        public void ClearNodes()
-        {
-            Nodes.Clear();
         }
 
         /// <summary>Creates a node under the node with the id (at the root for -1) and fills it from an object[].</summary>
@@ -288,29 +264,31 @@ namespace DevExpress.XtraTreeList
             }
         }
 
-        internal void SelectAll()
-        {
-            Selection.Set(ViewInfo.VisibleNodes);
-        }
-
-        internal void RaiseColumnWidthChanged(TreeListColumn column)
-        {
-            if (ColumnWidthChanged != null) ColumnWidthChanged(this, new ColumnChangedEventArgs(column));
-        }
-
         internal void RaiseCustomDrawNodeIndicator(CustomDrawNodeIndicatorEventArgs e)
         {
             if (CustomDrawNodeIndicator != null) CustomDrawNodeIndicator(this, e);
         }
 
-        /// <summary>Validates the editor's value and writes it to the cell; CellValueChanged follows.</summary>
-        private void PostEditValue(TreeListNode node, TreeListColumn column, object value)
+        /// <summary>
+        /// Validates the editor's value and writes it to the cell, CellValueChanged following. A value refused is
+        /// reported through InvalidValueException and, unless that ignores it, shown with the editor kept open (false).
+        /// </summary>
+        private bool PostEditValue(TreeListNode node, TreeListColumn column, object value)
         {
             BaseContainerValidateEditorEventArgs e = new BaseContainerValidateEditorEventArgs(value);
             if (ValidatingEditor != null) ValidatingEditor(this, e);
-            if (!e.Valid || node.TreeList != this) return;
+            if (!e.Valid)
+            {
+                InvalidValueExceptionEventArgs invalid = new InvalidValueExceptionEventArgs(e.ErrorText, e.Value);
+                if (InvalidValueException != null) InvalidValueException(this, invalid);
+                if (invalid.ExceptionMode == ExceptionMode.Ignore) return true;
+                MessageBox.Show(this, invalid.ErrorText);
+                return false;
+            }
+            if (node.TreeList != this) return true;
             node[column] = e.Value;
             RaiseCellValueChanged(new CellValueChangedEventArgs(column, node, e.Value));
+            return true;
         }
 
         private void Editor_KeyPress(object sender, KeyPressEventArgs e)

@@ -1193,12 +1193,12 @@ namespace Autodesk.Takeoff.UI.DataViewer.TakeoffListPalette.DisplayControl
     // the images set just above.
     if (Nodes.Count == 0)
     {
-     mAllLockedPicBox.BorderStyle = BorderStyle.FixedSingle;
+     mAllLockedPicBox.BorderStyle = System.Windows.Forms.BorderStyle.FixedSingle;
      mAllLockedPicBox.Image       = Resources.IMG_UNLOCKED_DISABLED;
      mToolTipForCheckBoxes.SetToolTip(mAllLockedPicBox, string.Empty);
      mAllLockedPicBox.Enabled = false;
 
-     mAllVisiblePicBox.BorderStyle = BorderStyle.FixedSingle;
+     mAllVisiblePicBox.BorderStyle = System.Windows.Forms.BorderStyle.FixedSingle;
      mAllVisiblePicBox.Image       = Resources.IMG_UNSHOW_DISABLED;
      mToolTipForCheckBoxes.SetToolTip(mAllVisiblePicBox, string.Empty);
      mAllVisiblePicBox.Enabled = false;
@@ -1206,10 +1206,10 @@ namespace Autodesk.Takeoff.UI.DataViewer.TakeoffListPalette.DisplayControl
     else
     {
      mAllVisiblePicBox.Enabled = true;
-     mAllVisiblePicBox.BorderStyle = BorderStyle.None;
+     mAllVisiblePicBox.BorderStyle = System.Windows.Forms.BorderStyle.None;
 
      mAllLockedPicBox.Enabled = true;
-     mAllLockedPicBox.BorderStyle = BorderStyle.None;
+     mAllLockedPicBox.BorderStyle = System.Windows.Forms.BorderStyle.None;
     }
     e.Handled = true;
    }
