@@ -355,6 +355,7 @@ namespace Autodesk.Takeoff.Tests.TakeoffList
             Assert.Equal("Linear", tip["Type"]);
             Assert.Equal("3", tip["Objects"]);
             Assert.Equal("60.000 ft", tip["Length"]);
+            Assert.Equal("120.000 ft2", ((NameValueCollection)PaletteFixture.Call(f.Tree, "GetItemTipMap", f.Paving))["Area"]);
         }
     }
 }

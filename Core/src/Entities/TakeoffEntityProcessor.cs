@@ -90,12 +90,16 @@ namespace Autodesk.Takeoff.Core.Entities
         }
 
         /// <summary>
-        /// Creates an item of the kind (Undefined, LinearItem, AreaItem, VolumeItem or CountItem) as CreateItem does;
-        /// fromTemplate makes it a catalog item, modelTakeoff an item taken off from a model.
+        /// Creates an item of the kind (Undefined, LinearItem, AreaItem, VolumeItem or CountItem) as CreateItem does,
+        /// except that the first quantity of an area, volume or count item is its objects' Area (then Length),
+        /// Volume or Count; fromTemplate makes it a catalog item, modelTakeoff an item taken off from a model.
         /// </summary>
         public ITakeoffItem CreateItem(ITakeoffEntity parent, string name, TakeoffEntityType kind, bool fromTemplate, bool modelTakeoff)
         {
-            TakeoffItem item = TakeoffKinds.NewItem(kind, this, mNextID++, name, TakeoffValueType.Length.ToString(), TakeoffValueType.Area.ToString(), ColorWheel.CurrentColor);
+            TakeoffValueType first = kind == TakeoffEntityType.AreaItem ? TakeoffValueType.Area : (kind == TakeoffEntityType.VolumeItem ? TakeoffValueType.Volume
+                : (kind == TakeoffEntityType.CountItem ? TakeoffValueType.Count : TakeoffValueType.Length));
+            TakeoffValueType second = first == TakeoffValueType.Area ? TakeoffValueType.Length : TakeoffValueType.Area;
+            TakeoffItem item = TakeoffKinds.NewItem(kind, this, mNextID++, name, first.ToString(), second.ToString(), ColorWheel.CurrentColor);
             item.FromTemplate = fromTemplate;
             item.IsModelTakeoff = modelTakeoff;
             ColorWheel.MoveToNextColor();

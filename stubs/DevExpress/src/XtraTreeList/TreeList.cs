@@ -915,6 +915,9 @@ namespace DevExpress.XtraTreeList
 
         protected override void OnMouseDown(MouseEventArgs e)
         {
+            // A press hides the hint, and none shows until the pointer moves again.
+            if (mHoverTimer != null) mHoverTimer.Stop();
+            if (ToolTipController != null) ToolTipController.HideHint();
             if (!ContainsFocus) Focus();
             base.OnMouseDown(e);
             Handler.OnMouseDown(e);
