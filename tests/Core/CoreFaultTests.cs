@@ -60,7 +60,8 @@ namespace Autodesk.Takeoff.Tests.Core
                 Execute(CommandIdentifiers.WorkbookFilterChangedCmd, new WorkbookFilterChangedContext(false));
                 ITakeoffGroup electrical = mProcessor.CreateGroup(null, "Electrical");
 
-                mProcessor.Move(new ITakeoffEntity[] { mPaving }, electrical);
+                mInstance.TakeoffCore.SelectionSet.Select(new ITakeoffEntity[] { mPaving });
+                Assert.True(Execute(CommandIdentifiers.DragDopEntityCmd, new DragDropEntityCmdContext(electrical)));
 
                 TreeListNode row = null;
                 foreach (TreeListNode node in workbook.SummaryTreeList.Nodes)
