@@ -74,6 +74,7 @@ namespace Autodesk.Takeoff.Core
             Comparisons = new CompareProcessor(instance);
             Legends = new SheetLegendProcessor(Events);
             DocumentCommands.Register(this, instance);
+            FileCommands.Register(this, instance);
         }
 
         internal TakeoffEventManager Events { get; private set; }

@@ -17,7 +17,7 @@ namespace Autodesk.Takeoff.Core
     /// The running takeoff program: its core, the user's settings and the open project. It opens, saves and
     /// closes projects and raises the project events.
     /// </summary>
-    public class TakeoffInstance : ITakeoffInstance
+    public partial class TakeoffInstance : ITakeoffInstance
     {
         private ITakeoffForm mTakeoffForm;
 
@@ -133,6 +133,7 @@ namespace Autodesk.Takeoff.Core
                     writer.WriteStartElement("TakeoffProject");
                     writer.WriteAttributeString("Metric", Project.IsMetric.ToString());
                     writer.WriteAttributeString("Currency", Project.Currency);
+                    writer.WriteAttributeString("Password", Project.Password);
                     foreach (KeyValuePair<string, object> setting in Project.ProjectSettings.Settings)
                     {
                         writer.WriteStartElement("Setting");
@@ -140,12 +141,15 @@ namespace Autodesk.Takeoff.Core
                         writer.WriteAttributeString("Value", Convert.ToString(setting.Value, CultureInfo.InvariantCulture));
                         writer.WriteEndElement();
                     }
+                    WriteProjectSettings(writer, Project.ProjectSettings);
+                    WriteDocuments(writer, Project.DocumentManager);
                     WriteEntity(writer, (TakeoffEntity)Project.EntityProcessor.RootEntity);
                     writer.WriteEndElement();
                 }
                 if (!innerSave)
                 {
                     Project.IsDirty = false;
+                    AddRecentFile(Project.FilePath);
                 }
             }
             catch (IOException)
@@ -207,29 +211,45 @@ namespace Autodesk.Takeoff.Core
             writer.WriteAttributeString("Name", entity.Name);
             writer.WriteAttributeString("WBS", entity.WBS);
             writer.WriteAttributeString("Remarks", entity.Remarks);
-            writer.WriteAttributeString("Quantity1", entity.Quantity1.Formula);
-            writer.WriteAttributeString("Quantity2", entity.Quantity2.Formula);
+            writer.WriteAttributeString("Locked", entity.Locked.ToString());
+            writer.WriteAttributeString("Visible", entity.Visible.ToString());
+            writer.WriteAttributeString("FromTemplate", entity.FromTemplate.ToString());
+            writer.WriteAttributeString("AutoTakeoff", entity.IsAutoTakeoff.ToString());
+            writer.WriteAttributeString("Modified", entity.LastModifiedTime.DateTime.ToString("o", CultureInfo.InvariantCulture));
             TakeoffItem item = entity as TakeoffItem;
+            TakeoffObject obj = entity as TakeoffObject;
             if (item != null)
             {
+                writer.WriteAttributeString("Kind", item.Kind.ToString());
                 writer.WriteAttributeString("Color", item.Color.ToArgb().ToString());
                 writer.WriteAttributeString("TotalCost", item.TotalCost.ToString(CultureInfo.InvariantCulture));
+                writer.WriteAttributeString("EmptyByAssignment", item.EmptyByAssignment.ToString());
+                writer.WriteAttributeString("ModelTakeoff", item.IsModelTakeoff.ToString());
+                TakeoffComponent component = item as TakeoffComponent;
+                if (component != null)
+                {
+                    writer.WriteAttributeString("Item", component.ItemID.ToString());
+                }
+            }
+            if (obj != null)
+            {
+                TakeoffItem source = obj.AssignmentHistory.Count > 0 ? (TakeoffItem)obj.AssignmentHistory[0] : null;
+                writer.WriteAttributeString("Kind", obj.Kind.ToString());
+                writer.WriteAttributeString("Section", obj.SectionHref);
+                writer.WriteAttributeString("Complexity", Text(obj.Complexity));
+                writer.WriteAttributeString("MapArea", obj.MapArea);
+                writer.WriteAttributeString("MapLength", obj.MapLength);
+                writer.WriteAttributeString("MapVolume", obj.MapVolume);
+                writer.WriteAttributeString("MapHeight", obj.MapHeight);
+                writer.WriteAttributeString("MapThickness", obj.MapThickness);
+                writer.WriteAttributeString("AssignedFrom", source != null ? source.DatabaseID.ToString() : string.Empty);
+            }
+            WriteValues(writer, entity);
+            if (item != null)
+            {
                 foreach (TakeoffEntity component in item.ComponentList)
                 {
                     WriteEntity(writer, component);
-                }
-            }
-            TakeoffObject obj = entity as TakeoffObject;
-            if (obj != null)
-            {
-                writer.WriteAttributeString("Section", obj.SectionHref);
-                foreach (TakeoffValueType type in Enum.GetValues(typeof(TakeoffValueType)))
-                {
-                    IOverridableValue value = obj.GetValue(type);
-                    if (value != null)
-                    {
-                        writer.WriteAttributeString(type.ToString(), value.Value.ToString(CultureInfo.InvariantCulture));
-                    }
                 }
             }
             foreach (TakeoffEntity child in entity.ChildList)

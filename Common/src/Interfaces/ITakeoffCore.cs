@@ -273,6 +273,13 @@ namespace Autodesk.Takeoff.Common.Interfaces
         Form Form { get; }
         /// <summary>The documents palette.</summary>
         IHContentBrowser HContentBrowser { get; }
+        /// <summary>The place in the recent-files list of the entry the user clicked last; -1 before any click.</summary>
+        int ActiveRecentFileIndex { get; }
+
+        /// <summary>Shows the files as the recent-files list of the File menu.</summary>
+        void SetRecentFileList(System.Collections.ArrayList fileList);
+        /// <summary>Raised first when the window is about to close; a handler may cancel the close.</summary>
+        event FormClosingEventHandler TakeoffFormClosing;
     }
 
     /// <summary>The keyboard shortcuts of the main window.</summary>

@@ -51,7 +51,7 @@ namespace Autodesk.Takeoff.Core.Commands
         {
             TakeoffCommandsManager manager = core.Commands;
             manager.RegisterHandler("NEWFOLDER", context => Change(instance, documents => NewFolder(documents, context as NewFolderCmdContext)));
-            manager.RegisterHandler("IMPORT", context => Change(instance, documents => Import(documents, context as ImportFilesCmdContext)));
+            manager.RegisterHandler("IMPORT", context => Change(instance, documents => Import(instance, documents, context as ImportFilesCmdContext)));
             manager.RegisterHandler(CommandIdentifiers.CopySectionCmd, context => Change(instance, documents => ToClipboard(instance, context, false)));
             manager.RegisterHandler(CommandIdentifiers.CutSectionCmd, context => Change(instance, documents => ToClipboard(instance, context, true)));
             manager.RegisterHandler(CommandIdentifiers.PasteSectionCmd, context => Change(instance, documents => Paste(instance, documents, context as CopyPasteCmdContext)));
@@ -111,22 +111,21 @@ namespace Autodesk.Takeoff.Core.Commands
             }
         }
 
-        /// <summary>Documents of the files of the context, or of the files chosen in a dialog, at the top.</summary>
-        private static void Import(DocumentManager documents, ImportFilesCmdContext context)
+        /// <summary>Documents of the files of the context, or of the files chosen in a dialog (or named in the IMPORT command's Tag), at the top.</summary>
+        private static void Import(TakeoffInstance instance, DocumentManager documents, ImportFilesCmdContext context)
         {
             if (context != null)
             {
                 documents.Import(context.Files, context.Target, context.Style);
                 return;
             }
-            using (OpenFileDialog dialog = new OpenFileDialog())
+            OpenFileDialog dialog = new OpenFileDialog();
+            dialog.Multiselect = true;
+            dialog.Filter = "Drawings and images|*.dwf;*.dwfx;*.pdf;*.dwg;*.dxf;*.bmp;*.gif;*.jpg;*.jpeg;*.png;*.tif;*.tiff|All files|*.*";
+            string[] files = FileCommands.ChooseFiles(instance, CommandIdentifiers.CMD_IMPORT, dialog);
+            if (files.Length > 0)
             {
-                dialog.Multiselect = true;
-                dialog.Filter = "Drawings and images|*.dwf;*.dwfx;*.pdf;*.dwg;*.dxf;*.bmp;*.gif;*.jpg;*.jpeg;*.png;*.tif;*.tiff|All files|*.*";
-                if (dialog.ShowDialog() == DialogResult.OK)
-                {
-                    documents.Import(dialog.FileNames, null, PasteStyle.After);
-                }
+                documents.Import(files, null, PasteStyle.After);
             }
         }
 

@@ -258,6 +258,8 @@ namespace Autodesk.Takeoff.Core.Entities
         public LastModifiedTime LastModifiedTime { get; internal set; }
         /// <summary>Whether the entity is an object taken off from a model with its properties.</summary>
         public bool IsAutoTakeoff { get; internal set; }
+        /// <summary>The fields that a template gave the entity: values by name.</summary>
+        internal Dictionary<string, string> Fields { get; private set; } = new Dictionary<string, string>();
 
         /// <summary>The number of the entities that this one holds.</summary>
         public int Count
@@ -304,6 +306,7 @@ namespace Autodesk.Takeoff.Core.Entities
             FromTemplate = source.FromTemplate;
             IsAutoTakeoff = source.IsAutoTakeoff;
             LastModifiedTime = source.LastModifiedTime;
+            Fields = new Dictionary<string, string>(source.Fields);
             Quantity[] quantities = { (Quantity)Quantity1, (Quantity)source.Quantity1, (Quantity)Quantity2, (Quantity)source.Quantity2 };
             for (int i = 0; i < quantities.Length; i += 2)
             {
@@ -538,6 +541,15 @@ namespace Autodesk.Takeoff.Core.Entities
 
         /// <summary>The item that the component belongs to.</summary>
         public ITakeoffItem Owner { get; private set; }
+        /// <summary>The number of the item that a template made the component of; 0 for none.</summary>
+        internal int ItemID { get; set; }
+
+        /// <summary>Takes the item it was made of too.</summary>
+        internal override void CopyStateFrom(TakeoffEntity source)
+        {
+            base.CopyStateFrom(source);
+            ItemID = ((TakeoffComponent)source).ItemID;
+        }
 
         /// <summary>The owner's values.</summary>
         protected override TakeoffEntity ValueSource

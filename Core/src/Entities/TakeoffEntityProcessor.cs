@@ -243,6 +243,35 @@ namespace Autodesk.Takeoff.Core.Entities
             mEvents.RaiseUnassigned(new EntityUnassignedEventArgs(moved));
         }
 
+        /// <summary>A number that no entity of the tree has yet, for an entity made outside the tree.</summary>
+        internal int NewID()
+        {
+            return mNextID++;
+        }
+
+        /// <summary>Puts an entity read from the project's file under its parent (a component among its owner's components), with no event.</summary>
+        internal void Load(TakeoffEntity entity, TakeoffEntity parent)
+        {
+            TakeoffComponent component = entity as TakeoffComponent;
+            if (component != null)
+            {
+                ((TakeoffItem)parent).ComponentList.Add(component);
+            }
+            else
+            {
+                entity.Parent = parent;
+                parent.ChildList.Add(entity);
+            }
+            mEntities[entity.DatabaseID] = entity;
+            mNextID = Math.Max(mNextID, entity.DatabaseID + 1);
+        }
+
+        /// <summary>Records, as read from the project's file, the item that an assigned object came from.</summary>
+        internal void LoadAssignment(ITakeoffEntity obj, TakeoffItem source)
+        {
+            mAssignedFrom[obj] = source;
+        }
+
         private void Attach(TakeoffEntity entity, ITakeoffEntity parent)
         {
             TakeoffEntity owner = (TakeoffEntity)parent;

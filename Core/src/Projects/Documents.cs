@@ -85,6 +85,15 @@ namespace Autodesk.Takeoff.Core.Projects
         /// <summary>A new element like this one, with the title given, holding copies of what this one holds.</summary>
         internal abstract DocumentElement Copy(string title);
 
+        /// <summary>Takes the identity, description and dates that the element had when its project was saved.</summary>
+        internal virtual void Load(string identifier, string description, DateTime created, DateTime modified)
+        {
+            Identifier = identifier;
+            mDescription = description ?? string.Empty;
+            DateCreated = created;
+            DateModified = modified;
+        }
+
         internal void CopyTo(DocumentElement copy)
         {
             copy.mDescription = mDescription;
@@ -138,7 +147,7 @@ namespace Autodesk.Takeoff.Core.Projects
         /// <summary>The address of the document: its file and its own identifier.</summary>
         public string Href { get; private set; }
         /// <summary>Who made the document.</summary>
-        public string Author { get; private set; }
+        public string Author { get; internal set; }
         /// <summary>The page size; no size when the file gives none.</summary>
         public SectionSizeProperties Size { get; internal set; }
         /// <summary>A small picture of the document; null when the file gives none.</summary>
@@ -171,6 +180,13 @@ namespace Autodesk.Takeoff.Core.Projects
         internal virtual Section CreateCopy(string title)
         {
             return new Section(Manager, title, SectionType, FilePath);
+        }
+
+        /// <summary>Takes the identity, and so the address, that the document had when its project was saved.</summary>
+        internal override void Load(string identifier, string description, DateTime created, DateTime modified)
+        {
+            base.Load(identifier, description, created, modified);
+            Href = FilePath + "#" + identifier;
         }
     }
 
@@ -217,6 +233,14 @@ namespace Autodesk.Takeoff.Core.Projects
                 mScale = value;
                 Manager.Changed(this, TakeoffDocumentProperties.Scale);
             }
+        }
+
+        /// <summary>Takes the units and scale that the sheet had when its project was saved.</summary>
+        internal void Load(UnitOfMeasurement drawingUnit, UnitOfMeasurement displayUnit, SectionScaleProperties scale)
+        {
+            mDrawingUnit = drawingUnit;
+            mDisplayUnit = displayUnit;
+            mScale = scale;
         }
 
         internal override Section CreateCopy(string title)
@@ -407,6 +431,13 @@ namespace Autodesk.Takeoff.Core.Projects
             }
             mProject.IsDirty = true;
             mCore.Documents.RaiseSectionsDeleted(deleted.ConvertAll(e => (IDocumentElement)e));
+        }
+
+        /// <summary>Puts an element read from the project's file at the end of the folder (at the top without one), with no event.</summary>
+        internal void Load(DocumentElement element, IFolder folder)
+        {
+            element.Parent = folder;
+            (folder == null ? mElements : (List<IDocumentElement>)folder.Children).Add(element);
         }
 
         /// <summary>The element with the identifier given to it; null if there is none.</summary>

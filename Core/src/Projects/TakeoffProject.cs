@@ -44,9 +44,9 @@ namespace Autodesk.Takeoff.Core.Projects
         /// <summary>The documents of the project.</summary>
         public DocumentManager DocumentManager { get; private set; }
         /// <summary>Whether the project measures in metric units.</summary>
-        public bool IsMetric { get; private set; }
+        public bool IsMetric { get; internal set; }
         /// <summary>The currency symbol of the costs.</summary>
-        public string Currency { get; private set; }
+        public string Currency { get; internal set; }
         /// <summary>What the project is doing.</summary>
         public TakeoffProjectState State { get; internal set; }
         /// <summary>Whether the project has changes not saved; becoming so raises Dirtying.</summary>
@@ -78,11 +78,8 @@ namespace Autodesk.Takeoff.Core.Projects
             get { return FilePath; }
         }
 
-        /// <summary>The password of the project file: none.</summary>
-        public string Password
-        {
-            get { return string.Empty; }
-        }
+        /// <summary>The password of the project file; empty for none.</summary>
+        public string Password { get; internal set; } = string.Empty;
 
         /// <summary>The connection to the project's store: the project itself, whose store is its file.</summary>
         public ITakeoffDbConnection ActiveDbConnection

@@ -21,12 +21,13 @@ namespace Autodesk.Takeoff.Utilities.UOM
         };
 
         /// <summary>
-        /// The names that templates give units ("LF", "SF"; the plugin SDK's defaults "SQ. FT", "CUBIC FT"), with
-        /// the unit each names.
+        /// The names that templates give units ("LF", "SF", "EA", "hr"; the plugin SDK's defaults "SQ. FT", "CUBIC FT"),
+        /// with the unit each names; the first name of a unit is the one templates are written with.
         /// </summary>
         private static readonly string[][] mTemplateNames = new string[][]
         {
-            new string[] { "LF", "ft" }, new string[] { "SF", "ft2" }, new string[] { "SQ. FT", "ft2" }, new string[] { "CUBIC FT", "ft3" }
+            new string[] { "LF", "ft" }, new string[] { "SF", "ft2" }, new string[] { "SQ. FT", "ft2" }, new string[] { "CUBIC FT", "ft3" },
+            new string[] { "EA", "ea" }, new string[] { "hr", "h" }
         };
 
         /// <summary>
@@ -63,6 +64,14 @@ namespace Autodesk.Takeoff.Utilities.UOM
         {
             int index = (int)uom;
             return index >= 0 && index < mAbbreviations.Length ? mAbbreviations[index] : string.Empty;
+        }
+
+        /// <summary>The name that templates give the unit; its abbreviation when templates have no name of their own for it.</summary>
+        public static string ConvertUOMToTemplateString(UnitOfMeasurement uom)
+        {
+            string abbreviation = ConvertUOMToString(uom, UnitType.Unknown, Quantifier.None);
+            string[] name = Array.Find(mTemplateNames, n => n[1] == abbreviation);
+            return name != null ? name[0] : abbreviation;
         }
 
         /// <summary>
