@@ -11,3 +11,4 @@ namespace Autodesk.Takeoff.Core.XmlComModel { internal static class NamespaceDoc
 namespace Autodesk.Takeoff.Core.Commands.ExecuteImpl { internal static class NamespaceDoc { } }
 namespace Autodesk.Takeoff.Core.Managers { internal static class NamespaceDoc { } }
 namespace Autodesk.Takeoff.Calculate.Interfaces { internal static class NamespaceDoc { } }
+namespace Autodesk.Takeoff.Calculate.RelatedFormulaBinding { internal static class NamespaceDoc { } }

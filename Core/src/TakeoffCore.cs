@@ -37,6 +37,9 @@ namespace Autodesk.Takeoff.Core
             Selection = new TakeoffSelectionSet();
             Commands = new TakeoffCommandsManager();
             CoreCommands.Register(Commands, instance);
+            TakeoffListCommands.Register(Commands, instance);
+            CCPProcessor = new MarkupCCPProcessor(Events);
+            DbHelper = new TakeoffEntityDbHelper();
             Events.OnEntityDeleted += (sender, e) => Selection.Forget(e.DeletedEntities);
             BookmarksControl = new ViewerPanel("Bookmarks");
             LayersControl = new ViewerPanel("Layers");
@@ -83,7 +86,7 @@ namespace Autodesk.Takeoff.Core
         /// <summary>Runs an undoable command made by a part and keeps it for undo.</summary>
         public void OnCommandEvent(object command)
         {
-            Commands.Run((UndoableCommand)command);
+            Commands.Execute((UndoableCommand)command);
         }
 
         /// <summary>Makes the viewer tool named by the command identifier (as "PAN") the active one.</summary>
@@ -153,6 +156,14 @@ namespace Autodesk.Takeoff.Core
         /// <summary>Runs commands by identifier.</summary>
         public ITakeoffCommandsManager TakeoffCommandsManager { get { return Commands; } }
 
+        /// <summary>Copies and clears the takeoff entities on the clipboard.</summary>
+        public IMarkupCCPProcessor MarkupCCPProcessor { get { return CCPProcessor; } }
+        /// <summary>Reads the drawing properties of objects.</summary>
+        public ITakeoffEntityDbHelper TakeoffEntityDbHelper { get { return DbHelper; } }
+
+        internal MarkupCCPProcessor CCPProcessor { get; private set; }
+        internal TakeoffEntityDbHelper DbHelper { get; private set; }
+
         /// <summary>Raised by FormInitialized, when the core and the main window are ready.</summary>
         public event EventHandler TakeoffCoreInitialized;
 
@@ -215,7 +226,14 @@ namespace Autodesk.Takeoff.Core
             MediumFont = new Font(font.FontFamily, 8.25f);
             LargeFont = new Font(font.FontFamily, 10f);
             WBDisplayOptionsFontSize = "Medium";
+            TLPDisplayOptionsFontSize = "Medium";
+            ShowQuantityToolTips = true;
         }
+
+        /// <summary>The row size of the takeoff list.</summary>
+        public string TLPDisplayOptionsFontSize { get; set; }
+        /// <summary>Whether the takeoff list shows the quantities of the row under the pointer.</summary>
+        public bool ShowQuantityToolTips { get; set; }
 
         /// <summary>The formulas used last in the workbook, most recent first.</summary>
         public StringCollection RecentlyUsedFormula

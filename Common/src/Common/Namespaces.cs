@@ -22,3 +22,8 @@ namespace Autodesk.Takeoff.Common.Interfaces.Projects.Drawings.InfoData { intern
 namespace Autodesk.Takeoff.Exceptions { internal static class NamespaceDoc { } }
 namespace Autodesk.Takeoff.CustomMessageBox { internal static class NamespaceDoc { } }
 namespace Autodesk.Takeoff.Utilities.UI.Extensions { internal static class NamespaceDoc { } }
+namespace Autodesk.Takeoff.Common.Interfaces.FormulaEditor { internal static class NamespaceDoc { } }
+namespace Autodesk.Takeoff.Common.Interfaces.Helpers { internal static class NamespaceDoc { } }
+namespace Autodesk.Takeoff.Utilities.AutoTakeoffUtilities { internal static class NamespaceDoc { } }
+namespace Autodesk.Takeoff.Utilities.Common.Map { internal static class NamespaceDoc { } }
+namespace Autodesk.Takeoff.Utilities.Data { internal static class NamespaceDoc { } }

@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Collections.ObjectModel;
 using System.Windows.Forms;
 using Autodesk.Takeoff.Common.Events;
 using Autodesk.Takeoff.Common.Events.Documents;
@@ -68,6 +69,11 @@ namespace Autodesk.Takeoff.Common.Interfaces
         void SetSheetVisitingDirty(string href, bool dirty);
         /// <summary>Whether the sheet has changes that the viewer has to take in.</summary>
         bool GetSheetNeedHandle(string href);
+        /// <summary>Copies and clears the takeoff entities on the clipboard.</summary>
+        IMarkupCCPProcessor MarkupCCPProcessor { get; }
+        /// <summary>Reads the drawing properties of objects.</summary>
+        ITakeoffEntityDbHelper TakeoffEntityDbHelper { get; }
+
     }
 
     /// <summary>The events raised when the takeoff tree changes.</summary>
@@ -111,6 +117,20 @@ namespace Autodesk.Takeoff.Common.Interfaces
         event EventHandler<MarkupViewsEventArgs> EntitiesViewsAdded;
         /// <summary>The legends of sheets were shown or hidden.</summary>
         event EventHandler<LegendVisibilityChangedEventArgs> LegendVisibilityChanged;
+        /// <summary>Objects are to be shown in the takeoff list.</summary>
+        event EventHandler<LocateObjectEventArgs> OnLocateObject;
+        /// <summary>Entities were changed at a new time.</summary>
+        event EventHandler<SetLastModifiedTimeEventArgs> LastModifiedTimeChanged;
+        /// <summary>Dimensions of objects were mapped to other drawing properties.</summary>
+        event EventHandler<MappingChangedEventArgs> MappingChanged;
+        /// <summary>Assigned objects became the own objects of their items.</summary>
+        event EventHandler<EntityAssimilatedEventArgs> EntitiesAssimilated;
+        /// <summary>An entity is to be renamed in place.</summary>
+        event EventHandler<EntityEditingEventArgs> EntityEditing;
+        /// <summary>An entity is to be shown with what it holds.</summary>
+        event EventHandler<EntityExpandedEventArgs> EntityExpanded;
+        /// <summary>Entities were copied to the clipboard, or the clipboard was cleared.</summary>
+        event EventHandler<EntitiesCopiedEventArgs> EntitiesCopied;
     }
 
     /// <summary>The events raised when projects open, save and close.</summary>
@@ -183,7 +203,7 @@ namespace Autodesk.Takeoff.Common.Interfaces
     public interface ITakeoffSelectionSet
     {
         /// <summary>The selected entities.</summary>
-        IList<ITakeoffEntity> SelectedEntity { get; }
+        ReadOnlyCollection<ITakeoffEntity> SelectedEntity { get; }
         /// <summary>The entity with the focus; null when none has it.</summary>
         ITakeoffEntity FocusedEntity { get; }
 
@@ -194,6 +214,12 @@ namespace Autodesk.Takeoff.Common.Interfaces
         void Select(IList<ITakeoffEntity> entities);
         /// <summary>Gives the focus to the entity.</summary>
         void SetFocus(ITakeoffEntity entity);
+
+        /// <summary>Everything selected: the entities, and whatever else can be picked in the viewer.</summary>
+        ReadOnlyCollection<object> SelectedObservable { get; }
+
+        /// <summary>Whether the entity is selected.</summary>
+        bool IsSelected(ITakeoffEntity entity);
     }
 
     /// <summary>Runs the commands of the core by identifier.</summary>
@@ -226,6 +252,24 @@ namespace Autodesk.Takeoff.Common.Interfaces
     {
         /// <summary>A shortcut key was pressed.</summary>
         event EventHandler<KeyEventArgs> HotkeyDown;
+    }
+
+    /// <summary>Copies takeoff entities to the clipboard and clears it.</summary>
+    public interface IMarkupCCPProcessor
+    {
+        /// <summary>Puts the entities of the instance's project on the clipboard; raises EntitiesCopied.</summary>
+        void Copy(ITakeoffInstance instance, IList<ITakeoffEntity> entities);
+        /// <summary>Empties the clipboard; raises EntitiesCopied with no entities.</summary>
+        void ClearClipBoard(ITakeoffInstance instance);
+    }
+
+    /// <summary>Reads the drawing properties of objects.</summary>
+    public interface ITakeoffEntityDbHelper
+    {
+        /// <summary>The properties of the object that a dimension may be mapped to: those with a number.</summary>
+        IList<InstanceDwfProperty> GetMappableObjectProperties(ITakeoffObject obj);
+        /// <summary>The mappable properties that every automatic takeoff object among the entities has.</summary>
+        IEnumerable<InstanceDwfProperty> GetCommonMappableObjectProperties(IEnumerable<ITakeoffEntity> entities);
     }
 
     /// <summary>The workbook, as the main window sees it.</summary>

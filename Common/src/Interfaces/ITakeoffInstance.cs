@@ -45,5 +45,9 @@ namespace Autodesk.Takeoff.Common.Interfaces
         bool HCBAssending { get; set; }
         /// <summary>The folder published to last.</summary>
         string PublishToDWFPath { get; set; }
+        /// <summary>The row size of the takeoff list: "Small", "Medium" or "Large".</summary>
+        string TLPDisplayOptionsFontSize { get; set; }
+        /// <summary>Whether the takeoff list shows the quantities of the row under the pointer.</summary>
+        bool ShowQuantityToolTips { get; }
     }
 }

@@ -83,12 +83,12 @@ namespace Autodesk.Takeoff.Core.Commands
             {
                 return false;
             }
-            Run(command);
+            Execute(command);
             return true;
         }
 
         /// <summary>Executes the command and keeps it on the undo stack when it can be undone.</summary>
-        public void Run(UndoableCommand command)
+        public void Execute(UndoableCommand command)
         {
             command.Execute();
             if (command.CanUndo)

@@ -58,7 +58,7 @@ namespace Autodesk.Takeoff.Core.Projects
 
         internal void Register(TakeoffCore core)
         {
-            Documents.ComparisonResultSelected += (sender, e) => CurrentResult = e.ComparisonResult;
+            core.Documents.ComparisonResultSelected += (sender, e) => CurrentResult = e.ComparisonResult;
             core.Projects.Closed += (sender, e) =>
             {
                 mResults.Clear();

@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Globalization;
 using System.IO;
 using System.Runtime.Serialization;
 using Autodesk.Takeoff.Common.Data;
@@ -149,6 +150,8 @@ namespace Autodesk.Takeoff.Core.Projects
         private IList<ColumnInfo> mDetailColumns = new List<ColumnInfo>();
         private IList<ColumnInfo> mSummaryColumns = new List<ColumnInfo>();
         private Dictionary<int, int> mTabOrder = new Dictionary<int, int>();
+        private List<ColumnInfo> mTLPColumns = new List<ColumnInfo>();
+        private List<CustomFilter> mCustomFilters = new List<CustomFilter>();
 
         /// <summary>The named values.</summary>
         public IDictionary<string, object> Settings
@@ -223,10 +226,36 @@ namespace Autodesk.Takeoff.Core.Projects
             object stored;
             if (mSettings.TryGetValue(name, out stored) && stored is IConvertible)
             {
-                value = Convert.ToDouble(stored);
+                value = Convert.ToDouble(stored, CultureInfo.InvariantCulture);
                 return true;
             }
             return false;
+        }
+
+        /// <summary>Reads a named flag; the value is left as it is when there is none.</summary>
+        public bool GetProjectSetting(string name, ref bool value)
+        {
+            object stored;
+            if (mSettings.TryGetValue(name, out stored) && stored is IConvertible)
+            {
+                value = Convert.ToBoolean(stored, CultureInfo.InvariantCulture);
+                return true;
+            }
+            return false;
+        }
+
+        /// <summary>The saved columns of the takeoff list; never null.</summary>
+        public List<ColumnInfo> TLPColumnInfoList
+        {
+            get { return mTLPColumns; }
+            set { mTLPColumns = value ?? new List<ColumnInfo>(); }
+        }
+
+        /// <summary>The custom filters of the takeoff list; never null.</summary>
+        public List<CustomFilter> CustomFilterList
+        {
+            get { return mCustomFilters; }
+            set { mCustomFilters = value ?? new List<CustomFilter>(); }
         }
 
         /// <summary>Whether every sheet takes the project's default drawing unit.</summary>

@@ -75,5 +75,12 @@ namespace Autodesk.Takeoff.Common.Interfaces
         bool DrawingUnitCheckBoxBinding { get; set; }
         /// <summary>The project's default drawing unit; UOMUnknown when none is set.</summary>
         UnitOfMeasurement DefaultUnitOfDrawingUnit { get; set; }
+        /// <summary>Reads a named flag; the value is left as it is when there is none.</summary>
+        bool GetProjectSetting(string name, ref bool value);
+
+        /// <summary>The saved columns of the takeoff list.</summary>
+        List<ColumnInfo> TLPColumnInfoList { get; set; }
+        /// <summary>The custom filters of the takeoff list.</summary>
+        List<CustomFilter> CustomFilterList { get; set; }
     }
 }

@@ -30,19 +30,6 @@ namespace DevExpress.Utils
         Far
     }
 
-    /// <summary>Where a tooltip is shown relative to the mouse.</summary>
-    public enum ToolTipLocation
-    {
-        BottomCenter
-    }
-
-    /// <summary>How text is laid out in an element.</summary>
-    public class TextOptions
-    {
-        /// <summary>Gets or sets the horizontal alignment.</summary>
-        public HorzAlignment HAlignment { get; set; }
-    }
-
     /// <summary>A format type and format string applied to a value.</summary>
     public class FormatInfo
     {
@@ -89,6 +76,55 @@ namespace DevExpress.Utils
 
         /// <summary>Gets or sets whether ForeColor is used.</summary>
         public bool UseForeColor { get; set; }
+
+        /// <summary>Gets or sets whether TextOptions are used.</summary>
+        public bool UseTextOptions { get; set; }
+    }
+
+    /// <summary>How a text too long for its bounds is cut.</summary>
+    public enum Trimming
+    {
+        Default,
+        Character,
+        EllipsisCharacter,
+        EllipsisWord
+    }
+
+    /// <summary>Whether a text wraps onto more lines.</summary>
+    public enum WordWrap
+    {
+        Default,
+        Wrap,
+        NoWrap
+    }
+
+    /// <summary>Where a hint is shown about the pointer.</summary>
+    public enum ToolTipLocation
+    {
+        Default,
+        RightBottom,
+        BottomCenter
+    }
+
+    /// <summary>How a text is laid out.</summary>
+    public class TextOptions
+    {
+        /// <summary>Gets or sets how a text too long is cut.</summary>
+        public Trimming Trimming { get; set; }
+
+        /// <summary>Gets or sets whether the text wraps.</summary>
+        public WordWrap WordWrap { get; set; }
+
+        /// <summary>Gets or sets the horizontal alignment.</summary>
+        public HorzAlignment HAlignment { get; set; }
+
+        internal StringFormat GetStringFormat()
+        {
+            StringFormat format = new StringFormat(WordWrap == WordWrap.NoWrap ? StringFormatFlags.NoWrap : 0);
+            format.Trimming = Trimming == Trimming.EllipsisWord ? StringTrimming.EllipsisWord
+                : (Trimming == Trimming.EllipsisCharacter ? StringTrimming.EllipsisCharacter : StringTrimming.Character);
+            return format;
+        }
     }
 
     /// <summary>Font and colors of an element.</summary>
@@ -123,11 +159,23 @@ namespace DevExpress.Utils
         /// <summary>Gets which settings are in force.</summary>
         public AppearanceOptions Options { get { return mOptions; } }
 
-        /// <summary>Gets or sets the second color of a gradient background.</summary>
+        /// <summary>Gets or sets the second background color, to which a gradient runs.</summary>
         public Color BackColor2 { get; set; }
 
-        /// <summary>Gets how text is laid out.</summary>
+        /// <summary>Gets or sets the direction of the background gradient.</summary>
+        public System.Drawing.Drawing2D.LinearGradientMode GradientMode { get; set; }
+
+        /// <summary>Gets or sets the border color.</summary>
+        public Color BorderColor { get; set; }
+
+        /// <summary>Gets how the text is laid out.</summary>
         public TextOptions TextOptions { get { return mTextOptions; } }
+
+        /// <summary>Returns a brush of the text color, owned by the cache.</summary>
+        public Brush GetForeBrush(GraphicsCache cache)
+        {
+            return cache.GetSolidBrush(mForeColor);
+        }
 
         /// <summary>Returns a brush of the background color, owned by the cache.</summary>
         public Brush GetBackBrush(GraphicsCache cache)
@@ -178,78 +226,6 @@ namespace DevExpress.Utils
         public ToolTipControlInfo Info { get; set; }
     }
 
-    /// <summary>Data of a tooltip about to be shown: the control, the text and whether it is shown.</summary>
-    public class ToolTipControllerShowEventArgs : EventArgs
-    {
-        internal ToolTipControllerShowEventArgs(System.Windows.Forms.Control control, string toolTip, Point position, AppearanceObject appearance)
-        {
-            SelectedControl = control;
-            ToolTip = toolTip;
-            Position = position;
-            Appearance = appearance;
-            Show = true;
-        }
-
-        /// <summary>Gets the control the tooltip is for.</summary>
-        public System.Windows.Forms.Control SelectedControl { get; private set; }
-
-        /// <summary>Gets the text.</summary>
-        public string ToolTip { get; private set; }
-
-        /// <summary>Gets or sets the screen position of the tooltip.</summary>
-        public Point Position { get; set; }
-
-        /// <summary>Gets the appearance of the tooltip.</summary>
-        public AppearanceObject Appearance { get; private set; }
-
-        /// <summary>Gets or sets whether the tooltip is shown.</summary>
-        public bool Show { get; set; }
-    }
-
-    /// <summary>Data of a tooltip's placement: the control, the object and the position.</summary>
-    public class ToolTipControllerCalcSizeEventArgs : EventArgs
-    {
-        /// <summary>Creates the data of the tooltip about to be shown.</summary>
-        public ToolTipControllerCalcSizeEventArgs(System.Windows.Forms.Control control, object obj, ToolTipControllerShowEventArgs showArgs)
-        {
-            SelectedControl = control;
-            SelectedObject = obj;
-            Position = showArgs.Position;
-        }
-
-        /// <summary>Gets the control the tooltip is for.</summary>
-        public System.Windows.Forms.Control SelectedControl { get; private set; }
-
-        /// <summary>Gets the object the tooltip is for.</summary>
-        public object SelectedObject { get; private set; }
-
-        /// <summary>Gets or sets the screen position of the tooltip.</summary>
-        public Point Position { get; set; }
-    }
-
-    /// <summary>Data of the paint of a tooltip.</summary>
-    public class ToolTipControllerCustomDrawEventArgs : EventArgs
-    {
-        internal ToolTipControllerCustomDrawEventArgs(GraphicsCache cache, ToolTipControllerShowEventArgs showInfo, Rectangle bounds)
-        {
-            Cache = cache;
-            ShowInfo = showInfo;
-            Bounds = bounds;
-        }
-
-        /// <summary>Gets the surface to paint on.</summary>
-        public GraphicsCache Cache { get; private set; }
-
-        /// <summary>Gets what the tooltip shows.</summary>
-        public ToolTipControllerShowEventArgs ShowInfo { get; private set; }
-
-        /// <summary>Gets the bounds of the tooltip's text.</summary>
-        public Rectangle Bounds { get; private set; }
-
-        /// <summary>Gets or sets whether the handler painted the text, so the default paint is skipped.</summary>
-        public bool Handled { get; set; }
-    }
-
     /// <summary>Handles GetActiveObjectInfo.</summary>
     public delegate void ToolTipControllerGetActiveObjectInfoEventHandler(object sender, ToolTipControllerGetActiveObjectInfoEventArgs e);
     /// <summary>Handles a tooltip about to be shown.</summary>
@@ -263,7 +239,9 @@ namespace DevExpress.Utils
     public class ToolTipController : Component
     {
         private AppearanceObject mAppearance = new AppearanceObject(SystemColors.InfoText, SystemColors.Info);
+        private AppearanceObject mAppearanceTitle = new AppearanceObject(SystemColors.InfoText, SystemColors.Info);
         private DevExpress.Utils.Win.HintWindow mWindow;
+        private System.Windows.Forms.ToolTip mControlToolTips;
 
         /// <summary>Creates a controller.</summary>
         public ToolTipController() : this(null)
@@ -274,22 +252,32 @@ namespace DevExpress.Utils
         public ToolTipController(IContainer container)
         {
             if (container != null) container.Add(this);
+            mAppearanceTitle.Font = new Font(mAppearanceTitle.Font, FontStyle.Bold);
         }
+
+        /// <summary>Gets the appearance of the hint window.</summary>
+        public AppearanceObject Appearance { get { return mAppearance; } }
+
+        /// <summary>Gets the appearance of the hint's title.</summary>
+        public AppearanceObject AppearanceTitle { get { return mAppearanceTitle; } }
+
+        /// <summary>Gets or sets how long a hint stays, in milliseconds.</summary>
+        public int AutoPopDelay { get; set; }
+
+        /// <summary>Gets or sets where a hint is shown about the pointer.</summary>
+        public ToolTipLocation ToolTipLocation { get; set; }
 
         /// <summary>Raised to find the tooltip of the object under the mouse in a control.</summary>
         public event ToolTipControllerGetActiveObjectInfoEventHandler GetActiveObjectInfo;
         /// <summary>Raised before a tooltip is shown; it can be refused.</summary>
         public event ToolTipControllerBeforeShowEventHandler BeforeShow;
-        /// <summary>Raised to paint a tooltip's text.</summary>
+        /// <summary>Raised to paint a hint.</summary>
         public event ToolTipControllerCustomDrawEventHandler CustomDraw;
 
-        /// <summary>Gets or sets where the tooltip is shown relative to the mouse.</summary>
-        public ToolTipLocation ToolTipLocation { get; set; }
-
-        /// <summary>Gets or sets whether the tooltip has a beak toward the mouse.</summary>
+        /// <summary>Gets or sets whether the hint has a beak toward the mouse.</summary>
         public bool ShowBeak { get; set; }
 
-        /// <summary>Gets or sets whether the tooltip has rounded corners.</summary>
+        /// <summary>Gets or sets whether the hint has rounded corners.</summary>
         public bool Rounded { get; set; }
 
         /// <summary>Gets the control whose tooltip is shown.</summary>
@@ -308,7 +296,6 @@ namespace DevExpress.Utils
             if (GetActiveObjectInfo != null) GetActiveObjectInfo(this, e);
             if (e.Info == null || string.IsNullOrEmpty(e.Info.Text))
             {
-                ActiveObject = null;
                 HideHint();
                 return;
             }
@@ -316,25 +303,61 @@ namespace DevExpress.Utils
             ActiveControl = control;
             ActiveObject = e.Info.Object;
             Point screen = control.PointToScreen(point);
-            ToolTipControllerShowEventArgs show = new ToolTipControllerShowEventArgs(control, e.Info.Text, new Point(screen.X, screen.Y + 20), mAppearance);
+            ToolTipControllerShowEventArgs show = new ToolTipControllerShowEventArgs(e.Info.Text, string.Empty, mAppearance, mAppearanceTitle);
+            show.SelectedControl = control;
+            show.Position = new Point(screen.X, screen.Y + 20);
             if (BeforeShow != null) BeforeShow(this, show);
             if (show.Show) ShowHintCore(show);
         }
 
-        /// <summary>Shows the tooltip as the data says.</summary>
+        /// <summary>Shows the hint as the data says.</summary>
         protected virtual void ShowHintCore(ToolTipControllerShowEventArgs eShow)
         {
             if (mWindow == null || mWindow.IsDisposed) mWindow = new DevExpress.Utils.Win.HintWindow();
-            mWindow.ShowHint(eShow.ToolTip, eShow.Position, mAppearance, delegate(GraphicsCache cache, Rectangle bounds)
-            {
-                ToolTipControllerCustomDrawEventArgs draw = new ToolTipControllerCustomDrawEventArgs(cache, eShow, bounds);
-                if (CustomDraw != null) CustomDraw(this, draw);
-                return draw.Handled;
-            });
+            mWindow.ShowHint(eShow.ToolTip, eShow.Title, eShow.Position, this);
         }
 
-        /// <summary>Gets the appearance of the hint window.</summary>
-        public AppearanceObject Appearance { get { return mAppearance; } }
+        /// <summary>Shows the text under a bold title beside the pointer.</summary>
+        public void ShowHint(string text, string title)
+        {
+            if (string.IsNullOrEmpty(text) && string.IsNullOrEmpty(title))
+            {
+                HideHint();
+                return;
+            }
+            if (mWindow == null || mWindow.IsDisposed) mWindow = new DevExpress.Utils.Win.HintWindow();
+            Point location = System.Windows.Forms.Cursor.Position;
+            location.Offset(16, 16);
+            mWindow.ShowHint(text, title, location, this);
+        }
+
+        /// <summary>Shows the text as the tooltip of the control when the pointer rests on it.</summary>
+        public void SetToolTip(System.Windows.Forms.Control control, string text)
+        {
+            if (mControlToolTips == null) mControlToolTips = new System.Windows.Forms.ToolTip();
+            mControlToolTips.SetToolTip(control, text);
+        }
+
+        /// <summary>Called to size a hint window; the size may be changed.</summary>
+        protected virtual void OnCalcSize(ToolTipControllerCalcSizeEventArgs e)
+        {
+        }
+
+        /// <summary>Called to paint a hint; when Handled is set, the hint's own painting is skipped.</summary>
+        protected virtual void OnCustomDraw(ToolTipControllerCustomDrawEventArgs e)
+        {
+        }
+
+        internal void CalcSize(ToolTipControllerCalcSizeEventArgs e)
+        {
+            OnCalcSize(e);
+        }
+
+        internal void RaiseCustomDraw(ToolTipControllerCustomDrawEventArgs e)
+        {
+            OnCustomDraw(e);
+            if (CustomDraw != null) CustomDraw(this, e);
+        }
 
         /// <summary>Shows the text at the screen location; the same hint shown twice stays as it is.</summary>
         public void ShowHint(string text, Point location)
@@ -345,7 +368,7 @@ namespace DevExpress.Utils
                 return;
             }
             if (mWindow == null || mWindow.IsDisposed) mWindow = new DevExpress.Utils.Win.HintWindow();
-            mWindow.ShowHint(text, location, mAppearance, null);
+            mWindow.ShowHint(text, location, mAppearance);
         }
 
         /// <summary>Hides the hint window.</summary>
@@ -362,7 +385,100 @@ namespace DevExpress.Utils
                 mWindow.Dispose();
                 mWindow = null;
             }
+            if (disposing && mControlToolTips != null)
+            {
+                mControlToolTips.Dispose();
+                mControlToolTips = null;
+            }
             base.Dispose(disposing);
         }
+    }
+}
+
+namespace DevExpress.Utils
+{
+    /// <summary>What a hint shows.</summary>
+    public class ToolTipControllerShowEventArgs : EventArgs
+    {
+        internal ToolTipControllerShowEventArgs(string toolTip, string title, AppearanceObject appearance, AppearanceObject appearanceTitle)
+        {
+            ToolTip = toolTip;
+            Title = title;
+            Appearance = appearance;
+            AppearanceTitle = appearanceTitle;
+        }
+
+        /// <summary>Gets or sets the text.</summary>
+        public string ToolTip { get; set; }
+
+        /// <summary>Gets or sets the title.</summary>
+        public string Title { get; set; }
+
+        /// <summary>Gets the appearance of the text.</summary>
+        public AppearanceObject Appearance { get; private set; }
+
+        /// <summary>Gets the appearance of the title.</summary>
+        public AppearanceObject AppearanceTitle { get; private set; }
+
+        /// <summary>Gets the control the hint is for; null when none is.</summary>
+        public System.Windows.Forms.Control SelectedControl { get; internal set; }
+
+        /// <summary>Gets or sets the screen position of the hint.</summary>
+        public Point Position { get; set; }
+
+        /// <summary>Gets or sets whether the hint is shown.</summary>
+        public bool Show { get; set; } = true;
+    }
+
+    /// <summary>Data of the sizing and placement of a hint window.</summary>
+    public class ToolTipControllerCalcSizeEventArgs : EventArgs
+    {
+        internal ToolTipControllerCalcSizeEventArgs(Size size)
+        {
+            Size = size;
+        }
+
+        /// <summary>Creates the data of the hint about to be shown for the object of the control.</summary>
+        public ToolTipControllerCalcSizeEventArgs(System.Windows.Forms.Control control, object obj, ToolTipControllerShowEventArgs showArgs)
+        {
+            SelectedControl = control;
+            SelectedObject = obj;
+            Position = showArgs.Position;
+        }
+
+        /// <summary>Gets or sets the size of the window.</summary>
+        public Size Size { get; set; }
+
+        /// <summary>Gets the control the hint is for.</summary>
+        public System.Windows.Forms.Control SelectedControl { get; private set; }
+
+        /// <summary>Gets the object the hint is for.</summary>
+        public object SelectedObject { get; private set; }
+
+        /// <summary>Gets or sets the screen position of the hint.</summary>
+        public Point Position { get; set; }
+    }
+
+    /// <summary>Data of the paint of a hint.</summary>
+    public class ToolTipControllerCustomDrawEventArgs : EventArgs
+    {
+        internal ToolTipControllerCustomDrawEventArgs(GraphicsCache cache, Rectangle bounds, ToolTipControllerShowEventArgs showInfo)
+        {
+            Cache = cache;
+            Bounds = bounds;
+            ShowInfo = showInfo;
+        }
+
+        /// <summary>Gets the cache to draw with.</summary>
+        public GraphicsCache Cache { get; private set; }
+
+        /// <summary>Gets the bounds of the hint.</summary>
+        public Rectangle Bounds { get; private set; }
+
+        /// <summary>Gets what the hint shows.</summary>
+        public ToolTipControllerShowEventArgs ShowInfo { get; private set; }
+
+        /// <summary>Gets or sets whether the hint was painted, so its own painting is skipped.</summary>
+        public bool Handled { get; set; }
     }
 }

@@ -102,33 +102,6 @@ namespace DevExpress.XtraTreeList
         }
     }
 
-    /// <summary>Data of a cell value that changed.</summary>
-    public class CellValueChangedEventArgs : NodeEventArgs
-    {
-        internal CellValueChangedEventArgs(TreeListNode node, TreeListColumn column, object value) : base(node)
-        {
-            Column = column;
-            Value = value;
-        }
-
-        /// <summary>Gets the column.</summary>
-        public TreeListColumn Column { get; private set; }
-        /// <summary>Gets the new value.</summary>
-        public object Value { get; private set; }
-    }
-
-    /// <summary>Data of a change of a column: its width, place or sort.</summary>
-    public class ColumnChangedEventArgs : EventArgs
-    {
-        internal ColumnChangedEventArgs(TreeListColumn column)
-        {
-            Column = column;
-        }
-
-        /// <summary>Gets the column.</summary>
-        public TreeListColumn Column { get; private set; }
-    }
-
     /// <summary>Handles the paint of a node's images.</summary>
     public delegate void CustomDrawNodeImagesEventHandler(object sender, CustomDrawNodeImagesEventArgs e);
     /// <summary>Handles a node's row height.</summary>
@@ -143,81 +116,6 @@ namespace DevExpress.XtraTreeList
     public delegate void BeforeDragNodeEventHandler(object sender, BeforeDragNodeEventArgs e);
     /// <summary>Handles a change of a node's values.</summary>
     public delegate void NodeChangedEventHandler(object sender, NodeChangedEventArgs e);
-    /// <summary>Handles a change of a column.</summary>
-    public delegate void ColumnChangedEventHandler(object sender, ColumnChangedEventArgs e);
-    /// <summary>Handles a change of a column's width.</summary>
-    public delegate void ColumnWidthChangedEventHandler(object sender, ColumnChangedEventArgs e);
-
-    /// <summary>
-    /// The selected nodes of a tree list, in the order they were selected. A change raises the tree list's
-    /// SelectionChanged.
-    /// </summary>
-    public class TreeListMultiSelection : System.Collections.ObjectModel.ReadOnlyCollection<TreeListNode>
-    {
-        private readonly TreeList mTreeList;
-
-        internal TreeListMultiSelection(TreeList treeList) : base(new System.Collections.Generic.List<TreeListNode>())
-        {
-            mTreeList = treeList;
-        }
-
-        /// <summary>Makes the node the only selected one; null clears the selection.</summary>
-        public void Set(TreeListNode node)
-        {
-            Set(node == null ? new TreeListNode[0] : new TreeListNode[] { node });
-        }
-
-        /// <summary>Makes the nodes the selected ones; null clears the selection.</summary>
-        public void Set(System.Collections.IEnumerable nodes)
-        {
-            Items.Clear();
-            if (nodes != null)
-            {
-                foreach (TreeListNode node in nodes)
-                {
-                    if (node != null && node.TreeList == mTreeList && !Items.Contains(node)) Items.Add(node);
-                }
-            }
-            mTreeList.RaiseSelectionChanged();
-        }
-
-        /// <summary>Selects the node too.</summary>
-        public void Add(TreeListNode node)
-        {
-            if (node != null && node.TreeList == mTreeList && !Items.Contains(node))
-            {
-                Items.Add(node);
-                mTreeList.RaiseSelectionChanged();
-            }
-        }
-
-        /// <summary>Unselects the node.</summary>
-        public void Remove(TreeListNode node)
-        {
-            if (Items.Remove(node)) mTreeList.RaiseSelectionChanged();
-        }
-
-        /// <summary>Unselects every node.</summary>
-        public void Clear()
-        {
-            if (Items.Count > 0)
-            {
-                Items.Clear();
-                mTreeList.RaiseSelectionChanged();
-            }
-        }
-
-        /// <summary>Drops the nodes no longer in the tree list, without raising SelectionChanged.</summary>
-        internal bool Forget()
-        {
-            int count = Items.Count;
-            for (int i = count - 1; i >= 0; i--)
-            {
-                if (Items[i].TreeList != mTreeList) Items.RemoveAt(i);
-            }
-            return Items.Count != count;
-        }
-    }
 }
 
 namespace DevExpress.XtraTreeList.Selection { internal static class NamespaceDoc { } }

@@ -5,6 +5,7 @@ using System.Collections.Generic;
 using System.ComponentModel;
 using System.Drawing;
 using System.Windows.Forms;
+using DevExpress.Accessibility;
 using DevExpress.Utils.Drawing;
 using DevExpress.Utils;
 using DevExpress.XtraEditors;
@@ -27,7 +28,7 @@ namespace DevExpress.XtraTreeList
     /// column's repository item, and raises its events as these change. A click selects the node
     /// (with Ctrl and Shift, several when MultiSelect is on); setting the focus does not.
     /// </summary>
-    public class TreeList : Control, ISupportInitialize
+    public partial class TreeList : Control, IAccessibleGrid, ISupportInitialize
     {
         #region Fields
 
@@ -58,7 +59,6 @@ namespace DevExpress.XtraTreeList
         private TreeListColumn mPressedColumn;
         private TreeListNode mEditNode;
         private TreeListColumn mEditColumn;
-        private TreeListMultiSelection mSelection;
         private TreeListNodesIterator mNodesIterator;
         private BorderStyles mBorderStyle = BorderStyles.Default;
         private object mSelectImageList;
@@ -99,18 +99,12 @@ namespace DevExpress.XtraTreeList
         public event BeforeCollapseEventHandler BeforeCollapse;
         /// <summary>Raised when the horizontal scroll position changes.</summary>
         public event EventHandler LeftCoordChanged;
-        /// <summary>Raised when nodes are selected or unselected.</summary>
-        public event EventHandler SelectionChanged;
         /// <summary>Raised when a node's values change.</summary>
         public event NodeChangedEventHandler NodeChanged;
         /// <summary>Raised when a column's width, place or sort changes.</summary>
         public event ColumnChangedEventHandler ColumnChanged;
-        /// <summary>Raised when a column's width changes.</summary>
-        public event ColumnWidthChangedEventHandler ColumnWidthChanged;
         /// <summary>Raised when the column button of the indicator is clicked; the stand-in has none.</summary>
         public event EventHandler ColumnButtonClick;
-        /// <summary>Raised to check an editor's value before it is written to the cell.</summary>
-        public event BaseContainerValidateEditorEventHandler ValidatingEditor;
         /// <summary>Raised when an editor's value failed its check.</summary>
         public event InvalidValueExceptionEventHandler InvalidValueException;
         /// <summary>Raised to paint a node's images.</summary>
@@ -123,8 +117,6 @@ namespace DevExpress.XtraTreeList
         public event CalcNodeDragImageIndexEventHandler CalcNodeDragImageIndex;
         /// <summary>Raised before the tree list drags a node; the stand-in drags no nodes itself.</summary>
         public event BeforeDragNodeEventHandler BeforeDragNode;
-        /// <summary>Raised after the nodes were sorted.</summary>
-        public event EventHandler EndSorting;
 
         #endregion
 
@@ -138,7 +130,6 @@ namespace DevExpress.XtraTreeList
             Appearance = new TreeListAppearanceCollection(delegate { LayoutChanged(); });
             Columns = CreateColumns();
             Nodes = new TreeListNodes(this, null);
-            mSelection = new TreeListMultiSelection(this);
             mNodesIterator = new TreeListNodesIterator(this);
             mViewInfo = new TreeListViewInfo(this);
             mVScrollBar.Dock = DockStyle.Right;
@@ -233,7 +224,7 @@ namespace DevExpress.XtraTreeList
             get { return mFocusedNode; }
             set
             {
-                if (value == mFocusedNode || (value != null && value.TreeList != this)) return;
+                if (value == mFocusedNode || (value != null && value.TreeList != this) || !CanFocusNode(value)) return;
                 CloseEditor();
                 mFocusedNode = value;
                 MakeNodeVisible(value);
@@ -262,9 +253,6 @@ namespace DevExpress.XtraTreeList
         /// <summary>Gets the open editor, or null.</summary>
         public BaseEdit ActiveEditor { get; private set; }
 
-        /// <summary>Gets the selected nodes.</summary>
-        public TreeListMultiSelection Selection { get { return mSelection; } }
-
         /// <summary>Gets the runner of operations on the nodes.</summary>
         public TreeListNodesIterator NodesIterator { get { return mNodesIterator; } }
 
@@ -277,22 +265,10 @@ namespace DevExpress.XtraTreeList
         /// <summary>Gets or sets the border style; any but NoBorder draws a line around the tree list.</summary>
         public new BorderStyles BorderStyle { get { return mBorderStyle; } set { mBorderStyle = value; Invalidate(); } }
 
-        /// <summary>Gets the number of nodes shown (under expanded parents).</summary>
-        public int VisibleNodesCount { get { return ViewInfo.VisibleNodes.Count; } }
-
         /// <summary>Gets the number of all nodes.</summary>
         public int AllNodesCount { get { return CountNodes(Nodes); } }
 
-        /// <summary>Gets the number of columns sorted by.</summary>
-        public int SortedColumnCount
-        {
-            get
-            {
-                int count = 0;
-                foreach (TreeListColumn column in Columns) if (column.SortOrder != SortOrder.None) count++;
-                return count;
-            }
-        }
+
 
         /// <summary>Gets the mouse handler.</summary>
         public TreeListHandler Handler
@@ -324,7 +300,7 @@ namespace DevExpress.XtraTreeList
         #region Nodes
 
         /// <summary>Creates a node under the parent (or at the root), fills it from an object[] in column order, and returns it.</summary>
-        public TreeListNode AppendNode(object nodeData, TreeListNode parentNode)
+        public virtual TreeListNode AppendNode(object nodeData, TreeListNode parentNode)
         {
             if (parentNode != null && parentNode.TreeList != this)
             {
@@ -354,12 +330,6 @@ namespace DevExpress.XtraTreeList
             }
         }
 
-        /// <summary>Removes all nodes.</summary>
-        public void ClearNodes()
-        {
-            Nodes.Clear();
-        }
-
         /// <summary>Adds a copy of a node with its values and children under another node, or at the root; returns it.</summary>
         public TreeListNode CopyNode(TreeListNode sourceNode, TreeListNode destinationNode)
         {
@@ -379,19 +349,6 @@ namespace DevExpress.XtraTreeList
             NodesChanged();
         }
 
-        /// <summary>Returns the node shown at the index, or null.</summary>
-        public TreeListNode GetNodeByVisibleIndex(int visibleIndex)
-        {
-            List<TreeListNode> nodes = ViewInfo.VisibleNodes;
-            return visibleIndex >= 0 && visibleIndex < nodes.Count ? nodes[visibleIndex] : null;
-        }
-
-        /// <summary>Returns the index at which the node is shown, or -1.</summary>
-        public int GetVisibleIndexByNode(TreeListNode node)
-        {
-            return ViewInfo.VisibleNodes.IndexOf(node);
-        }
-
         /// <summary>Focuses the next node shown.</summary>
         public void MoveNextVisible()
         {
@@ -404,14 +361,6 @@ namespace DevExpress.XtraTreeList
         {
             TreeListNode previous = GetNodeByVisibleIndex(GetVisibleIndexByNode(mFocusedNode) - 1);
             if (previous != null) FocusedNode = previous;
-        }
-
-        /// <summary>Selects every node.</summary>
-        public void SelectAll()
-        {
-            List<TreeListNode> all = new List<TreeListNode>();
-            AddAll(Nodes, all);
-            mSelection.Set(all);
         }
 
         /// <summary>Sets the width of every visible column to fit its caption and texts.</summary>
@@ -439,14 +388,6 @@ namespace DevExpress.XtraTreeList
             return count;
         }
 
-        private static void AddAll(TreeListNodes nodes, List<TreeListNode> all)
-        {
-            foreach (TreeListNode node in nodes)
-            {
-                all.Add(node);
-                AddAll(node.Nodes, all);
-            }
-        }
 
         /// <summary>Moves a node with its children under another node, or to the root when it is null.</summary>
         public void MoveNode(TreeListNode sourceNode, TreeListNode destinationNode)
@@ -540,10 +481,10 @@ namespace DevExpress.XtraTreeList
 
         internal void NodesChanged()
         {
-            if (mSelection.Forget()) RaiseSelectionChanged();
             mSortNeeded = true;
             if (mFocusedNode != null && mFocusedNode.TreeList != this) FocusedNode = null;
             if (mEditNode != null && mEditNode.TreeList != this) HideEditor(false);
+            Selection.RemoveDetached();
             LayoutChanged();
         }
 
@@ -568,12 +509,17 @@ namespace DevExpress.XtraTreeList
         internal void SortChanged()
         {
             mSortNeeded = true;
+            if (mLockSort == 0)
+            {
+                Sort();
+                if (EndSorting != null) EndSorting(this, EventArgs.Empty);
+            }
             LayoutChanged();
         }
 
         internal void ChangeExpanded(TreeListNode node, bool expand)
         {
-            if (node.ExpandedCore == expand) return;
+            if (node.ExpandedCore == expand || !OnBeforeChangeExpanded(node, expand)) return;
             if (expand)
             {
                 BeforeExpandEventArgs e = new BeforeExpandEventArgs(node);
@@ -598,6 +544,7 @@ namespace DevExpress.XtraTreeList
                     }
                 }
                 LayoutChanged();
+                if (AfterCollapse != null) AfterCollapse(this, new NodeEventArgs(node));
             }
         }
 
@@ -624,14 +571,8 @@ namespace DevExpress.XtraTreeList
         internal void ColumnWidthChangedCore(TreeListColumn column)
         {
             LayoutChanged();
-            if (ColumnWidthChanged != null) ColumnWidthChanged(this, new ColumnChangedEventArgs(column));
+            RaiseColumnWidthChanged(column);
             ColumnChangedCore(column);
-        }
-
-        internal void RaiseSelectionChanged()
-        {
-            Invalidate();
-            if (SelectionChanged != null) SelectionChanged(this, EventArgs.Empty);
         }
 
         internal int RaiseCalcNodeHeight(TreeListNode node, int nodeHeight)
@@ -655,7 +596,7 @@ namespace DevExpress.XtraTreeList
         internal int CalcCellBestWidth(TreeListNode node, TreeListColumn column)
         {
             int width = TextRenderer.MeasureText(GetCellDisplayText(node, column), Appearance.Row.Font).Width + 8;
-            if (mVisibleColumns.Count > 0 && mVisibleColumns[0] == column) width += (node.Level + 1) * TreeListViewInfo.IndentWidth + ViewInfo.SelectImageWidth;
+            if (mVisibleColumns.Count > 0 && mVisibleColumns[0] == column) width += (node.Level + 1) * TreeLevelWidth + ViewInfo.SelectImageWidth;
             return width;
         }
 
@@ -687,17 +628,19 @@ namespace DevExpress.XtraTreeList
         internal void UpdateVScrollBar(int rowCount, int rowsFit)
         {
             mTopVisibleIndex = Math.Max(0, Math.Min(mTopVisibleIndex, rowCount - rowsFit));
-            bool visible = rowCount > rowsFit;
+            bool visible = mVertScrollVisibility == ScrollVisibility.Always || (rowCount > rowsFit && mVertScrollVisibility != ScrollVisibility.Never);
             mVScrollBar.Visible = visible;
+            mVScrollBar.Enabled = rowCount > rowsFit;
             if (visible)
             {
-                mVScrollBar.Maximum = rowCount - 1;
+                mVScrollBar.Maximum = Math.Max(0, rowCount - 1);
                 mVScrollBar.LargeChange = rowsFit;
                 mVScrollBar.Value = mTopVisibleIndex;
             }
         }
 
-        private void MakeNodeVisible(TreeListNode node)
+        /// <summary>Scrolls the rows so that the node is shown; it does not expand its parents.</summary>
+        public void MakeNodeVisible(TreeListNode node)
         {
             int index = node == null ? -1 : ViewInfo.VisibleNodes.IndexOf(node);
             if (index >= 0 && index < mTopVisibleIndex)
@@ -728,7 +671,6 @@ namespace DevExpress.XtraTreeList
                 }
                 return 0;
             });
-            if (EndSorting != null) EndSorting(this, EventArgs.Empty);
         }
 
         #endregion
@@ -756,6 +698,8 @@ namespace DevExpress.XtraTreeList
             editor.Font = Appearance.Row.Font;
             editor.Bounds = ViewInfo.RowsInfo[node][column].EditViewInfo.Bounds;
             editor.KeyDown += new KeyEventHandler(Editor_KeyDown);
+            editor.KeyPress += new KeyPressEventHandler(Editor_KeyPress);
+            editor.EditValueChanged += new EventHandler(Editor_EditValueChanged);
             editor.Leave += new EventHandler(Editor_Leave);
             ActiveEditor = editor;
             mEditNode = node;
@@ -797,27 +741,14 @@ namespace DevExpress.XtraTreeList
         {
             BaseEdit editor = ActiveEditor;
             if (editor == null) return;
-            if (post && !editor.ReadOnly && mEditNode.TreeList == this)
-            {
-                BaseContainerValidateEditorEventArgs validate = new BaseContainerValidateEditorEventArgs(editor.EditValue);
-                if (ValidatingEditor != null) ValidatingEditor(this, validate);
-                if (!validate.Valid)
-                {
-                    InvalidValueExceptionEventArgs invalid = new InvalidValueExceptionEventArgs(validate.ErrorText, validate.Value);
-                    if (InvalidValueException != null) InvalidValueException(this, invalid);
-                    if (invalid.ExceptionMode != ExceptionMode.Ignore)
-                    {
-                        MessageBox.Show(this, invalid.ErrorText);
-                        return;
-                    }
-                }
-                else mEditNode[mEditColumn] = validate.Value;
-            }
+            if (post && !editor.ReadOnly && mEditNode.TreeList == this && !PostEditValue(mEditNode, mEditColumn, editor.EditValue)) return;
             ActiveEditor = null;
             editor.Visible = false;
             mEditNode = null;
             mEditColumn = null;
             editor.KeyDown -= new KeyEventHandler(Editor_KeyDown);
+            editor.KeyPress -= new KeyPressEventHandler(Editor_KeyPress);
+            editor.EditValueChanged -= new EventHandler(Editor_EditValueChanged);
             editor.Leave -= new EventHandler(Editor_Leave);
             bool hadFocus = editor.ContainsFocus;
             Controls.Remove(editor);
@@ -1014,6 +945,11 @@ namespace DevExpress.XtraTreeList
                 case Keys.Right:
                     column = Math.Min(mVisibleColumns.Count - 1, column + 1);
                     break;
+                case Keys.A:
+                    if (!e.Control || !mOptionsSelection.MultiSelect) return;
+                    SelectAll();
+                    e.Handled = true;
+                    return;
                 case Keys.Tab:
                     if (!mOptionsBehavior.UseTabKey) return;
                     column = e.Shift ? Math.Max(0, column - 1) : Math.Min(mVisibleColumns.Count - 1, column + 1);
@@ -1021,7 +957,11 @@ namespace DevExpress.XtraTreeList
                 default:
                     return;
             }
-            if (row >= 0 && row < nodes.Count) FocusedNode = nodes[row];
+            if (row >= 0 && row < nodes.Count && nodes[row] != mFocusedNode)
+            {
+                FocusedNode = nodes[row];
+                if (mFocusedNode == nodes[row]) SelectOnFocus(nodes[row], e.Control, e.Shift);
+            }
             if (column >= 0 && column < mVisibleColumns.Count) FocusedColumn = mVisibleColumns[column];
             e.Handled = true;
         }

@@ -26,16 +26,21 @@ namespace DevExpress.XtraTreeList
         ColumnButton,
         BehindColumn,
         DragColumn,
-        Indicator,
+        HeaderPanel,
+        EmptyRow,
+        RowIndicator,
         FixedLeftDiv,
-        FixedRightDiv
+        FixedRightDiv,
+        /// <summary>The content browser's name for RowIndicator.</summary>
+        Indicator = RowIndicator
     }
 
     /// <summary>When a scroll bar is shown.</summary>
     public enum ScrollVisibility
     {
         Auto,
-        Never
+        Never,
+        Always
     }
 
     /// <summary>How the lines between parent and child nodes are drawn.</summary>
@@ -99,6 +104,15 @@ namespace DevExpress.XtraTreeList
 
         /// <summary>Gets or sets whether cut-off cell texts are shown in a tooltip.</summary>
         public bool ShowToolTips { get; set; } = true;
+
+        /// <summary>Gets or sets whether an editor opens when the mouse button is released rather than pressed.</summary>
+        public bool ShowEditorOnMouseUp { get; set; }
+
+        /// <summary>Gets or sets whether the focus moves to the next row after the last cell of a row.</summary>
+        public bool AutoMoveRowFocus { get; set; } = true;
+
+        /// <summary>Gets or sets whether Enter moves the focus to the next column.</summary>
+        public bool EnterMovesNextColumn { get; set; }
     }
 
     /// <summary>How nodes and cells are selected.</summary>
@@ -113,7 +127,7 @@ namespace DevExpress.XtraTreeList
         /// <summary>Gets or sets whether the focused row is painted in the selected-row appearance.</summary>
         public bool EnableAppearanceFocusedRow { get; set; } = true;
 
-        /// <summary>Gets or sets whether the focused cell alone is painted as selected.</summary>
+        /// <summary>Gets or sets whether only the focused cell of a selected row is painted selected.</summary>
         public bool InvertSelection { get; set; }
     }
 
@@ -155,13 +169,16 @@ namespace DevExpress.XtraTreeList
         private AppearanceObject mRow = new AppearanceObject(SystemColors.WindowText, SystemColors.Window);
         private AppearanceObject mHeaderPanel = new AppearanceObject(SystemColors.ControlText, SystemColors.Control);
         private AppearanceObject mSelectedRow = new AppearanceObject(SystemColors.HighlightText, SystemColors.Highlight);
-        private AppearanceObject mHideSelectionRow = new AppearanceObject(SystemColors.ControlText, SystemColors.Control);
+        private AppearanceObject mEmpty = new AppearanceObject(SystemColors.WindowText, SystemColors.Window);
+        private AppearanceObject mHideSelectionRow = new AppearanceObject(SystemColors.WindowText, SystemColors.InactiveCaption);
 
         internal TreeListAppearanceCollection(EventHandler changed)
         {
             mRow.Changed += changed;
             mHeaderPanel.Changed += changed;
             mSelectedRow.Changed += changed;
+            mEmpty.Changed += changed;
+            mHideSelectionRow.Changed += changed;
         }
 
         /// <summary>Gets the appearance of the rows.</summary>
@@ -172,6 +189,9 @@ namespace DevExpress.XtraTreeList
 
         /// <summary>Gets the appearance of the focused row.</summary>
         public AppearanceObject SelectedRow { get { return mSelectedRow; } }
+
+        /// <summary>Gets the appearance of the area below the rows.</summary>
+        public AppearanceObject Empty { get { return mEmpty; } }
 
         /// <summary>Gets the appearance of selected rows while the tree list has no focus.</summary>
         public AppearanceObject HideSelectionRow { get { return mHideSelectionRow; } }
@@ -308,6 +328,61 @@ namespace DevExpress.XtraTreeList
         public bool Expanded { get { return Node.Expanded; } }
     }
 
+    /// <summary>Data of the paint of a row indicator.</summary>
+    public class CustomDrawNodeIndicatorEventArgs : CustomDrawEventArgs
+    {
+        internal CustomDrawNodeIndicatorEventArgs(GraphicsCache cache, Rectangle bounds, AppearanceObject appearance, TreeListNode node)
+            : base(cache, bounds, appearance)
+        {
+            Node = node;
+        }
+
+        /// <summary>Gets the node of the row.</summary>
+        public TreeListNode Node { get; private set; }
+    }
+
+    /// <summary>Data of a node about to be focused; the focus may be refused.</summary>
+    public class BeforeFocusNodeEventArgs : NodeEventArgs
+    {
+        private bool mCanFocus = true;
+
+        internal BeforeFocusNodeEventArgs(TreeListNode node) : base(node)
+        {
+        }
+
+        /// <summary>Gets or sets whether the node may be focused.</summary>
+        public bool CanFocus { get { return mCanFocus; } set { mCanFocus = value; } }
+    }
+
+    /// <summary>Data of a change of a column.</summary>
+    public class ColumnChangedEventArgs : EventArgs
+    {
+        internal ColumnChangedEventArgs(TreeListColumn column)
+        {
+            Column = column;
+        }
+
+        /// <summary>Gets the column.</summary>
+        public TreeListColumn Column { get; private set; }
+    }
+
+    /// <summary>Data of a cell value changing or changed by an editor.</summary>
+    public class CellValueChangedEventArgs : NodeEventArgs
+    {
+        /// <summary>Creates the data of the cell of the column and node.</summary>
+        public CellValueChangedEventArgs(TreeListColumn column, TreeListNode node, object value) : base(node)
+        {
+            Column = column;
+            Value = value;
+        }
+
+        /// <summary>Gets the column.</summary>
+        public TreeListColumn Column { get; private set; }
+
+        /// <summary>Gets the value.</summary>
+        public object Value { get; private set; }
+    }
+
     /// <summary>Data of the paint of a cell.</summary>
     public class CustomDrawNodeCellEventArgs : CustomDrawEventArgs
     {
@@ -427,7 +502,7 @@ namespace DevExpress.XtraTreeList
         /// <summary>Gets or sets whether the drop is allowed.</summary>
         public bool Valid { get; set; }
 
-        /// <summary>Gets the visible index the object would drop at.</summary>
+        /// <summary>Gets the visible index the column would be dropped at.</summary>
         public int Index { get { return mIndex; } }
     }
 
@@ -440,7 +515,7 @@ namespace DevExpress.XtraTreeList
             DropInfo = dropInfo;
         }
 
-        /// <summary>Gets the object dragged: a column.</summary>
+        /// <summary>Gets what is dragged: the column.</summary>
         public object DragObject { get; private set; }
 
         /// <summary>Gets the drop position and whether it is allowed.</summary>
@@ -469,6 +544,14 @@ namespace DevExpress.XtraTreeList
     public delegate void CompareNodeValuesEventHandler(object sender, CompareNodeValuesEventArgs e);
     /// <summary>Handles a column dragged over a drop position.</summary>
     public delegate void DragObjectOverEventHandler(object sender, DragObjectOverEventArgs e);
+    /// <summary>Handles the paint of a row indicator.</summary>
+    public delegate void CustomDrawNodeIndicatorEventHandler(object sender, CustomDrawNodeIndicatorEventArgs e);
+    /// <summary>Handles a node about to be focused.</summary>
+    public delegate void BeforeFocusNodeEventHandler(object sender, BeforeFocusNodeEventArgs e);
+    /// <summary>Handles a change of a column.</summary>
+    public delegate void ColumnChangedEventHandler(object sender, ColumnChangedEventArgs e);
+    /// <summary>Handles a cell value changing or changed.</summary>
+    public delegate void CellValueChangedEventHandler(object sender, CellValueChangedEventArgs e);
 
     #endregion
 }

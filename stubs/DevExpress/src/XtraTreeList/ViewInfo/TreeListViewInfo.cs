@@ -67,6 +67,9 @@ namespace DevExpress.XtraTreeList.ViewInfo
         /// <summary>Gets the header layout of the column, or null when it is hidden.</summary>
         public ColumnInfo this[TreeListColumn column] { get { return ((List<ColumnInfo>)Items).Find(delegate(ColumnInfo ci) { return ci.Column == column; }); } }
 
+        /// <summary>Gets the number of shown column headers.</summary>
+        public int ColumnsCount { get { return Count; } }
+
         internal void Add(ColumnInfo info)
         {
             Items.Add(info);
@@ -157,9 +160,6 @@ namespace DevExpress.XtraTreeList.ViewInfo
         /// <summary>Gets the height of the row.</summary>
         public int NodeHeight { get { return Bounds.Height; } }
 
-        /// <summary>Gets the cells.</summary>
-        public IList<CellInfo> Cells { get { return this; } }
-
         /// <summary>Gets or sets the bounds of the node's select image; empty without a select image list.</summary>
         public Rectangle SelectImageBounds { get; set; }
 
@@ -182,6 +182,11 @@ namespace DevExpress.XtraTreeList.ViewInfo
         public CellInfo this[TreeListColumn column] { get { return ((List<CellInfo>)Items).Find(delegate(CellInfo ci) { return ci.Column == column; }); } }
 
         internal Rectangle ButtonBounds { get; private set; }
+
+        internal Rectangle IndicatorBounds { get; set; }
+
+        /// <summary>Gets the cells of the row.</summary>
+        public ReadOnlyCollection<CellInfo> Cells { get { return this; } }
 
         internal void Add(CellInfo cell)
         {
@@ -323,6 +328,11 @@ namespace DevExpress.XtraTreeList.ViewInfo
             }
         }
 
+        /// <summary>Gets how many rows fit in the view.</summary>
+        public int VisibleRowCount { get { return RowsFit; } }
+
+        internal int IndicatorWidth { get { return mTreeList.OptionsView.ShowIndicator ? mTreeList.IndicatorWidth : 0; } }
+
         internal void Calc()
         {
             TreeList tl = mTreeList;
@@ -338,7 +348,8 @@ namespace DevExpress.XtraTreeList.ViewInfo
             mColumnsInfo = new ColumnsInfo();
             mRowsInfo = new RowsInfo();
 
-            int x = -tl.LeftCoord;
+            int indicator = IndicatorWidth;
+            int x = indicator - tl.LeftCoord;
             for (int i = 0; i < tl.VisibleColumns.Count; i++)
             {
                 TreeListColumn column = tl.VisibleColumns[i];
@@ -364,8 +375,9 @@ namespace DevExpress.XtraTreeList.ViewInfo
                     Rectangle cell = new Rectangle(ci.Bounds.X, y, ci.Bounds.Width, rowHeight);
                     if (first)
                     {
-                        int indent = (tl.OptionsView.ShowButtons ? level + 1 : level) * IndentWidth;
-                        Rectangle buttonBounds = new Rectangle(cell.X + level * IndentWidth + (IndentWidth - ButtonSize) / 2, y + (rowHeight - ButtonSize) / 2, ButtonSize, ButtonSize);
+                        int levelWidth = tl.TreeLevelWidth;
+                        int indent = (tl.OptionsView.ShowButtons ? level + 1 : level) * levelWidth;
+                        Rectangle buttonBounds = new Rectangle(cell.X + level * levelWidth + (levelWidth - ButtonSize) / 2, y + (rowHeight - ButtonSize) / 2, ButtonSize, ButtonSize);
                         row = new RowInfo(node, row.Bounds, buttonBounds);
                         cell.X += indent;
                         if (imageWidth > 0) row.SelectImageBounds = new Rectangle(cell.X, y, imageWidth, rowHeight);
@@ -375,6 +387,7 @@ namespace DevExpress.XtraTreeList.ViewInfo
                     }
                     row.Add(new CellInfo(ci.Column, cell));
                 }
+                row.IndicatorBounds = new Rectangle(0, y, indicator, rowHeight);
                 mRowsInfo.Add(row);
                 y += rowHeight;
             }
@@ -392,6 +405,7 @@ namespace DevExpress.XtraTreeList.ViewInfo
         {
             if (mViewRects.ColumnPanel.Contains(p))
             {
+                if (p.X < IndicatorWidth) return new TreeListHitTest(HitInfoType.ColumnButton, null, null, null, new Rectangle(0, 0, IndicatorWidth, ColumnPanelHeight));
                 foreach (ColumnInfo ci in mColumnsInfo)
                 {
                     if (Math.Abs(p.X - ci.Bounds.Right) <= 3) return new TreeListHitTest(HitInfoType.ColumnEdge, ci.Column, ci, null, ci.Bounds);
@@ -405,6 +419,7 @@ namespace DevExpress.XtraTreeList.ViewInfo
             foreach (RowInfo row in mRowsInfo)
             {
                 if (!row.Bounds.Contains(p)) continue;
+                if (row.IndicatorBounds.Contains(p)) return new TreeListHitTest(HitInfoType.RowIndicator, null, null, row.Node, row.IndicatorBounds);
                 if (row.Node.HasChildren && mTreeList.OptionsView.ShowButtons && row.ButtonBounds.Contains(p))
                 {
                     return new TreeListHitTest(HitInfoType.Button, null, null, row.Node, row.ButtonBounds);
@@ -416,7 +431,8 @@ namespace DevExpress.XtraTreeList.ViewInfo
                         return new TreeListHitTest(HitInfoType.Cell, cell.Column, mColumnsInfo[cell.Column], row.Node, cell.Bounds);
                     }
                 }
-                return new TreeListHitTest(HitInfoType.Row, null, null, row.Node, row.Bounds);
+                bool pastCells = row.Count > 0 && p.X >= row[row.Count - 1].Bounds.Right;
+                return new TreeListHitTest(pastCells ? HitInfoType.EmptyRow : HitInfoType.Row, null, null, row.Node, row.Bounds);
             }
             return new TreeListHitTest(HitInfoType.Empty, null, null, null, Rectangle.Empty);
         }
