@@ -14,7 +14,6 @@ using DevExpress.Utils;
 using Autodesk.Takeoff.Common;
 using Autodesk.Takeoff.Core;
 using Autodesk.Takeoff.Core.XmlComModel;
-using Autodesk.Takeoff.Common.Interfaces;
 using Autodesk.Takeoff.Core.Commands;
 using Autodesk.Takeoff.Common.Interfaces.Data;
 using Autodesk.Takeoff.Core.Commands.Undoable;

@@ -263,7 +263,7 @@ namespace DevExpress.XtraTreeList
         public object SelectImageList { get { return mSelectImageList; } set { mSelectImageList = value; LayoutChanged(); } }
 
         /// <summary>Gets or sets the border style; any but NoBorder draws a line around the tree list.</summary>
-        public new BorderStyles BorderStyle { get { return mBorderStyle; } set { mBorderStyle = value; Invalidate(); } }
+        public BorderStyles BorderStyle { get { return mBorderStyle; } set { mBorderStyle = value; Invalidate(); } }
 
         /// <summary>Gets the number of all nodes.</summary>
         public int AllNodesCount { get { return CountNodes(Nodes); } }
