@@ -49,6 +49,8 @@ namespace Autodesk.Takeoff.Core
         public event EventHandler<EntityUnassignedEventArgs> EntitiesUnassigned;
         /// <summary>The workbook filter changed.</summary>
         public event EventHandler<WorkbookFilterChangedEventArgs> WorkbookFilterChanged;
+        /// <summary>The takeoff tree was replaced: a project was loaded.</summary>
+        public event EventHandler<DataReplaceEventArgs> OnDataReplace;
         /// <summary>Markups were drawn for objects.</summary>
         public event EventHandler<MarkupViewsEventArgs> EntitiesViewsAdded;
         /// <summary>The legends of sheets were shown or hidden.</summary>
@@ -70,10 +72,9 @@ namespace Autodesk.Takeoff.Core
         internal void RaiseAssigned(EntityAssignedEventArgs e) { Raise(EntitiesAssigned, e); }
         internal void RaiseUnassigned(EntityUnassignedEventArgs e) { Raise(EntitiesUnassigned, e); }
         internal void RaiseWorkbookFilterChanged(WorkbookFilterChangedEventArgs e) { Raise(WorkbookFilterChanged, e); }
+        internal void RaiseDataReplace(DataReplaceEventArgs e) { Raise(OnDataReplace, e); }
         internal void RaiseLegendVisibilityChanged(LegendVisibilityChangedEventArgs e) { Raise(LegendVisibilityChanged, e); }
 
-        /// <summary>The takeoff tree was replaced: a project was loaded.</summary>
-        public event EventHandler<DataReplaceEventArgs> OnDataReplace;
         /// <summary>Objects are to be shown in the takeoff list.</summary>
         public event EventHandler<LocateObjectEventArgs> OnLocateObject;
         /// <summary>Entities were changed at a new time.</summary>
@@ -89,7 +90,6 @@ namespace Autodesk.Takeoff.Core
         /// <summary>Entities were copied to the clipboard, or the clipboard was cleared.</summary>
         public event EventHandler<EntitiesCopiedEventArgs> EntitiesCopied;
 
-        internal void RaiseDataReplace(DataReplaceEventArgs e) { Raise(OnDataReplace, e); }
         internal void RaiseLocateObject(LocateObjectEventArgs e) { Raise(OnLocateObject, e); }
         internal void RaiseLastModifiedTimeChanged(SetLastModifiedTimeEventArgs e) { Raise(LastModifiedTimeChanged, e); }
         internal void RaiseMappingChanged(MappingChangedEventArgs e) { Raise(MappingChanged, e); }
@@ -240,10 +240,21 @@ namespace Autodesk.Takeoff.Core
     }
 
     /// <summary>The events of the program window, raised by the window through this manager.</summary>
-    public class CoreEventManager : ICoreEventManager
+    public class CoreEventManager : ICoreEventManager, IEventNotifier
     {
         /// <summary>The main menu was opened.</summary>
         public event EventHandler<EventArgs> MainMenuShown;
+
+        /// <summary>Raises the event of the given name (such as "MainMenuShown") with the data; an unknown name raises nothing.</summary>
+        public void Notify<T>(string eventName, T e) where T : EventArgs
+        {
+            System.Reflection.FieldInfo field = GetType().GetField(eventName, System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic);
+            Delegate handler = field != null ? field.GetValue(this) as Delegate : null;
+            if (handler != null)
+            {
+                handler.DynamicInvoke(this, e);
+            }
+        }
 
         /// <summary>Tells the listeners that the main menu was opened.</summary>
         public void RaiseMainMenuShown()

@@ -50,6 +50,337 @@ namespace Autodesk.Takeoff.UI.Properties {
             }
         }
         
+        
+        /// <summary>
+        ///   Looks up a localized resource of type System.Windows.Forms.Keys.
+        /// </summary>
+        internal static System.Windows.Forms.Keys ACC_AREATAKEOFF {
+            get {
+                object obj = ResourceManager.GetObject("ACC_AREATAKEOFF", resourceCulture);
+                return ((System.Windows.Forms.Keys)(obj));
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized resource of type System.Windows.Forms.Keys.
+        /// </summary>
+        internal static System.Windows.Forms.Keys ACC_BACKOUT {
+            get {
+                object obj = ResourceManager.GetObject("ACC_BACKOUT", resourceCulture);
+                return ((System.Windows.Forms.Keys)(obj));
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized resource of type System.Windows.Forms.Keys.
+        /// </summary>
+        internal static System.Windows.Forms.Keys ACC_CALLOUT {
+            get {
+                object obj = ResourceManager.GetObject("ACC_CALLOUT", resourceCulture);
+                return ((System.Windows.Forms.Keys)(obj));
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized resource of type System.Windows.Forms.Keys.
+        /// </summary>
+        internal static System.Windows.Forms.Keys ACC_COUNTTAKEOFF {
+            get {
+                object obj = ResourceManager.GetObject("ACC_COUNTTAKEOFF", resourceCulture);
+                return ((System.Windows.Forms.Keys)(obj));
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized resource of type System.Windows.Forms.Keys.
+        /// </summary>
+        internal static System.Windows.Forms.Keys ACC_LINEARTAKEOFF {
+            get {
+                object obj = ResourceManager.GetObject("ACC_LINEARTAKEOFF", resourceCulture);
+                return ((System.Windows.Forms.Keys)(obj));
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized resource of type System.Windows.Forms.Keys.
+        /// </summary>
+        internal static System.Windows.Forms.Keys ACC_MODELTAKEOFF {
+            get {
+                object obj = ResourceManager.GetObject("ACC_MODELTAKEOFF", resourceCulture);
+                return ((System.Windows.Forms.Keys)(obj));
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized resource of type System.Windows.Forms.Keys.
+        /// </summary>
+        internal static System.Windows.Forms.Keys ACC_PAN {
+            get {
+                object obj = ResourceManager.GetObject("ACC_PAN", resourceCulture);
+                return ((System.Windows.Forms.Keys)(obj));
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized resource of type System.Windows.Forms.Keys.
+        /// </summary>
+        internal static System.Windows.Forms.Keys ACC_SEARCHTAKEOFF {
+            get {
+                object obj = ResourceManager.GetObject("ACC_SEARCHTAKEOFF", resourceCulture);
+                return ((System.Windows.Forms.Keys)(obj));
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized resource of type System.Windows.Forms.Keys.
+        /// </summary>
+        internal static System.Windows.Forms.Keys ACC_SELECT {
+            get {
+                object obj = ResourceManager.GetObject("ACC_SELECT", resourceCulture);
+                return ((System.Windows.Forms.Keys)(obj));
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized resource of type System.Windows.Forms.Keys.
+        /// </summary>
+        internal static System.Windows.Forms.Keys ACC_SHAPE {
+            get {
+                object obj = ResourceManager.GetObject("ACC_SHAPE", resourceCulture);
+                return ((System.Windows.Forms.Keys)(obj));
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized resource of type System.Windows.Forms.Keys.
+        /// </summary>
+        internal static System.Windows.Forms.Keys ACC_SINGLECLICKAUTOTAKEOFF {
+            get {
+                object obj = ResourceManager.GetObject("ACC_SINGLECLICKAUTOTAKEOFF", resourceCulture);
+                return ((System.Windows.Forms.Keys)(obj));
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized resource of type System.Windows.Forms.Keys.
+        /// </summary>
+        internal static System.Windows.Forms.Keys ACC_STAMP {
+            get {
+                object obj = ResourceManager.GetObject("ACC_STAMP", resourceCulture);
+                return ((System.Windows.Forms.Keys)(obj));
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized resource of type System.Windows.Forms.Keys.
+        /// </summary>
+        internal static System.Windows.Forms.Keys ACC_TEXT {
+            get {
+                object obj = ResourceManager.GetObject("ACC_TEXT", resourceCulture);
+                return ((System.Windows.Forms.Keys)(obj));
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized resource of type System.Windows.Forms.Keys.
+        /// </summary>
+        internal static System.Windows.Forms.Keys ACC_VIEW3D {
+            get {
+                object obj = ResourceManager.GetObject("ACC_VIEW3D", resourceCulture);
+                return ((System.Windows.Forms.Keys)(obj));
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized resource of type System.Windows.Forms.Keys.
+        /// </summary>
+        internal static System.Windows.Forms.Keys ACC_ZOOM {
+            get {
+                object obj = ResourceManager.GetObject("ACC_ZOOM", resourceCulture);
+                return ((System.Windows.Forms.Keys)(obj));
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized resource of type System.Drawing.Bitmap.
+        /// </summary>
+        internal static System.Drawing.Bitmap Approved {
+            get {
+                object obj = ResourceManager.GetObject("Approved", resourceCulture);
+                return ((System.Drawing.Bitmap)(obj));
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized resource of type System.Drawing.Bitmap.
+        /// </summary>
+        internal static System.Drawing.Bitmap ArcMode {
+            get {
+                object obj = ResourceManager.GetObject("ArcMode", resourceCulture);
+                return ((System.Drawing.Bitmap)(obj));
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized resource of type System.Drawing.Bitmap.
+        /// </summary>
+        internal static System.Drawing.Bitmap Callout1 {
+            get {
+                object obj = ResourceManager.GetObject("Callout1", resourceCulture);
+                return ((System.Drawing.Bitmap)(obj));
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized resource of type System.Drawing.Bitmap.
+        /// </summary>
+        internal static System.Drawing.Bitmap Callout2 {
+            get {
+                object obj = ResourceManager.GetObject("Callout2", resourceCulture);
+                return ((System.Drawing.Bitmap)(obj));
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized resource of type System.Drawing.Bitmap.
+        /// </summary>
+        internal static System.Drawing.Bitmap Callout3 {
+            get {
+                object obj = ResourceManager.GetObject("Callout3", resourceCulture);
+                return ((System.Drawing.Bitmap)(obj));
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized resource of type System.Drawing.Bitmap.
+        /// </summary>
+        internal static System.Drawing.Bitmap Callout4 {
+            get {
+                object obj = ResourceManager.GetObject("Callout4", resourceCulture);
+                return ((System.Drawing.Bitmap)(obj));
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized resource of type System.Drawing.Bitmap.
+        /// </summary>
+        internal static System.Drawing.Bitmap Callout5 {
+            get {
+                object obj = ResourceManager.GetObject("Callout5", resourceCulture);
+                return ((System.Drawing.Bitmap)(obj));
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized resource of type System.Drawing.Bitmap.
+        /// </summary>
+        internal static System.Drawing.Bitmap Callout6 {
+            get {
+                object obj = ResourceManager.GetObject("Callout6", resourceCulture);
+                return ((System.Drawing.Bitmap)(obj));
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized resource of type System.Drawing.Bitmap.
+        /// </summary>
+        internal static System.Drawing.Bitmap Callout7 {
+            get {
+                object obj = ResourceManager.GetObject("Callout7", resourceCulture);
+                return ((System.Drawing.Bitmap)(obj));
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized resource of type System.Drawing.Bitmap.
+        /// </summary>
+        internal static System.Drawing.Bitmap Callout8 {
+            get {
+                object obj = ResourceManager.GetObject("Callout8", resourceCulture);
+                return ((System.Drawing.Bitmap)(obj));
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized resource of type System.Drawing.Bitmap.
+        /// </summary>
+        internal static System.Drawing.Bitmap Callout9 {
+            get {
+                object obj = ResourceManager.GetObject("Callout9", resourceCulture);
+                return ((System.Drawing.Bitmap)(obj));
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized resource of type System.Drawing.Bitmap.
+        /// </summary>
+        internal static System.Drawing.Bitmap CountBackout {
+            get {
+                object obj = ResourceManager.GetObject("CountBackout", resourceCulture);
+                return ((System.Drawing.Bitmap)(obj));
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized resource of type System.Drawing.Bitmap.
+        /// </summary>
+        internal static System.Drawing.Bitmap CountTakeoff {
+            get {
+                object obj = ResourceManager.GetObject("CountTakeoff", resourceCulture);
+                return ((System.Drawing.Bitmap)(obj));
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized resource of type System.Drawing.Bitmap.
+        /// </summary>
+        internal static System.Drawing.Bitmap Ellipse {
+            get {
+                object obj = ResourceManager.GetObject("Ellipse", resourceCulture);
+                return ((System.Drawing.Bitmap)(obj));
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized resource of type System.Drawing.Bitmap.
+        /// </summary>
+        internal static System.Drawing.Bitmap EllipseAreaTakeoff {
+            get {
+                object obj = ResourceManager.GetObject("EllipseAreaTakeoff", resourceCulture);
+                return ((System.Drawing.Bitmap)(obj));
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized resource of type System.Drawing.Bitmap.
+        /// </summary>
+        internal static System.Drawing.Bitmap EllipseBackout {
+            get {
+                object obj = ResourceManager.GetObject("EllipseBackout", resourceCulture);
+                return ((System.Drawing.Bitmap)(obj));
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized resource of type System.Drawing.Bitmap.
+        /// </summary>
+        internal static System.Drawing.Bitmap EllipseLinearTakeoff {
+            get {
+                object obj = ResourceManager.GetObject("EllipseLinearTakeoff", resourceCulture);
+                return ((System.Drawing.Bitmap)(obj));
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized resource of type System.Drawing.Bitmap.
+        /// </summary>
+        internal static System.Drawing.Bitmap Freehand {
+            get {
+                object obj = ResourceManager.GetObject("Freehand", resourceCulture);
+                return ((System.Drawing.Bitmap)(obj));
+            }
+        }
+        
         /// <summary>
         ///   Looks up a localized resource of type System.Drawing.Icon.
         /// </summary>
@@ -151,6 +482,265 @@ namespace Autodesk.Takeoff.UI.Properties {
         }
         
         /// <summary>
+        ///   Looks up a localized resource of type System.Drawing.Bitmap.
+        /// </summary>
+        internal static System.Drawing.Bitmap Line {
+            get {
+                object obj = ResourceManager.GetObject("Line", resourceCulture);
+                return ((System.Drawing.Bitmap)(obj));
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized resource of type System.Drawing.Bitmap.
+        /// </summary>
+        internal static System.Drawing.Bitmap LineMode {
+            get {
+                object obj = ResourceManager.GetObject("LineMode", resourceCulture);
+                return ((System.Drawing.Bitmap)(obj));
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized resource of type System.Drawing.Bitmap.
+        /// </summary>
+        internal static System.Drawing.Bitmap ModelTakeoff {
+            get {
+                object obj = ResourceManager.GetObject("ModelTakeoff", resourceCulture);
+                return ((System.Drawing.Bitmap)(obj));
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized resource of type System.Drawing.Bitmap.
+        /// </summary>
+        internal static System.Drawing.Bitmap MultiSegmentMode {
+            get {
+                object obj = ResourceManager.GetObject("MultiSegmentMode", resourceCulture);
+                return ((System.Drawing.Bitmap)(obj));
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized resource of type System.Drawing.Bitmap.
+        /// </summary>
+        internal static System.Drawing.Bitmap OneClickAutoTakeoff {
+            get {
+                object obj = ResourceManager.GetObject("OneClickAutoTakeoff", resourceCulture);
+                return ((System.Drawing.Bitmap)(obj));
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized resource of type System.Drawing.Bitmap.
+        /// </summary>
+        internal static System.Drawing.Bitmap OneClickLinearTakeoff {
+            get {
+                object obj = ResourceManager.GetObject("OneClickLinearTakeoff", resourceCulture);
+                return ((System.Drawing.Bitmap)(obj));
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized resource of type System.Drawing.Bitmap.
+        /// </summary>
+        internal static System.Drawing.Bitmap Orbit {
+            get {
+                object obj = ResourceManager.GetObject("Orbit", resourceCulture);
+                return ((System.Drawing.Bitmap)(obj));
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized resource of type System.Drawing.Bitmap.
+        /// </summary>
+        internal static System.Drawing.Bitmap Pan {
+            get {
+                object obj = ResourceManager.GetObject("Pan", resourceCulture);
+                return ((System.Drawing.Bitmap)(obj));
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized resource of type System.Drawing.Bitmap.
+        /// </summary>
+        internal static System.Drawing.Bitmap Polyline {
+            get {
+                object obj = ResourceManager.GetObject("Polyline", resourceCulture);
+                return ((System.Drawing.Bitmap)(obj));
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized resource of type System.Drawing.Bitmap.
+        /// </summary>
+        internal static System.Drawing.Bitmap PolylineAreaTakeoff {
+            get {
+                object obj = ResourceManager.GetObject("PolylineAreaTakeoff", resourceCulture);
+                return ((System.Drawing.Bitmap)(obj));
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized resource of type System.Drawing.Bitmap.
+        /// </summary>
+        internal static System.Drawing.Bitmap PolylineBackout {
+            get {
+                object obj = ResourceManager.GetObject("PolylineBackout", resourceCulture);
+                return ((System.Drawing.Bitmap)(obj));
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized resource of type System.Drawing.Bitmap.
+        /// </summary>
+        internal static System.Drawing.Bitmap PolylineLinearTakeoff {
+            get {
+                object obj = ResourceManager.GetObject("PolylineLinearTakeoff", resourceCulture);
+                return ((System.Drawing.Bitmap)(obj));
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized resource of type System.Drawing.Bitmap.
+        /// </summary>
+        internal static System.Drawing.Bitmap Rectangle {
+            get {
+                object obj = ResourceManager.GetObject("Rectangle", resourceCulture);
+                return ((System.Drawing.Bitmap)(obj));
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized resource of type System.Drawing.Bitmap.
+        /// </summary>
+        internal static System.Drawing.Bitmap RectangleAreaTakeoff {
+            get {
+                object obj = ResourceManager.GetObject("RectangleAreaTakeoff", resourceCulture);
+                return ((System.Drawing.Bitmap)(obj));
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized resource of type System.Drawing.Bitmap.
+        /// </summary>
+        internal static System.Drawing.Bitmap RectangleBackout {
+            get {
+                object obj = ResourceManager.GetObject("RectangleBackout", resourceCulture);
+                return ((System.Drawing.Bitmap)(obj));
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized resource of type System.Drawing.Bitmap.
+        /// </summary>
+        internal static System.Drawing.Bitmap RectangleLinearTakeoff {
+            get {
+                object obj = ResourceManager.GetObject("RectangleLinearTakeoff", resourceCulture);
+                return ((System.Drawing.Bitmap)(obj));
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to Stamp 1.
+        /// </summary>
+        internal static string STR1_STAMP1 {
+            get {
+                return ResourceManager.GetString("STR1_STAMP1", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to Stamp 2.
+        /// </summary>
+        internal static string STR1_STAMP2 {
+            get {
+                return ResourceManager.GetString("STR1_STAMP2", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to Stamp 3.
+        /// </summary>
+        internal static string STR1_STAMP3 {
+            get {
+                return ResourceManager.GetString("STR1_STAMP3", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to Stamp 4.
+        /// </summary>
+        internal static string STR1_STAMP4 {
+            get {
+                return ResourceManager.GetString("STR1_STAMP4", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to Stamp 5.
+        /// </summary>
+        internal static string STR1_STAMP5 {
+            get {
+                return ResourceManager.GetString("STR1_STAMP5", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to Stamp 6.
+        /// </summary>
+        internal static string STR1_STAMP6 {
+            get {
+                return ResourceManager.GetString("STR1_STAMP6", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to Stamp 7.
+        /// </summary>
+        internal static string STR1_STAMP7 {
+            get {
+                return ResourceManager.GetString("STR1_STAMP7", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to The opacity must be a number from 0 to 100..
+        /// </summary>
+        internal static string STR_ADROPACITY_ERRMSG {
+            get {
+                return ResourceManager.GetString("STR_ADROPACITY_ERRMSG", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to °.
+        /// </summary>
+        internal static string STR_ANGLEDEGREE {
+            get {
+                return ResourceManager.GetString("STR_ANGLEDEGREE", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to The angle must lie between -1000000000 and 1000000000..
+        /// </summary>
+        internal static string STR_ANGLE_OUTOFRANGE {
+            get {
+                return ResourceManager.GetString("STR_ANGLE_OUTOFRANGE", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to Arc Mode.
+        /// </summary>
+        internal static string STR_ARC_MODE {
+            get {
+                return ResourceManager.GetString("STR_ARC_MODE", resourceCulture);
+            }
+        }
+        
+        /// <summary>
         ///   Looks up a localized string similar to Assign.
         /// </summary>
         internal static string STR_ASSIGN {
@@ -178,6 +768,177 @@ namespace Autodesk.Takeoff.UI.Properties {
         }
         
         /// <summary>
+        ///   Looks up a localized string similar to Bottom.
+        /// </summary>
+        internal static string STR_AUROTAKEOFFLABELPOS_BOTTOM {
+            get {
+                return ResourceManager.GetString("STR_AUROTAKEOFFLABELPOS_BOTTOM", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to Center.
+        /// </summary>
+        internal static string STR_AUROTAKEOFFLABELPOS_CENTER {
+            get {
+                return ResourceManager.GetString("STR_AUROTAKEOFFLABELPOS_CENTER", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to Left.
+        /// </summary>
+        internal static string STR_AUROTAKEOFFLABELPOS_LEFT {
+            get {
+                return ResourceManager.GetString("STR_AUROTAKEOFFLABELPOS_LEFT", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to Right.
+        /// </summary>
+        internal static string STR_AUROTAKEOFFLABELPOS_RIGHT {
+            get {
+                return ResourceManager.GetString("STR_AUROTAKEOFFLABELPOS_RIGHT", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to Top.
+        /// </summary>
+        internal static string STR_AUROTAKEOFFLABELPOS_TOP {
+            get {
+                return ResourceManager.GetString("STR_AUROTAKEOFFLABELPOS_TOP", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to Label Position.
+        /// </summary>
+        internal static string STR_AUTOTAKEOFFLABELPOSITION {
+            get {
+                return ResourceManager.GetString("STR_AUTOTAKEOFFLABELPOSITION", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to Callout.
+        /// </summary>
+        internal static string STR_CALLOUT {
+            get {
+                return ResourceManager.GetString("STR_CALLOUT", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to  cannot be found..
+        /// </summary>
+        internal static string STR_CANTFINDLAYOUTXML {
+            get {
+                return ResourceManager.GetString("STR_CANTFINDLAYOUTXML", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to 100%.
+        /// </summary>
+        internal static string STR_CONTEXTTOOLBAR_HATCHSCALE_100 {
+            get {
+                return ResourceManager.GetString("STR_CONTEXTTOOLBAR_HATCHSCALE_100", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to 120%.
+        /// </summary>
+        internal static string STR_CONTEXTTOOLBAR_HATCHSCALE_120 {
+            get {
+                return ResourceManager.GetString("STR_CONTEXTTOOLBAR_HATCHSCALE_120", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to 140%.
+        /// </summary>
+        internal static string STR_CONTEXTTOOLBAR_HATCHSCALE_140 {
+            get {
+                return ResourceManager.GetString("STR_CONTEXTTOOLBAR_HATCHSCALE_140", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to 160%.
+        /// </summary>
+        internal static string STR_CONTEXTTOOLBAR_HATCHSCALE_160 {
+            get {
+                return ResourceManager.GetString("STR_CONTEXTTOOLBAR_HATCHSCALE_160", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to 180%.
+        /// </summary>
+        internal static string STR_CONTEXTTOOLBAR_HATCHSCALE_180 {
+            get {
+                return ResourceManager.GetString("STR_CONTEXTTOOLBAR_HATCHSCALE_180", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to 20%.
+        /// </summary>
+        internal static string STR_CONTEXTTOOLBAR_HATCHSCALE_20 {
+            get {
+                return ResourceManager.GetString("STR_CONTEXTTOOLBAR_HATCHSCALE_20", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to 200%.
+        /// </summary>
+        internal static string STR_CONTEXTTOOLBAR_HATCHSCALE_200 {
+            get {
+                return ResourceManager.GetString("STR_CONTEXTTOOLBAR_HATCHSCALE_200", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to 40%.
+        /// </summary>
+        internal static string STR_CONTEXTTOOLBAR_HATCHSCALE_40 {
+            get {
+                return ResourceManager.GetString("STR_CONTEXTTOOLBAR_HATCHSCALE_40", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to 60%.
+        /// </summary>
+        internal static string STR_CONTEXTTOOLBAR_HATCHSCALE_60 {
+            get {
+                return ResourceManager.GetString("STR_CONTEXTTOOLBAR_HATCHSCALE_60", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to 80%.
+        /// </summary>
+        internal static string STR_CONTEXTTOOLBAR_HATCHSCALE_80 {
+            get {
+                return ResourceManager.GetString("STR_CONTEXTTOOLBAR_HATCHSCALE_80", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to The symbol size must be a number from 1 to 72..
+        /// </summary>
+        internal static string STR_COUNTSYMBOLSIZE_ERRMSG {
+            get {
+                return ResourceManager.GetString("STR_COUNTSYMBOLSIZE_ERRMSG", resourceCulture);
+            }
+        }
+        
+        /// <summary>
         ///   Looks up a localized string similar to Create Object from Selection.
         /// </summary>
         internal static string STR_CREATEOBJECTFROMSELECTION {
@@ -201,6 +962,33 @@ namespace Autodesk.Takeoff.UI.Properties {
         internal static string STR_CustomFilter {
             get {
                 return ResourceManager.GetString("STR_CustomFilter", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to Delete.
+        /// </summary>
+        internal static string STR_DELETE {
+            get {
+                return ResourceManager.GetString("STR_DELETE", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to Display Options.
+        /// </summary>
+        internal static string STR_DISPLAYOPTIONS {
+            get {
+                return ResourceManager.GetString("STR_DISPLAYOPTIONS", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to Duplicate.
+        /// </summary>
+        internal static string STR_DUPLICACTE {
+            get {
+                return ResourceManager.GetString("STR_DUPLICACTE", resourceCulture);
             }
         }
         
@@ -304,29 +1092,137 @@ namespace Autodesk.Takeoff.UI.Properties {
         }
         
         /// <summary>
-        ///   Looks up a localized string similar to Delete.
+        ///   Looks up a localized string similar to pt.
         /// </summary>
-        internal static string STR_DELETE {
+        internal static string STR_FONTSIZE {
             get {
-                return ResourceManager.GetString("STR_DELETE", resourceCulture);
+                return ResourceManager.GetString("STR_FONTSIZE", resourceCulture);
             }
         }
         
         /// <summary>
-        ///   Looks up a localized string similar to Display Options.
+        ///   Looks up a localized string similar to The text size must be a number from 1 to 72..
         /// </summary>
-        internal static string STR_DISPLAYOPTIONS {
+        internal static string STR_FONT_SIZE_ERRMSG {
             get {
-                return ResourceManager.GetString("STR_DISPLAYOPTIONS", resourceCulture);
+                return ResourceManager.GetString("STR_FONT_SIZE_ERRMSG", resourceCulture);
             }
         }
         
         /// <summary>
-        ///   Looks up a localized string similar to Duplicate.
+        ///   Looks up a localized string similar to The hatch scale is out of range..
         /// </summary>
-        internal static string STR_DUPLICACTE {
+        internal static string STR_HATCH_OUTOFRANGE {
             get {
-                return ResourceManager.GetString("STR_DUPLICACTE", resourceCulture);
+                return ResourceManager.GetString("STR_HATCH_OUTOFRANGE", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to The value is not a valid number..
+        /// </summary>
+        internal static string STR_INVALID_FORMAT {
+            get {
+                return ResourceManager.GetString("STR_INVALID_FORMAT", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to Label.
+        /// </summary>
+        internal static string STR_LEGENDLABELSTYLE_CAPTION {
+            get {
+                return ResourceManager.GetString("STR_LEGENDLABELSTYLE_CAPTION", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to Description.
+        /// </summary>
+        internal static string STR_LEGENDLABELSTYLE_OPACITY_ITEM1 {
+            get {
+                return ResourceManager.GetString("STR_LEGENDLABELSTYLE_OPACITY_ITEM1", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to WBS/ID - Description.
+        /// </summary>
+        internal static string STR_LEGENDLABELSTYLE_WBSID_DESCRIPTION {
+            get {
+                return ResourceManager.GetString("STR_LEGENDLABELSTYLE_WBSID_DESCRIPTION", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to WBS/ID.
+        /// </summary>
+        internal static string STR_LEGENDLABELSTYLE_WBS_ID {
+            get {
+                return ResourceManager.GetString("STR_LEGENDLABELSTYLE_WBS_ID", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to Quantity.
+        /// </summary>
+        internal static string STR_LEGENDQUNANTITY_CAPTION {
+            get {
+                return ResourceManager.GetString("STR_LEGENDQUNANTITY_CAPTION", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to Quantity 1.
+        /// </summary>
+        internal static string STR_LEGENDSHOWQTYTYPE_OPACITY_ITEM1 {
+            get {
+                return ResourceManager.GetString("STR_LEGENDSHOWQTYTYPE_OPACITY_ITEM1", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to Quantity 2.
+        /// </summary>
+        internal static string STR_LEGENDSHOWQTYTYPE_OPACITY_ITEM2 {
+            get {
+                return ResourceManager.GetString("STR_LEGENDSHOWQTYTYPE_OPACITY_ITEM2", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to Both Quantities.
+        /// </summary>
+        internal static string STR_LEGENDSHOWQTYTYPE_OPACITY_ITEM3 {
+            get {
+                return ResourceManager.GetString("STR_LEGENDSHOWQTYTYPE_OPACITY_ITEM3", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to  pt.
+        /// </summary>
+        internal static string STR_LINEPT {
+            get {
+                return ResourceManager.GetString("STR_LINEPT", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to Line Mode.
+        /// </summary>
+        internal static string STR_LINE_MODE {
+            get {
+                return ResourceManager.GetString("STR_LINE_MODE", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to Del.
+        /// </summary>
+        internal static string STR_MENUEDITDELETE {
+            get {
+                return ResourceManager.GetString("STR_MENUEDITDELETE", resourceCulture);
             }
         }
         
@@ -336,6 +1232,24 @@ namespace Autodesk.Takeoff.UI.Properties {
         internal static string STR_MERGE {
             get {
                 return ResourceManager.GetString("STR_MERGE", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to Model Takeoff.
+        /// </summary>
+        internal static string STR_MODELTAKEOFF {
+            get {
+                return ResourceManager.GetString("STR_MODELTAKEOFF", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to Multiple Segments.
+        /// </summary>
+        internal static string STR_MULTI_SEGMENT_MODE {
+            get {
+                return ResourceManager.GetString("STR_MULTI_SEGMENT_MODE", resourceCulture);
             }
         }
         
@@ -412,6 +1326,33 @@ namespace Autodesk.Takeoff.UI.Properties {
         }
         
         /// <summary>
+        ///   Looks up a localized string similar to The opacity must be a number from 10 to 100..
+        /// </summary>
+        internal static string STR_OPACITY_ERRMSG {
+            get {
+                return ResourceManager.GetString("STR_OPACITY_ERRMSG", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to Orbit.
+        /// </summary>
+        internal static string STR_ORBIT {
+            get {
+                return ResourceManager.GetString("STR_ORBIT", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to Pan.
+        /// </summary>
+        internal static string STR_PAN {
+            get {
+                return ResourceManager.GetString("STR_PAN", resourceCulture);
+            }
+        }
+        
+        /// <summary>
         ///   Looks up a localized string similar to Refresh.
         /// </summary>
         internal static string STR_REFRESH {
@@ -426,6 +1367,69 @@ namespace Autodesk.Takeoff.UI.Properties {
         internal static string STR_SAVEASTEMPLATE {
             get {
                 return ResourceManager.GetString("STR_SAVEASTEMPLATE", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to Search Takeoff.
+        /// </summary>
+        internal static string STR_SEARCHTAKEOFF {
+            get {
+                return ResourceManager.GetString("STR_SEARCHTAKEOFF", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to Select.
+        /// </summary>
+        internal static string STR_SELECT {
+            get {
+                return ResourceManager.GetString("STR_SELECT", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to Ellipse.
+        /// </summary>
+        internal static string STR_SHAPEELLIPSE {
+            get {
+                return ResourceManager.GetString("STR_SHAPEELLIPSE", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to Freehand.
+        /// </summary>
+        internal static string STR_SHAPEFREEHAND {
+            get {
+                return ResourceManager.GetString("STR_SHAPEFREEHAND", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to Line.
+        /// </summary>
+        internal static string STR_SHAPELINE {
+            get {
+                return ResourceManager.GetString("STR_SHAPELINE", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to Polyline.
+        /// </summary>
+        internal static string STR_SHAPEPOLYLINE {
+            get {
+                return ResourceManager.GetString("STR_SHAPEPOLYLINE", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to Rectangle.
+        /// </summary>
+        internal static string STR_SHAPERECTANGLE {
+            get {
+                return ResourceManager.GetString("STR_SHAPERECTANGLE", resourceCulture);
             }
         }
         
@@ -448,11 +1452,173 @@ namespace Autodesk.Takeoff.UI.Properties {
         }
         
         /// <summary>
+        ///   Looks up a localized string similar to Single-Click Auto Takeoff.
+        /// </summary>
+        internal static string STR_SINGLECLICKAUTOTAKEOFF {
+            get {
+                return ResourceManager.GetString("STR_SINGLECLICKAUTOTAKEOFF", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to By Family.
+        /// </summary>
+        internal static string STR_SINGLECLICKOPTION_BYFAMILY {
+            get {
+                return ResourceManager.GetString("STR_SINGLECLICKOPTION_BYFAMILY", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to By Selection.
+        /// </summary>
+        internal static string STR_SINGLECLICKOPTION_BYSELECTION {
+            get {
+                return ResourceManager.GetString("STR_SINGLECLICKOPTION_BYSELECTION", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to Single Segment.
+        /// </summary>
+        internal static string STR_SINGLE_SEGMENT_MODE {
+            get {
+                return ResourceManager.GetString("STR_SINGLE_SEGMENT_MODE", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to Stamp.
+        /// </summary>
+        internal static string STR_STAMP {
+            get {
+                return ResourceManager.GetString("STR_STAMP", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to Circle Area.
+        /// </summary>
+        internal static string STR_TAKEOFFCIRCLEAREA {
+            get {
+                return ResourceManager.GetString("STR_TAKEOFFCIRCLEAREA", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to Circle Backout.
+        /// </summary>
+        internal static string STR_TAKEOFFCIRCLEBACKOUT {
+            get {
+                return ResourceManager.GetString("STR_TAKEOFFCIRCLEBACKOUT", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to Circle Linear.
+        /// </summary>
+        internal static string STR_TAKEOFFCIRCLELINEAR {
+            get {
+                return ResourceManager.GetString("STR_TAKEOFFCIRCLELINEAR", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to Count.
+        /// </summary>
+        internal static string STR_TAKEOFFCOUNT {
+            get {
+                return ResourceManager.GetString("STR_TAKEOFFCOUNT", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to Count Backout.
+        /// </summary>
+        internal static string STR_TAKEOFFCOUNTBACKOUT {
+            get {
+                return ResourceManager.GetString("STR_TAKEOFFCOUNTBACKOUT", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to One-Click Linear.
+        /// </summary>
+        internal static string STR_TAKEOFFONECLICKLINEAR {
+            get {
+                return ResourceManager.GetString("STR_TAKEOFFONECLICKLINEAR", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to Polyline Area.
+        /// </summary>
+        internal static string STR_TAKEOFFPOLYLINEAREA {
+            get {
+                return ResourceManager.GetString("STR_TAKEOFFPOLYLINEAREA", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to Polyline Backout.
+        /// </summary>
+        internal static string STR_TAKEOFFPOLYLINEBACKOUT {
+            get {
+                return ResourceManager.GetString("STR_TAKEOFFPOLYLINEBACKOUT", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to Polyline Linear.
+        /// </summary>
+        internal static string STR_TAKEOFFPOLYLINELINEAR {
+            get {
+                return ResourceManager.GetString("STR_TAKEOFFPOLYLINELINEAR", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to Rectangle Area.
+        /// </summary>
+        internal static string STR_TAKEOFFRECTANGLEAREA {
+            get {
+                return ResourceManager.GetString("STR_TAKEOFFRECTANGLEAREA", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to Rectangle Backout.
+        /// </summary>
+        internal static string STR_TAKEOFFRECTANGLEBACKOUT {
+            get {
+                return ResourceManager.GetString("STR_TAKEOFFRECTANGLEBACKOUT", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to Rectangle Linear.
+        /// </summary>
+        internal static string STR_TAKEOFFRECTANGLELINEAR {
+            get {
+                return ResourceManager.GetString("STR_TAKEOFFRECTANGLELINEAR", resourceCulture);
+            }
+        }
+        
+        /// <summary>
         ///   Looks up a localized string similar to Delete.
         /// </summary>
         internal static string STR_TAKEOOFCONTEXTMENUEDELETE {
             get {
                 return ResourceManager.GetString("STR_TAKEOOFCONTEXTMENUEDELETE", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to Text.
+        /// </summary>
+        internal static string STR_TEXTTOOL {
+            get {
+                return ResourceManager.GetString("STR_TEXTTOOL", resourceCulture);
             }
         }
         
@@ -489,6 +1655,24 @@ namespace Autodesk.Takeoff.UI.Properties {
         internal static string STR_TLPALLUNLOCKEDTOOLTIPS {
             get {
                 return ResourceManager.GetString("STR_TLPALLUNLOCKEDTOOLTIPS", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to Import Objects.
+        /// </summary>
+        internal static string STR_TLPCONTEXTMENUIMPORTOBJECTS {
+            get {
+                return ResourceManager.GetString("STR_TLPCONTEXTMENUIMPORTOBJECTS", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to Select All Instances.
+        /// </summary>
+        internal static string STR_TLPCONTEXTMENUSELECTALLINSTANCES {
+            get {
+                return ResourceManager.GetString("STR_TLPCONTEXTMENUSELECTALLINSTANCES", resourceCulture);
             }
         }
         
@@ -592,24 +1776,6 @@ namespace Autodesk.Takeoff.UI.Properties {
         }
         
         /// <summary>
-        ///   Looks up a localized string similar to Import Objects.
-        /// </summary>
-        internal static string STR_TLPCONTEXTMENUIMPORTOBJECTS {
-            get {
-                return ResourceManager.GetString("STR_TLPCONTEXTMENUIMPORTOBJECTS", resourceCulture);
-            }
-        }
-        
-        /// <summary>
-        ///   Looks up a localized string similar to Select All Instances.
-        /// </summary>
-        internal static string STR_TLPCONTEXTMENUSELECTALLINSTANCES {
-            get {
-                return ResourceManager.GetString("STR_TLPCONTEXTMENUSELECTALLINSTANCES", resourceCulture);
-            }
-        }
-        
-        /// <summary>
         ///   Looks up a localized string similar to Hide.
         /// </summary>
         internal static string STR_TLPNODEHIDETOOTIPS {
@@ -682,6 +1848,510 @@ namespace Autodesk.Takeoff.UI.Properties {
         }
         
         /// <summary>
+        ///   Looks up a localized string similar to Add Cutout.
+        /// </summary>
+        internal static string STR_TOOLBARDISPLAY_ADDCUTOUT_CAPTION {
+            get {
+                return ResourceManager.GetString("STR_TOOLBARDISPLAY_ADDCUTOUT_CAPTION", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to Border.
+        /// </summary>
+        internal static string STR_TOOLBARDISPLAY_BORDER_CAPTION {
+            get {
+                return ResourceManager.GetString("STR_TOOLBARDISPLAY_BORDER_CAPTION", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to Calculation.
+        /// </summary>
+        internal static string STR_TOOLBARDISPLAY_CALCULATIONCONTEXT_CAPTION {
+            get {
+                return ResourceManager.GetString("STR_TOOLBARDISPLAY_CALCULATIONCONTEXT_CAPTION", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to Text.
+        /// </summary>
+        internal static string STR_TOOLBARDISPLAY_CALLOUTTEXT_CAPTION {
+            get {
+                return ResourceManager.GetString("STR_TOOLBARDISPLAY_CALLOUTTEXT_CAPTION", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to Color.
+        /// </summary>
+        internal static string STR_TOOLBARDISPLAY_COLOR_CAPTION {
+            get {
+                return ResourceManager.GetString("STR_TOOLBARDISPLAY_COLOR_CAPTION", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to Depth.
+        /// </summary>
+        internal static string STR_TOOLBARDISPLAY_DEPTH_CAPTION {
+            get {
+                return ResourceManager.GetString("STR_TOOLBARDISPLAY_DEPTH_CAPTION", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to Fill.
+        /// </summary>
+        internal static string STR_TOOLBARDISPLAY_FILL_CAPTION {
+            get {
+                return ResourceManager.GetString("STR_TOOLBARDISPLAY_FILL_CAPTION", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to Fill Color.
+        /// </summary>
+        internal static string STR_TOOLBARDISPLAY_FILL_COLOR_CAPTION {
+            get {
+                return ResourceManager.GetString("STR_TOOLBARDISPLAY_FILL_COLOR_CAPTION", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to Angle.
+        /// </summary>
+        internal static string STR_TOOLBARDISPLAY_HATCH_ANGLE_CAPTION {
+            get {
+                return ResourceManager.GetString("STR_TOOLBARDISPLAY_HATCH_ANGLE_CAPTION", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to Hatch.
+        /// </summary>
+        internal static string STR_TOOLBARDISPLAY_HATCH_CAPTION {
+            get {
+                return ResourceManager.GetString("STR_TOOLBARDISPLAY_HATCH_CAPTION", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to Scale.
+        /// </summary>
+        internal static string STR_TOOLBARDISPLAY_HATCH_SCALE_CAPTION {
+            get {
+                return ResourceManager.GetString("STR_TOOLBARDISPLAY_HATCH_SCALE_CAPTION", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to Height.
+        /// </summary>
+        internal static string STR_TOOLBARDISPLAY_HEIGHT_CAPTION {
+            get {
+                return ResourceManager.GetString("STR_TOOLBARDISPLAY_HEIGHT_CAPTION", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to Ignore Above FFL.
+        /// </summary>
+        internal static string STR_TOOLBARDISPLAY_IGNOREABOVEFFL_CAPTION {
+            get {
+                return ResourceManager.GetString("STR_TOOLBARDISPLAY_IGNOREABOVEFFL_CAPTION", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to Ignore Below FFL.
+        /// </summary>
+        internal static string STR_TOOLBARDISPLAY_IGNOREBELOWFFL_CAPTION {
+            get {
+                return ResourceManager.GetString("STR_TOOLBARDISPLAY_IGNOREBELOWFFL_CAPTION", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to Whole Member.
+        /// </summary>
+        internal static string STR_TOOLBARDISPLAY_INTERSECTWHOLEMEMBER_CAPTION {
+            get {
+                return ResourceManager.GetString("STR_TOOLBARDISPLAY_INTERSECTWHOLEMEMBER_CAPTION", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to Line Backout.
+        /// </summary>
+        internal static string STR_TOOLBARDISPLAY_LINEBACKOUT_CAPTION {
+            get {
+                return ResourceManager.GetString("STR_TOOLBARDISPLAY_LINEBACKOUT_CAPTION", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to Start Angle.
+        /// </summary>
+        internal static string STR_TOOLBARDISPLAY_LINESTARTANGLE_CAPTION {
+            get {
+                return ResourceManager.GetString("STR_TOOLBARDISPLAY_LINESTARTANGLE_CAPTION", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to Shape.
+        /// </summary>
+        internal static string STR_TOOLBARDISPLAY_LINE_CAPTION {
+            get {
+                return ResourceManager.GetString("STR_TOOLBARDISPLAY_LINE_CAPTION", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to Member Layers.
+        /// </summary>
+        internal static string STR_TOOLBARDISPLAY_MEMBERLAYERS_CAPTION {
+            get {
+                return ResourceManager.GetString("STR_TOOLBARDISPLAY_MEMBERLAYERS_CAPTION", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to X.
+        /// </summary>
+        internal static string STR_TOOLBARDISPLAY_OFFSETX_CAPTION {
+            get {
+                return ResourceManager.GetString("STR_TOOLBARDISPLAY_OFFSETX_CAPTION", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to Y.
+        /// </summary>
+        internal static string STR_TOOLBARDISPLAY_OFFSETY_CAPTION {
+            get {
+                return ResourceManager.GetString("STR_TOOLBARDISPLAY_OFFSETY_CAPTION", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to Z.
+        /// </summary>
+        internal static string STR_TOOLBARDISPLAY_OFFSETZ_CAPTION {
+            get {
+                return ResourceManager.GetString("STR_TOOLBARDISPLAY_OFFSETZ_CAPTION", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to Opacity.
+        /// </summary>
+        internal static string STR_TOOLBARDISPLAY_OPACITY_CAPTION {
+            get {
+                return ResourceManager.GetString("STR_TOOLBARDISPLAY_OPACITY_CAPTION", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to 10%.
+        /// </summary>
+        internal static string STR_TOOLBARDISPLAY_OPACITY_ITEM1 {
+            get {
+                return ResourceManager.GetString("STR_TOOLBARDISPLAY_OPACITY_ITEM1", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to 100%.
+        /// </summary>
+        internal static string STR_TOOLBARDISPLAY_OPACITY_ITEM10 {
+            get {
+                return ResourceManager.GetString("STR_TOOLBARDISPLAY_OPACITY_ITEM10", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to 20%.
+        /// </summary>
+        internal static string STR_TOOLBARDISPLAY_OPACITY_ITEM2 {
+            get {
+                return ResourceManager.GetString("STR_TOOLBARDISPLAY_OPACITY_ITEM2", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to 30%.
+        /// </summary>
+        internal static string STR_TOOLBARDISPLAY_OPACITY_ITEM3 {
+            get {
+                return ResourceManager.GetString("STR_TOOLBARDISPLAY_OPACITY_ITEM3", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to 40%.
+        /// </summary>
+        internal static string STR_TOOLBARDISPLAY_OPACITY_ITEM4 {
+            get {
+                return ResourceManager.GetString("STR_TOOLBARDISPLAY_OPACITY_ITEM4", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to 50%.
+        /// </summary>
+        internal static string STR_TOOLBARDISPLAY_OPACITY_ITEM5 {
+            get {
+                return ResourceManager.GetString("STR_TOOLBARDISPLAY_OPACITY_ITEM5", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to 60%.
+        /// </summary>
+        internal static string STR_TOOLBARDISPLAY_OPACITY_ITEM6 {
+            get {
+                return ResourceManager.GetString("STR_TOOLBARDISPLAY_OPACITY_ITEM6", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to 70%.
+        /// </summary>
+        internal static string STR_TOOLBARDISPLAY_OPACITY_ITEM7 {
+            get {
+                return ResourceManager.GetString("STR_TOOLBARDISPLAY_OPACITY_ITEM7", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to 80%.
+        /// </summary>
+        internal static string STR_TOOLBARDISPLAY_OPACITY_ITEM8 {
+            get {
+                return ResourceManager.GetString("STR_TOOLBARDISPLAY_OPACITY_ITEM8", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to 90%.
+        /// </summary>
+        internal static string STR_TOOLBARDISPLAY_OPACITY_ITEM9 {
+            get {
+                return ResourceManager.GetString("STR_TOOLBARDISPLAY_OPACITY_ITEM9", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to Plan Layers.
+        /// </summary>
+        internal static string STR_TOOLBARDISPLAY_PLANLAYERS_CAPTION {
+            get {
+                return ResourceManager.GetString("STR_TOOLBARDISPLAY_PLANLAYERS_CAPTION", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to Point Backout.
+        /// </summary>
+        internal static string STR_TOOLBARDISPLAY_POINTBACKOUT_CAPTION {
+            get {
+                return ResourceManager.GetString("STR_TOOLBARDISPLAY_POINTBACKOUT_CAPTION", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to Remove Cutout.
+        /// </summary>
+        internal static string STR_TOOLBARDISPLAY_REMOVECUTOUT_CAPTION {
+            get {
+                return ResourceManager.GetString("STR_TOOLBARDISPLAY_REMOVECUTOUT_CAPTION", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to Text.
+        /// </summary>
+        internal static string STR_TOOLBARDISPLAY_SELECTEDITEMTEXT_CAPTION {
+            get {
+                return ResourceManager.GetString("STR_TOOLBARDISPLAY_SELECTEDITEMTEXT_CAPTION", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to Set Cutout.
+        /// </summary>
+        internal static string STR_TOOLBARDISPLAY_SETCUTOUT_CAPTION {
+            get {
+                return ResourceManager.GetString("STR_TOOLBARDISPLAY_SETCUTOUT_CAPTION", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to Take Off.
+        /// </summary>
+        internal static string STR_TOOLBARDISPLAY_SINGLECLICKOPTION_CAPTION {
+            get {
+                return ResourceManager.GetString("STR_TOOLBARDISPLAY_SINGLECLICKOPTION_CAPTION", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to Slave Layers.
+        /// </summary>
+        internal static string STR_TOOLBARDISPLAY_SLAVELAYERS_CAPTION {
+            get {
+                return ResourceManager.GetString("STR_TOOLBARDISPLAY_SLAVELAYERS_CAPTION", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to Stamp.
+        /// </summary>
+        internal static string STR_TOOLBARDISPLAY_STAMP_CAPTION {
+            get {
+                return ResourceManager.GetString("STR_TOOLBARDISPLAY_STAMP_CAPTION", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to Line Color.
+        /// </summary>
+        internal static string STR_TOOLBARDISPLAY_STROKE_CAPTION {
+            get {
+                return ResourceManager.GetString("STR_TOOLBARDISPLAY_STROKE_CAPTION", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to Size.
+        /// </summary>
+        internal static string STR_TOOLBARDISPLAY_SYMBOLSIZE_CAPTION {
+            get {
+                return ResourceManager.GetString("STR_TOOLBARDISPLAY_SYMBOLSIZE_CAPTION", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to Symbol.
+        /// </summary>
+        internal static string STR_TOOLBARDISPLAY_SYMBOL_CAPTION {
+            get {
+                return ResourceManager.GetString("STR_TOOLBARDISPLAY_SYMBOL_CAPTION", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to Takeoff Height.
+        /// </summary>
+        internal static string STR_TOOLBARDISPLAY_TAKEOFFHEIGHT_CAPTION {
+            get {
+                return ResourceManager.GetString("STR_TOOLBARDISPLAY_TAKEOFFHEIGHT_CAPTION", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to Tool.
+        /// </summary>
+        internal static string STR_TOOLBARDISPLAY_TAKEOFFTOOL_CAPTION {
+            get {
+                return ResourceManager.GetString("STR_TOOLBARDISPLAY_TAKEOFFTOOL_CAPTION", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to Text Color.
+        /// </summary>
+        internal static string STR_TOOLBARDISPLAY_TEXTCOLOR_CAPTION {
+            get {
+                return ResourceManager.GetString("STR_TOOLBARDISPLAY_TEXTCOLOR_CAPTION", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to Text Size.
+        /// </summary>
+        internal static string STR_TOOLBARDISPLAY_TEXTSIZE_CAPTION {
+            get {
+                return ResourceManager.GetString("STR_TOOLBARDISPLAY_TEXTSIZE_CAPTION", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to 3-Point Polyline.
+        /// </summary>
+        internal static string STR_TOOLBARDISPLAY_THREEPOINTAREAPOLYLINE_CAPTION {
+            get {
+                return ResourceManager.GetString("STR_TOOLBARDISPLAY_THREEPOINTAREAPOLYLINE_CAPTION", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to 3-Point Polyline.
+        /// </summary>
+        internal static string STR_TOOLBARDISPLAY_THREEPOINTPOLYLINE_CAPTION {
+            get {
+                return ResourceManager.GetString("STR_TOOLBARDISPLAY_THREEPOINTPOLYLINE_CAPTION", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to 3-Point Rectangle.
+        /// </summary>
+        internal static string STR_TOOLBARDISPLAY_THREEPOINTRECTANGLE_CAPTION {
+            get {
+                return ResourceManager.GetString("STR_TOOLBARDISPLAY_THREEPOINTRECTANGLE_CAPTION", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to 2-Point Polyline.
+        /// </summary>
+        internal static string STR_TOOLBARDISPLAY_TWOPOINTAREAPOLYLINE_CAPTION {
+            get {
+                return ResourceManager.GetString("STR_TOOLBARDISPLAY_TWOPOINTAREAPOLYLINE_CAPTION", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to 2-Point Polyline.
+        /// </summary>
+        internal static string STR_TOOLBARDISPLAY_TWOPOINTPOLYLINE_CAPTION {
+            get {
+                return ResourceManager.GetString("STR_TOOLBARDISPLAY_TWOPOINTPOLYLINE_CAPTION", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to 2-Point Rectangle.
+        /// </summary>
+        internal static string STR_TOOLBARDISPLAY_TWOPOINTRECTANGLE_CAPTION {
+            get {
+                return ResourceManager.GetString("STR_TOOLBARDISPLAY_TWOPOINTRECTANGLE_CAPTION", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to Width.
+        /// </summary>
+        internal static string STR_TOOLBARDISPLAY_WIDTH_CAPTION {
+            get {
+                return ResourceManager.GetString("STR_TOOLBARDISPLAY_WIDTH_CAPTION", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to Turntable.
+        /// </summary>
+        internal static string STR_TURNTABLE {
+            get {
+                return ResourceManager.GetString("STR_TURNTABLE", resourceCulture);
+            }
+        }
+        
+        /// <summary>
         ///   Looks up a localized string similar to Unassign.
         /// </summary>
         internal static string STR_UNASSIGN {
@@ -705,6 +2375,304 @@ namespace Autodesk.Takeoff.UI.Properties {
         internal static string STR_VIEWS {
             get {
                 return ResourceManager.GetString("STR_VIEWS", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to Zoom.
+        /// </summary>
+        internal static string STR_ZOOM {
+            get {
+                return ResourceManager.GetString("STR_ZOOM", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to Zoom Window.
+        /// </summary>
+        internal static string STR_ZOOMRECT {
+            get {
+                return ResourceManager.GetString("STR_ZOOMRECT", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized resource of type System.Drawing.Bitmap.
+        /// </summary>
+        internal static System.Drawing.Bitmap SearchTakeoff {
+            get {
+                object obj = ResourceManager.GetObject("SearchTakeoff", resourceCulture);
+                return ((System.Drawing.Bitmap)(obj));
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized resource of type System.Drawing.Bitmap.
+        /// </summary>
+        internal static System.Drawing.Bitmap Select {
+            get {
+                object obj = ResourceManager.GetObject("Select", resourceCulture);
+                return ((System.Drawing.Bitmap)(obj));
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized resource of type System.Drawing.Bitmap.
+        /// </summary>
+        internal static System.Drawing.Bitmap SingleSegmentMode {
+            get {
+                object obj = ResourceManager.GetObject("SingleSegmentMode", resourceCulture);
+                return ((System.Drawing.Bitmap)(obj));
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized resource of type System.Drawing.Bitmap.
+        /// </summary>
+        internal static System.Drawing.Bitmap Symbol_0_Circle_temp {
+            get {
+                object obj = ResourceManager.GetObject("Symbol_0_Circle_temp", resourceCulture);
+                return ((System.Drawing.Bitmap)(obj));
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized resource of type System.Drawing.Bitmap.
+        /// </summary>
+        internal static System.Drawing.Bitmap Symbol_10_ObliqueSquare_diamond {
+            get {
+                object obj = ResourceManager.GetObject("Symbol_10_ObliqueSquare_diamond", resourceCulture);
+                return ((System.Drawing.Bitmap)(obj));
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized resource of type System.Drawing.Bitmap.
+        /// </summary>
+        internal static System.Drawing.Bitmap Symbol_11_RegularPentagon {
+            get {
+                object obj = ResourceManager.GetObject("Symbol_11_RegularPentagon", resourceCulture);
+                return ((System.Drawing.Bitmap)(obj));
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized resource of type System.Drawing.Bitmap.
+        /// </summary>
+        internal static System.Drawing.Bitmap Symbol_12_rectangle {
+            get {
+                object obj = ResourceManager.GetObject("Symbol_12_rectangle", resourceCulture);
+                return ((System.Drawing.Bitmap)(obj));
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized resource of type System.Drawing.Bitmap.
+        /// </summary>
+        internal static System.Drawing.Bitmap Symbol_13_Cross {
+            get {
+                object obj = ResourceManager.GetObject("Symbol_13_Cross", resourceCulture);
+                return ((System.Drawing.Bitmap)(obj));
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized resource of type System.Drawing.Bitmap.
+        /// </summary>
+        internal static System.Drawing.Bitmap Symbol_14_Parallelogram {
+            get {
+                object obj = ResourceManager.GetObject("Symbol_14_Parallelogram", resourceCulture);
+                return ((System.Drawing.Bitmap)(obj));
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized resource of type System.Drawing.Bitmap.
+        /// </summary>
+        internal static System.Drawing.Bitmap Symbol_15_ObliqueHalfCircle_half_circle {
+            get {
+                object obj = ResourceManager.GetObject("Symbol_15_ObliqueHalfCircle_half_circle", resourceCulture);
+                return ((System.Drawing.Bitmap)(obj));
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized resource of type System.Drawing.Bitmap.
+        /// </summary>
+        internal static System.Drawing.Bitmap Symbol_16_Diamond {
+            get {
+                object obj = ResourceManager.GetObject("Symbol_16_Diamond", resourceCulture);
+                return ((System.Drawing.Bitmap)(obj));
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized resource of type System.Drawing.Bitmap.
+        /// </summary>
+        internal static System.Drawing.Bitmap Symbol_17_Cloud {
+            get {
+                object obj = ResourceManager.GetObject("Symbol_17_Cloud", resourceCulture);
+                return ((System.Drawing.Bitmap)(obj));
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized resource of type System.Drawing.Bitmap.
+        /// </summary>
+        internal static System.Drawing.Bitmap Symbol_18_FlashLightning_bolt {
+            get {
+                object obj = ResourceManager.GetObject("Symbol_18_FlashLightning_bolt", resourceCulture);
+                return ((System.Drawing.Bitmap)(obj));
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized resource of type System.Drawing.Bitmap.
+        /// </summary>
+        internal static System.Drawing.Bitmap Symbol_19_RectangleWithTwoArcEdges_page {
+            get {
+                object obj = ResourceManager.GetObject("Symbol_19_RectangleWithTwoArcEdges_page", resourceCulture);
+                return ((System.Drawing.Bitmap)(obj));
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized resource of type System.Drawing.Bitmap.
+        /// </summary>
+        internal static System.Drawing.Bitmap Symbol_1_Hexagon_Symbol_hexigon {
+            get {
+                object obj = ResourceManager.GetObject("Symbol_1_Hexagon_Symbol_hexigon", resourceCulture);
+                return ((System.Drawing.Bitmap)(obj));
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized resource of type System.Drawing.Bitmap.
+        /// </summary>
+        internal static System.Drawing.Bitmap Symbol_20_ReserveTrapezoid_half_page {
+            get {
+                object obj = ResourceManager.GetObject("Symbol_20_ReserveTrapezoid_half_page", resourceCulture);
+                return ((System.Drawing.Bitmap)(obj));
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized resource of type System.Drawing.Bitmap.
+        /// </summary>
+        internal static System.Drawing.Bitmap Symbol_21_RectangleWithChamferingRightTopVertex_rounded_rec {
+            get {
+                object obj = ResourceManager.GetObject("Symbol_21_RectangleWithChamferingRightTopVertex_rounded_rec", resourceCulture);
+                return ((System.Drawing.Bitmap)(obj));
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized resource of type System.Drawing.Bitmap.
+        /// </summary>
+        internal static System.Drawing.Bitmap Symbol_2_Square_temp {
+            get {
+                object obj = ResourceManager.GetObject("Symbol_2_Square_temp", resourceCulture);
+                return ((System.Drawing.Bitmap)(obj));
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized resource of type System.Drawing.Bitmap.
+        /// </summary>
+        internal static System.Drawing.Bitmap Symbol_3_Star {
+            get {
+                object obj = ResourceManager.GetObject("Symbol_3_Star", resourceCulture);
+                return ((System.Drawing.Bitmap)(obj));
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized resource of type System.Drawing.Bitmap.
+        /// </summary>
+        internal static System.Drawing.Bitmap Symbol_4_Triangle {
+            get {
+                object obj = ResourceManager.GetObject("Symbol_4_Triangle", resourceCulture);
+                return ((System.Drawing.Bitmap)(obj));
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized resource of type System.Drawing.Bitmap.
+        /// </summary>
+        internal static System.Drawing.Bitmap Symbol_5_Ellipse_oval {
+            get {
+                object obj = ResourceManager.GetObject("Symbol_5_Ellipse_oval", resourceCulture);
+                return ((System.Drawing.Bitmap)(obj));
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized resource of type System.Drawing.Bitmap.
+        /// </summary>
+        internal static System.Drawing.Bitmap Symbol_6_ReverseTriangle {
+            get {
+                object obj = ResourceManager.GetObject("Symbol_6_ReverseTriangle", resourceCulture);
+                return ((System.Drawing.Bitmap)(obj));
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized resource of type System.Drawing.Bitmap.
+        /// </summary>
+        internal static System.Drawing.Bitmap Symbol_7_TriangleWithRightAngleInLeft_left_triangle {
+            get {
+                object obj = ResourceManager.GetObject("Symbol_7_TriangleWithRightAngleInLeft_left_triangle", resourceCulture);
+                return ((System.Drawing.Bitmap)(obj));
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized resource of type System.Drawing.Bitmap.
+        /// </summary>
+        internal static System.Drawing.Bitmap Symbol_8_TriangleWithRightAngleInRight_right_triangle {
+            get {
+                object obj = ResourceManager.GetObject("Symbol_8_TriangleWithRightAngleInRight_right_triangle", resourceCulture);
+                return ((System.Drawing.Bitmap)(obj));
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized resource of type System.Drawing.Bitmap.
+        /// </summary>
+        internal static System.Drawing.Bitmap Symbol_9_Trapezoid_temp {
+            get {
+                object obj = ResourceManager.GetObject("Symbol_9_Trapezoid_temp", resourceCulture);
+                return ((System.Drawing.Bitmap)(obj));
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized resource of type System.Drawing.Bitmap.
+        /// </summary>
+        internal static System.Drawing.Bitmap Text {
+            get {
+                object obj = ResourceManager.GetObject("Text", resourceCulture);
+                return ((System.Drawing.Bitmap)(obj));
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized resource of type System.Drawing.Bitmap.
+        /// </summary>
+        internal static System.Drawing.Bitmap Zoom {
+            get {
+                object obj = ResourceManager.GetObject("Zoom", resourceCulture);
+                return ((System.Drawing.Bitmap)(obj));
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized resource of type System.Drawing.Bitmap.
+        /// </summary>
+        internal static System.Drawing.Bitmap ZoomRect {
+            get {
+                object obj = ResourceManager.GetObject("ZoomRect", resourceCulture);
+                return ((System.Drawing.Bitmap)(obj));
             }
         }
     }

@@ -28,8 +28,26 @@ namespace Autodesk.Takeoff.Common.Interfaces
         /// <summary>Runs commands by identifier.</summary>
         ITakeoffCommandsManager TakeoffCommandsManager { get; }
 
+        /// <summary>The tools of the viewer.</summary>
+        IToolsManager ToolsManager { get; }
+        /// <summary>The drawing viewer.</summary>
+        Control ViewerControl { get; }
+        /// <summary>The report viewer.</summary>
+        Control ReportViewer { get; }
+
         /// <summary>Raised when the core and the main window are ready.</summary>
         event EventHandler TakeoffCoreInitialized;
+        /// <summary>Raised first when the core builds a context menu, with where it is to appear.</summary>
+        event EventHandler<PreCreateContextMenuEventArgs> PreCreateContextMenu;
+        /// <summary>Raised for each item of the context menu being built.</summary>
+        event EventHandler<CreateUIContextMenuEventArgs> CreateContextMenu;
+        /// <summary>Raised when the context menu is built and is to be shown.</summary>
+        event EventHandler ShowContextMenu;
+        /// <summary>Raised when the context menu is to be closed.</summary>
+        event EventHandler CloseContextMenu;
+
+        /// <summary>Tells the core that the main window has its bars and palettes: the windows the user had open are shown again.</summary>
+        void FormInitialized();
 
         /// <summary>Whether plugins of the given kind ("EXPORT", "SAVEPROJECTASTEMPLATE", or a component type) are there.</summary>
         bool IsEnablePlugins(string kind);
@@ -38,10 +56,13 @@ namespace Autodesk.Takeoff.Common.Interfaces
 
         /// <summary>The running program.</summary>
         ITakeoffInstance TakeoffInstance { get; }
+        /// <summary>Copies and clears the takeoff entities on the clipboard.</summary>
+        IMarkupCCPProcessor MarkupCCPProcessor { get; }
+        /// <summary>Reads the drawing properties of objects.</summary>
+        ITakeoffEntityDbHelper TakeoffEntityDbHelper { get; }
+
         /// <summary>Runs a command made by a part and keeps it for undo.</summary>
         void OnCommandEvent(object command);
-        /// <summary>The drawing viewer.</summary>
-        Control ViewerControl { get; }
         /// <summary>The bookmarks panel of the viewer.</summary>
         Control BookmarksControl { get; }
         /// <summary>The layers panel of the viewer.</summary>
@@ -69,11 +90,6 @@ namespace Autodesk.Takeoff.Common.Interfaces
         void SetSheetVisitingDirty(string href, bool dirty);
         /// <summary>Whether the sheet has changes that the viewer has to take in.</summary>
         bool GetSheetNeedHandle(string href);
-        /// <summary>Copies and clears the takeoff entities on the clipboard.</summary>
-        IMarkupCCPProcessor MarkupCCPProcessor { get; }
-        /// <summary>Reads the drawing properties of objects.</summary>
-        ITakeoffEntityDbHelper TakeoffEntityDbHelper { get; }
-
     }
 
     /// <summary>The events raised when the takeoff tree changes.</summary>
@@ -113,10 +129,6 @@ namespace Autodesk.Takeoff.Common.Interfaces
         event EventHandler<WorkbookFilterChangedEventArgs> WorkbookFilterChanged;
         /// <summary>The takeoff tree was replaced: a project was loaded.</summary>
         event EventHandler<DataReplaceEventArgs> OnDataReplace;
-        /// <summary>Markups were drawn for objects.</summary>
-        event EventHandler<MarkupViewsEventArgs> EntitiesViewsAdded;
-        /// <summary>The legends of sheets were shown or hidden.</summary>
-        event EventHandler<LegendVisibilityChangedEventArgs> LegendVisibilityChanged;
         /// <summary>Objects are to be shown in the takeoff list.</summary>
         event EventHandler<LocateObjectEventArgs> OnLocateObject;
         /// <summary>Entities were changed at a new time.</summary>
@@ -131,6 +143,10 @@ namespace Autodesk.Takeoff.Common.Interfaces
         event EventHandler<EntityExpandedEventArgs> EntityExpanded;
         /// <summary>Entities were copied to the clipboard, or the clipboard was cleared.</summary>
         event EventHandler<EntitiesCopiedEventArgs> EntitiesCopied;
+        /// <summary>Markups were drawn for objects.</summary>
+        event EventHandler<MarkupViewsEventArgs> EntitiesViewsAdded;
+        /// <summary>The legends of sheets were shown or hidden.</summary>
+        event EventHandler<LegendVisibilityChangedEventArgs> LegendVisibilityChanged;
     }
 
     /// <summary>The events raised when projects open, save and close.</summary>
@@ -234,17 +250,29 @@ namespace Autodesk.Takeoff.Common.Interfaces
     {
         /// <summary>The keyboard shortcuts of the window.</summary>
         IHotkeyManager HotkeyManager { get; }
+        /// <summary>The control of the documents palette.</summary>
+        Control DocumentsControl { get; }
+        /// <summary>The takeoff list palette.</summary>
+        ITakeoffListPalette TakeoffListPalette { get; }
+        /// <summary>The workbook.</summary>
+        IWorkbookProcessor WorkbookProcessor { get; }
+        /// <summary>The toolbar that follows the active tool.</summary>
+        IContextualToolbar ContextualToolbar { get; }
+        /// <summary>Whether the tool palette is shown.</summary>
+        bool ToolPaletteVisible { get; set; }
+        /// <summary>Whether the window is the active one.</summary>
+        bool IsActivated { get; }
+
+        /// <summary>Creates a palette with the given identifier, docked on the window.</summary>
+        IControlPalette CreateControlPalette(Guid identifier);
+        /// <summary>The palette with the given identifier; null if there is none.</summary>
+        IControlPalette FindControlPalette(Guid identifier);
+        /// <summary>Restores the layout of bars and palettes saved on close, or the default layout.</summary>
+        void RestoreLayoutFromXml(bool defaultLayout);
         /// <summary>The window.</summary>
         Form Form { get; }
         /// <summary>The documents palette.</summary>
         IHContentBrowser HContentBrowser { get; }
-        /// <summary>The control of the documents palette.</summary>
-        Control DocumentsControl { get; }
-        /// <summary>The toolbar that follows the active tool.</summary>
-        IContextualToolbar ContextualToolbar { get; }
-
-        /// <summary>The palette with the given identifier; null if there is none.</summary>
-        IControlPalette FindControlPalette(Guid identifier);
     }
 
     /// <summary>The keyboard shortcuts of the main window.</summary>

@@ -148,8 +148,6 @@ namespace Autodesk.Takeoff.Common.Interfaces
         /// <summary>Whether the object lies on the given sheet.</summary>
         bool IsOnSection(string sectionHref);
 
-        /// <summary>The marks drawn for the object on its sheets.</summary>
-        IList<Markup> MarkupInstanceBrokerList { get; }
         /// <summary>Whether the object is of a defined type (its item's).</summary>
         bool Defined { get; }
         /// <summary>The items the object was assigned from, the first one first.</summary>
@@ -166,6 +164,8 @@ namespace Autodesk.Takeoff.Common.Interfaces
         string MapThickness { get; }
         /// <summary>The name of the object's type.</summary>
         string NameOfType { get; }
+        /// <summary>The marks drawn for the object on its sheets.</summary>
+        IList<Markup> MarkupInstanceBrokerList { get; }
     }
 
     /// <summary>A value measured or computed, which the user may override.</summary>

@@ -14,7 +14,7 @@ namespace Autodesk.Takeoff.Calculate.Engine
     {
     }
 
-    /// <summary>The engine of the workbook: the quantities as the workbook shows them.</summary>
+    /// <summary>The engine of the workbook: totals as the workbook shows them.</summary>
     public class WorkbookEngine : TakeoffCalculateEngine
     {
     }
@@ -34,21 +34,6 @@ namespace Autodesk.Takeoff.Calculate.Calculator
         /// <summary>The engine the calculator computes with.</summary>
         public TakeoffCalculateEngine Engine { get; private set; }
 
-        /// <summary>The total cost of the entity: an item's own, or the sum over what the entity holds.</summary>
-        public double CalculateTotalCost(ITakeoffEntity entity)
-        {
-            if (entity is ITakeoffItem)
-            {
-                return entity.TotalCost;
-            }
-            double total = 0;
-            foreach (ITakeoffEntity child in entity.Children)
-            {
-                total += CalculateTotalCost(child);
-            }
-            return total;
-        }
-
         /// <summary>
         /// Adds the entity's first quantity to quantity (a quantity that cannot be computed counts as 0), and
         /// what the user's override adds to the computed quantity to margin.
@@ -59,6 +44,22 @@ namespace Autodesk.Takeoff.Calculate.Calculator
             {
                 CalculateSectionQuantity(child, ref quantity, ref margin);
             }
+        }
+
+        /// <summary>The total cost of the entity: the sum of the item costs under it (an item's components are in its cost).</summary>
+        public double CalculateTotalCost(ITakeoffEntity entity)
+        {
+            ITakeoffItem item = entity as ITakeoffItem;
+            if (item != null)
+            {
+                return item.TotalCost;
+            }
+            double total = 0;
+            foreach (ITakeoffEntity child in entity.Children)
+            {
+                total += CalculateTotalCost(child);
+            }
+            return total;
         }
 
         /// <summary>Adds the value of the quantity and what its override adds.</summary>

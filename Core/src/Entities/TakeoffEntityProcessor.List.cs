@@ -239,7 +239,7 @@ namespace Autodesk.Takeoff.Core.Entities
         /// <summary>Activates the sheet with the address in the viewer.</summary>
         public void PickView(ITakeoffEntity entity, string view)
         {
-            ISection section = new List<ISection>(mProject.DocumentManager.Sections).Find(s => s.Href == view);
+            ISection section = mProject.DocumentManager.FindSection(view);
             if (section != null)
             {
                 mProject.DocumentManager.Activate(section);

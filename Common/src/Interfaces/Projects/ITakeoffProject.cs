@@ -68,13 +68,6 @@ namespace Autodesk.Takeoff.Common.Interfaces
         void AddProjectSetting(string name, object value, bool overwrite);
         /// <summary>Reads a named number; the value is left as it is when there is none.</summary>
         bool GetProjectSetting(string name, ref double value);
-
-        /// <summary>Whether every sheet takes the project's default drawing unit.</summary>
-        bool DrawingUnitsDefaultCheckBoxChecked { get; set; }
-        /// <summary>Whether the default check box of the properties dialog is bound to the setting.</summary>
-        bool DrawingUnitCheckBoxBinding { get; set; }
-        /// <summary>The project's default drawing unit; UOMUnknown when none is set.</summary>
-        UnitOfMeasurement DefaultUnitOfDrawingUnit { get; set; }
         /// <summary>Reads a named flag; the value is left as it is when there is none.</summary>
         bool GetProjectSetting(string name, ref bool value);
 
@@ -82,5 +75,12 @@ namespace Autodesk.Takeoff.Common.Interfaces
         List<ColumnInfo> TLPColumnInfoList { get; set; }
         /// <summary>The custom filters of the takeoff list.</summary>
         List<CustomFilter> CustomFilterList { get; set; }
+
+        /// <summary>Whether every sheet takes the project's default drawing unit.</summary>
+        bool DrawingUnitsDefaultCheckBoxChecked { get; set; }
+        /// <summary>Whether the default check box of the properties dialog is bound to the setting.</summary>
+        bool DrawingUnitCheckBoxBinding { get; set; }
+        /// <summary>The project's default drawing unit; UOMUnknown when none is set.</summary>
+        UnitOfMeasurement DefaultUnitOfDrawingUnit { get; set; }
     }
 }

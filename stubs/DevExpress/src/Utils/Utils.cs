@@ -22,6 +22,18 @@ namespace DevExpress.Utils
         Numeric
     }
 
+    /// <summary>The kind of hints a tooltip controller shows.</summary>
+    public enum ToolTipType
+    {
+        Default,
+        SuperTip
+    }
+
+    /// <summary>A hint made of several parts.</summary>
+    public class SuperToolTip
+    {
+    }
+
     /// <summary>Horizontal alignment of content.</summary>
     public enum HorzAlignment
     {
@@ -74,11 +86,11 @@ namespace DevExpress.Utils
         /// <summary>Gets or sets whether BackColor is used.</summary>
         public bool UseBackColor { get; set; }
 
-        /// <summary>Gets or sets whether ForeColor is used.</summary>
-        public bool UseForeColor { get; set; }
-
         /// <summary>Gets or sets whether TextOptions are used.</summary>
         public bool UseTextOptions { get; set; }
+
+        /// <summary>Gets or sets whether ForeColor is used.</summary>
+        public bool UseForeColor { get; set; }
     }
 
     /// <summary>How a text too long for its bounds is cut.</summary>
@@ -109,14 +121,14 @@ namespace DevExpress.Utils
     /// <summary>How a text is laid out.</summary>
     public class TextOptions
     {
+        /// <summary>Gets or sets the horizontal alignment.</summary>
+        public HorzAlignment HAlignment { get; set; }
+
         /// <summary>Gets or sets how a text too long is cut.</summary>
         public Trimming Trimming { get; set; }
 
         /// <summary>Gets or sets whether the text wraps.</summary>
         public WordWrap WordWrap { get; set; }
-
-        /// <summary>Gets or sets the horizontal alignment.</summary>
-        public HorzAlignment HAlignment { get; set; }
 
         internal StringFormat GetStringFormat()
         {
@@ -149,6 +161,9 @@ namespace DevExpress.Utils
 
         /// <summary>Gets or sets the font.</summary>
         public Font Font { get { return mFont; } set { mFont = value ?? System.Windows.Forms.Control.DefaultFont; OnChanged(); } }
+
+        /// <summary>Gets the height of the font.</summary>
+        public int FontHeight { get { return mFont.Height; } }
 
         /// <summary>Gets or sets the text color.</summary>
         public Color ForeColor { get { return mForeColor; } set { mForeColor = value; OnChanged(); } }
@@ -226,6 +241,106 @@ namespace DevExpress.Utils
         public ToolTipControlInfo Info { get; set; }
     }
 
+    /// <summary>Data of a tooltip about to be shown: the control, the text and whether it is shown.</summary>
+    public class ToolTipControllerShowEventArgs : EventArgs
+    {
+        internal ToolTipControllerShowEventArgs(System.Windows.Forms.Control control, string toolTip, Point position, AppearanceObject appearance)
+        {
+            SelectedControl = control;
+            ToolTip = toolTip;
+            Position = position;
+            Appearance = appearance;
+            Show = true;
+        }
+
+        /// <summary>Gets the control the tooltip is for.</summary>
+        public System.Windows.Forms.Control SelectedControl { get; private set; }
+
+        /// <summary>Gets or sets the text.</summary>
+        public string ToolTip { get; set; }
+
+        /// <summary>Gets or sets the screen position of the tooltip.</summary>
+        public Point Position { get; set; }
+
+        /// <summary>Gets the appearance of the tooltip.</summary>
+        public AppearanceObject Appearance { get; private set; }
+
+        internal ToolTipControllerShowEventArgs(string toolTip, string title, AppearanceObject appearance, AppearanceObject appearanceTitle)
+        {
+            ToolTip = toolTip;
+            Title = title;
+            Appearance = appearance;
+            AppearanceTitle = appearanceTitle;
+            Show = true;
+        }
+
+        /// <summary>Gets or sets whether the tooltip is shown.</summary>
+        public bool Show { get; set; }
+
+        /// <summary>Gets or sets the title.</summary>
+        public string Title { get; set; }
+
+        /// <summary>Gets the appearance of the title.</summary>
+        public AppearanceObject AppearanceTitle { get; private set; }
+    }
+
+    /// <summary>Data of a tooltip's placement: the control, the object and the position.</summary>
+    public class ToolTipControllerCalcSizeEventArgs : EventArgs
+    {
+        /// <summary>Creates the data of the tooltip about to be shown.</summary>
+        public ToolTipControllerCalcSizeEventArgs(System.Windows.Forms.Control control, object obj, ToolTipControllerShowEventArgs showArgs)
+        {
+            SelectedControl = control;
+            SelectedObject = obj;
+            Position = showArgs.Position;
+        }
+
+        /// <summary>Gets the control the tooltip is for.</summary>
+        public System.Windows.Forms.Control SelectedControl { get; private set; }
+
+        /// <summary>Gets the object the tooltip is for.</summary>
+        public object SelectedObject { get; private set; }
+
+        internal ToolTipControllerCalcSizeEventArgs(Size size)
+        {
+            Size = size;
+        }
+
+        /// <summary>Gets or sets the screen position of the tooltip.</summary>
+        public Point Position { get; set; }
+
+        /// <summary>Gets or sets the size of the hint window.</summary>
+        public Size Size { get; set; }
+    }
+
+    /// <summary>Data of the paint of a tooltip.</summary>
+    public class ToolTipControllerCustomDrawEventArgs : EventArgs
+    {
+        internal ToolTipControllerCustomDrawEventArgs(GraphicsCache cache, ToolTipControllerShowEventArgs showInfo, Rectangle bounds)
+        {
+            Cache = cache;
+            ShowInfo = showInfo;
+            Bounds = bounds;
+        }
+
+        internal ToolTipControllerCustomDrawEventArgs(GraphicsCache cache, Rectangle bounds, ToolTipControllerShowEventArgs showInfo)
+            : this(cache, showInfo, bounds)
+        {
+        }
+
+        /// <summary>Gets the surface to paint on.</summary>
+        public GraphicsCache Cache { get; private set; }
+
+        /// <summary>Gets what the tooltip shows.</summary>
+        public ToolTipControllerShowEventArgs ShowInfo { get; private set; }
+
+        /// <summary>Gets the bounds of the tooltip's text.</summary>
+        public Rectangle Bounds { get; private set; }
+
+        /// <summary>Gets or sets whether the handler painted the text, so the default paint is skipped.</summary>
+        public bool Handled { get; set; }
+    }
+
     /// <summary>Handles GetActiveObjectInfo.</summary>
     public delegate void ToolTipControllerGetActiveObjectInfoEventHandler(object sender, ToolTipControllerGetActiveObjectInfoEventArgs e);
     /// <summary>Handles a tooltip about to be shown.</summary>
@@ -255,29 +370,20 @@ namespace DevExpress.Utils
             mAppearanceTitle.Font = new Font(mAppearanceTitle.Font, FontStyle.Bold);
         }
 
-        /// <summary>Gets the appearance of the hint window.</summary>
-        public AppearanceObject Appearance { get { return mAppearance; } }
-
-        /// <summary>Gets the appearance of the hint's title.</summary>
-        public AppearanceObject AppearanceTitle { get { return mAppearanceTitle; } }
-
-        /// <summary>Gets or sets how long a hint stays, in milliseconds.</summary>
-        public int AutoPopDelay { get; set; }
-
-        /// <summary>Gets or sets where a hint is shown about the pointer.</summary>
-        public ToolTipLocation ToolTipLocation { get; set; }
-
         /// <summary>Raised to find the tooltip of the object under the mouse in a control.</summary>
         public event ToolTipControllerGetActiveObjectInfoEventHandler GetActiveObjectInfo;
         /// <summary>Raised before a tooltip is shown; it can be refused.</summary>
         public event ToolTipControllerBeforeShowEventHandler BeforeShow;
-        /// <summary>Raised to paint a hint.</summary>
+        /// <summary>Raised to paint a tooltip's text.</summary>
         public event ToolTipControllerCustomDrawEventHandler CustomDraw;
 
-        /// <summary>Gets or sets whether the hint has a beak toward the mouse.</summary>
+        /// <summary>Gets or sets where the tooltip is shown relative to the mouse.</summary>
+        public ToolTipLocation ToolTipLocation { get; set; }
+
+        /// <summary>Gets or sets whether the tooltip has a beak toward the mouse.</summary>
         public bool ShowBeak { get; set; }
 
-        /// <summary>Gets or sets whether the hint has rounded corners.</summary>
+        /// <summary>Gets or sets whether the tooltip has rounded corners.</summary>
         public bool Rounded { get; set; }
 
         /// <summary>Gets the control whose tooltip is shown.</summary>
@@ -296,6 +402,7 @@ namespace DevExpress.Utils
             if (GetActiveObjectInfo != null) GetActiveObjectInfo(this, e);
             if (e.Info == null || string.IsNullOrEmpty(e.Info.Text))
             {
+                ActiveObject = null;
                 HideHint();
                 return;
             }
@@ -303,19 +410,39 @@ namespace DevExpress.Utils
             ActiveControl = control;
             ActiveObject = e.Info.Object;
             Point screen = control.PointToScreen(point);
-            ToolTipControllerShowEventArgs show = new ToolTipControllerShowEventArgs(e.Info.Text, string.Empty, mAppearance, mAppearanceTitle);
-            show.SelectedControl = control;
-            show.Position = new Point(screen.X, screen.Y + 20);
+            ToolTipControllerShowEventArgs show = new ToolTipControllerShowEventArgs(control, e.Info.Text, new Point(screen.X, screen.Y + 20), mAppearance);
             if (BeforeShow != null) BeforeShow(this, show);
             if (show.Show) ShowHintCore(show);
         }
 
-        /// <summary>Shows the hint as the data says.</summary>
+        /// <summary>Shows the tooltip as the data says.</summary>
         protected virtual void ShowHintCore(ToolTipControllerShowEventArgs eShow)
         {
             if (mWindow == null || mWindow.IsDisposed) mWindow = new DevExpress.Utils.Win.HintWindow();
-            mWindow.ShowHint(eShow.ToolTip, eShow.Title, eShow.Position, this);
+            mWindow.ShowHint(eShow.ToolTip, eShow.Position, mAppearance, delegate(GraphicsCache cache, Rectangle bounds)
+            {
+                ToolTipControllerCustomDrawEventArgs draw = new ToolTipControllerCustomDrawEventArgs(cache, eShow, bounds);
+                if (CustomDraw != null) CustomDraw(this, draw);
+                return draw.Handled;
+            });
         }
+
+        /// <summary>Gets the appearance of the hint window.</summary>
+        public AppearanceObject Appearance { get { return mAppearance; } }
+
+        /// <summary>Gets or sets the kind of hints shown.</summary>
+        public ToolTipType ToolTipType { get; set; }
+
+        /// <summary>Sets the hint of a control; null removes it.</summary>
+        public void SetSuperTip(System.Windows.Forms.Control control, SuperToolTip tip)
+        {
+        }
+
+        /// <summary>Gets the appearance of the hint's title.</summary>
+        public AppearanceObject AppearanceTitle { get { return mAppearanceTitle; } }
+
+        /// <summary>Gets or sets how long a hint stays, in milliseconds.</summary>
+        public int AutoPopDelay { get; set; }
 
         /// <summary>Shows the text under a bold title beside the pointer.</summary>
         public void ShowHint(string text, string title)
@@ -353,10 +480,9 @@ namespace DevExpress.Utils
             OnCalcSize(e);
         }
 
-        internal void RaiseCustomDraw(ToolTipControllerCustomDrawEventArgs e)
+        internal void DrawHint(ToolTipControllerCustomDrawEventArgs e)
         {
             OnCustomDraw(e);
-            if (CustomDraw != null) CustomDraw(this, e);
         }
 
         /// <summary>Shows the text at the screen location; the same hint shown twice stays as it is.</summary>
@@ -368,7 +494,7 @@ namespace DevExpress.Utils
                 return;
             }
             if (mWindow == null || mWindow.IsDisposed) mWindow = new DevExpress.Utils.Win.HintWindow();
-            mWindow.ShowHint(text, location, mAppearance);
+            mWindow.ShowHint(text, location, mAppearance, null);
         }
 
         /// <summary>Hides the hint window.</summary>
@@ -392,93 +518,5 @@ namespace DevExpress.Utils
             }
             base.Dispose(disposing);
         }
-    }
-}
-
-namespace DevExpress.Utils
-{
-    /// <summary>What a hint shows.</summary>
-    public class ToolTipControllerShowEventArgs : EventArgs
-    {
-        internal ToolTipControllerShowEventArgs(string toolTip, string title, AppearanceObject appearance, AppearanceObject appearanceTitle)
-        {
-            ToolTip = toolTip;
-            Title = title;
-            Appearance = appearance;
-            AppearanceTitle = appearanceTitle;
-        }
-
-        /// <summary>Gets or sets the text.</summary>
-        public string ToolTip { get; set; }
-
-        /// <summary>Gets or sets the title.</summary>
-        public string Title { get; set; }
-
-        /// <summary>Gets the appearance of the text.</summary>
-        public AppearanceObject Appearance { get; private set; }
-
-        /// <summary>Gets the appearance of the title.</summary>
-        public AppearanceObject AppearanceTitle { get; private set; }
-
-        /// <summary>Gets the control the hint is for; null when none is.</summary>
-        public System.Windows.Forms.Control SelectedControl { get; internal set; }
-
-        /// <summary>Gets or sets the screen position of the hint.</summary>
-        public Point Position { get; set; }
-
-        /// <summary>Gets or sets whether the hint is shown.</summary>
-        public bool Show { get; set; } = true;
-    }
-
-    /// <summary>Data of the sizing and placement of a hint window.</summary>
-    public class ToolTipControllerCalcSizeEventArgs : EventArgs
-    {
-        internal ToolTipControllerCalcSizeEventArgs(Size size)
-        {
-            Size = size;
-        }
-
-        /// <summary>Creates the data of the hint about to be shown for the object of the control.</summary>
-        public ToolTipControllerCalcSizeEventArgs(System.Windows.Forms.Control control, object obj, ToolTipControllerShowEventArgs showArgs)
-        {
-            SelectedControl = control;
-            SelectedObject = obj;
-            Position = showArgs.Position;
-        }
-
-        /// <summary>Gets or sets the size of the window.</summary>
-        public Size Size { get; set; }
-
-        /// <summary>Gets the control the hint is for.</summary>
-        public System.Windows.Forms.Control SelectedControl { get; private set; }
-
-        /// <summary>Gets the object the hint is for.</summary>
-        public object SelectedObject { get; private set; }
-
-        /// <summary>Gets or sets the screen position of the hint.</summary>
-        public Point Position { get; set; }
-    }
-
-    /// <summary>Data of the paint of a hint.</summary>
-    public class ToolTipControllerCustomDrawEventArgs : EventArgs
-    {
-        internal ToolTipControllerCustomDrawEventArgs(GraphicsCache cache, Rectangle bounds, ToolTipControllerShowEventArgs showInfo)
-        {
-            Cache = cache;
-            Bounds = bounds;
-            ShowInfo = showInfo;
-        }
-
-        /// <summary>Gets the cache to draw with.</summary>
-        public GraphicsCache Cache { get; private set; }
-
-        /// <summary>Gets the bounds of the hint.</summary>
-        public Rectangle Bounds { get; private set; }
-
-        /// <summary>Gets what the hint shows.</summary>
-        public ToolTipControllerShowEventArgs ShowInfo { get; private set; }
-
-        /// <summary>Gets or sets whether the hint was painted, so its own painting is skipped.</summary>
-        public bool Handled { get; set; }
     }
 }

@@ -59,6 +59,7 @@ namespace DevExpress.XtraTreeList
         private TreeListColumn mPressedColumn;
         private TreeListNode mEditNode;
         private TreeListColumn mEditColumn;
+        private TreeListMultiSelection mSelection;
         private TreeListNodesIterator mNodesIterator;
         private BorderStyles mBorderStyle = BorderStyles.Default;
         private object mSelectImageList;
@@ -99,12 +100,16 @@ namespace DevExpress.XtraTreeList
         public event BeforeCollapseEventHandler BeforeCollapse;
         /// <summary>Raised when the horizontal scroll position changes.</summary>
         public event EventHandler LeftCoordChanged;
+        /// <summary>Raised when nodes are selected or unselected.</summary>
+        public event EventHandler SelectionChanged;
         /// <summary>Raised when a node's values change.</summary>
         public event NodeChangedEventHandler NodeChanged;
         /// <summary>Raised when a column's width, place or sort changes.</summary>
         public event ColumnChangedEventHandler ColumnChanged;
         /// <summary>Raised when the column button of the indicator is clicked; the stand-in has none.</summary>
         public event EventHandler ColumnButtonClick;
+        /// <summary>Raised to check an editor's value before it is written to the cell.</summary>
+        public event BaseContainerValidateEditorEventHandler ValidatingEditor;
         /// <summary>Raised when an editor's value failed its check.</summary>
         public event InvalidValueExceptionEventHandler InvalidValueException;
         /// <summary>Raised to paint a node's images.</summary>
@@ -117,6 +122,8 @@ namespace DevExpress.XtraTreeList
         public event CalcNodeDragImageIndexEventHandler CalcNodeDragImageIndex;
         /// <summary>Raised before the tree list drags a node; the stand-in drags no nodes itself.</summary>
         public event BeforeDragNodeEventHandler BeforeDragNode;
+        /// <summary>Raised after the nodes were sorted.</summary>
+        public event EventHandler EndSorting;
 
         #endregion
 
@@ -130,6 +137,7 @@ namespace DevExpress.XtraTreeList
             Appearance = new TreeListAppearanceCollection(delegate { LayoutChanged(); });
             Columns = CreateColumns();
             Nodes = new TreeListNodes(this, null);
+            mSelection = new TreeListMultiSelection(this);
             mNodesIterator = new TreeListNodesIterator(this);
             mViewInfo = new TreeListViewInfo(this);
             mVScrollBar.Dock = DockStyle.Right;
@@ -253,6 +261,9 @@ namespace DevExpress.XtraTreeList
         /// <summary>Gets the open editor, or null.</summary>
         public BaseEdit ActiveEditor { get; private set; }
 
+        /// <summary>Gets the selected nodes.</summary>
+        public TreeListMultiSelection Selection { get { return mSelection; } }
+
         /// <summary>Gets the runner of operations on the nodes.</summary>
         public TreeListNodesIterator NodesIterator { get { return mNodesIterator; } }
 
@@ -265,10 +276,22 @@ namespace DevExpress.XtraTreeList
         /// <summary>Gets or sets the border style; any but NoBorder draws a line around the tree list.</summary>
         public BorderStyles BorderStyle { get { return mBorderStyle; } set { mBorderStyle = value; Invalidate(); } }
 
+        /// <summary>Gets the number of nodes shown (under expanded parents).</summary>
+        public int VisibleNodesCount { get { return ViewInfo.VisibleNodes.Count; } }
+
         /// <summary>Gets the number of all nodes.</summary>
         public int AllNodesCount { get { return CountNodes(Nodes); } }
 
-
+        /// <summary>Gets the number of columns sorted by.</summary>
+        public int SortedColumnCount
+        {
+            get
+            {
+                int count = 0;
+                foreach (TreeListColumn column in Columns) if (column.SortOrder != SortOrder.None) count++;
+                return count;
+            }
+        }
 
         /// <summary>Gets the mouse handler.</summary>
         public TreeListHandler Handler
@@ -330,6 +353,12 @@ namespace DevExpress.XtraTreeList
             }
         }
 
+        /// <summary>Removes all nodes.</summary>
+        public void ClearNodes()
+        {
+            Nodes.Clear();
+        }
+
         /// <summary>Adds a copy of a node with its values and children under another node, or at the root; returns it.</summary>
         public TreeListNode CopyNode(TreeListNode sourceNode, TreeListNode destinationNode)
         {
@@ -349,6 +378,19 @@ namespace DevExpress.XtraTreeList
             NodesChanged();
         }
 
+        /// <summary>Returns the node shown at the index, or null.</summary>
+        public TreeListNode GetNodeByVisibleIndex(int visibleIndex)
+        {
+            List<TreeListNode> nodes = ViewInfo.VisibleNodes;
+            return visibleIndex >= 0 && visibleIndex < nodes.Count ? nodes[visibleIndex] : null;
+        }
+
+        /// <summary>Returns the index at which the node is shown, or -1.</summary>
+        public int GetVisibleIndexByNode(TreeListNode node)
+        {
+            return ViewInfo.VisibleNodes.IndexOf(node);
+        }
+
         /// <summary>Focuses the next node shown.</summary>
         public void MoveNextVisible()
         {
@@ -361,6 +403,14 @@ namespace DevExpress.XtraTreeList
         {
             TreeListNode previous = GetNodeByVisibleIndex(GetVisibleIndexByNode(mFocusedNode) - 1);
             if (previous != null) FocusedNode = previous;
+        }
+
+        /// <summary>Selects every node.</summary>
+        public void SelectAll()
+        {
+            List<TreeListNode> all = new List<TreeListNode>();
+            AddAll(Nodes, all);
+            mSelection.Set(all);
         }
 
         /// <summary>Sets the width of every visible column to fit its caption and texts.</summary>
@@ -388,6 +438,14 @@ namespace DevExpress.XtraTreeList
             return count;
         }
 
+        private static void AddAll(TreeListNodes nodes, List<TreeListNode> all)
+        {
+            foreach (TreeListNode node in nodes)
+            {
+                all.Add(node);
+                AddAll(node.Nodes, all);
+            }
+        }
 
         /// <summary>Moves a node with its children under another node, or to the root when it is null.</summary>
         public void MoveNode(TreeListNode sourceNode, TreeListNode destinationNode)
@@ -481,6 +539,7 @@ namespace DevExpress.XtraTreeList
 
         internal void NodesChanged()
         {
+            if (mSelection.Forget()) SelectionChangedCore();
             mSortNeeded = true;
             if (mFocusedNode != null && mFocusedNode.TreeList != this) FocusedNode = null;
             if (mEditNode != null && mEditNode.TreeList != this) HideEditor(false);
@@ -571,7 +630,7 @@ namespace DevExpress.XtraTreeList
         internal void ColumnWidthChangedCore(TreeListColumn column)
         {
             LayoutChanged();
-            RaiseColumnWidthChanged(column);
+            if (ColumnWidthChanged != null) ColumnWidthChanged(this, new ColumnChangedEventArgs(column));
             ColumnChangedCore(column);
         }
 
@@ -671,6 +730,7 @@ namespace DevExpress.XtraTreeList
                 }
                 return 0;
             });
+            if (EndSorting != null) EndSorting(this, EventArgs.Empty);
         }
 
         #endregion
@@ -741,8 +801,12 @@ namespace DevExpress.XtraTreeList
         {
             BaseEdit editor = ActiveEditor;
             if (editor == null) return;
-            if (post && !editor.ReadOnly && mEditNode.TreeList == this && !PostEditValue(mEditNode, mEditColumn, editor.EditValue)) return;
             ActiveEditor = null;
+            if (post && !editor.ReadOnly && mEditNode.TreeList == this && !PostEditValue(mEditNode, mEditColumn, editor.EditValue))
+            {
+                ActiveEditor = editor;
+                return;
+            }
             editor.Visible = false;
             mEditNode = null;
             mEditColumn = null;

@@ -28,11 +28,10 @@ namespace DevExpress.XtraTreeList
         DragColumn,
         HeaderPanel,
         EmptyRow,
-        RowIndicator,
+        Indicator,
+        RowIndicator = Indicator,
         FixedLeftDiv,
-        FixedRightDiv,
-        /// <summary>The content browser's name for RowIndicator.</summary>
-        Indicator = RowIndicator
+        FixedRightDiv
     }
 
     /// <summary>When a scroll bar is shown.</summary>
@@ -374,6 +373,10 @@ namespace DevExpress.XtraTreeList
         {
             Column = column;
             Value = value;
+        }
+
+        internal CellValueChangedEventArgs(TreeListNode node, TreeListColumn column, object value) : this(column, node, value)
+        {
         }
 
         /// <summary>Gets the column.</summary>

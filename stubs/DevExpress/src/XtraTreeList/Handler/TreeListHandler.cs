@@ -1,7 +1,6 @@
 // Stand-in for the third-party UI library (DevExpress.XtraTreeList.Handler): written from its
 // callers in this repository, built on System.Windows.Forms.
 using System;
-using System.Collections.Generic;
 using System.Drawing;
 using System.Windows.Forms;
 using DevExpress.Utils.Drawing;
@@ -163,14 +162,14 @@ namespace DevExpress.XtraTreeList.Handler
                     break;
                 case HitInfoType.Cell:
                     bool wasFocused = tl.FocusedNode == ht.Node && tl.FocusedColumn == ht.Column;
-                    SelectOnClick(tl, ht.Node);
-                    tl.FocusedNode = ht.Node;
+                    if (!FocusAndSelect(ht.Node)) break;
                     tl.FocusedColumn = ht.Column;
                     if (tl.OptionsBehavior.Editable && (wasFocused || tl.OptionsBehavior.ImmediateEditor)) tl.ShowEditor();
                     break;
                 case HitInfoType.Row:
-                    SelectOnClick(tl, ht.Node);
-                    tl.FocusedNode = ht.Node;
+                case HitInfoType.EmptyRow:
+                case HitInfoType.RowIndicator:
+                    FocusAndSelect(ht.Node);
                     break;
                 case HitInfoType.ColumnEdge:
                     if (ht.Column.OptionsColumn.AllowSize) Handler.SetState(TreeListState.ColumnSizing);
@@ -212,26 +211,15 @@ namespace DevExpress.XtraTreeList.Handler
 
         private Point DownPoint { get { return Handler.DownPoint; } }
 
-        /// <summary>
-        /// Selects the clicked node alone; with MultiSelect, Ctrl adds or removes it, and Shift selects the
-        /// nodes shown from the focused one to it.
-        /// </summary>
-        private static void SelectOnClick(TreeList tl, DevExpress.XtraTreeList.Nodes.TreeListNode node)
+        /// <summary>Focuses the pressed node and selects as the modifier keys say; false when the focus was refused.</summary>
+        private bool FocusAndSelect(DevExpress.XtraTreeList.Nodes.TreeListNode node)
         {
-            Keys modifiers = Control.ModifierKeys;
-            if (tl.OptionsSelection.MultiSelect && (modifiers & Keys.Control) != 0)
-            {
-                node.Selected = !node.Selected;
-            }
-            else if (tl.OptionsSelection.MultiSelect && (modifiers & Keys.Shift) != 0 && tl.FocusedNode != null)
-            {
-                int from = tl.GetVisibleIndexByNode(tl.FocusedNode);
-                int to = tl.GetVisibleIndexByNode(node);
-                List<DevExpress.XtraTreeList.Nodes.TreeListNode> range = new List<DevExpress.XtraTreeList.Nodes.TreeListNode>();
-                for (int i = Math.Min(from, to); i <= Math.Max(from, to); i++) range.Add(tl.GetNodeByVisibleIndex(i));
-                tl.Selection.Set(range);
-            }
-            else tl.Selection.Set(node);
+            TreeList tl = TreeList;
+            DevExpress.XtraTreeList.Nodes.TreeListNode anchor = tl.FocusedNode;
+            tl.FocusedNode = node;
+            if (tl.FocusedNode != node) return false;
+            tl.SelectOnClick(node, anchor, (Control.ModifierKeys & Keys.Control) != 0, (Control.ModifierKeys & Keys.Shift) != 0);
+            return true;
         }
     }
 

@@ -196,11 +196,11 @@ namespace DevExpress.XtraTreeList.Nodes
         /// <summary>Gets the tree list, or null once the nodes are removed.</summary>
         public TreeList TreeList { get { return ParentNode != null ? ParentNode.TreeList : mTreeList; } }
 
-        /// <summary>Gets the last node, or null.</summary>
-        public TreeListNode LastNode { get { return Count == 0 ? null : this[Count - 1]; } }
-
         /// <summary>Gets the first node, or null.</summary>
         public TreeListNode FirstNode { get { return Count > 0 ? this[0] : null; } }
+
+        /// <summary>Gets the last node, or null.</summary>
+        public TreeListNode LastNode { get { return Count > 0 ? this[Count - 1] : null; } }
 
         internal TreeListNode ParentNode { get; private set; }
 

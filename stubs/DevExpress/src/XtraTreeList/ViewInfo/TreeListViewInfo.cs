@@ -160,6 +160,9 @@ namespace DevExpress.XtraTreeList.ViewInfo
         /// <summary>Gets the height of the row.</summary>
         public int NodeHeight { get { return Bounds.Height; } }
 
+        /// <summary>Gets the cells.</summary>
+        public IList<CellInfo> Cells { get { return this; } }
+
         /// <summary>Gets or sets the bounds of the node's select image; empty without a select image list.</summary>
         public Rectangle SelectImageBounds { get; set; }
 
@@ -184,9 +187,6 @@ namespace DevExpress.XtraTreeList.ViewInfo
         internal Rectangle ButtonBounds { get; private set; }
 
         internal Rectangle IndicatorBounds { get; set; }
-
-        /// <summary>Gets the cells of the row.</summary>
-        public ReadOnlyCollection<CellInfo> Cells { get { return this; } }
 
         internal void Add(CellInfo cell)
         {
