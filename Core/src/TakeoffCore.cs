@@ -58,7 +58,7 @@ namespace Autodesk.Takeoff.Core
             PropertiesGrid.ToolbarVisible = false;
             Selection.SelectionChanged += (sender, e) => PropertiesGrid.SelectedObject = Selection.SelectedEntity.Count > 0 ? Selection.SelectedEntity[0] : null;
             Documents.SectionActivated += Documents_SectionActivated;
-            Projects.Loaded += (sender, e) => MainWindowCommands.EnableTools(this);
+            Projects.Loaded += (sender, e) => { if (!e.Failed) { MainWindowCommands.EnableTools(this); } };
             Projects.Closed += (sender, e) => ShowSheetTitle(string.Empty);
             Palettes = new List<PaletteCommand>();
             MainWindowCommands.Register(this, instance);
@@ -165,7 +165,7 @@ namespace Autodesk.Takeoff.Core
         /// <summary>
         /// Tells the core that the main window has its bars and palettes. At the first start the
         /// default layout is made; later, the bar commands follow the bars restored by the window and
-        /// the palettes open at the last close are opened again. The select tool starts.
+        /// the palettes open at the last close are opened again.
         /// </summary>
         public void FormInitialized()
         {
@@ -190,9 +190,6 @@ namespace Autodesk.Takeoff.Core
                     }
                 }
             }
-            ACommand select = GetCommandByIdentifier("SELECT");
-            select.Checked = true;
-            select.Execute();
         }
 
         /// <summary>

@@ -184,8 +184,8 @@ namespace Autodesk.Takeoff.Core.Commands
     }
 
     /// <summary>
-    /// The commands of the main window: its tools, its View menu acting on the viewer, its Window
-    /// menu showing palettes and bars, the search, and the exit that closes the window.
+    /// The commands of the main window: its tools (enabled while a project is open), its View menu
+    /// acting on the viewer, its Window menu showing palettes and bars, and the search.
     /// </summary>
     internal static class MainWindowCommands
     {
@@ -240,7 +240,9 @@ namespace Autodesk.Takeoff.Core.Commands
             for (int i = 0; i < mTools.GetLength(0); i++)
             {
                 string tool = mTools[i, 1];
-                core.RegisterCommand(new CoreCommand(mTools[i, 0], c => core.Tools.ActivateTool(tool)));
+                CoreCommand command = new CoreCommand(mTools[i, 0], c => core.Tools.ActivateTool(tool));
+                command.Enabled = false;
+                core.RegisterCommand(command);
             }
 
             CoreCommand labels = new CoreCommand(ECommand.VIEWLABELS.ToString(), c => viewer.ShowLabels = c.Checked = !c.Checked);
@@ -296,22 +298,18 @@ namespace Autodesk.Takeoff.Core.Commands
                 }
             }));
             core.RegisterCommand(new SearchCommand(instance));
-            core.RegisterCommand(new CoreCommand(CommandIdentifiers.CMD_EXIT, c =>
-            {
-                if (instance.TakeoffForm != null)
-                {
-                    instance.TakeoffForm.Form.Close();
-                }
-            }));
         }
 
-        /// <summary>Enables the tool commands again (when a project is loaded).</summary>
+        /// <summary>Enables the tool commands (when a project is loaded) and starts the select tool.</summary>
         internal static void EnableTools(TakeoffCore core)
         {
             for (int i = 0; i < mTools.GetLength(0); i++)
             {
                 core.GetCommandByIdentifier(mTools[i, 0]).Enabled = true;
             }
+            ACommand select = core.GetCommandByIdentifier("SELECT");
+            select.Checked = true;
+            select.Execute();
         }
     }
 }

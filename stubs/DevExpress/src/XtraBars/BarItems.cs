@@ -943,8 +943,7 @@ namespace DevExpress.XtraBars
             };
             editor.Leave += delegate { Commit(editor, true); };
             mEditors[link] = editor;
-            ToolStripControlHost host = new ToolStripControlHost(editor);
-            host.AutoSize = false;
+            EditorHost host = new EditorHost(editor);
             items.Add(host);
             if (editor.HasPopupList)
             {
@@ -964,11 +963,11 @@ namespace DevExpress.XtraBars
                 toolStripItem.Visible = Visibility != BarItemVisibility.Never;
                 toolStripItem.Alignment = mAlignment == BarItemLinkAlignment.Right ? ToolStripItemAlignment.Right : ToolStripItemAlignment.Left;
                 toolStripItem.ToolTipText = Hint;
-                ToolStripControlHost host = toolStripItem as ToolStripControlHost;
+                EditorHost host = toolStripItem as EditorHost;
                 if (host != null)
                 {
                     BaseEdit editor = (BaseEdit)host.Control;
-                    host.Size = new Size(mWidth, mEditHeight > 0 ? mEditHeight : editor.PreferredHeight);
+                    host.EditorSize = new Size(mWidth, mEditHeight > 0 ? mEditHeight : editor.PreferredHeight);
                     editor.ReadOnly = !mCanOpenEdit || mEdit.ReadOnly;
                     editor.TabStop = mCanOpenEdit;
                     if (mEdit.Appearance.Options.UseBackColor && mEdit.Appearance.BackColor != Color.Transparent)
@@ -996,6 +995,36 @@ namespace DevExpress.XtraBars
             if (hidden && HiddenEditor != null)
             {
                 HiddenEditor(this, new ItemClickEventArgs(this, null));
+            }
+        }
+
+        /// <summary>The host of an editor on a bar, as large as the item's width and height.</summary>
+        private class EditorHost : ToolStripControlHost
+        {
+            private Size mEditorSize;
+
+            internal EditorHost(BaseEdit editor) : base(editor)
+            {
+                mEditorSize = editor.Size;
+            }
+
+            internal Size EditorSize
+            {
+                get { return mEditorSize; }
+                set
+                {
+                    mEditorSize = value;
+                    Control.Size = value;
+                    if (Parent != null)
+                    {
+                        Parent.PerformLayout();
+                    }
+                }
+            }
+
+            public override Size GetPreferredSize(Size constrainingSize)
+            {
+                return mEditorSize;
             }
         }
 

@@ -187,6 +187,10 @@ namespace DevExpress.XtraBars
                 bool mainMenu = Manager != null && Manager.MainMenu == this;
                 mStrip = mainMenu ? new MenuStrip() : new ToolStrip();
                 mStrip.Dock = System.Windows.Forms.DockStyle.Top;
+                if (!mainMenu)
+                {
+                    mStrip.LayoutStyle = ToolStripLayoutStyle.Flow;
+                }
                 mStrip.GripStyle = ToolStripGripStyle.Hidden;
                 mStrip.Text = Text;
                 mStrip.BackColor = mAppearance.BackColor;
@@ -307,24 +311,78 @@ namespace DevExpress.XtraBars
         }
     }
 
-    /// <summary>The area on a side of the form where bars are docked, as high as its visible bars.</summary>
+    /// <summary>
+    /// The area on a side of the form where bars are docked, as high as its visible bars; a bar
+    /// wraps its items onto more lines when they do not fit its width.
+    /// </summary>
     public class BarDockControl : Panel
     {
+        private readonly List<Control> mStrips = new List<Control>();
+        private int mFittedWidth = -1;
+        private bool mFitting;
+
         internal void LayoutBars(IEnumerable<Bar> bars)
         {
             SuspendLayout();
             Controls.Clear();
+            foreach (Control strip in mStrips)
+            {
+                strip.Layout -= Strip_Layout;
+            }
+            mStrips.Clear();
             List<Bar> shown = new List<Bar>(bars);
             shown.Sort(delegate(Bar x, Bar y) { return x.DockRow != y.DockRow ? x.DockRow.CompareTo(y.DockRow) : x.DockCol.CompareTo(y.DockCol); });
-            int height = 0;
             for (int i = shown.Count - 1; i >= 0; i--)
             {
                 Control strip = shown[i].GetBarControl();
                 Controls.Add(strip);
-                height += strip.GetPreferredSize(Size.Empty).Height;
+                mStrips.Add(strip);
+                strip.Layout += Strip_Layout;
             }
-            Height = height;
+            FitHeight();
             ResumeLayout(true);
+        }
+
+        /// <summary>The bars wrap anew when the width changes.</summary>
+        protected override void OnSizeChanged(EventArgs e)
+        {
+            base.OnSizeChanged(e);
+            if (Width != mFittedWidth)
+            {
+                FitHeight();
+            }
+        }
+
+        private void Strip_Layout(object sender, LayoutEventArgs e)
+        {
+            if (!mFitting)
+            {
+                FitHeight();
+            }
+        }
+
+        /// <summary>Gives each bar the height of its lines (at least one line), and the area the height of its bars.</summary>
+        private void FitHeight()
+        {
+            mFitting = true;
+            mFittedWidth = Width;
+            int height = 0;
+            foreach (ToolStrip strip in mStrips)
+            {
+                int stripHeight = strip.LayoutStyle == ToolStripLayoutStyle.Flow
+                    ? Math.Max(strip.Font.Height + 10, strip.GetPreferredSize(new Size(Width, 0)).Height)
+                    : strip.GetPreferredSize(Size.Empty).Height;
+                if (strip.Height != stripHeight)
+                {
+                    strip.Height = stripHeight;
+                }
+                height += stripHeight;
+            }
+            if (Height != height)
+            {
+                Height = height;
+            }
+            mFitting = false;
         }
     }
 

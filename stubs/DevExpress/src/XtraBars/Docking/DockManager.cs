@@ -33,24 +33,24 @@ namespace DevExpress.XtraBars.Docking
 
     /// <summary>
     /// A panel docked on a side of the form: a caption with a close button over the container of
-    /// its controls, and a grip on its inner edge that resizes it.
+    /// its controls. The panels of one side share it, one above the other (left and right) or side
+    /// by side (top and bottom).
     /// </summary>
     public class DockPanel : Panel
     {
         private readonly Label mCaption = new Label();
         private readonly Label mCloseButton = new Label();
         private readonly Panel mControlContainer = new Panel();
-        private readonly Control mGrip = new Control();
-        private const int MinSize = 40;
-        private Point mDragStart;
-        private Size mDragSize;
         private DockVisibility mVisibility = DockVisibility.Visible;
-        private DockingStyle mDock = DockingStyle.Left;
+        private DockingStyle mDock;
+        private readonly DockManager mManager;
 
-        internal DockPanel(Guid id, DockingStyle dock, Size size)
+        internal DockPanel(DockManager manager, Guid id, DockingStyle dock, Size size)
         {
+            mManager = manager;
             ID = id;
-            Size = size;
+            DockedSize = size;
+            mDock = dock;
             mControlContainer.Dock = System.Windows.Forms.DockStyle.Fill;
             mCaption.Dock = System.Windows.Forms.DockStyle.Top;
             mCaption.Height = 20;
@@ -63,13 +63,8 @@ namespace DevExpress.XtraBars.Docking
             mCloseButton.TextAlign = ContentAlignment.MiddleCenter;
             mCloseButton.Click += delegate { Close(); };
             mCaption.Controls.Add(mCloseButton);
-            mGrip.Size = new Size(4, 4);
-            mGrip.MouseDown += Grip_MouseDown;
-            mGrip.MouseMove += Grip_MouseMove;
             Controls.Add(mControlContainer);
-            Controls.Add(mGrip);
             Controls.Add(mCaption);
-            Dock = dock;
         }
 
         /// <summary>Raised when the panel is shown or hidden.</summary>
@@ -98,29 +93,7 @@ namespace DevExpress.XtraBars.Docking
             set
             {
                 mDock = value;
-                switch (value)
-                {
-                    case DockingStyle.Top:
-                        base.Dock = System.Windows.Forms.DockStyle.Top;
-                        mGrip.Dock = System.Windows.Forms.DockStyle.Bottom;
-                        mGrip.Cursor = Cursors.HSplit;
-                        break;
-                    case DockingStyle.Bottom:
-                        base.Dock = System.Windows.Forms.DockStyle.Bottom;
-                        mGrip.Dock = System.Windows.Forms.DockStyle.Top;
-                        mGrip.Cursor = Cursors.HSplit;
-                        break;
-                    case DockingStyle.Right:
-                        base.Dock = System.Windows.Forms.DockStyle.Right;
-                        mGrip.Dock = System.Windows.Forms.DockStyle.Left;
-                        mGrip.Cursor = Cursors.VSplit;
-                        break;
-                    default:
-                        base.Dock = System.Windows.Forms.DockStyle.Left;
-                        mGrip.Dock = System.Windows.Forms.DockStyle.Right;
-                        mGrip.Cursor = Cursors.VSplit;
-                        break;
-                }
+                mManager.Place(this);
             }
         }
 
@@ -136,6 +109,7 @@ namespace DevExpress.XtraBars.Docking
                 }
                 mVisibility = value;
                 Visible = value == DockVisibility.Visible;
+                mManager.Place(this);
                 if (VisibilityChanged != null)
                 {
                     VisibilityChanged(this, EventArgs.Empty);
@@ -143,10 +117,19 @@ namespace DevExpress.XtraBars.Docking
             }
         }
 
+        /// <summary>The size the panel asks of its side: the width on the left and right, the height at the top and bottom.</summary>
+        internal Size DockedSize { get; set; }
+
         /// <summary>Hides the panel, as its close button does.</summary>
         public void Close()
         {
             Visibility = DockVisibility.Hidden;
+        }
+
+        /// <summary>Places the panel in its side.</summary>
+        internal void SetDock(DockStyle dock)
+        {
+            base.Dock = dock;
         }
 
         /// <summary>Shows the panel's caption as active or not.</summary>
@@ -155,11 +138,101 @@ namespace DevExpress.XtraBars.Docking
             mCaption.BackColor = active ? SystemColors.ActiveCaption : SystemColors.InactiveCaption;
             mCaption.ForeColor = active ? SystemColors.ActiveCaptionText : SystemColors.InactiveCaptionText;
         }
+    }
 
-        private void Grip_MouseDown(object sender, MouseEventArgs e)
+    /// <summary>
+    /// The area on a side of the form that holds the panels docked there, shown while one of them
+    /// is; a grip on its inner edge resizes it.
+    /// </summary>
+    internal class DockSide : Panel
+    {
+        private const int MinSize = 40;
+        private readonly Control mGrip = new Control();
+        private readonly List<DockPanel> mPanels = new List<DockPanel>();
+        private bool mLayingOut;
+        private Point mDragStart;
+        private Size mDragSize;
+
+        internal DockSide(DockingStyle side)
         {
-            mDragStart = Control.MousePosition;
-            mDragSize = Size;
+            Side = side;
+            bool vertical = side == DockingStyle.Left || side == DockingStyle.Right;
+            Dock = side == DockingStyle.Left ? DockStyle.Left : side == DockingStyle.Right ? DockStyle.Right : side == DockingStyle.Top ? DockStyle.Top : DockStyle.Bottom;
+            mGrip.Dock = side == DockingStyle.Left ? DockStyle.Right : side == DockingStyle.Right ? DockStyle.Left : side == DockingStyle.Top ? DockStyle.Bottom : DockStyle.Top;
+            mGrip.Size = new Size(4, 4);
+            mGrip.Cursor = vertical ? Cursors.VSplit : Cursors.HSplit;
+            mGrip.MouseDown += delegate { mDragStart = Control.MousePosition; mDragSize = Size; };
+            mGrip.MouseMove += Grip_MouseMove;
+            Controls.Add(mGrip);
+            Visible = false;
+        }
+
+        internal DockingStyle Side { get; private set; }
+
+        /// <summary>The panels of the side, in the order they came.</summary>
+        internal List<DockPanel> Panels
+        {
+            get { return mPanels; }
+        }
+
+        /// <summary>Stacks the visible panels, the first at the top (or left), and takes the size the widest (or highest) asks.</summary>
+        internal void LayoutPanels()
+        {
+            bool vertical = Side == DockingStyle.Left || Side == DockingStyle.Right;
+            List<DockPanel> shown = mPanels.FindAll(delegate(DockPanel panel) { return panel.Visibility == DockVisibility.Visible; });
+            Visible = shown.Count > 0;
+            if (shown.Count == 0)
+            {
+                return;
+            }
+            mLayingOut = true;
+            SuspendLayout();
+            int extent = 0;
+            foreach (DockPanel panel in shown)
+            {
+                extent = Math.Max(extent, vertical ? panel.DockedSize.Width : panel.DockedSize.Height);
+            }
+            if (vertical)
+            {
+                Width = extent;
+            }
+            else
+            {
+                Height = extent;
+            }
+            int share = (vertical ? ClientSize.Height : ClientSize.Width) / shown.Count;
+            for (int i = 0; i < shown.Count; i++)
+            {
+                DockPanel panel = shown[i];
+                Controls.SetChildIndex(panel, shown.Count - 1 - i);
+                if (i == shown.Count - 1)
+                {
+                    panel.SetDock(DockStyle.Fill);
+                }
+                else if (vertical)
+                {
+                    panel.SetDock(DockStyle.Top);
+                    panel.Height = share;
+                }
+                else
+                {
+                    panel.SetDock(DockStyle.Left);
+                    panel.Width = share;
+                }
+            }
+            Controls.SetChildIndex(mGrip, Controls.Count - 1);
+            ResumeLayout(true);
+            mLayingOut = false;
+        }
+
+        /// <summary>The panels share the new length of the side.</summary>
+        protected override void OnResize(EventArgs e)
+        {
+            base.OnResize(e);
+            if (!mLayingOut && Visible)
+            {
+                LayoutPanels();
+            }
         }
 
         private void Grip_MouseMove(object sender, MouseEventArgs e)
@@ -169,23 +242,13 @@ namespace DevExpress.XtraBars.Docking
                 return;
             }
             Point now = Control.MousePosition;
-            int dx = now.X - mDragStart.X;
-            int dy = now.Y - mDragStart.Y;
-            switch (mDock)
+            int width = Side == DockingStyle.Right ? mDragSize.Width - (now.X - mDragStart.X) : mDragSize.Width + (now.X - mDragStart.X);
+            int height = Side == DockingStyle.Bottom ? mDragSize.Height - (now.Y - mDragStart.Y) : mDragSize.Height + (now.Y - mDragStart.Y);
+            foreach (DockPanel panel in mPanels)
             {
-                case DockingStyle.Right:
-                    Width = Math.Max(MinSize, mDragSize.Width - dx);
-                    break;
-                case DockingStyle.Bottom:
-                    Height = Math.Max(MinSize, mDragSize.Height - dy);
-                    break;
-                case DockingStyle.Top:
-                    Height = Math.Max(MinSize, mDragSize.Height + dy);
-                    break;
-                default:
-                    Width = Math.Max(MinSize, mDragSize.Width + dx);
-                    break;
+                panel.DockedSize = new Size(Math.Max(MinSize, width), Math.Max(MinSize, height));
             }
+            LayoutPanels();
         }
     }
 
@@ -235,12 +298,15 @@ namespace DevExpress.XtraBars.Docking
     }
 
     /// <summary>
-    /// Docks its panels on the form, beside the controls named in TopZIndexControls (the bars),
-    /// which stay outermost.
+    /// Docks its panels on the sides of the form, inside the controls named in TopZIndexControls
+    /// (the bars), which stay outermost: the bottom side spans the form, the left and right sides
+    /// take the height above it.
     /// </summary>
     public class DockManager : Component, ISupportInitialize
     {
+        private static readonly DockingStyle[] mSideOrder = { DockingStyle.Bottom, DockingStyle.Left, DockingStyle.Right, DockingStyle.Top };
         private readonly DockPanelCollection mPanels = new DockPanelCollection();
+        private readonly Dictionary<DockingStyle, DockSide> mSides = new Dictionary<DockingStyle, DockSide>();
         private readonly StringCollection mTopZIndexControls = new StringCollection();
         private DockPanel mActivePanel;
 
@@ -289,30 +355,12 @@ namespace DevExpress.XtraBars.Docking
             }
         }
 
-        /// <summary>Creates a panel docked on the side, with a new identifier.</summary>
-        public DockPanel AddPanel(DockingStyle dock)
-        {
-            return AddPanel(Guid.NewGuid(), dock, new Size(250, 200));
-        }
-
         /// <summary>Creates a panel with the identifier, docked on the side with the size.</summary>
         public DockPanel AddPanel(Guid id, DockingStyle dock, Size size)
         {
-            DockPanel panel = new DockPanel(id, dock, size);
+            DockPanel panel = new DockPanel(this, id, dock, size);
             mPanels.Add(panel);
-            if (Form != null)
-            {
-                int index = Form.Controls.Count;
-                foreach (Control control in Form.Controls)
-                {
-                    if (mTopZIndexControls.Contains(control.GetType().FullName))
-                    {
-                        index = Math.Min(index, Form.Controls.GetChildIndex(control));
-                    }
-                }
-                Form.Controls.Add(panel);
-                Form.Controls.SetChildIndex(panel, index);
-            }
+            Place(panel);
             return panel;
         }
 
@@ -324,11 +372,55 @@ namespace DevExpress.XtraBars.Docking
             {
                 mActivePanel = null;
             }
-            if (panel.Parent != null)
+            DockSide side = panel.Parent as DockSide;
+            if (side != null)
             {
-                panel.Parent.Controls.Remove(panel);
+                side.Panels.Remove(panel);
+                side.Controls.Remove(panel);
+                side.LayoutPanels();
             }
             panel.Dispose();
+        }
+
+        /// <summary>Puts the panel in the side it is docked to, and lays that side out.</summary>
+        internal void Place(DockPanel panel)
+        {
+            if (Form == null)
+            {
+                return;
+            }
+            if (mSides.Count == 0)
+            {
+                int index = Form.Controls.Count;
+                foreach (Control control in Form.Controls)
+                {
+                    if (mTopZIndexControls.Contains(control.GetType().FullName))
+                    {
+                        index = Math.Min(index, Form.Controls.GetChildIndex(control));
+                    }
+                }
+                foreach (DockingStyle style in mSideOrder)
+                {
+                    DockSide side = new DockSide(style);
+                    mSides.Add(style, side);
+                    Form.Controls.Add(side);
+                    Form.Controls.SetChildIndex(side, index);
+                }
+            }
+            DockSide target = mSides[mSides.ContainsKey(panel.Dock) ? panel.Dock : DockingStyle.Left];
+            DockSide current = panel.Parent as DockSide;
+            if (current != target)
+            {
+                if (current != null)
+                {
+                    current.Panels.Remove(panel);
+                    current.Controls.Remove(panel);
+                    current.LayoutPanels();
+                }
+                target.Panels.Add(panel);
+                target.Controls.Add(panel);
+            }
+            target.LayoutPanels();
         }
 
         /// <summary>Removes all panels.</summary>
@@ -359,8 +451,8 @@ namespace DevExpress.XtraBars.Docking
                 writer.WriteAttributeString("ID", panel.ID.ToString());
                 writer.WriteAttributeString("Text", panel.Text);
                 writer.WriteAttributeString("Dock", panel.Dock.ToString());
-                writer.WriteAttributeString("Width", panel.Width.ToString(CultureInfo.InvariantCulture));
-                writer.WriteAttributeString("Height", panel.Height.ToString(CultureInfo.InvariantCulture));
+                writer.WriteAttributeString("Width", panel.DockedSize.Width.ToString(CultureInfo.InvariantCulture));
+                writer.WriteAttributeString("Height", panel.DockedSize.Height.ToString(CultureInfo.InvariantCulture));
                 writer.WriteAttributeString("Visibility", panel.Visibility.ToString());
                 writer.WriteEndElement();
             }
@@ -381,8 +473,8 @@ namespace DevExpress.XtraBars.Docking
                 }
                 else
                 {
+                    panel.DockedSize = size;
                     panel.Dock = dock;
-                    panel.Size = size;
                 }
                 panel.Text = element.GetAttribute("Text");
                 panel.Visibility = (DockVisibility)Enum.Parse(typeof(DockVisibility), element.GetAttribute("Visibility"));
