@@ -5,6 +5,8 @@ set -uo pipefail
 cd "$(dirname "$0")/.."
 dotnet build Takeoff.sln -nologo -v quiet || exit 1
 cd tests/bin/Debug
+# The settings, hotkeys and layout files of the run go to a folder of their own, as at a first start.
+export XDG_DATA_HOME=$(mktemp -d)
 log=$(mktemp)
 MONO_IOMAP=all xvfb-run -a mono xunit.console.exe Takeoff.Tests.dll -noappdomain | tee "$log"
 status=${PIPESTATUS[0]}

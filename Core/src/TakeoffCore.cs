@@ -58,8 +58,8 @@ namespace Autodesk.Takeoff.Core
             PropertiesGrid.ToolbarVisible = false;
             Selection.SelectionChanged += (sender, e) => PropertiesGrid.SelectedObject = Selection.SelectedEntity.Count > 0 ? Selection.SelectedEntity[0] : null;
             Documents.SectionActivated += Documents_SectionActivated;
-            Projects.Loaded += (sender, e) => { if (!e.Failed) { MainWindowCommands.EnableTools(this); } };
-            Projects.Closed += (sender, e) => ShowSheetTitle(string.Empty);
+            Projects.Loaded += (sender, e) => { if (!e.Failed) { MainWindowCommands.EnableTools(this, true); } };
+            Projects.Closed += (sender, e) => { MainWindowCommands.EnableTools(this, false); ShowSheetTitle(string.Empty); };
             Palettes = new List<PaletteCommand>();
             MainWindowCommands.Register(this, instance);
         }

@@ -9,13 +9,14 @@ namespace Autodesk.Takeoff.UI.Controls
 {
     /// <summary>
     /// A palette of the main window: a dock panel of the window's dock manager that shows one
-    /// control. When the panel is removed from the window (as the layout is reset), the palette
-    /// keeps its control and leaves the window's list of palettes.
+    /// control. When the panel is removed from the dock manager (as the layout is reset), the
+    /// palette keeps its control and leaves the window's list of palettes.
     /// </summary>
     internal class DockableControlPalette : IControlPalette
     {
         #region Fields
         private readonly TakeoffForm mTakeoffForm;
+        private readonly DockManager mDockManager;
         private readonly DockPanel mPanel;
         private Control mContent;
         #endregion
@@ -36,6 +37,7 @@ namespace Autodesk.Takeoff.UI.Controls
         public DockableControlPalette(TakeoffForm takeoffForm, DockManager dockManager, Point location, Size size, Guid controlID)
         {
             mTakeoffForm = takeoffForm;
+            mDockManager = dockManager;
             ControlID = controlID;
             mPanel = dockManager.Panels[controlID] ?? dockManager.AddPanel(controlID, DockingStyle.Left, size);
             mPanel.VisibilityChanged += Panel_VisibilityChanged;
@@ -130,7 +132,7 @@ namespace Autodesk.Takeoff.UI.Controls
 
         private void Panel_ParentChanged(object sender, EventArgs e)
         {
-            if (mPanel.Parent == null)
+            if (mPanel.Parent == null && mDockManager.Panels[ControlID] != mPanel)
             {
                 if (mContent != null)
                 {

@@ -300,16 +300,19 @@ namespace Autodesk.Takeoff.Core.Commands
             core.RegisterCommand(new SearchCommand(instance));
         }
 
-        /// <summary>Enables the tool commands (when a project is loaded) and starts the select tool.</summary>
-        internal static void EnableTools(TakeoffCore core)
+        /// <summary>Enables the tool commands and starts the select tool (when a project is loaded), or disables them (when it is closed).</summary>
+        internal static void EnableTools(TakeoffCore core, bool enable)
         {
             for (int i = 0; i < mTools.GetLength(0); i++)
             {
-                core.GetCommandByIdentifier(mTools[i, 0]).Enabled = true;
+                core.GetCommandByIdentifier(mTools[i, 0]).Enabled = enable;
             }
-            ACommand select = core.GetCommandByIdentifier("SELECT");
-            select.Checked = true;
-            select.Execute();
+            if (enable)
+            {
+                ACommand select = core.GetCommandByIdentifier("SELECT");
+                select.Checked = true;
+                select.Execute();
+            }
         }
     }
 }

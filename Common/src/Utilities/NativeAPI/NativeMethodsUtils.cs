@@ -65,7 +65,7 @@ namespace Autodesk.Takeoff.Utilities.NativeAPI
                         lines[keyLine] = entry;
                     }
                 }
-                File.WriteAllLines(fileName, lines.ToArray(), Encoding.UTF8);
+                File.WriteAllLines(fileName, lines.ToArray(), new UTF8Encoding(false));
                 return 1;
             }
             catch (IOException)

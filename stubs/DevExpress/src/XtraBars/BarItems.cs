@@ -238,6 +238,12 @@ namespace DevExpress.XtraBars
             {
                 return;
             }
+            foreach (ToolStripItem old in mTarget)
+            {
+                // Items taken off a bar are not disposed (an editor may be shown again); they must not
+                // lay the bar out from the finalizer either.
+                GC.SuppressFinalize(old);
+            }
             mTarget.Clear();
             foreach (BarItemLink link in mLinks)
             {

@@ -318,6 +318,7 @@ namespace DevExpress.XtraBars
     public class BarDockControl : Panel
     {
         private readonly List<Control> mStrips = new List<Control>();
+        private const int MinBarHeight = 25;
         private int mFittedWidth = -1;
         private bool mFitting;
 
@@ -355,7 +356,7 @@ namespace DevExpress.XtraBars
 
         private void Strip_Layout(object sender, LayoutEventArgs e)
         {
-            if (!mFitting)
+            if (!mFitting && !IsDisposed && !Disposing && !InvokeRequired)
             {
                 FitHeight();
             }
@@ -370,7 +371,7 @@ namespace DevExpress.XtraBars
             foreach (ToolStrip strip in mStrips)
             {
                 int stripHeight = strip.LayoutStyle == ToolStripLayoutStyle.Flow
-                    ? Math.Max(strip.Font.Height + 10, strip.GetPreferredSize(new Size(Width, 0)).Height)
+                    ? Math.Max(MinBarHeight, strip.GetPreferredSize(new Size(Width, 0)).Height)
                     : strip.GetPreferredSize(Size.Empty).Height;
                 if (strip.Height != stripHeight)
                 {
