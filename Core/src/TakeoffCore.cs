@@ -10,7 +10,10 @@ using Autodesk.Takeoff.Common.Events;
 using Autodesk.Takeoff.Common.Events.Documents;
 using Autodesk.Takeoff.Common.Interfaces;
 using Autodesk.Takeoff.Common.Interfaces.Projects;
+using Autodesk.Takeoff.Common.Interfaces.Data;
 using Autodesk.Takeoff.Core.Commands;
+using Autodesk.Takeoff.Core.Projects;
+using Autodesk.Takeoff.Interop;
 using Autodesk.Takeoff.Plugin;
 using Autodesk.Takeoff.Plugin.Helpers;
 using Autodesk.Takeoff.Viewer;
@@ -24,6 +27,7 @@ namespace Autodesk.Takeoff.Core
     public class TakeoffCore : ITakeoffCore
     {
         private readonly Dictionary<string, ACommand> mCommands = new Dictionary<string, ACommand>(StringComparer.OrdinalIgnoreCase);
+        private readonly HashSet<string> mSheetsToVisit = new HashSet<string>();
 
         private readonly TakeoffInstance mInstance;
 
@@ -45,7 +49,7 @@ namespace Autodesk.Takeoff.Core
             DbHelper = new TakeoffEntityDbHelper();
             Events.OnEntityDeleted += (sender, e) => Selection.Forget(e.DeletedEntities);
             Tools = new ToolsManager();
-            Viewer = new TakeoffViewer();
+            Viewer = new CompositeViewer();
             Viewer.MouseDown += Viewer_MouseDown;
             ReportViewerControl = new Autodesk.Takeoff.Viewer.ReportViewer();
             BookmarksPanel = new ViewerPanel("Bookmarks");
@@ -59,9 +63,18 @@ namespace Autodesk.Takeoff.Core
             Selection.SelectionChanged += (sender, e) => PropertiesGrid.SelectedObject = Selection.SelectedEntity.Count > 0 ? Selection.SelectedEntity[0] : null;
             Documents.SectionActivated += Documents_SectionActivated;
             Projects.Loaded += (sender, e) => { if (!e.Failed) { MainWindowCommands.EnableTools(this, true); } };
-            Projects.Closed += (sender, e) => { MainWindowCommands.EnableTools(this, false); ShowSheetTitle(string.Empty); };
+            Projects.Closed += (sender, e) =>
+            {
+                MainWindowCommands.EnableTools(this, false);
+                mSheetsToVisit.Clear();
+                ShowSheetTitle(string.Empty);
+            };
             Palettes = new List<PaletteCommand>();
             MainWindowCommands.Register(this, instance);
+            CustomScaleTool = new CustomScaleTool(Viewer);
+            Comparisons = new CompareProcessor(instance);
+            Legends = new SheetLegendProcessor(Events);
+            DocumentCommands.Register(this, instance);
         }
 
         internal TakeoffEventManager Events { get; private set; }
@@ -93,7 +106,7 @@ namespace Autodesk.Takeoff.Core
         /// <summary>The tools of the viewer.</summary>
         public ToolsManager Tools { get; private set; }
         /// <summary>The drawing viewer.</summary>
-        public TakeoffViewer Viewer { get; private set; }
+        public CompositeViewer Viewer { get; private set; }
         /// <summary>The report viewer.</summary>
         public Autodesk.Takeoff.Viewer.ReportViewer ReportViewerControl { get; private set; }
         /// <summary>The entities the last search found.</summary>
@@ -113,6 +126,8 @@ namespace Autodesk.Takeoff.Core
         public ITakeoffEntityDbHelper TakeoffEntityDbHelper { get { return DbHelper; } }
 
         internal TakeoffInstance Instance { get; private set; }
+        internal CompareProcessor Comparisons { get; private set; }
+        internal SheetLegendProcessor Legends { get; private set; }
         internal MarkupCCPProcessor CCPProcessor { get; private set; }
         internal TakeoffEntityDbHelper DbHelper { get; private set; }
 
@@ -141,6 +156,54 @@ namespace Autodesk.Takeoff.Core
         public Control SearchControl { get { return SearchResults; } }
         /// <summary>The properties panel: the properties of the selected entity.</summary>
         public Control PropertiesControl { get { return PropertiesGrid; } }
+
+        /// <summary>The sheet comparisons of the open project.</summary>
+        public ICompareProcessor CompareProcessor { get { return Comparisons; } }
+        /// <summary>Shows and hides the legends of sheets.</summary>
+        public ISheetLegendProcessor SheetLegendProcessor { get { return Legends; } }
+        /// <summary>The viewer's tool that measures a length to set a scale.</summary>
+        public ICustomScaleTool CustomScaleTool { get; private set; }
+
+        /// <summary>Makes the viewer tool named by the command identifier (as "PAN") the active one.</summary>
+        public void ChangeActiveTool(string toolCommand)
+        {
+            ViewerTool tool;
+            if (Enum.TryParse(toolCommand, true, out tool))
+            {
+                Viewer.CurrentViewerTool = tool;
+            }
+        }
+
+        /// <summary>Whether any sheet still has to be visited in the viewer.</summary>
+        public bool HasPendingVisiting()
+        {
+            return mSheetsToVisit.Count > 0;
+        }
+
+        /// <summary>Whether the sheet has to be visited in the viewer: it was added or its units or scale changed.</summary>
+        public bool GetSheetVisitingDirty(string href)
+        {
+            return mSheetsToVisit.Contains(href);
+        }
+
+        /// <summary>Marks the sheet as to be visited in the viewer, or as visited.</summary>
+        public void SetSheetVisitingDirty(string href, bool dirty)
+        {
+            if (dirty)
+            {
+                mSheetsToVisit.Add(href);
+            }
+            else
+            {
+                mSheetsToVisit.Remove(href);
+            }
+        }
+
+        /// <summary>Whether the sheet has changes that the viewer has to take in: the same as having to be visited.</summary>
+        public bool GetSheetNeedHandle(string href)
+        {
+            return GetSheetVisitingDirty(href);
+        }
 
         /// <summary>Raised when the main window has been given to the instance: the core and the window are ready.</summary>
         public event EventHandler TakeoffCoreInitialized;
@@ -322,6 +385,17 @@ namespace Autodesk.Takeoff.Core
             TLPDisplayOptionsFontSize = "Medium";
             ShowQuantityToolTips = true;
         }
+
+        /// <summary>The view of the documents palette.</summary>
+        public string HContentBrowserViewName { get; set; } = "List";
+        /// <summary>The columns shown in the documents palette.</summary>
+        public string HCBVisibleColumns { get; set; } = "Name,Takeoff,Legend,DateModified,Size,Scale,Units";
+        /// <summary>The column the documents palette is sorted by.</summary>
+        public string HCBSortedColumnName { get; set; } = "Name";
+        /// <summary>Whether the documents palette is sorted in ascending order.</summary>
+        public bool HCBAssending { get; set; } = true;
+        /// <summary>The folder published to last.</summary>
+        public string PublishToDWFPath { get; set; } = string.Empty;
 
         /// <summary>The row size of the takeoff list.</summary>
         public string TLPDisplayOptionsFontSize { get; set; }

@@ -98,11 +98,13 @@ namespace Autodesk.Takeoff.Core
         public TakeoffProject NewProject(string filePath, bool isMetric, string currency)
         {
             CloseProject();
-            Project = new TakeoffProject(Core, filePath, isMetric, currency);
+            Project = new TakeoffProject(this, filePath, isMetric, currency);
+            Core.Projects.RaiseLoading(Project);
             Project.State = TakeoffProjectState.Normal;
             Project.IsDirty = false;
             Core.Projects.RaiseLoaded(Project, false);
-            Core.Events.RaiseDataReplace(new DataReplaceEventArgs());
+            Core.Events.RaiseDataReplace(new DataReplaceEventArgs(Project.EntityProcessor.RootEntity));
+            Core.Documents.RaiseSectionsReplace(Project.DocumentManager.Elements);
             return Project;
         }
 

@@ -228,5 +228,15 @@ namespace Autodesk.Takeoff.Common
         public const string DragDropAssignmentCmd = "DragDropAssignmentCmd";
         /// <summary>Gives items another type.</summary>
         public const string RedefineItemCmd = "RedefineItemCmd";
+        /// <summary>Copies document elements to the clipboard.</summary>
+        public const string CopySectionCmd = "CopySectionCmd";
+        /// <summary>Cuts document elements to the clipboard.</summary>
+        public const string CutSectionCmd = "CutSectionCmd";
+        /// <summary>Pastes the document elements of the clipboard at an element.</summary>
+        public const string PasteSectionCmd = "PasteSectionCmd";
+        /// <summary>Deletes document elements.</summary>
+        public const string DeleteSectionCmd = "DeleteSectionCmd";
+        /// <summary>Moves document elements to a target element.</summary>
+        public const string MoveSectionCmd = "MoveSectionCmd";
     }
 }

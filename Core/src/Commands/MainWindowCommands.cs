@@ -10,11 +10,11 @@ using Autodesk.Takeoff.Viewer;
 namespace Autodesk.Takeoff.Core.Commands
 {
     /// <summary>A command whose run is the action it was made with.</summary>
-    internal class CoreCommand : ACommand
+    internal class WindowCommand : ACommand
     {
-        private readonly Action<CoreCommand> mAction;
+        private readonly Action<WindowCommand> mAction;
 
-        internal CoreCommand(string identifier, Action<CoreCommand> action) : base(identifier)
+        internal WindowCommand(string identifier, Action<WindowCommand> action) : base(identifier)
         {
             mAction = action;
         }
@@ -26,9 +26,9 @@ namespace Autodesk.Takeoff.Core.Commands
         }
 
         /// <summary>Checks this command and unchecks the others of its group.</summary>
-        internal void CheckInGroup(IEnumerable<CoreCommand> group)
+        internal void CheckInGroup(IEnumerable<WindowCommand> group)
         {
-            foreach (CoreCommand command in group)
+            foreach (WindowCommand command in group)
             {
                 command.Checked = command == this;
             }
@@ -240,28 +240,28 @@ namespace Autodesk.Takeoff.Core.Commands
             for (int i = 0; i < mTools.GetLength(0); i++)
             {
                 string tool = mTools[i, 1];
-                CoreCommand command = new CoreCommand(mTools[i, 0], c => core.Tools.ActivateTool(tool));
+                WindowCommand command = new WindowCommand(mTools[i, 0], c => core.Tools.ActivateTool(tool));
                 command.Enabled = false;
                 core.RegisterCommand(command);
             }
 
-            CoreCommand labels = new CoreCommand(ECommand.VIEWLABELS.ToString(), c => viewer.ShowLabels = c.Checked = !c.Checked);
+            WindowCommand labels = new WindowCommand(ECommand.VIEWLABELS.ToString(), c => viewer.ShowLabels = c.Checked = !c.Checked);
             labels.Checked = viewer.ShowLabels;
             core.RegisterCommand(labels);
-            List<CoreCommand> colors = new List<CoreCommand>();
-            colors.Add(new CoreCommand(ECommand.VIEWCOLOR.ToString(), c => { viewer.ColorMode = ViewerColorMode.Color; c.CheckInGroup(colors); }));
-            colors.Add(new CoreCommand(ECommand.VIEWGRAYSCALE.ToString(), c => { viewer.ColorMode = ViewerColorMode.GrayScale; c.CheckInGroup(colors); }));
-            colors.Add(new CoreCommand(ECommand.VIEWBLACKANDWHITE.ToString(), c => { viewer.ColorMode = ViewerColorMode.BlackAndWhite; c.CheckInGroup(colors); }));
+            List<WindowCommand> colors = new List<WindowCommand>();
+            colors.Add(new WindowCommand(ECommand.VIEWCOLOR.ToString(), c => { viewer.ColorMode = ViewerColorMode.Color; c.CheckInGroup(colors); }));
+            colors.Add(new WindowCommand(ECommand.VIEWGRAYSCALE.ToString(), c => { viewer.ColorMode = ViewerColorMode.GrayScale; c.CheckInGroup(colors); }));
+            colors.Add(new WindowCommand(ECommand.VIEWBLACKANDWHITE.ToString(), c => { viewer.ColorMode = ViewerColorMode.BlackAndWhite; c.CheckInGroup(colors); }));
             colors[0].Checked = true;
             colors.ForEach(core.RegisterCommand);
-            List<CoreCommand> views = new List<CoreCommand>();
+            List<WindowCommand> views = new List<WindowCommand>();
             for (int i = 0; i < mStandardViews.GetLength(0); i++)
             {
                 string view = mStandardViews[i, 1];
-                views.Add(new CoreCommand(mStandardViews[i, 0], c => { viewer.StandardView = view; c.CheckInGroup(views); }));
+                views.Add(new WindowCommand(mStandardViews[i, 0], c => { viewer.StandardView = view; c.CheckInGroup(views); }));
             }
             views.ForEach(core.RegisterCommand);
-            core.RegisterCommand(new CoreCommand(ECommand.FITTOWINDOW.ToString(), c => viewer.FitToWindow()));
+            core.RegisterCommand(new WindowCommand(ECommand.FITTOWINDOW.ToString(), c => viewer.FitToWindow()));
 
             List<PaletteCommand> palettes = core.Palettes;
             palettes.Add(new PaletteCommand(instance, ECommand.VIEWWORKBOOK, new Guid("0E4C3A1B-6C2D-4B8E-9F10-2A3B4C5D6E7F"), "Workbook", DockStyle.Bottom, f => f.WorkbookProcessor.Workbook));
@@ -274,7 +274,7 @@ namespace Autodesk.Takeoff.Core.Commands
             palettes.Add(new PaletteCommand(instance, ECommand.VIEWLAYERS, new Guid("6EA29071-C283-41E4-9F76-8091A2B3C4D5"), "Layers", DockStyle.Right, f => core.LayersControl));
             palettes.Add(new PaletteCommand(instance, ECommand.VIEWSEARCH, new Guid("7FB3A182-D394-42F5-8087-91A2B3C4D5E6"), "Search", DockStyle.Bottom, f => core.SearchControl));
             palettes.ForEach(core.RegisterCommand);
-            core.RegisterCommand(new CoreCommand(ECommand.VIEWTOOLS.ToString(), c =>
+            core.RegisterCommand(new WindowCommand(ECommand.VIEWTOOLS.ToString(), c =>
             {
                 c.Checked = !c.Checked;
                 if (instance.TakeoffForm != null)
@@ -282,7 +282,7 @@ namespace Autodesk.Takeoff.Core.Commands
                     instance.TakeoffForm.ToolPaletteVisible = c.Checked;
                 }
             }));
-            core.RegisterCommand(new CoreCommand(ECommand.VIEWTOOLBAR.ToString(), c =>
+            core.RegisterCommand(new WindowCommand(ECommand.VIEWTOOLBAR.ToString(), c =>
             {
                 c.Checked = !c.Checked;
                 if (instance.TakeoffForm != null && instance.TakeoffForm.ContextualToolbar != null)
@@ -290,7 +290,7 @@ namespace Autodesk.Takeoff.Core.Commands
                     instance.TakeoffForm.ContextualToolbar.Visible = c.Checked;
                 }
             }));
-            core.RegisterCommand(new CoreCommand(ECommand.VIEWRESETLAYOUT.ToString(), c =>
+            core.RegisterCommand(new WindowCommand(ECommand.VIEWRESETLAYOUT.ToString(), c =>
             {
                 if (instance.TakeoffForm != null)
                 {

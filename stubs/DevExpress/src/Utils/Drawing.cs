@@ -32,12 +32,18 @@ namespace DevExpress.Utils.Drawing
             Graphics = graphics;
         }
 
-        internal System.Drawing.Graphics Graphics { get; private set; }
+        /// <summary>Gets the graphics.</summary>
+        public System.Drawing.Graphics Graphics { get; private set; }
 
         /// <summary>Draws the text in the bounds.</summary>
         public void DrawString(string text, Font font, Brush brush, Rectangle bounds, StringFormat format)
         {
-            Graphics.DrawString(text, font, brush, bounds, format);
+            // A line a little taller than its bounds is still drawn, clipped.
+            using (StringFormat drawFormat = (StringFormat)format.Clone())
+            {
+                drawFormat.FormatFlags &= ~StringFormatFlags.LineLimit;
+                Graphics.DrawString(text, font, brush, bounds, drawFormat);
+            }
         }
 
         internal SolidBrush GetSolidBrush(Color color)
@@ -140,6 +146,12 @@ namespace DevExpress.Utils.Paint
             ControlPaint.DrawFocusRectangle(g, r, foreColor, backColor);
         }
 
+        /// <summary>Draws a check box in the state given.</summary>
+        public virtual void DrawCheckBox(System.Drawing.Graphics g, Rectangle r, ButtonState state)
+        {
+            ControlPaint.DrawCheckBox(g, r, state);
+        }
+
         /// <summary>Fills a polygon.</summary>
         public virtual void FillPolygon(System.Drawing.Graphics g, Brush brush, Point[] points)
         {
@@ -206,34 +218,41 @@ namespace DevExpress.Utils.Menu
 
 namespace DevExpress.Utils.Win
 {
+    using DevExpress.Utils.Drawing;
+
     /// <summary>The borderless window a tooltip controller shows its hint in.</summary>
-    internal class HintWindow : Form
+    internal class HintWindow : ToolStripDropDown
     {
         private string mText = string.Empty;
         private string mTitle = string.Empty;
         private ToolTipController mController;
+        private Func<GraphicsCache, Rectangle, bool> mCustomDraw;
 
         public HintWindow()
         {
-            FormBorderStyle = FormBorderStyle.None;
-            ShowInTaskbar = false;
-            StartPosition = FormStartPosition.Manual;
-            TopMost = true;
+            // A drop-down shows on top without taking the focus from the control under the pointer.
+            AutoClose = false;
+            AutoSize = false;
+            DropShadowEnabled = false;
+            Padding = Padding.Empty;
         }
 
-        protected override bool ShowWithoutActivation { get { return true; } }
-
-        /// <summary>Shows the text at the screen location; nothing happens when it is already shown there.</summary>
-        public void ShowHint(string text, Point location, AppearanceObject appearance)
+        /// <summary>
+        /// Shows the text at the screen location, painted by the custom draw when it returns true; nothing happens
+        /// when it is already shown there.
+        /// </summary>
+        public void ShowHint(string text, Point location, AppearanceObject appearance, Func<GraphicsCache, Rectangle, bool> customDraw)
         {
             if (Visible && text == mText && Location == location) return;
             mText = text;
+            mController = null;
+            mCustomDraw = customDraw;
             BackColor = appearance.BackColor;
             ForeColor = appearance.ForeColor;
             Font = appearance.Font;
             Size size = TextRenderer.MeasureText(text, Font);
-            Bounds = new Rectangle(location, new Size(size.Width + 8, size.Height + 6));
-            if (!Visible) Show();
+            Size = new Size(size.Width + 8, size.Height + 6);
+            Show(location);
             Invalidate();
         }
 
@@ -251,17 +270,27 @@ namespace DevExpress.Utils.Win
             Size caption = mTitle.Length > 0 ? TextRenderer.MeasureText(mTitle, controller.AppearanceTitle.Font) : Size.Empty;
             ToolTipControllerCalcSizeEventArgs e = new ToolTipControllerCalcSizeEventArgs(new Size(Math.Max(textSize.Width, caption.Width) + 8, textSize.Height + caption.Height + 6));
             controller.CalcSize(e);
-            Bounds = new Rectangle(location, e.Size);
-            if (!Visible) Show();
+            Size = e.Size;
+            Show(location);
             Invalidate();
+        }
+
+        protected override void OnPaintBackground(PaintEventArgs e)
+        {
+            e.Graphics.Clear(BackColor);
         }
 
         protected override void OnPaint(PaintEventArgs e)
         {
-            base.OnPaint(e);
             if (mController == null)
             {
-                TextRenderer.DrawText(e.Graphics, mText, Font, new Point(4, 3), ForeColor);
+                using (GraphicsCache cache = new GraphicsCache(e.Graphics))
+                {
+                    if (mCustomDraw == null || !mCustomDraw(cache, new Rectangle(4, 3, Width - 8, Height - 6)))
+                    {
+                        TextRenderer.DrawText(e.Graphics, mText, Font, new Point(4, 3), ForeColor);
+                    }
+                }
                 ControlPaint.DrawBorder(e.Graphics, ClientRectangle, SystemColors.WindowFrame, ButtonBorderStyle.Solid);
                 return;
             }
@@ -277,7 +306,7 @@ namespace DevExpress.Utils.Win
             {
                 ToolTipControllerCustomDrawEventArgs draw = new ToolTipControllerCustomDrawEventArgs(cache, ClientRectangle,
                     new ToolTipControllerShowEventArgs(mText, mTitle, appearance, mController.AppearanceTitle));
-                mController.CustomDraw(draw);
+                mController.DrawHint(draw);
                 if (!draw.Handled)
                 {
                     int y = 3;

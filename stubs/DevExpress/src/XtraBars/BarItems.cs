@@ -983,7 +983,7 @@ namespace DevExpress.XtraBars
                     BorderStyles border = mBorder != BorderStyles.Default ? mBorder : mEdit.BorderStyle;
                     if (border != BorderStyles.Default)
                     {
-                        editor.BorderStyle = DevExpress.XtraEditors.Drawing.BorderPainter.GetBorderStyle(border);
+                        editor.BorderStyle = border;
                     }
                 }
                 else if (toolStripItem is ToolStripLabel && mEdit != null)

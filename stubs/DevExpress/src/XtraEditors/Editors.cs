@@ -23,6 +23,7 @@ namespace DevExpress.XtraEditors
     {
         private object mEditValue;
         private bool mSettingText;
+        private BorderStyles mBorderStyle = BorderStyles.Default;
 
         internal BaseEdit(RepositoryItem properties)
         {
@@ -31,6 +32,20 @@ namespace DevExpress.XtraEditors
 
         /// <summary>Raised when the value changes, by typing or by code.</summary>
         public event EventHandler EditValueChanged;
+
+        /// <summary>Raised when typing is about to change the value; a cancel puts the old text back.</summary>
+        public event ChangingEventHandler EditValueChanging;
+
+        /// <summary>Gets or sets the border style.</summary>
+        public new BorderStyles BorderStyle
+        {
+            get { return mBorderStyle; }
+            set
+            {
+                mBorderStyle = value;
+                base.BorderStyle = BorderPainter.GetBorderStyle(value);
+            }
+        }
 
         internal RepositoryItem Properties { get; set; }
 
@@ -91,9 +106,10 @@ namespace DevExpress.XtraEditors
         {
         }
 
-        /// <summary>Called before the value changes; setting Cancel keeps the old value.</summary>
+        /// <summary>Called before the value changes; raises EditValueChanging. Setting Cancel keeps the old value.</summary>
         protected virtual void OnEditValueChanging(ChangingEventArgs e)
         {
+            if (EditValueChanging != null) EditValueChanging(this, e);
         }
 
         protected override void OnEnter(EventArgs e)
@@ -183,7 +199,6 @@ namespace DevExpress.XtraEditors
     {
         private const int WM_CONTEXTMENU = 0x007B;
         private DXSubMenuItem mMenu;
-        private BorderStyles mBorderStyle = BorderStyles.Default;
 
         /// <summary>Creates a text editor.</summary>
         public TextEdit() : this(new RepositoryItemTextEdit())
@@ -199,17 +214,6 @@ namespace DevExpress.XtraEditors
 
         /// <summary>Gets the text box that is typed in.</summary>
         public TextBox MaskBox { get { return this; } }
-
-        /// <summary>Gets or sets the border style.</summary>
-        public new BorderStyles BorderStyle
-        {
-            get { return mBorderStyle; }
-            set
-            {
-                mBorderStyle = value;
-                base.BorderStyle = BorderPainter.GetBorderStyle(value);
-            }
-        }
 
         /// <summary>Gets the context menu, built when it is about to be shown.</summary>
         protected DXSubMenuItem Menu { get { return mMenu; } }
@@ -359,6 +363,12 @@ namespace DevExpress.XtraEditors
     /// <summary>A horizontal scroll bar.</summary>
     public class HScrollBar : System.Windows.Forms.HScrollBar
     {
+        /// <summary>Gets or sets the position; a value out of the range is taken as the nearest end.</summary>
+        public new int Value
+        {
+            get { return base.Value; }
+            set { base.Value = Math.Max(Minimum, Math.Min(Maximum, value)); }
+        }
     }
 
     /// <summary>A push button with an image, border style and paint style.</summary>
@@ -398,6 +408,22 @@ namespace DevExpress.XtraEditors
 namespace DevExpress.XtraEditors.ViewInfo
 {
     /// <summary>The texts an editor shows for a value.</summary>
+    /// <summary>The layout of an editor drawn in a cell: its bounds and the area of its text.</summary>
+    public class BaseEditViewInfo
+    {
+        internal BaseEditViewInfo(Rectangle bounds)
+        {
+            Bounds = bounds;
+            ContentRect = Rectangle.Inflate(bounds, -2, 0);
+        }
+
+        /// <summary>Gets the bounds of the editor.</summary>
+        public Rectangle Bounds { get; internal set; }
+
+        /// <summary>Gets the area of the editor's text.</summary>
+        public Rectangle ContentRect { get; internal set; }
+    }
+
     internal static class EditorViewInfo
     {
         /// <summary>Text of a value when no editor is open: the display format of a text item.</summary>
@@ -428,7 +454,8 @@ namespace DevExpress.XtraEditors.Drawing
             switch (style)
             {
                 case BorderStyles.NoBorder: return BorderStyle.None;
-                case BorderStyles.UltraFlat: return BorderStyle.FixedSingle;
+                case BorderStyles.UltraFlat:
+                case BorderStyles.Simple: return BorderStyle.FixedSingle;
                 default: return BorderStyle.Fixed3D;
             }
         }

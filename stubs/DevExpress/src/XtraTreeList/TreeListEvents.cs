@@ -28,7 +28,10 @@ namespace DevExpress.XtraTreeList
         DragColumn,
         HeaderPanel,
         EmptyRow,
-        RowIndicator
+        Indicator,
+        RowIndicator = Indicator,
+        FixedLeftDiv,
+        FixedRightDiv
     }
 
     /// <summary>When a scroll bar is shown.</summary>
@@ -68,6 +71,12 @@ namespace DevExpress.XtraTreeList
     /// <summary>How a tree list behaves.</summary>
     public class TreeListOptionsBehavior
     {
+        /// <summary>Gets or sets whether rows are as high as their content.</summary>
+        public bool AutoNodeHeight { get; set; } = true;
+
+        /// <summary>Gets or sets whether the tree list drags nodes itself.</summary>
+        public bool DragNodes { get; set; }
+
         /// <summary>Gets or sets whether a click keeps the selected nodes selected.</summary>
         public bool KeepSelectedOnClick { get; set; } = true;
 
@@ -148,6 +157,9 @@ namespace DevExpress.XtraTreeList
     {
         /// <summary>Gets or sets whether a right click on a header shows the column menu.</summary>
         public bool EnableColumnMenu { get; set; } = true;
+
+        /// <summary>Gets or sets whether a right click on the footer shows its menu.</summary>
+        public bool EnableFooterMenu { get; set; } = true;
     }
 
     /// <summary>The appearances of the parts of a tree list.</summary>
@@ -196,6 +208,9 @@ namespace DevExpress.XtraTreeList
             Node = node;
             Bounds = bounds;
         }
+
+        /// <summary>Gets the point tested.</summary>
+        public Point MousePoint { get; internal set; }
 
         /// <summary>Gets the part at the point.</summary>
         public HitInfoType HitInfoType { get; private set; }
@@ -360,6 +375,10 @@ namespace DevExpress.XtraTreeList
             Value = value;
         }
 
+        internal CellValueChangedEventArgs(TreeListNode node, TreeListColumn column, object value) : this(column, node, value)
+        {
+        }
+
         /// <summary>Gets the column.</summary>
         public TreeListColumn Column { get; private set; }
 
@@ -388,6 +407,9 @@ namespace DevExpress.XtraTreeList
 
         /// <summary>Gets or sets the text painted in the cell.</summary>
         public string CellText { get { return mCellText; } set { mCellText = value ?? string.Empty; } }
+
+        /// <summary>Gets the layout of the cell's editor: its bounds and text area.</summary>
+        public DevExpress.XtraEditors.ViewInfo.BaseEditViewInfo EditViewInfo { get; internal set; }
     }
 
     /// <summary>Data of the paint of a column header.</summary>
