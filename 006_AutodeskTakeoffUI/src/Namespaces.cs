@@ -34,3 +34,5 @@ namespace Autodesk.Takeoff.UI.Worksheet.WorkbookView { internal static class Nam
 namespace Autodesk.Takeoff.UI.Worksheet.WorkbookView.DataView { internal static class NamespaceDoc { } }
 namespace Autodesk.Takeoff.UI.Worksheet.WorkbookView.DataView.Design { internal static class NamespaceDoc { } }
 namespace Autodesk.Takeoff.UI.Worksheet.WorkbookView.Designer { internal static class NamespaceDoc { } }
+namespace Autodesk.Takeoff.ContentBrowser.Controls { internal static class NamespaceDoc { } }
+namespace Autodesk.Takeoff.ContentBrowser.Interfaces { internal static class NamespaceDoc { } }
