@@ -228,7 +228,8 @@ namespace Autodesk.Takeoff.Core
         /// <summary>
         /// Tells the core that the main window has its bars and palettes. At the first start the
         /// default layout is made; later, the bar commands follow the bars restored by the window and
-        /// the palettes open at the last close are opened again.
+        /// the palettes open at the last close are opened again. The active tool starts again, so that
+        /// the contextual toolbar shows its layout.
         /// </summary>
         public void FormInitialized()
         {
@@ -252,6 +253,11 @@ namespace Autodesk.Takeoff.Core
                         palette.Execute();
                     }
                 }
+            }
+            // The tool started with the project before the window had its contextual toolbar.
+            if (Tools.ActiveTool.Length != 0)
+            {
+                Tools.ActivateTool(Tools.ActiveTool);
             }
         }
 

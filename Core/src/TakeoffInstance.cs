@@ -39,17 +39,27 @@ namespace Autodesk.Takeoff.Core
         public ITakeoffApplication TakeoffApplication { get; private set; }
 
         /// <summary>
-        /// The main window. Setting it completes the start: the keys of the program reach
-        /// GlobalKeyDown and GlobalKeyUp, and TakeoffCoreInitialized is raised.
+        /// The main window. Setting it the first time completes the start: the keys of the program reach
+        /// GlobalKeyDown and GlobalKeyUp, an empty untitled project is created if none is open (the
+        /// palettes read the active project when the core is initialized), and TakeoffCoreInitialized is
+        /// raised. Setting it again only changes the window the core works with.
         /// </summary>
         public ITakeoffForm TakeoffForm
         {
             get { return mTakeoffForm; }
             set
             {
+                bool starting = mTakeoffForm == null;
                 mTakeoffForm = value;
-                Application.AddMessageFilter(new GlobalKeyFilter(this));
-                Core.Initialize();
+                if (starting)
+                {
+                    Application.AddMessageFilter(new GlobalKeyFilter(this));
+                    if (Project == null)
+                    {
+                        NewProject(string.Empty, false, null);
+                    }
+                    Core.Initialize();
+                }
             }
         }
 

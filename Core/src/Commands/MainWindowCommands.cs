@@ -82,6 +82,11 @@ namespace Autodesk.Takeoff.Core.Commands
             if (palette == null)
             {
                 palette = form.CreateControlPalette(mId);
+                if (palette == null)
+                {
+                    // A window without palettes.
+                    return;
+                }
                 palette.Dock = mDock;
                 palette.VisibleChanged += delegate { Checked = palette.Visible; };
             }

@@ -784,7 +784,7 @@ namespace DevExpress.XtraBars
 
     /// <summary>
     /// An editor on a bar, made from the repository item in Edit. What is typed is taken as
-    /// EditValue when the editor is left or Return is pressed (HiddenEditor follows); a value
+    /// EditValue when the editor is left or Return (which closes it) is pressed (HiddenEditor follows); a value
     /// chosen from a list or clicked is taken at once.
     /// </summary>
     public class BarEditItem : BarItem
@@ -797,6 +797,7 @@ namespace DevExpress.XtraBars
         private BorderStyles mBorder = BorderStyles.Default;
         private BarItemLinkAlignment mAlignment = BarItemLinkAlignment.Default;
         private readonly Dictionary<BarItemLink, BaseEdit> mEditors = new Dictionary<BarItemLink, BaseEdit>();
+        private readonly HashSet<BaseEdit> mWiredEditors = new HashSet<BaseEdit>();
         private bool mPushing;
 
         /// <summary>Raised when EditValue changes.</summary>
@@ -933,21 +934,25 @@ namespace DevExpress.XtraBars
             BaseEdit editor = mEdit.CreateEditor();
             editor.Properties = mEdit;
             editor.EditValue = mEditValue;
-            editor.EditValueChanged += delegate
+            // A repository item may give the same editor each time: it is wired once.
+            if (mWiredEditors.Add(editor))
             {
-                if (!mPushing && !editor.Typing)
+                editor.EditValueChanged += delegate
                 {
-                    Commit(editor, false);
-                }
-            };
-            editor.KeyDown += delegate(object sender, KeyEventArgs e)
-            {
-                if (e.KeyCode == Keys.Return)
+                    if (!mPushing && !editor.Typing)
+                    {
+                        Commit(editor, false);
+                    }
+                };
+                editor.KeyDown += delegate(object sender, KeyEventArgs e)
                 {
-                    Commit(editor, true);
-                }
-            };
-            editor.Leave += delegate { Commit(editor, true); };
+                    if (e.KeyCode == Keys.Return && !CloseEditor(editor))
+                    {
+                        Commit(editor, true);
+                    }
+                };
+                editor.Leave += delegate { Commit(editor, true); };
+            }
             mEditors[link] = editor;
             EditorHost host = new EditorHost(editor);
             items.Add(host);
@@ -991,6 +996,20 @@ namespace DevExpress.XtraBars
                     toolStripItem.Text = Caption;
                 }
             }
+        }
+
+        /// <summary>
+        /// Return closes the editor that has the focus, as the bars' in-place editors do: the focus goes
+        /// back to the bar, and leaving takes the value. False when the editor keeps the focus.
+        /// </summary>
+        private static bool CloseEditor(BaseEdit editor)
+        {
+            if (editor.Parent == null || !editor.ContainsFocus)
+            {
+                return false;
+            }
+            editor.Parent.Focus();
+            return !editor.ContainsFocus;
         }
 
         /// <summary>Takes the editor's value as EditValue; raises HiddenEditor when the editor is left or confirmed.</summary>
