@@ -295,6 +295,379 @@ namespace Autodesk.Takeoff.Tests.Workbook
             Assert.False(WorkbookWindow.Row(sitework, mWindow.Wall).Visible);
         }
 
+        /// <summary>Points at the cell and lets the list paint; returns the hint then shown, or null.</summary>
+        private string Hover(WorkbookTreeList list, int absoluteIndex, ITakeoffEntity entity)
+        {
+            mWindow.Hover(list, absoluteIndex, entity);
+            list.Refresh();
+            foreach (Form form in Application.OpenForms)
+            {
+                if (form.GetType().Name == "HintWindow" && form.Visible)
+                {
+                    return (string)form.GetType().GetField("mText", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic).GetValue(form);
+                }
+            }
+            return null;
+        }
+
+        [Fact]
+        public void OverriddenCellsShowTheirFlagAndTooltip()
+        {
+            WorkbookTreeList view = mWindow.View(mWindow.Sitework);
+            Workbook.SelectedTreeList = view;
+            ShowColumns(view, "Material");
+            mWindow.Execute(CommandIdentifiers.QuantityModifyCmd, new TakeoffEntityQuantityModifyContext(mWindow.Curb, TakeoffQuantityType.One, "Length*2", "ft", true));
+            ICost cost = (ICost)mWindow.Curb.MaterialCost.Clone();
+            cost.OverrideValue = 99;
+            mWindow.Execute(CommandIdentifiers.CostModifyCmd, new TakeoffItemCostModifyContext(mWindow.Curb, cost, null, null, null));
+
+            Assert.True(WorkbookWindow.Row(view, mWindow.Curb).ShowFlag(1));
+            Assert.False(WorkbookWindow.Row(view, mWindow.Paving).ShowFlag(1));
+            Assert.Equal("Original quantity transferred from item above: 88.000 ft" + Environment.NewLine
+                + "Overridden quantity: 176.000 ft" + Environment.NewLine
+                + "Difference between transfered quantity and override quantity: 88.000 ft" + Environment.NewLine,
+                Hover(view, 1, mWindow.Curb));
+            Assert.Contains("USD99.00", Hover(view, 9, mWindow.Curb));
+            Assert.Null(Hover(view, 1, mWindow.Paving));
+
+            // The detail row of an item whose object is overridden shows the roll-up marker.
+            OpenInDetail(mWindow.Wall);
+            mWindow.Edit(mWindow.Detail, DetailViewColumnDef.Length, WorkbookWindow.Object(mWindow.Wall), "41");
+            Assert.True(WorkbookWindow.Row(mWindow.Detail, mWindow.Wall).ShowFlag(0));
+            Assert.StartsWith("Value is not available due to being used-in in upper level", Hover(mWindow.Detail, 0, mWindow.Wall));
+        }
+
+        [Fact]
+        public void EachUnitCellListsTheUnitsOfItsType()
+        {
+            WorkbookTreeList view = mWindow.View(mWindow.Sitework);
+            Workbook.SelectedTreeList = view;
+            ShowColumns(view, "Time");
+            mWindow.StartEdit(view, 7, mWindow.Curb);
+            Assert.Equal(new object[] { "h", "min", "d" }, Items(view));
+            mWindow.EndEdit(view, "h");
+            mWindow.StartEdit(view, 2, mWindow.Curb);
+            Assert.Contains("yd2", Items(view));
+            Assert.Contains("ea", Items(view));
+            mWindow.EndEdit(view, "ft");
+
+            OpenInDetail(mWindow.Wall);
+            mWindow.StartEdit(mWindow.Detail, DetailViewColumnDef.AreaUnit, mWindow.Wall);
+            Assert.Equal(new object[] { "ft2", "yd2" }, Items(mWindow.Detail));
+            mWindow.EndEdit(mWindow.Detail, "ft2");
+            mWindow.StartEdit(mWindow.Detail, DetailViewColumnDef.ThicknessUnit, mWindow.Wall);
+            Assert.Equal(new object[] { "ft", "in", "yd" }, Items(mWindow.Detail));
+            mWindow.EndEdit(mWindow.Detail, "ft");
+        }
+
+        private static object[] Items(WorkbookTreeList list)
+        {
+            DevExpress.XtraEditors.Repository.RepositoryItemComboBox combo = (DevExpress.XtraEditors.Repository.RepositoryItemComboBox)list.FocusedColumn.ColumnEdit;
+            return new List<object>(combo.Items).ToArray();
+        }
+
+        private void Choose(ContextMenuStrip menu, params string[] path)
+        {
+            ToolStripItemCollection items = menu.Items;
+            ToolStripMenuItem item = null;
+            foreach (string text in path)
+            {
+                item = WorkbookWindow.Item(items, text);
+                Assert.True(item != null && item.Enabled, text + " is not offered");
+                items = item.DropDownItems;
+            }
+            item.PerformClick();
+        }
+
+        [Fact]
+        public void TheCellMenuCopiesResetsAutofillsAddsAndShowsProperties()
+        {
+            WorkbookTreeList view = mWindow.View(mWindow.Sitework);
+            Workbook.SelectedTreeList = view;
+            ShowColumns(view, "Material", "Subcontractor");
+
+            Choose(mWindow.RightClick(view, 1, mWindow.Paving), "Copy");
+            Assert.Equal("265.500", Clipboard.GetText());
+
+            mWindow.Edit(view, 1, mWindow.Curb, "=Length*2");
+            mWindow.Edit(view, 9, mWindow.Curb, "50");
+            mWindow.Edit(view, 13, mWindow.Curb, "70");
+            Choose(mWindow.RightClick(view, 9, mWindow.Curb), "Reset Cells");
+            Choose(mWindow.RightClick(view, 13, mWindow.Curb), "Reset Cells");
+            Assert.False(mWindow.Curb.MaterialCost.IsOverridden);
+            Assert.False(mWindow.Curb.SubcontractorCost.IsOverridden, "subcontractor total still overridden");
+
+            // The focused cell's formula goes to the other quantity cells selected.
+            mWindow.Drag(view, 1, mWindow.Curb, 1, mWindow.Wall);
+            Choose(mWindow.RightClick(view, 1, mWindow.Curb), "Autofill Formula");
+            Assert.Equal("Length*2", mWindow.Paving.Quantity1.Formula);
+            Assert.Equal(80.0, WorkbookWindow.Cell(view, mWindow.Wall, 1));
+            Choose(mWindow.RightClick(view, 1, mWindow.Curb), "Reset Cells");
+            Assert.False(mWindow.Curb.Quantity1.IsOverridden);
+            Assert.Equal(88.0, WorkbookWindow.Cell(view, mWindow.Curb, 1));
+
+            Choose(mWindow.RightClick(view, 0, mWindow.Paving), "Add Item...");
+            Assert.True(mWindow.Paving.IsAssembly);
+            mWindow.Reveal(view, mWindow.Paving.Assembly.Components[0]);
+            Assert.NotNull(WorkbookWindow.Row(view, mWindow.Paving.Assembly.Components[0]));
+
+            Choose(mWindow.RightClick(view, 0, mWindow.Paving), "Properties");
+            Form properties = null;
+            foreach (Form form in Application.OpenForms)
+            {
+                properties = form.Text == "Paving" ? form : properties;
+            }
+            Assert.NotNull(properties);
+            properties.Close();
+        }
+
+        [Fact]
+        public void TheEditedCellsMenuInsertsIntoTheFormula()
+        {
+            OpenInDetail(mWindow.Conduit);
+            WorkbookTreeList detail = mWindow.Detail;
+            ShowColumns(detail, "Quantity1");
+            ITakeoffObject run = WorkbookWindow.Object(mWindow.Conduit);
+
+            mWindow.StartEdit(detail, DetailViewColumnDef.Quantity1, run);
+            ContextMenuStrip menu = detail.ActiveEditor.ContextMenuStrip;
+            Assert.False(WorkbookWindow.Item(menu.Items, "Values").DropDownItems[0].Enabled);
+            Choose(menu, "Values", "Length");
+            Choose(menu, "Operator", "*");
+            Choose(menu, "Functions", "ROUND");
+            Choose(menu, "Object Properties", "Diameter");
+            Assert.Equal("Length*ROUND\"Prop.Diameter\"", detail.ActiveEditor.EditValue);
+            mWindow.EndEdit(detail, "=Length*ROUND(\"Prop.Diameter\")");
+            Assert.Equal(90.0, run.Quantity1.Value);
+
+            mWindow.StartEdit(detail, DetailViewColumnDef.Quantity1, run);
+            ToolStripMenuItem recent = WorkbookWindow.Item(detail.ActiveEditor.ContextMenuStrip.Items, "Recently Used");
+            Assert.Equal(new string[] { "\"Prop.Diameter\"", "ROUND", "*", "Length" }, new string[] { recent.DropDownItems[0].Text,
+                recent.DropDownItems[1].Text, recent.DropDownItems[2].Text, recent.DropDownItems[3].Text });
+            detail.ActiveEditor.EditValue = string.Empty;
+            Choose(detail.ActiveEditor.ContextMenuStrip, "Recently Used", "Length");
+            Assert.Equal("Length", detail.ActiveEditor.EditValue);
+            mWindow.EndEdit(detail, "=Length");
+        }
+
+        [Fact]
+        public void TheColumnFormulaFieldAndOptionsMenusWork()
+        {
+            WorkbookTreeList electrical = mWindow.View(mWindow.Electrical);
+            Workbook.SelectedTreeList = electrical;
+            ContextMenuStrip columns = mWindow.RightClickHeader(electrical, 1);
+            Assert.False(WorkbookWindow.Item(columns.Items, "Description").Enabled);
+            Assert.False(WorkbookWindow.Item(columns.Items, "Quantity2").Checked);
+            Choose(columns, "Quantity2");
+            Assert.True(WorkbookWindow.Column(electrical, 3).Visible);
+            Assert.True(WorkbookWindow.Column(Sheet, 3).Visible);
+            Choose(mWindow.RightClickHeader(electrical, 1), "Remarks");
+            Assert.False(WorkbookWindow.Column(mWindow.View(mWindow.Sitework), 17).Visible);
+
+            // Typing the property prefix in the formula bar lists the properties; the chosen one is closed with a quote.
+            OpenInDetail(mWindow.Conduit);
+            ShowColumns(mWindow.Detail, "Quantity1");
+            ITakeoffObject run = WorkbookWindow.Object(mWindow.Conduit);
+            mWindow.Click(mWindow.Detail, DetailViewColumnDef.Quantity1, run);
+            ContextMenuStrip list = null;
+            EventHandler<BeforeShowContextMenuEventArgs> listed = delegate(object sender, BeforeShowContextMenuEventArgs e) { list = e.ContextMenuStrip; };
+            Workbook.BeforeShowContextMenu += listed;
+            WorkbookWindow.Call(FormulaBox, "OnEnter", EventArgs.Empty);
+            DevExpress.XtraEditors.TextEdit box = (DevExpress.XtraEditors.TextEdit)FormulaBox;
+            box.EditValue = "=Length*\"Prop";
+            box.SelectionStart = box.Text.Length;
+            WorkbookWindow.Call(box, "OnKeyPress", new KeyPressEventArgs('.'));
+            Workbook.BeforeShowContextMenu -= listed;
+            box.EditValue = "=Length*\"Prop.";
+            box.SelectionStart = box.Text.Length;
+            Choose(list, "Diameter");
+            Assert.Equal("=Length*\"Prop.Diameter\"", Workbook.Header.GetFormula());
+            WorkbookWindow.Call(box, "OnKeyDown", new KeyEventArgs(Keys.Return));
+            Assert.Equal(75.0, run.Quantity1.Value);
+            Prev();
+
+            // The options menu: the filter, the row size, and printing when the project has objects.
+            Autodesk.Takeoff.Utilities.Controls.TakeoffToolStrip tools = (Autodesk.Takeoff.Utilities.Controls.TakeoffToolStrip)WorkbookWindow.Field(Workbook.Header, "mTakeoffToolStrip");
+            WorkbookWindow.Call(tools, "OnOptionsClicked", EventArgs.Empty);
+            Assert.True(WorkbookWindow.Item(tools.Options, "Project").Checked);
+            Assert.True(WorkbookWindow.Item(tools.Options, "Print Workbook...").Enabled);
+            WorkbookWindow.Item(tools.Options, "Sheet").PerformClick();
+            Assert.Equal(WorkbookFilter.Sheet, Workbook.Filter);
+            int filter = 1;
+            mWindow.Project.ProjectSettings.GetProjectSetting("WorkbookFilter", ref filter);
+            Assert.Equal(0, filter);
+            WorkbookWindow.Call(tools, "OnOptionsClicked", EventArgs.Empty);
+            WorkbookWindow.Item(tools.Options, "Large").PerformClick();
+            Assert.Same(mWindow.Instance.TakeoffSettings.LargeFont, electrical.Appearance.Row.Font);
+            Assert.Same(mWindow.Instance.TakeoffSettings.LargeFont, Sheet.Appearance.Row.Font);
+            WorkbookWindow.Call(tools, "OnOptionsClicked", EventArgs.Empty);
+            WorkbookWindow.Item(tools.Options, "Medium").PerformClick();
+        }
+
+        private string Title
+        {
+            get { return WorkbookWindow.Field(Workbook.Header, "sheetNameLabel").Text; }
+        }
+
+        [Fact]
+        public void TheTitleFollowsTheProjectAndTheActiveSheet()
+        {
+            Assert.Equal("Workbook Jobs", Title);
+            mWindow.Instance.SaveProject(System.IO.Path.Combine(System.IO.Path.GetTempPath(), "Workbook Jobs 2.xml"), false);
+            Assert.Equal("Workbook Jobs 2", Title);
+
+            mWindow.Execute(CommandIdentifiers.WorkbookFilterChangedCmd, new WorkbookFilterChangedContext(true));
+            Assert.Equal("Ground floor", Title);
+            mWindow.Project.DocumentManager.ActivateSection(mWindow.FirstFloor);
+            Assert.Equal("First floor", Title);
+            mWindow.Project.DocumentManager.SetSectionTitle(mWindow.FirstFloor, "Level 1");
+            Assert.Equal("Level 1", Title);
+            mWindow.Project.DocumentManager.SetSectionTitle(mWindow.GroundFloor, "Level 0");
+            Assert.Equal("Level 1", Title);
+        }
+
+        [Fact]
+        public void TheSheetFilterShowsWhatIsOnTheActiveSheet()
+        {
+            WorkbookTreeList sitework = mWindow.View(mWindow.Sitework);
+            mWindow.Execute(CommandIdentifiers.WorkbookFilterChangedCmd, new WorkbookFilterChangedContext(true));
+            Assert.False(WorkbookWindow.Row(sitework, mWindow.Paving).Visible);
+            Assert.True(WorkbookWindow.Row(sitework, mWindow.Curb).Visible);
+            OpenInDetail(mWindow.Conduit);
+            Assert.Null(WorkbookWindow.Row(mWindow.Detail, mWindow.Conduit.Children[1]));
+
+            mWindow.Execute(CommandIdentifiers.WorkbookFilterChangedCmd, new WorkbookFilterChangedContext(false));
+            Assert.True(WorkbookWindow.Row(sitework, mWindow.Paving).Visible);
+            Assert.True(WorkbookWindow.Row(mWindow.Detail, mWindow.Conduit.Children[1]).Visible);
+        }
+
+        /// <summary>The columns shown, by absolute index, left to right.</summary>
+        private static int[] Order(WorkbookTreeList list)
+        {
+            List<int> order = new List<int>();
+            foreach (WorkbookTreeListColumn column in list.VisibleColumns)
+            {
+                order.Add(column.AbsoluteIndex);
+            }
+            return order.ToArray();
+        }
+
+        /// <summary>Drags a column's header onto another's.</summary>
+        private void DragHeader(WorkbookTreeList list, int absoluteIndex, int ontoIndex)
+        {
+            System.Drawing.Rectangle from = list.ViewInfo.ColumnsInfo[WorkbookWindow.Column(list, absoluteIndex)].Bounds;
+            System.Drawing.Rectangle onto = list.ViewInfo.ColumnsInfo[WorkbookWindow.Column(list, ontoIndex)].Bounds;
+            int y = from.Y + from.Height / 2;
+            WorkbookWindow.Call(list, "OnMouseDown", new MouseEventArgs(MouseButtons.Left, 1, from.X + 10, y, 0));
+            for (int x = from.X + 10; x > onto.X + 3; x -= 20)
+            {
+                WorkbookWindow.Call(list, "OnMouseMove", new MouseEventArgs(MouseButtons.Left, 0, x, y, 0));
+            }
+            WorkbookWindow.Call(list, "OnMouseMove", new MouseEventArgs(MouseButtons.Left, 0, onto.X + 3, y, 0));
+            WorkbookWindow.Call(list, "OnMouseUp", new MouseEventArgs(MouseButtons.Left, 1, onto.X + 3, y, 0));
+        }
+
+        /// <summary>Drags the right edge of the column's header by the offset.</summary>
+        private void Widen(WorkbookTreeList list, int absoluteIndex, int offset)
+        {
+            System.Drawing.Rectangle header = list.ViewInfo.ColumnsInfo[WorkbookWindow.Column(list, absoluteIndex)].Bounds;
+            int y = header.Y + header.Height / 2;
+            WorkbookWindow.Call(list, "OnMouseDown", new MouseEventArgs(MouseButtons.Left, 1, header.Right - 1, y, 0));
+            WorkbookWindow.Call(list, "OnMouseMove", new MouseEventArgs(MouseButtons.Left, 0, header.Right - 1 + offset, y, 0));
+            WorkbookWindow.Call(list, "OnMouseUp", new MouseEventArgs(MouseButtons.Left, 1, header.Right - 1 + offset, y, 0));
+        }
+
+        [Fact]
+        public void ColumnWidthsAndVisibilityAreSharedAcrossSummaryViews()
+        {
+            WorkbookTreeList sitework = mWindow.View(mWindow.Sitework);
+            Workbook.SelectedTreeList = sitework;
+            int width = WorkbookWindow.Column(sitework, 0).Width;
+
+            Widen(sitework, 0, 40);
+            Assert.Equal(width + 40, WorkbookWindow.Column(sitework, 0).Width);
+            Assert.Equal(width + 40, WorkbookWindow.Column(Sheet, 0).Width);
+            Assert.Equal(width + 40, WorkbookWindow.Column(mWindow.View(mWindow.Electrical), 0).Width);
+            Assert.True(mWindow.Project.IsDirty);
+
+            ShowColumns(sitework, "Material");
+            Assert.True(WorkbookWindow.Column(mWindow.View(mWindow.Electrical), 8).Visible);
+            Assert.Equal(WorkbookWindow.Column(sitework, 8).VisibleIndex, WorkbookWindow.Column(Sheet, 8).VisibleIndex);
+
+            // A new group's view takes the layout, and the detail view keeps its own.
+            ITakeoffGroup concrete = mWindow.Model.CreateGroup(null, "Concrete");
+            mWindow.Model.SetMeasuredValue(mWindow.Model.CreateObject(mWindow.Model.CreateItem(concrete, "Slab"), "Slab 1", "sheet1", null), TakeoffValueType.Area, 30);
+            Assert.Equal(width + 40, WorkbookWindow.Column(mWindow.View(concrete), 0).Width);
+            Assert.True(WorkbookWindow.Column(mWindow.View(concrete), 9).Visible);
+            Assert.NotEqual(width + 40, WorkbookWindow.Column(mWindow.Detail, 0).Width);
+        }
+
+        [Fact]
+        public void TheWorkbookStateIsSavedWithTheProjectAndRestoredWhenItIsOpened()
+        {
+            WorkbookTreeList electrical = mWindow.View(mWindow.Electrical);
+            Workbook.SelectedTreeList = electrical;
+            DragHeader(electrical, 17, 0);
+            ShowColumns(electrical, "Quantity2");
+            Widen(electrical, 0, 30);
+            int width = WorkbookWindow.Column(electrical, 0).Width;
+            OpenInDetail(mWindow.Wall);
+            ShowColumns(mWindow.Detail, "Complexity");
+            Prev();
+            Workbook.SelectedTreeList = electrical;
+            mWindow.StartEdit(electrical, 1, mWindow.Conduit);
+            Choose(electrical.ActiveEditor.ContextMenuStrip, "Operator", "^");
+            mWindow.EndEdit(electrical, "=Length");
+            mWindow.Execute(CommandIdentifiers.WorkbookFilterChangedCmd, new WorkbookFilterChangedContext(true));
+
+            Assert.True(mWindow.Instance.SaveProject(null, false));
+            Assert.Contains(mWindow.Electrical.DatabaseID.ToString(), System.IO.File.ReadAllText(mWindow.Project.FilePath));
+            Assert.Equal("^", mWindow.Instance.TakeoffSettings.RecentlyUsedFormula[0]);
+
+            // Everything changed back, then the project is opened again.
+            Workbook.SelectedTreeList = Sheet;
+            ShowColumns(electrical, "Quantity2");
+            mWindow.Execute(CommandIdentifiers.WorkbookFilterChangedCmd, new WorkbookFilterChangedContext(false));
+            mWindow.Project.ProjectSettings.AddProjectSetting("WorkbookFilter", 0, true);
+            typeof(Autodesk.Takeoff.Core.ProjectEventManager).GetMethod("RaiseLoaded", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic)
+                .Invoke(mWindow.Instance.Core.ProjectEventManager, new object[] { mWindow.Project, false });
+
+            Assert.Same(electrical, Workbook.SelectedTreeList);
+            Assert.Equal(WorkbookFilter.Sheet, Workbook.Filter);
+            foreach (WorkbookTreeList list in new WorkbookTreeList[] { Sheet, electrical, mWindow.View(mWindow.Sitework) })
+            {
+                Assert.Equal(width, WorkbookWindow.Column(list, 0).Width);
+                Assert.Equal(new int[] { 19, 17, 18, 0, 1, 2, 3, 4 }, Order(list));
+            }
+            OpenInDetail(mWindow.Wall);
+            Assert.True(WorkbookWindow.Column(mWindow.Detail, DetailViewColumnDef.Complexity).Visible, "complexity");
+        }
+
+        [Fact]
+        public void GlobalHotkeysAreBlockedWhileACellIsEdited()
+        {
+            WorkbookTreeList view = mWindow.View(mWindow.Sitework);
+            Workbook.SelectedTreeList = view;
+            mWindow.StartEdit(view, 17, mWindow.Paving);
+            Assert.True(mWindow.Instance.BlockGlobalKeyboardEvents);
+            mWindow.EndEdit(view, "north side");
+            Assert.False(mWindow.Instance.BlockGlobalKeyboardEvents);
+
+            mWindow.Click(view, 1, mWindow.Paving);
+            WorkbookWindow.Call(FormulaBox, "OnEnter", EventArgs.Empty);
+            Assert.True(mWindow.Instance.BlockGlobalKeyboardEvents);
+            WorkbookWindow.Call(FormulaBox, "OnKeyDown", new KeyEventArgs(Keys.Escape));
+            Assert.False(mWindow.Instance.BlockGlobalKeyboardEvents);
+
+            // Opening the main menu ends the edit.
+            mWindow.StartEdit(view, 17, mWindow.Paving);
+            view.ActiveEditor.EditValue = "south side";
+            mWindow.Instance.Core.CoreEvents.RaiseMainMenuShown();
+            Assert.Null(view.ActiveEditor);
+            Assert.False(mWindow.Instance.BlockGlobalKeyboardEvents);
+            Assert.Equal("south side", mWindow.Paving.Remarks);
+        }
+
         /// <summary>Shows the columns through the column-header menu.</summary>
         private void ShowColumns(WorkbookTreeList list, params string[] captions)
         {

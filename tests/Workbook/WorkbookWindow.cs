@@ -248,9 +248,18 @@ namespace Autodesk.Takeoff.Tests.Workbook
             Call(list, "OnMouseUp", new MouseEventArgs(button, 1, point.X, point.Y, (int)modifiers));
         }
 
+        /// <summary>Points the mouse at a cell.</summary>
+        public void Hover(WorkbookTreeList list, int absoluteIndex, ITakeoffEntity entity)
+        {
+            ScrollTo(list, absoluteIndex, entity);
+            Point point = Center(list, Column(list, absoluteIndex), Row(list, entity));
+            Call(list, "OnMouseMove", new MouseEventArgs(MouseButtons.None, 0, point.X, point.Y, 0));
+        }
+
         /// <summary>Drags from one cell to another, selecting the range between.</summary>
         public void Drag(WorkbookTreeList list, int fromIndex, ITakeoffEntity from, int toIndex, ITakeoffEntity to)
         {
+            ScrollTo(list, fromIndex, from);
             Point start = Center(list, Column(list, fromIndex), Row(list, from));
             Point end = Center(list, Column(list, toIndex), Row(list, to));
             Call(list, "OnMouseDown", new MouseEventArgs(MouseButtons.Left, 1, start.X, start.Y, 0));

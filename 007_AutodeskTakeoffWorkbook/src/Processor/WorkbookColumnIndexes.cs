@@ -39,6 +39,7 @@ namespace Autodesk.Takeoff.Workbook.Processor
         TimeColumnIndex = 6,
         MaterialColumnIndex = 9,
         LabourColumnIndex = 11,
+        SubcontractorColumnIndex = 13,
         EquipmentColumnIndex = 15,
         TotalColumnIndex = 16
     }

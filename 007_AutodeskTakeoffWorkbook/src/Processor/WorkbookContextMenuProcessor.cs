@@ -929,8 +929,8 @@ namespace Autodesk.Takeoff.Workbook.Processor
         /// </summary>
         private bool OnlyCostTotalCellSelected()
         {
-            // Same rules as OnlyTimeTotalCellSelected. Any of the total, labour, equipment or
-            // material columns counts as a cost cell.
+            // Same rules as OnlyTimeTotalCellSelected. Any of the total, labour, equipment,
+            // material or subcontractor columns counts as a cost cell.
             if (CommonInterfacesProvider.Instance.Workbook.DetailViewVisible)
             {
                 return false;
@@ -946,7 +946,8 @@ namespace Autodesk.Takeoff.Workbook.Processor
                         if (column.AbsoluteIndex != (int)WorkbookTreeListColumnIndex.TotalColumnIndex &&
                             column.AbsoluteIndex != (int)WorkbookTreeListColumnIndex.LabourColumnIndex &&
                             column.AbsoluteIndex != (int)WorkbookTreeListColumnIndex.EquipmentColumnIndex &&
-                            column.AbsoluteIndex != (int)WorkbookTreeListColumnIndex.MaterialColumnIndex)
+                            column.AbsoluteIndex != (int)WorkbookTreeListColumnIndex.MaterialColumnIndex &&
+                            column.AbsoluteIndex != (int)WorkbookTreeListColumnIndex.SubcontractorColumnIndex)
                         {
                             return false;
                         }
@@ -988,6 +989,9 @@ namespace Autodesk.Takeoff.Workbook.Processor
 
                 case (int)WorkbookTreeListColumnIndex.MaterialColumnIndex:
                     return CostType.Material;
+
+                case (int)WorkbookTreeListColumnIndex.SubcontractorColumnIndex:
+                    return CostType.Subcontractor;
 
                 default:
                     break;

@@ -237,13 +237,13 @@ namespace Autodesk.Takeoff.Workbook.Utilities
                     // match is updated.
                     if (treelistColumn.AbsoluteIndex == column.Index)
                     {
-                         // Saved visible indexes assume the type and colour columns take the first
-                         // two slots, so each one absent from this grid pushes the column one slot
-                         // right. For example, a saved index of 3 becomes 5 when neither column
-                         // exists. A hidden column (-1) is not shifted.
+                         // In a grid with the type or colour column, saved visible indexes assume
+                         // both take the first two slots, so the one absent pushes the column one
+                         // slot right. A grid with neither (the workbook's) and a hidden column (-1)
+                         // are not shifted.
                          treelistColumn.VisibleIndex = column.VisibleIndex;
 
-                        if (treelistColumn.VisibleIndex != -1)
+                        if (treelistColumn.VisibleIndex != -1 && (hasTypeColumn || hasColorColumn))
                         {
                             if (!hasTypeColumn)
                             {
