@@ -16,7 +16,7 @@ namespace Autodesk.Takeoff.Core
     /// The running takeoff program: its core, the user's settings and the open project. It opens, saves and
     /// closes projects and raises the project events.
     /// </summary>
-    public class TakeoffInstance : ITakeoffInstance
+    public class TakeoffInstance : ITakeoffInstance, ITakeoffApplication
     {
         /// <summary>Creates the program's core and settings, with no project open.</summary>
         public TakeoffInstance()
@@ -33,8 +33,20 @@ namespace Autodesk.Takeoff.Core
         public TakeoffProject Project { get; private set; }
         /// <summary>Whether the program's keyboard shortcuts are held back.</summary>
         public bool BlockGlobalKeyboardEvents { get; set; }
-        /// <summary>The main window; it sets itself here when it is created.</summary>
+        /// <summary>The main window; null until the window is made.</summary>
         public ITakeoffForm TakeoffForm { get; set; }
+
+        /// <summary>The program as a product.</summary>
+        public ITakeoffApplication TakeoffApplication
+        {
+            get { return this; }
+        }
+
+        /// <summary>The name of the product.</summary>
+        public string ApplicationProductName
+        {
+            get { return "Takeoff"; }
+        }
 
         /// <summary>The open project; null when none is.</summary>
         public ITakeoffProject ActiveProject
@@ -60,11 +72,13 @@ namespace Autodesk.Takeoff.Core
         public TakeoffProject NewProject(string filePath, bool isMetric, string currency)
         {
             CloseProject();
-            Project = new TakeoffProject(Core, filePath, isMetric, currency);
+            Project = new TakeoffProject(this, filePath, isMetric, currency);
+            Core.Projects.RaiseLoading(Project);
             Project.State = TakeoffProjectState.Normal;
             Project.IsDirty = false;
             Core.Projects.RaiseLoaded(Project, false);
-            Core.Events.RaiseDataReplace(new DataReplaceEventArgs());
+            Core.Events.RaiseDataReplace(new DataReplaceEventArgs(Project.EntityProcessor.RootEntity));
+            Core.Documents.RaiseSectionsReplace(Project.DocumentManager.Elements);
             return Project;
         }
 

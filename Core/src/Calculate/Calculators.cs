@@ -13,6 +13,11 @@ namespace Autodesk.Takeoff.Calculate.Engine
     public class PublishToDWFEngine : TakeoffCalculateEngine
     {
     }
+
+    /// <summary>The engine of the workbook: totals as the workbook shows them.</summary>
+    public class WorkbookEngine : TakeoffCalculateEngine
+    {
+    }
 }
 
 namespace Autodesk.Takeoff.Calculate.Calculator
@@ -39,6 +44,22 @@ namespace Autodesk.Takeoff.Calculate.Calculator
             {
                 CalculateSectionQuantity(child, ref quantity, ref margin);
             }
+        }
+
+        /// <summary>The total cost of the entity: the sum of the item costs under it (an item's components are in its cost).</summary>
+        public double CalculateTotalCost(ITakeoffEntity entity)
+        {
+            ITakeoffItem item = entity as ITakeoffItem;
+            if (item != null)
+            {
+                return item.TotalCost;
+            }
+            double total = 0;
+            foreach (ITakeoffEntity child in entity.Children)
+            {
+                total += CalculateTotalCost(child);
+            }
+            return total;
         }
 
         /// <summary>Adds the value of the quantity and what its override adds.</summary>

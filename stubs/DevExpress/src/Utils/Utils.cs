@@ -26,7 +26,8 @@ namespace DevExpress.Utils
     public enum HorzAlignment
     {
         Default,
-        Center
+        Center,
+        Far
     }
 
     /// <summary>A format type and format string applied to a value.</summary>
@@ -75,6 +76,9 @@ namespace DevExpress.Utils
 
         /// <summary>Gets or sets whether TextOptions are used.</summary>
         public bool UseTextOptions { get; set; }
+
+        /// <summary>Gets or sets whether ForeColor is used.</summary>
+        public bool UseForeColor { get; set; }
     }
 
     /// <summary>How a text too long for its bounds is cut.</summary>
@@ -98,12 +102,16 @@ namespace DevExpress.Utils
     public enum ToolTipLocation
     {
         Default,
-        RightBottom
+        RightBottom,
+        BottomCenter
     }
 
     /// <summary>How a text is laid out.</summary>
     public class TextOptions
     {
+        /// <summary>Gets or sets the horizontal alignment.</summary>
+        public HorzAlignment HAlignment { get; set; }
+
         /// <summary>Gets or sets how a text too long is cut.</summary>
         public Trimming Trimming { get; set; }
 
@@ -189,6 +197,144 @@ namespace DevExpress.Utils
         }
     }
 
+    /// <summary>What a tooltip shows for an object: the object and its text.</summary>
+    public class ToolTipControlInfo
+    {
+        /// <summary>Gets or sets the object the tooltip is for; moving within it keeps the tooltip.</summary>
+        public object Object { get; set; }
+
+        /// <summary>Gets or sets the text.</summary>
+        public string Text { get; set; }
+    }
+
+    /// <summary>Data of GetActiveObjectInfo: the control and point under the mouse, and the tooltip to show there.</summary>
+    public class ToolTipControllerGetActiveObjectInfoEventArgs : EventArgs
+    {
+        internal ToolTipControllerGetActiveObjectInfoEventArgs(System.Windows.Forms.Control control, Point position)
+        {
+            SelectedControl = control;
+            ControlMousePosition = position;
+        }
+
+        /// <summary>Gets the control under the mouse.</summary>
+        public System.Windows.Forms.Control SelectedControl { get; private set; }
+
+        /// <summary>Gets the mouse position in the control.</summary>
+        public Point ControlMousePosition { get; private set; }
+
+        /// <summary>Gets or sets the tooltip to show; null shows none.</summary>
+        public ToolTipControlInfo Info { get; set; }
+    }
+
+    /// <summary>Data of a tooltip about to be shown: the control, the text and whether it is shown.</summary>
+    public class ToolTipControllerShowEventArgs : EventArgs
+    {
+        internal ToolTipControllerShowEventArgs(System.Windows.Forms.Control control, string toolTip, Point position, AppearanceObject appearance)
+        {
+            SelectedControl = control;
+            ToolTip = toolTip;
+            Position = position;
+            Appearance = appearance;
+            Show = true;
+        }
+
+        /// <summary>Gets the control the tooltip is for.</summary>
+        public System.Windows.Forms.Control SelectedControl { get; private set; }
+
+        /// <summary>Gets or sets the text.</summary>
+        public string ToolTip { get; set; }
+
+        /// <summary>Gets or sets the screen position of the tooltip.</summary>
+        public Point Position { get; set; }
+
+        /// <summary>Gets the appearance of the tooltip.</summary>
+        public AppearanceObject Appearance { get; private set; }
+
+        internal ToolTipControllerShowEventArgs(string toolTip, string title, AppearanceObject appearance, AppearanceObject appearanceTitle)
+        {
+            ToolTip = toolTip;
+            Title = title;
+            Appearance = appearance;
+            AppearanceTitle = appearanceTitle;
+            Show = true;
+        }
+
+        /// <summary>Gets or sets whether the tooltip is shown.</summary>
+        public bool Show { get; set; }
+
+        /// <summary>Gets or sets the title.</summary>
+        public string Title { get; set; }
+
+        /// <summary>Gets the appearance of the title.</summary>
+        public AppearanceObject AppearanceTitle { get; private set; }
+    }
+
+    /// <summary>Data of a tooltip's placement: the control, the object and the position.</summary>
+    public class ToolTipControllerCalcSizeEventArgs : EventArgs
+    {
+        /// <summary>Creates the data of the tooltip about to be shown.</summary>
+        public ToolTipControllerCalcSizeEventArgs(System.Windows.Forms.Control control, object obj, ToolTipControllerShowEventArgs showArgs)
+        {
+            SelectedControl = control;
+            SelectedObject = obj;
+            Position = showArgs.Position;
+        }
+
+        /// <summary>Gets the control the tooltip is for.</summary>
+        public System.Windows.Forms.Control SelectedControl { get; private set; }
+
+        /// <summary>Gets the object the tooltip is for.</summary>
+        public object SelectedObject { get; private set; }
+
+        internal ToolTipControllerCalcSizeEventArgs(Size size)
+        {
+            Size = size;
+        }
+
+        /// <summary>Gets or sets the screen position of the tooltip.</summary>
+        public Point Position { get; set; }
+
+        /// <summary>Gets or sets the size of the hint window.</summary>
+        public Size Size { get; set; }
+    }
+
+    /// <summary>Data of the paint of a tooltip.</summary>
+    public class ToolTipControllerCustomDrawEventArgs : EventArgs
+    {
+        internal ToolTipControllerCustomDrawEventArgs(GraphicsCache cache, ToolTipControllerShowEventArgs showInfo, Rectangle bounds)
+        {
+            Cache = cache;
+            ShowInfo = showInfo;
+            Bounds = bounds;
+        }
+
+        internal ToolTipControllerCustomDrawEventArgs(GraphicsCache cache, Rectangle bounds, ToolTipControllerShowEventArgs showInfo)
+            : this(cache, showInfo, bounds)
+        {
+        }
+
+        /// <summary>Gets the surface to paint on.</summary>
+        public GraphicsCache Cache { get; private set; }
+
+        /// <summary>Gets what the tooltip shows.</summary>
+        public ToolTipControllerShowEventArgs ShowInfo { get; private set; }
+
+        /// <summary>Gets the bounds of the tooltip's text.</summary>
+        public Rectangle Bounds { get; private set; }
+
+        /// <summary>Gets or sets whether the handler painted the text, so the default paint is skipped.</summary>
+        public bool Handled { get; set; }
+    }
+
+    /// <summary>Handles GetActiveObjectInfo.</summary>
+    public delegate void ToolTipControllerGetActiveObjectInfoEventHandler(object sender, ToolTipControllerGetActiveObjectInfoEventArgs e);
+    /// <summary>Handles a tooltip about to be shown.</summary>
+    public delegate void ToolTipControllerBeforeShowEventHandler(object sender, ToolTipControllerShowEventArgs e);
+    /// <summary>Handles the placement of a tooltip.</summary>
+    public delegate void ToolTipControllerCalcSizeEventHandler(object sender, ToolTipControllerCalcSizeEventArgs e);
+    /// <summary>Handles the paint of a tooltip.</summary>
+    public delegate void ToolTipControllerCustomDrawEventHandler(object sender, ToolTipControllerCustomDrawEventArgs e);
+
     /// <summary>Shows hint windows with text at a screen location.</summary>
     public class ToolTipController : Component
     {
@@ -209,6 +355,63 @@ namespace DevExpress.Utils
             mAppearanceTitle.Font = new Font(mAppearanceTitle.Font, FontStyle.Bold);
         }
 
+        /// <summary>Raised to find the tooltip of the object under the mouse in a control.</summary>
+        public event ToolTipControllerGetActiveObjectInfoEventHandler GetActiveObjectInfo;
+        /// <summary>Raised before a tooltip is shown; it can be refused.</summary>
+        public event ToolTipControllerBeforeShowEventHandler BeforeShow;
+        /// <summary>Raised to paint a tooltip's text.</summary>
+        public event ToolTipControllerCustomDrawEventHandler CustomDraw;
+
+        /// <summary>Gets or sets where the tooltip is shown relative to the mouse.</summary>
+        public ToolTipLocation ToolTipLocation { get; set; }
+
+        /// <summary>Gets or sets whether the tooltip has a beak toward the mouse.</summary>
+        public bool ShowBeak { get; set; }
+
+        /// <summary>Gets or sets whether the tooltip has rounded corners.</summary>
+        public bool Rounded { get; set; }
+
+        /// <summary>Gets the control whose tooltip is shown.</summary>
+        public System.Windows.Forms.Control ActiveControl { get; private set; }
+
+        /// <summary>Gets the object whose tooltip is shown.</summary>
+        public object ActiveObject { get; private set; }
+
+        /// <summary>
+        /// Shows the tooltip of the object at the point of the control, as GetActiveObjectInfo finds it, below the
+        /// mouse; the same object keeps its tooltip, and none hides it.
+        /// </summary>
+        public void ProcessMouseHover(System.Windows.Forms.Control control, Point point)
+        {
+            ToolTipControllerGetActiveObjectInfoEventArgs e = new ToolTipControllerGetActiveObjectInfoEventArgs(control, point);
+            if (GetActiveObjectInfo != null) GetActiveObjectInfo(this, e);
+            if (e.Info == null || string.IsNullOrEmpty(e.Info.Text))
+            {
+                ActiveObject = null;
+                HideHint();
+                return;
+            }
+            if (Equals(e.Info.Object, ActiveObject) && mWindow != null && mWindow.Visible) return;
+            ActiveControl = control;
+            ActiveObject = e.Info.Object;
+            Point screen = control.PointToScreen(point);
+            ToolTipControllerShowEventArgs show = new ToolTipControllerShowEventArgs(control, e.Info.Text, new Point(screen.X, screen.Y + 20), mAppearance);
+            if (BeforeShow != null) BeforeShow(this, show);
+            if (show.Show) ShowHintCore(show);
+        }
+
+        /// <summary>Shows the tooltip as the data says.</summary>
+        protected virtual void ShowHintCore(ToolTipControllerShowEventArgs eShow)
+        {
+            if (mWindow == null || mWindow.IsDisposed) mWindow = new DevExpress.Utils.Win.HintWindow();
+            mWindow.ShowHint(eShow.ToolTip, eShow.Position, mAppearance, delegate(GraphicsCache cache, Rectangle bounds)
+            {
+                ToolTipControllerCustomDrawEventArgs draw = new ToolTipControllerCustomDrawEventArgs(cache, eShow, bounds);
+                if (CustomDraw != null) CustomDraw(this, draw);
+                return draw.Handled;
+            });
+        }
+
         /// <summary>Gets the appearance of the hint window.</summary>
         public AppearanceObject Appearance { get { return mAppearance; } }
 
@@ -217,9 +420,6 @@ namespace DevExpress.Utils
 
         /// <summary>Gets or sets how long a hint stays, in milliseconds.</summary>
         public int AutoPopDelay { get; set; }
-
-        /// <summary>Gets or sets where a hint is shown about the pointer.</summary>
-        public ToolTipLocation ToolTipLocation { get; set; }
 
         /// <summary>Shows the text under a bold title beside the pointer.</summary>
         public void ShowHint(string text, string title)
@@ -257,7 +457,7 @@ namespace DevExpress.Utils
             OnCalcSize(e);
         }
 
-        internal void CustomDraw(ToolTipControllerCustomDrawEventArgs e)
+        internal void DrawHint(ToolTipControllerCustomDrawEventArgs e)
         {
             OnCustomDraw(e);
         }
@@ -271,12 +471,13 @@ namespace DevExpress.Utils
                 return;
             }
             if (mWindow == null || mWindow.IsDisposed) mWindow = new DevExpress.Utils.Win.HintWindow();
-            mWindow.ShowHint(text, location, mAppearance);
+            mWindow.ShowHint(text, location, mAppearance, null);
         }
 
         /// <summary>Hides the hint window.</summary>
         public void HideHint()
         {
+            ActiveObject = null;
             if (mWindow != null && !mWindow.IsDisposed && mWindow.Visible) mWindow.Hide();
         }
 
@@ -294,67 +495,5 @@ namespace DevExpress.Utils
             }
             base.Dispose(disposing);
         }
-    }
-}
-
-namespace DevExpress.Utils
-{
-    /// <summary>What a hint shows.</summary>
-    public class ToolTipControllerShowEventArgs : EventArgs
-    {
-        internal ToolTipControllerShowEventArgs(string toolTip, string title, AppearanceObject appearance, AppearanceObject appearanceTitle)
-        {
-            ToolTip = toolTip;
-            Title = title;
-            Appearance = appearance;
-            AppearanceTitle = appearanceTitle;
-        }
-
-        /// <summary>Gets or sets the text.</summary>
-        public string ToolTip { get; set; }
-
-        /// <summary>Gets or sets the title.</summary>
-        public string Title { get; set; }
-
-        /// <summary>Gets the appearance of the text.</summary>
-        public AppearanceObject Appearance { get; private set; }
-
-        /// <summary>Gets the appearance of the title.</summary>
-        public AppearanceObject AppearanceTitle { get; private set; }
-    }
-
-    /// <summary>Data of the sizing of a hint window.</summary>
-    public class ToolTipControllerCalcSizeEventArgs : EventArgs
-    {
-        internal ToolTipControllerCalcSizeEventArgs(Size size)
-        {
-            Size = size;
-        }
-
-        /// <summary>Gets or sets the size of the window.</summary>
-        public Size Size { get; set; }
-    }
-
-    /// <summary>Data of the paint of a hint.</summary>
-    public class ToolTipControllerCustomDrawEventArgs : EventArgs
-    {
-        internal ToolTipControllerCustomDrawEventArgs(GraphicsCache cache, Rectangle bounds, ToolTipControllerShowEventArgs showInfo)
-        {
-            Cache = cache;
-            Bounds = bounds;
-            ShowInfo = showInfo;
-        }
-
-        /// <summary>Gets the cache to draw with.</summary>
-        public GraphicsCache Cache { get; private set; }
-
-        /// <summary>Gets the bounds of the hint.</summary>
-        public Rectangle Bounds { get; private set; }
-
-        /// <summary>Gets what the hint shows.</summary>
-        public ToolTipControllerShowEventArgs ShowInfo { get; private set; }
-
-        /// <summary>Gets or sets whether the hint was painted, so its own painting is skipped.</summary>
-        public bool Handled { get; set; }
     }
 }
