@@ -38,7 +38,8 @@ namespace Autodesk.Takeoff.Tests.Workbook
         [Fact]
         public void SheetAndGroupViewsAreFilledAndRowsExpandOnDemand()
         {
-            Assert.Equal("Summary", ((WorkbookTreeList)Workbook.SortedTreeList[0]).Name);
+            Assert.Equal("Summary", Sheet.Name);
+            Assert.Contains(Sheet, Workbook.SortedTreeList);
             WorkbookTreeList sitework = mWindow.View(mWindow.Sitework);
             Assert.NotNull(mWindow.View(mWindow.Electrical));
             Assert.Equal(2, Sheet.Nodes.Count);
@@ -254,7 +255,7 @@ namespace Autodesk.Takeoff.Tests.Workbook
             mWindow.Reveal(Sheet, mWindow.Conduit);
 
             ITakeoffItem gravel = mWindow.Model.CreateItem(mWindow.Sitework, "Gravel");
-            mWindow.Model.SetMeasuredValue(mWindow.Model.CreateObject(gravel, "Gravel 1", "sheet1", null), TakeoffValueType.Length, 6.5);
+            mWindow.Model.SetMeasuredValue(mWindow.Model.CreateObject(gravel, "Gravel 1", mWindow.GroundFloor.Href, null), TakeoffValueType.Length, 6.5);
             Assert.Equal(6.5, WorkbookWindow.Cell(sitework, gravel, 1));
             Assert.Equal(400.0, WorkbookWindow.Cell(Sheet, mWindow.Sitework, 1));
 
@@ -518,11 +519,11 @@ namespace Autodesk.Takeoff.Tests.Workbook
 
             mWindow.Execute(CommandIdentifiers.WorkbookFilterChangedCmd, new WorkbookFilterChangedContext(true));
             Assert.Equal("Ground floor", Title);
-            mWindow.Project.DocumentManager.ActivateSection(mWindow.FirstFloor);
+            mWindow.Project.DocumentManager.Activate(mWindow.FirstFloor);
             Assert.Equal("First floor", Title);
-            mWindow.Project.DocumentManager.SetSectionTitle(mWindow.FirstFloor, "Level 1");
+            ((Autodesk.Takeoff.Core.Projects.Section)mWindow.FirstFloor).Title = "Level 1";
             Assert.Equal("Level 1", Title);
-            mWindow.Project.DocumentManager.SetSectionTitle(mWindow.GroundFloor, "Level 0");
+            ((Autodesk.Takeoff.Core.Projects.Section)mWindow.GroundFloor).Title = "Level 0";
             Assert.Equal("Level 1", Title);
         }
 
@@ -536,9 +537,15 @@ namespace Autodesk.Takeoff.Tests.Workbook
             OpenInDetail(mWindow.Conduit);
             Assert.Null(WorkbookWindow.Row(mWindow.Detail, mWindow.Conduit.Children[1]));
 
-            mWindow.Execute(CommandIdentifiers.WorkbookFilterChangedCmd, new WorkbookFilterChangedContext(false));
+            mWindow.Project.DocumentManager.Activate(mWindow.FirstFloor);
             Assert.True(WorkbookWindow.Row(sitework, mWindow.Paving).Visible);
+            Assert.False(WorkbookWindow.Row(sitework, mWindow.Curb).Visible);
             Assert.True(WorkbookWindow.Row(mWindow.Detail, mWindow.Conduit.Children[1]).Visible);
+            Assert.False(WorkbookWindow.Row(mWindow.Detail, mWindow.Conduit.Children[0]).Visible);
+
+            mWindow.Execute(CommandIdentifiers.WorkbookFilterChangedCmd, new WorkbookFilterChangedContext(false));
+            Assert.True(WorkbookWindow.Row(sitework, mWindow.Curb).Visible);
+            Assert.True(WorkbookWindow.Row(mWindow.Detail, mWindow.Conduit.Children[0]).Visible);
         }
 
         /// <summary>The columns shown, by absolute index, left to right.</summary>
@@ -596,7 +603,7 @@ namespace Autodesk.Takeoff.Tests.Workbook
 
             // A new group's view takes the layout, and the detail view keeps its own.
             ITakeoffGroup concrete = mWindow.Model.CreateGroup(null, "Concrete");
-            mWindow.Model.SetMeasuredValue(mWindow.Model.CreateObject(mWindow.Model.CreateItem(concrete, "Slab"), "Slab 1", "sheet1", null), TakeoffValueType.Area, 30);
+            mWindow.Model.SetMeasuredValue(mWindow.Model.CreateObject(mWindow.Model.CreateItem(concrete, "Slab"), "Slab 1", mWindow.GroundFloor.Href, null), TakeoffValueType.Area, 30);
             Assert.Equal(width + 40, WorkbookWindow.Column(mWindow.View(concrete), 0).Width);
             Assert.True(WorkbookWindow.Column(mWindow.View(concrete), 9).Visible);
             Assert.NotEqual(width + 40, WorkbookWindow.Column(mWindow.Detail, 0).Width);

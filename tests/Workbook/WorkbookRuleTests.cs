@@ -166,11 +166,17 @@ namespace Autodesk.Takeoff.Tests.Workbook
             mWindow.Workbook.SelectedTreeList = sitework;
             mWindow.StartEdit(sitework, 1, mWindow.Curb);
             ContextMenuStrip menu = sitework.ActiveEditor.ContextMenuStrip;
-            foreach (string text in new string[] { "+", "-", "*", "/", "^", "(", ")", "ABS", "SQRT", "ROUND", "MIN", "MAX" })
+            ToolStripItemCollection operators = WorkbookWindow.Item(menu.Items, "Operator").DropDownItems;
+            ToolStripItemCollection functions = WorkbookWindow.Item(menu.Items, "Functions").DropDownItems;
+            foreach (string text in new string[] { "+", "-", "*", "/", "^", "(", ")" })
             {
-                WorkbookWindow.Item(menu.Items, text).PerformClick();
+                WorkbookWindow.Item(operators, text).PerformClick();
             }
-            WorkbookWindow.Item(menu.Items, "*").PerformClick();
+            foreach (string text in new string[] { "ABS", "SQRT", "ROUND", "MIN", "MAX" })
+            {
+                WorkbookWindow.Item(functions, text).PerformClick();
+            }
+            WorkbookWindow.Item(operators, "*").PerformClick();
             mWindow.EndEdit(sitework, "=Length");
 
             mWindow.StartEdit(sitework, 1, mWindow.Curb);

@@ -7,6 +7,7 @@ using System.Windows.Forms;
 using Autodesk.Takeoff.Common;
 using Autodesk.Takeoff.Common.Data;
 using Autodesk.Takeoff.Common.Interfaces;
+using Autodesk.Takeoff.Common.Interfaces.Documents;
 using Autodesk.Takeoff.Core;
 using Autodesk.Takeoff.Core.CommandHandlers;
 using Autodesk.Takeoff.Core.Entities;
@@ -32,8 +33,8 @@ namespace Autodesk.Takeoff.Tests.Workbook
         public readonly TakeoffInstance Instance = TestProgram.Instance;
         public readonly TakeoffProject Project;
         public readonly TakeoffEntityProcessor Model;
-        public readonly Section GroundFloor;
-        public readonly Section FirstFloor;
+        public readonly ISection GroundFloor;
+        public readonly ISection FirstFloor;
         public readonly ITakeoffGroup Sitework;
         public readonly ITakeoffGroup Electrical;
         public readonly ITakeoffItem Curb;
@@ -60,24 +61,33 @@ namespace Autodesk.Takeoff.Tests.Workbook
 
             Project = Instance.NewProject(Path.Combine(Path.GetTempPath(), "Workbook Jobs.xml"), false, "USD");
             Model = Project.EntityProcessor;
-            GroundFloor = Project.DocumentManager.AddSection("Ground floor", "sheet1");
-            FirstFloor = Project.DocumentManager.AddSection("First floor", "sheet2");
-            Project.DocumentManager.ActivateSection(GroundFloor);
+            string drawings = Path.Combine(Path.GetTempPath(), "Workbook Jobs");
+            Directory.CreateDirectory(drawings);
+            List<string> files = new List<string>();
+            foreach (string name in new string[] { "Ground floor.dwf", "First floor.dwf" })
+            {
+                files.Add(Path.Combine(drawings, name));
+                File.WriteAllText(files[files.Count - 1], string.Empty);
+            }
+            IList<IDocumentElement> sheets = Project.DocumentManager.Import(files, null, PasteStyle.Into);
+            GroundFloor = (ISection)sheets[0];
+            FirstFloor = (ISection)sheets[1];
+            Project.DocumentManager.Activate(GroundFloor);
             Execute(CommandIdentifiers.WorkbookFilterChangedCmd, new WorkbookFilterChangedContext(false));
 
             Sitework = Model.CreateGroup(null, "Sitework");
             Electrical = Model.CreateGroup(null, "Electrical");
-            Curb = Measured(Sitework, "Curb", "sheet1", TakeoffValueType.Length, 88);
-            Paving = Measured(Sitework, "Paving", "sheet2", TakeoffValueType.Length, 265.5);
-            Wall = Measured(Sitework, "Wall", "sheet1", TakeoffValueType.Length, 40);
+            Curb = Measured(Sitework, "Curb", GroundFloor.Href, TakeoffValueType.Length, 88);
+            Paving = Measured(Sitework, "Paving", FirstFloor.Href, TakeoffValueType.Length, 265.5);
+            Wall = Measured(Sitework, "Wall", GroundFloor.Href, TakeoffValueType.Length, 40);
             Model.SetMeasuredValue(Object(Wall), TakeoffValueType.Area, 120);
             Model.SetMeasuredValue(Object(Wall), TakeoffValueType.Thickness, 0.5);
             Execute(CommandIdentifiers.AddComponentCmd, new AddComponentContext(Wall));
             WallLayer = Wall.Assembly.Components[0];
             Conduit = Model.CreateItem(Electrical, "Conduit");
-            ITakeoffObject run = Model.CreateObject(Conduit, "Run 1", "sheet1", new InstanceDwfProperty[] { new InstanceDwfProperty("Diameter", "2.5", "in") });
+            ITakeoffObject run = Model.CreateObject(Conduit, "Run 1", GroundFloor.Href, new InstanceDwfProperty[] { new InstanceDwfProperty("Diameter", "2.5", "in") });
             Model.SetMeasuredValue(run, TakeoffValueType.Length, 30);
-            Model.SetMeasuredValue(Model.CreateObject(Conduit, "Run 2", "sheet2", new InstanceDwfProperty[] { new InstanceDwfProperty("Diameter", "4", "in") }), TakeoffValueType.Length, 12);
+            Model.SetMeasuredValue(Model.CreateObject(Conduit, "Run 2", FirstFloor.Href, new InstanceDwfProperty[] { new InstanceDwfProperty("Diameter", "4", "in") }), TakeoffValueType.Length, 12);
             Project.IsDirty = false;
         }
 

@@ -366,22 +366,10 @@ namespace Autodesk.Takeoff.Core.Commands
                 project.ProjectSettings.AddProjectSetting("WorkbookFilter", filter, true);
                 project.IsDirty = true;
                 mInstance.Core.Events.RaiseWorkbookFilterChanged(new WorkbookFilterChangedEventArgs(filter == 0));
-                // Which entities the sheets show depends on the filter, so all of them are shown anew.
-                mInstance.Core.Events.RaiseUpdated(new UpdateEntityEventArgs(Descendants(project.EntityProcessor.RootEntity)));
+                // Which entities the sheets show depends on the filter.
+                project.EntityProcessor.ShowAnew();
             };
             return new UndoableCommand(() => set(c.SheetOnly ? 0 : 1), () => set(old));
-        }
-
-        /// <summary>The entities under the entity, each before those it holds.</summary>
-        private static List<ITakeoffEntity> Descendants(ITakeoffEntity entity)
-        {
-            List<ITakeoffEntity> entities = new List<ITakeoffEntity>();
-            foreach (ITakeoffEntity child in entity.Children)
-            {
-                entities.Add(child);
-                entities.AddRange(Descendants(child));
-            }
-            return entities;
         }
 
         private static UndoableCommand AddComponent(object context)

@@ -385,6 +385,34 @@ namespace Autodesk.Takeoff.Core.Entities
             Touch(entities);
         }
 
+        /// <summary>
+        /// Tells that which entities are shown changed (the workbook filter or the active sheet did): raises
+        /// OnEntityUpdated for all of them, each before those it holds, and leaves the project as it is.
+        /// </summary>
+        internal void ShowAnew()
+        {
+            List<ITakeoffEntity> entities = new List<ITakeoffEntity>();
+            foreach (TakeoffEntity entity in mEntities.Values)
+            {
+                if (!(entity is ITakeoffRoot) && !(entity is ITakeoffComponent))
+                {
+                    entities.Add(entity);
+                }
+            }
+            entities.Sort((a, b) => Depth(a).CompareTo(Depth(b)));
+            mEvents.RaiseUpdated(new UpdateEntityEventArgs(entities));
+        }
+
+        private static int Depth(ITakeoffEntity entity)
+        {
+            int depth = 0;
+            for (ITakeoffEntity parent = entity.Parent; parent != null; parent = parent.Parent)
+            {
+                depth++;
+            }
+            return depth;
+        }
+
         /// <summary>The default unit of a value or formula name in the project's unit system.</summary>
         internal UnitOfMeasurement DefaultUnit(string name)
         {

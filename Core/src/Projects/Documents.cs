@@ -312,6 +312,13 @@ namespace Autodesk.Takeoff.Core.Projects
                 ActivatedSection = section;
                 mCore.Editor.CurrentSectionHref = section.Href;
                 mCore.Documents.RaiseSectionActivated(section);
+                // Under the workbook's Sheet filter (0, the default), which entities are shown depends on the active sheet.
+                int filter = 0;
+                mProject.ProjectSettings.GetProjectSetting("WorkbookFilter", ref filter);
+                if (filter == 0)
+                {
+                    mProject.EntityProcessor.ShowAnew();
+                }
             }
         }
 
