@@ -160,6 +160,24 @@ namespace Autodesk.Takeoff.Utilities.Controls
             Options.Add(item);
         }
 
+        /// <summary>Paints a transparent strip in the colour of its parent, which its renderer leaves unpainted.</summary>
+        protected override void OnPaintBackground(PaintEventArgs e)
+        {
+            base.OnPaintBackground(e);
+            Control parent = Parent;
+            while (BackColor.A < 255 && parent != null && parent.BackColor.A < 255)
+            {
+                parent = parent.Parent;
+            }
+            if (BackColor.A < 255 && parent != null)
+            {
+                using (Brush brush = new SolidBrush(parent.BackColor))
+                {
+                    e.Graphics.FillRectangle(brush, ClientRectangle);
+                }
+            }
+        }
+
         /// <summary>Raises OptionsClicked.</summary>
         protected virtual void OnOptionsClicked(EventArgs e)
         {
