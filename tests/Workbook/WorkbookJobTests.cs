@@ -142,6 +142,7 @@ namespace Autodesk.Takeoff.Tests.Workbook
             mWindow.Edit(detail, DetailViewColumnDef.AreaUnit, mWindow.Wall, "yd2");
             Assert.Equal("yd2", mWindow.Wall.GetValue(TakeoffValueType.Area).UomAbbreviation);
             Assert.Equal("yd2", WorkbookWindow.Cell(detail, mWindow.Wall, DetailViewColumnDef.AreaUnit));
+            Assert.Equal(120 / 9.0, (double)WorkbookWindow.Cell(detail, mWindow.Wall, DetailViewColumnDef.Area), 6);
 
             // The drawing property of an object taken off from a model is overridden in its own column.
             OpenInDetail(mWindow.Conduit);

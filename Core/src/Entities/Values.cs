@@ -3,6 +3,7 @@ using System.Globalization;
 using Autodesk.Takeoff.Common.Data;
 using Autodesk.Takeoff.Common.Interfaces;
 using Autodesk.Takeoff.Utilities.Common;
+using Autodesk.Takeoff.Core.Utilities;
 using Autodesk.Takeoff.Utilities.UOM;
 
 namespace Autodesk.Takeoff.Core.Entities
@@ -39,8 +40,8 @@ namespace Autodesk.Takeoff.Core.Entities
         }
 
         /// <summary>
-        /// The measured value of an object; for any other entity the sum of the children's values in its unit (others
-        /// can't be added).
+        /// The measured value of an object; for any other entity the sum of the children's values, each converted
+        /// into its unit (values of another kind can't be added).
         /// </summary>
         public double OriginalValue
         {
@@ -54,9 +55,10 @@ namespace Autodesk.Takeoff.Core.Entities
                 foreach (ITakeoffEntity child in mOwner.Children)
                 {
                     DimensionValue value = child.GetValue(mType) as DimensionValue;
-                    if (value != null && value.UOM == UOM)
+                    double converted = value != null ? ProjectUOMManager.Convert(value.Value, value.UOM, UOM) : double.NaN;
+                    if (!double.IsNaN(converted))
                     {
-                        sum += value.Value;
+                        sum += converted;
                     }
                 }
                 return sum;

@@ -27,6 +27,34 @@ namespace Autodesk.Takeoff.Core.Utilities
             { UnitType.Time, new[] { UnitOfMeasurement.HourH, UnitOfMeasurement.MinuteMIN, UnitOfMeasurement.DayD } }
         };
 
+        /// <summary>The size of each unit in the base unit of its kind: metres, square metres, cubic metres, pieces, kilograms, hours.</summary>
+        private static readonly Dictionary<string, double> mFactors = new Dictionary<string, double>
+        {
+            { "in", 0.0254 }, { "ft", 0.3048 }, { "ft-in", 0.3048 }, { "yd", 0.9144 }, { "mi", 1609.344 }, { "mm", 0.001 },
+            { "cm", 0.01 }, { "m", 1 }, { "km", 1000 }, { "pt", 0.0254 / 72 }, { "twip", 0.0254 / 1440 }, { "ea", 1 },
+            { "m2", 1 }, { "ft2", 0.09290304 }, { "yd2", 0.83612736 }, { "m3", 1 }, { "ft3", 0.028316846592 },
+            { "yd3", 0.764554857984 }, { "kg", 1 }, { "t", 1000 }, { "lb", 0.45359237 }, { "ton", 907.18474 },
+            { "min", 1.0 / 60 }, { "h", 1 }, { "d", 24 }
+        };
+
+        /// <summary>The value given in one unit, in another unit of the same kind; NaN when they measure different things.</summary>
+        public static double Convert(double value, UnitOfMeasurement from, UnitOfMeasurement to)
+        {
+            UnitType fromType;
+            UnitType toType;
+            string fromUnit = UOMStringConverter.ConvertUOMToString(from, UnitType.Unknown, Quantifier.None);
+            string toUnit = UOMStringConverter.ConvertUOMToString(to, UnitType.Unknown, Quantifier.None);
+            UOMStringConverter.ConvertStringToUOM(fromUnit, out fromType);
+            UOMStringConverter.ConvertStringToUOM(toUnit, out toType);
+            double fromFactor;
+            double toFactor;
+            if (fromType != toType || !mFactors.TryGetValue(fromUnit, out fromFactor) || !mFactors.TryGetValue(toUnit, out toFactor))
+            {
+                return double.NaN;
+            }
+            return value * fromFactor / toFactor;
+        }
+
         /// <summary>
         /// The abbreviations of the units of the kind, the default first; for Unknown all the system's units,
         /// for Number none.
