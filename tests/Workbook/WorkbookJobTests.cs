@@ -248,6 +248,15 @@ namespace Autodesk.Takeoff.Tests.Workbook
             Assert.False(mWindow.Curb.Selected);
         }
 
+        /// <summary>Selects the entities as the takeoff list does, then runs its command.</summary>
+        private void RunOn(string identifier, object context, params ITakeoffEntity[] selected)
+        {
+            ITakeoffSelectionSet selection = mWindow.Instance.TakeoffCore.SelectionSet;
+            selection.Select(selected);
+            selection.SetFocus(selected[0]);
+            Assert.True(mWindow.Execute(identifier, context), identifier + " was not run");
+        }
+
         [Fact]
         public void TheGridsFollowChangesMadeElsewhere()
         {
@@ -255,17 +264,18 @@ namespace Autodesk.Takeoff.Tests.Workbook
             mWindow.Reveal(Sheet, mWindow.WallLayer);
             mWindow.Reveal(Sheet, mWindow.Conduit);
 
-            ITakeoffItem gravel = mWindow.Model.CreateItem(mWindow.Sitework, "Gravel");
+            RunOn(CommandIdentifiers.CreateItemCmd, null, mWindow.Curb);
+            ITakeoffItem gravel = (ITakeoffItem)mWindow.Sitework.Children[3];
             mWindow.Model.SetMeasuredValue(mWindow.Model.CreateObject(gravel, "Gravel 1", mWindow.GroundFloor.Href, null), TakeoffValueType.Length, 6.5);
             Assert.Equal(6.5, WorkbookWindow.Cell(sitework, gravel, 1));
             Assert.Equal(400.0, WorkbookWindow.Cell(Sheet, mWindow.Sitework, 1));
 
-            mWindow.Model.Delete(new ITakeoffEntity[] { mWindow.Curb });
+            RunOn(CommandIdentifiers.DeleteCmd, null, mWindow.Curb);
             Assert.Null(WorkbookWindow.Row(sitework, mWindow.Curb));
             Assert.Null(WorkbookWindow.Row(Sheet, mWindow.Curb));
             Assert.Equal(312.0, WorkbookWindow.Cell(Sheet, mWindow.Sitework, 1));
 
-            mWindow.Model.Move(new ITakeoffEntity[] { mWindow.Paving }, mWindow.Electrical);
+            RunOn(CommandIdentifiers.DragDopEntityCmd, new DragDropEntityCmdContext(mWindow.Electrical), mWindow.Paving);
             Assert.Null(WorkbookWindow.Row(sitework, mWindow.Paving));
             Assert.NotNull(WorkbookWindow.Row(mWindow.View(mWindow.Electrical), mWindow.Paving));
             Assert.Equal(307.5, WorkbookWindow.Cell(Sheet, mWindow.Electrical, 1));
@@ -285,15 +295,13 @@ namespace Autodesk.Takeoff.Tests.Workbook
             Assert.False(WorkbookWindow.Row(sitework, gravel) != null && WorkbookWindow.Row(sitework, gravel).Visible);
             Assert.Equal(46.5, WorkbookWindow.Cell(sitework, mWindow.Wall, 1));
 
-            // A locked group's tab can't be renamed; a hidden one's tab is dimmed and its row hidden.
-            mWindow.Model.SetLocked(new ITakeoffEntity[] { mWindow.Sitework }, true);
+            // A locked group's tab can't be renamed; a hidden one's tab is dimmed and its row hidden, and so is a hidden item's.
+            mWindow.Execute(CommandIdentifiers.EntityLockedChangedCmd, new TakeoffEntityLockedCmdContext(new ITakeoffEntity[] { mWindow.Sitework }, false));
             Assert.False(((Autodesk.Takeoff.Workbook.TabControl.WorkbookTabPage)sitework.Parent).CanRename);
-            mWindow.Model.SetVisible(new ITakeoffEntity[] { mWindow.Electrical }, false);
+            mWindow.Execute(CommandIdentifiers.EntityVisibleChangedCmd, new TakeoffEntityVisibleCmdContext(new ITakeoffEntity[] { mWindow.Electrical }, false, false));
             Assert.True(((Autodesk.Takeoff.Workbook.TabControl.WorkbookTabPage)mWindow.View(mWindow.Electrical).Parent).Dimmed);
             Assert.False(WorkbookWindow.Row(Sheet, mWindow.Electrical).Visible);
-            List<ITakeoffEntity> wall = new List<ITakeoffEntity>(mWindow.Wall.Children);
-            wall.Add(mWindow.Wall);
-            mWindow.Model.SetVisible(wall, false);
+            mWindow.Execute(CommandIdentifiers.EntityVisibleChangedCmd, new TakeoffEntityVisibleCmdContext(new ITakeoffEntity[] { mWindow.Wall }, false, false));
             Assert.False(WorkbookWindow.Row(sitework, mWindow.Wall).Visible);
         }
 
