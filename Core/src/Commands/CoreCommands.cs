@@ -366,6 +366,8 @@ namespace Autodesk.Takeoff.Core.Commands
                 project.ProjectSettings.AddProjectSetting("WorkbookFilter", filter, true);
                 project.IsDirty = true;
                 mInstance.Core.Events.RaiseWorkbookFilterChanged(new WorkbookFilterChangedEventArgs(filter == 0));
+                // Which entities the sheets show depends on the filter.
+                project.EntityProcessor.ShowAnew();
             };
             return new UndoableCommand(() => set(c.SheetOnly ? 0 : 1), () => set(old));
         }
