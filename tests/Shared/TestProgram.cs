@@ -23,6 +23,9 @@ namespace Autodesk.Takeoff.Tests
                 if (mInstance == null)
                 {
                     mInstance = new TakeoffInstance();
+                    // As the main window does before it is given to the instance: the workbook follows the
+                    // projects and the core's start from the first one on.
+                    Autodesk.Takeoff.Workbook.Processor.WorkbookProcessor.CreateWorkbookProcessor(mInstance, null);
                 }
                 return mInstance;
             }

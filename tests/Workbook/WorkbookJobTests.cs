@@ -310,14 +310,10 @@ namespace Autodesk.Takeoff.Tests.Workbook
         {
             mWindow.Hover(list, absoluteIndex, entity);
             list.Refresh();
-            foreach (Form form in Application.OpenForms)
-            {
-                if (form.GetType().Name == "HintWindow" && form.Visible)
-                {
-                    return (string)form.GetType().GetField("mText", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic).GetValue(form);
-                }
-            }
-            return null;
+            System.Reflection.BindingFlags field = System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic;
+            object tips = typeof(WorkbookTreeList).GetField("mToolTipController", field).GetValue(list);
+            Control hint = (Control)tips.GetType().GetField("mWindow", field).GetValue(tips);
+            return hint != null && hint.Visible ? (string)hint.GetType().GetField("mText", field).GetValue(hint) : null;
         }
 
         [Fact]

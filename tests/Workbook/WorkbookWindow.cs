@@ -28,7 +28,7 @@ namespace Autodesk.Takeoff.Tests.Workbook
     /// </summary>
     internal sealed class WorkbookWindow : IDisposable
     {
-        private static bool mCoreInitialized;
+        private static bool mStarted;
 
         public readonly TakeoffInstance Instance = TestProgram.Instance;
         public readonly TakeoffProject Project;
@@ -53,25 +53,17 @@ namespace Autodesk.Takeoff.Tests.Workbook
             Workbook.Dock = DockStyle.Fill;
             Form.Controls.Add(Workbook);
             Form.Show();
-            if (!mCoreInitialized)
+            if (Instance.TakeoffForm == null && !mStarted)
             {
-                mCoreInitialized = true;
-                Instance.Core.FormInitialized();
+                // Until the main window is given to the instance, its start is raised as it would be then.
+                mStarted = true;
+                typeof(TakeoffCore).GetMethod("Initialize", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(Instance.Core, null);
             }
 
             Project = Instance.NewProject(Path.Combine(Path.GetTempPath(), "Workbook Jobs.xml"), false, "USD");
             Model = Project.EntityProcessor;
-            string drawings = Path.Combine(Path.GetTempPath(), "Workbook Jobs");
-            Directory.CreateDirectory(drawings);
-            List<string> files = new List<string>();
-            foreach (string name in new string[] { "Ground floor.dwf", "First floor.dwf" })
-            {
-                files.Add(Path.Combine(drawings, name));
-                File.WriteAllText(files[files.Count - 1], string.Empty);
-            }
-            IList<IDocumentElement> sheets = Project.DocumentManager.Import(files, null, PasteStyle.Into);
-            GroundFloor = (ISection)sheets[0];
-            FirstFloor = (ISection)sheets[1];
+            GroundFloor = ImportSheet("Ground floor");
+            FirstFloor = ImportSheet("First floor");
             Project.DocumentManager.Activate(GroundFloor);
             Execute(CommandIdentifiers.WorkbookFilterChangedCmd, new WorkbookFilterChangedContext(false));
 
@@ -95,6 +87,14 @@ namespace Autodesk.Takeoff.Tests.Workbook
         {
             Form.Controls.Remove(Workbook);
             Form.Dispose();
+        }
+
+        /// <summary>A sheet imported from a drawing file of the title, as the Import button makes it.</summary>
+        private ISection ImportSheet(string title)
+        {
+            string file = Path.Combine(Path.GetTempPath(), title + ".pdf");
+            File.WriteAllText(file, title);
+            return (ISection)Project.DocumentManager.Import(new string[] { file }, null, PasteStyle.Into)[0];
         }
 
         private ITakeoffItem Measured(ITakeoffEntity group, string name, string sheet, TakeoffValueType type, double value)

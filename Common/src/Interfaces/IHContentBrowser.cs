@@ -34,18 +34,4 @@ namespace Autodesk.Takeoff.Common.Interfaces
         /// <summary>Publishes the project to a DWF file under a progress window.</summary>
         void PublishToDWF(ITakeoffInstance takeoffInstance, string publishFilePath);
     }
-
-    /// <summary>A docked palette of the main window.</summary>
-    public interface IControlPalette
-    {
-        /// <summary>The caption of the palette.</summary>
-        string Title { get; set; }
-    }
-
-    /// <summary>The toolbar of the main window that follows the active tool.</summary>
-    public interface IContextualToolbar
-    {
-        /// <summary>Whether the toolbar is shown.</summary>
-        bool Visible { get; set; }
-    }
 }

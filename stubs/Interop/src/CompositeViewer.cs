@@ -1,5 +1,5 @@
 // Stand-in for the drawing viewer's engine (Autodesk.Takeoff.Interop): the viewer control, its tools, its
-// side panels and its print mediator, written from their callers. It renders no drawing.
+// print mediator, written from their callers. It renders no drawing.
 using System;
 using System.Collections.Generic;
 using System.Windows.Forms;
@@ -54,32 +54,20 @@ namespace Autodesk.Takeoff.Interop
         }
     }
 
-    /// <summary>The viewer control: it keeps the current tool and shows its text (the active sheet's title).</summary>
-    public class CompositeViewer : Label
+    /// <summary>The viewer control: the viewer stand-in, with the current tool and the print mediator.</summary>
+    public class CompositeViewer : Autodesk.Takeoff.Viewer.TakeoffViewer
     {
         /// <summary>Creates the viewer.</summary>
         public CompositeViewer()
         {
             CurrentViewerTool = ViewerTool.Pan;
             TakeoffPrintMediator = new TakeoffPrintMediator();
-            TextAlign = System.Drawing.ContentAlignment.MiddleCenter;
         }
 
         /// <summary>The tool in use.</summary>
         public ViewerTool CurrentViewerTool { get; set; }
         /// <summary>Tells the parts that printing starts.</summary>
         public TakeoffPrintMediator TakeoffPrintMediator { get; private set; }
-    }
-
-    /// <summary>A side panel of the viewer (bookmarks, layers, model, navigator, search): it shows its name.</summary>
-    public class ViewerPanel : Label
-    {
-        /// <summary>Creates the panel.</summary>
-        public ViewerPanel(string name)
-        {
-            Name = name;
-            Text = name;
-        }
     }
 
     /// <summary>The viewer's panel of the properties of the active sheet's objects; the stand-in lists none.</summary>
@@ -104,7 +92,7 @@ namespace Autodesk.Takeoff.Interop
             Items.Clear();
             if (CompositeViewer != null)
             {
-                Items.Add(new ListViewItem(new string[] { "Sheet", CompositeViewer.Text }));
+                Items.Add(new ListViewItem(new string[] { "Sheet", CompositeViewer.SheetTitle }));
             }
         }
     }

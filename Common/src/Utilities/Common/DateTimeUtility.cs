@@ -19,14 +19,4 @@ namespace Autodesk.Takeoff.Utilities.Common
             return DateTime.TryParse(date, CultureInfo.CurrentCulture, DateTimeStyles.None, out parsed) ? parsed.ToString(CultureInfo.CurrentCulture) : date;
         }
     }
-
-    /// <summary>Arithmetic helpers.</summary>
-    public static class MathUtilities
-    {
-        /// <summary>The value rounded to the decimals given.</summary>
-        public static double Round(double value, int decimals)
-        {
-            return Math.Round(value, decimals);
-        }
-    }
 }

@@ -41,5 +41,18 @@ namespace Autodesk.Takeoff.Utilities.Common
             /// <summary>No decimal places, with group separators.</summary>
             public const string NoneDecimalPlaces = "#,##0";
         }
+
+        /// <summary>The scale of hatches, in percent.</summary>
+        public static class HatchScale
+        {
+            /// <summary>The smallest scale.</summary>
+            public const int MinScaleInPercentage = 10;
+
+            /// <summary>The largest scale.</summary>
+            public const int MaxScaleInPercentage = 1000;
+
+            /// <summary>The scale of a new hatch.</summary>
+            public const int DefaultScaleInPercentage = 100;
+        }
     }
 }

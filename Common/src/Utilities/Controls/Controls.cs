@@ -160,22 +160,14 @@ namespace Autodesk.Takeoff.Utilities.Controls
             Options.Add(item);
         }
 
-        /// <summary>Paints a transparent strip in the colour of its parent, which its renderer leaves unpainted.</summary>
-        protected override void OnPaintBackground(PaintEventArgs e)
+        /// <summary>Paints a transparent strip in the colour of what holds it.</summary>
+        protected override void OnPaint(PaintEventArgs e)
         {
-            base.OnPaintBackground(e);
-            Control parent = Parent;
-            while (BackColor.A < 255 && parent != null && parent.BackColor.A < 255)
+            if (BackColor.A < 255 && Parent != null)
             {
-                parent = parent.Parent;
+                e.Graphics.Clear(Parent.BackColor);
             }
-            if (BackColor.A < 255 && parent != null)
-            {
-                using (Brush brush = new SolidBrush(parent.BackColor))
-                {
-                    e.Graphics.FillRectangle(brush, ClientRectangle);
-                }
-            }
+            base.OnPaint(e);
         }
 
         /// <summary>Raises OptionsClicked.</summary>
