@@ -177,6 +177,16 @@ namespace Autodesk.Takeoff.Tests.Workbook
             Assert.Equal(264.0, WorkbookWindow.Cell(view, mWindow.Curb, 1));
             Assert.Equal("=Length*3", Workbook.Header.GetFormula());
 
+            // Its cancel button drops what was typed.
+            mWindow.Form.Activate();
+            FormulaBox.Focus();
+            ((DevExpress.XtraEditors.BaseEdit)FormulaBox).EditValue = "=Length*9";
+            WorkbookWindow.ClickControl(Workbook.Header, "mDeleteButton");
+            Assert.Equal("Length*3", mWindow.Curb.Quantity1.Formula);
+            Assert.NotEqual("=Length*9", Workbook.Header.GetFormula());
+            Assert.Equal(WorkbookState.Regular, Workbook.State);
+            mWindow.Click(view, 1, mWindow.Curb);
+
             // The editor's formula replaces the bar's text, and Enter commits it.
             List<string> dialogs = mWindow.Answering(() => WorkbookWindow.ClickControl(Workbook.Header, "mFormulaButton"), form =>
             {

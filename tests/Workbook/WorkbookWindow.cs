@@ -217,10 +217,14 @@ namespace Autodesk.Takeoff.Tests.Workbook
             return (Control)owner.GetType().GetField(name, BindingFlags.Instance | BindingFlags.NonPublic).GetValue(owner);
         }
 
-        /// <summary>Clicks the control that a field of the owner holds.</summary>
+        /// <summary>Clicks the control that a field of the owner holds: one that can be selected takes the focus first.</summary>
         public static void ClickControl(object owner, string name)
         {
             Control control = Field(owner, name);
+            if (control.CanSelect)
+            {
+                control.Focus();
+            }
             Call(control, "OnMouseClick", new MouseEventArgs(MouseButtons.Left, 1, 2, 2, 0));
             Call(control, "OnClick", EventArgs.Empty);
         }

@@ -378,6 +378,15 @@ namespace DevExpress.XtraEditors
         private HorzAlignment mImageAlignment = HorzAlignment.Default;
         private UserLookAndFeel mLookAndFeel = new UserLookAndFeel();
 
+        /// <summary>
+        /// Creates a button that a click does not give the focus to: the editor beside it keeps it, and the click
+        /// alone applies or cancels its edit (Mono would make the editor leave before the button had the focus).
+        /// </summary>
+        public SimpleButton()
+        {
+            SetStyle(ControlStyles.Selectable, false);
+        }
+
         /// <summary>Gets or sets the border style; UltraFlat paints the button flat.</summary>
         public BorderStyles ButtonStyle
         {
