@@ -1,4 +1,6 @@
+using System;
 using System.Windows.Forms;
+using Autodesk.Takeoff.Common.Interfaces;
 using Autodesk.Takeoff.Core;
 using Xunit;
 
@@ -23,12 +25,40 @@ namespace Autodesk.Takeoff.Tests
                 if (mInstance == null)
                 {
                     mInstance = new TakeoffInstance();
-                    // As the main window does before it is given to the instance: the workbook follows the
-                    // projects and the core's start from the first one on.
-                    Autodesk.Takeoff.Workbook.Processor.WorkbookProcessor.CreateWorkbookProcessor(mInstance, null);
+                    HostForm form = new HostForm();
+                    Autodesk.Takeoff.Workbook.Processor.WorkbookProcessor.CreateWorkbookProcessor(mInstance, form);
+                    mInstance.TakeoffForm = form;
                 }
                 return mInstance;
             }
+        }
+    }
+
+    /// <summary>The instance's window until the main window starts: the palettes are shown on it.</summary>
+    internal class HostForm : Form, ITakeoffForm
+    {
+        public IHotkeyManager HotkeyManager { get { return null; } }
+        public Control DocumentsControl { get { return null; } }
+        public ITakeoffListPalette TakeoffListPalette { get { return null; } }
+        public IWorkbookProcessor WorkbookProcessor { get { return null; } }
+        public IContextualToolbar ContextualToolbar { get { return null; } }
+        public bool ToolPaletteVisible { get; set; }
+        public bool IsActivated { get { return true; } }
+        public Form Form { get { return this; } }
+        public IHContentBrowser HContentBrowser { get { return null; } }
+
+        public IControlPalette CreateControlPalette(Guid identifier)
+        {
+            return null;
+        }
+
+        public IControlPalette FindControlPalette(Guid identifier)
+        {
+            return null;
+        }
+
+        public void RestoreLayoutFromXml(bool defaultLayout)
+        {
         }
     }
 }

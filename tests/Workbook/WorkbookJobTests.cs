@@ -320,10 +320,10 @@ namespace Autodesk.Takeoff.Tests.Workbook
         {
             mWindow.Hover(list, absoluteIndex, entity);
             list.Refresh();
-            System.Reflection.BindingFlags field = System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic;
-            object tips = typeof(WorkbookTreeList).GetField("mToolTipController", field).GetValue(list);
-            Control hint = (Control)tips.GetType().GetField("mWindow", field).GetValue(tips);
-            return hint != null && hint.Visible ? (string)hint.GetType().GetField("mText", field).GetValue(hint) : null;
+            const System.Reflection.BindingFlags flags = System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic;
+            object controller = typeof(WorkbookTreeList).GetField("mToolTipController", flags).GetValue(list);
+            Control hint = (Control)controller.GetType().GetField("mWindow", flags).GetValue(controller);
+            return hint != null && hint.Visible ? (string)hint.GetType().GetField("mText", flags).GetValue(hint) : null;
         }
 
         [Fact]

@@ -160,14 +160,22 @@ namespace Autodesk.Takeoff.Utilities.Controls
             Options.Add(item);
         }
 
-        /// <summary>Paints a transparent strip in the colour of what holds it.</summary>
-        protected override void OnPaint(PaintEventArgs e)
+        /// <summary>Paints a transparent strip in the colour of its parent, which its renderer leaves unpainted.</summary>
+        protected override void OnPaintBackground(PaintEventArgs e)
         {
-            if (BackColor.A < 255 && Parent != null)
+            base.OnPaintBackground(e);
+            Control parent = Parent;
+            while (BackColor.A < 255 && parent != null && parent.BackColor.A < 255)
             {
-                e.Graphics.Clear(Parent.BackColor);
+                parent = parent.Parent;
             }
-            base.OnPaint(e);
+            if (BackColor.A < 255 && parent != null)
+            {
+                using (Brush brush = new SolidBrush(parent.BackColor))
+                {
+                    e.Graphics.FillRectangle(brush, ClientRectangle);
+                }
+            }
         }
 
         /// <summary>Raises OptionsClicked.</summary>
