@@ -27,8 +27,9 @@ namespace Autodesk.Takeoff.Core
 
         /// <summary>
         /// Closes the open project and opens the one saved in the file: raises Loading, Loaded, OnDataReplace and
-        /// SectionsReplace, then activates the sheet that was active when it was saved. Null, with the open project
-        /// left open, when the file is not a project that can be read.
+        /// SectionsReplace, then activates the sheet that was active when it was saved and shows the entities anew
+        /// under the workbook filter read. Null, with the open project left open, when the file is not a project
+        /// that can be read.
         /// </summary>
         public TakeoffProject OpenProject(string filePath)
         {
@@ -98,6 +99,8 @@ namespace Autodesk.Takeoff.Core
             {
                 Project.DocumentManager.Activate(active);
             }
+            // Which entities the sheets show depends on the workbook filter, which the parts have read now, and the active sheet.
+            Project.EntityProcessor.ShowAnew();
             Project.IsDirty = false;
             AddRecentFile(filePath);
             return Project;

@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
+using System.Windows.Forms;
 using Autodesk.Takeoff.Common;
 using Autodesk.Takeoff.Common.Data;
 using Autodesk.Takeoff.Common.Interfaces;
@@ -17,7 +18,7 @@ using Xunit;
 
 namespace Autodesk.Takeoff.Tests.FileMenu
 {
-    /// <summary>The jobs of the File menu, each as a new user does it in the program's window.</summary>
+    /// <summary>The jobs of the File menu, each as a new user does it in the program's main window.</summary>
     public class FileJobTests : IDisposable
     {
         private readonly FileWindow mWindow = new FileWindow();
@@ -29,7 +30,7 @@ namespace Autodesk.Takeoff.Tests.FileMenu
 
         private TakeoffEntityProcessor Processor
         {
-            get { return mWindow.Instance.Project.EntityProcessor; }
+            get { return mWindow.Processor; }
         }
 
         private void Execute(string identifier, object context)
@@ -45,19 +46,17 @@ namespace Autodesk.Takeoff.Tests.FileMenu
             return file;
         }
 
-        /// <summary>The titles of the top elements of the document tree.</summary>
-        private List<string> DocumentTitles()
-        {
-            return mWindow.Instance.Project == null ? new List<string>() : mWindow.Instance.Project.DocumentManager.Elements.Select(e => e.Title).ToList();
-        }
-
         [Fact]
         public void ANewProjectIsSavedClosedAndOpenedAgainFromTheMenuAndFromTheRecentList()
         {
-            FileWindow.Answering(() => mWindow.Run(CommandIdentifiers.CMD_NEWPROJECT), FileWindow.Settings(false, "$", string.Empty));
-            mWindow.Run(CommandIdentifiers.CMD_IMPORT, new string[] { Drawing("Ground floor"), Drawing("First floor") });
-            Execute(CommandIdentifiers.CreateTakeoffGroupCmd, null);
-            Execute(CommandIdentifiers.CreateItemCmd, null);
+            FileWindow.Answering(() => mWindow.Menu("New Project..."), FileWindow.Settings(false, "$", string.Empty));
+            mWindow.Choose(CommandIdentifiers.CMD_IMPORT, new string[] { Drawing("Ground floor"), Drawing("First floor") });
+            mWindow.Menu("Import", "Sheets...");
+            TreeList palette = PaletteFixture.Field<TreeList>(mWindow.Form.TakeoffListPalette, "mTakeoffTreeList");
+            PaletteFixture.Call(mWindow.Form.TakeoffListPalette, "mNewGroupButton_Click", null, EventArgs.Empty);
+            palette.CloseEditor();
+            PaletteFixture.Call(mWindow.Form.TakeoffListPalette, "mNewItemButton_Click", null, EventArgs.Empty);
+            palette.CloseEditor();
             ITakeoffGroup group = (ITakeoffGroup)Processor.RootEntity.Children[0];
             ITakeoffItem item = (ITakeoffItem)group.Children[0];
             string sheet = mWindow.Instance.Project.DocumentManager.Sections[0].Href;
@@ -67,24 +66,24 @@ namespace Autodesk.Takeoff.Tests.FileMenu
             material.QuantityType = TakeoffQuantityType.One;
             Execute(CommandIdentifiers.CostModifyCmd, new TakeoffItemCostModifyContext(item, material, item.LaborCost, item.SubcontractorCost, item.EquipmentCost));
             Execute(CommandIdentifiers.WorkbookFilterChangedCmd, new WorkbookFilterChangedContext(false));
-            PaletteFixture.Field<TreeList>(mWindow.Palette, "mTakeoffTreeList").Columns.ColumnByName("Description").Width = 230;
+            palette.Columns["Description"].SortOrder = SortOrder.Descending;
+            PaletteFixture.Call(mWindow.Form.TakeoffListPalette, "ToolStripShowObjectsClick", null, EventArgs.Empty);
 
             string file = mWindow.FilePath("Job one.xml");
             mWindow.Choose(CommandIdentifiers.CMD_SAVEAS, file);
-            mWindow.Run(CommandIdentifiers.CMD_SAVE);
+            mWindow.Menu("Save");
             Assert.False(mWindow.Instance.Project.IsDirty);
-            mWindow.Run(CommandIdentifiers.CMD_CLOSE);
+            mWindow.Menu("Close");
             Assert.Null(mWindow.Instance.Project);
-            Assert.False(mWindow.Palette.Enabled);
+            Assert.False(mWindow.Form.TakeoffListPalette.Control.Enabled);
             Assert.False(mWindow.Instance.TakeoffCore.GetCommandByIdentifier(CommandIdentifiers.CMD_SAVE).Enabled);
-            Assert.Empty(DocumentTitles());
+            Assert.Empty(mWindow.Documents());
 
-            mWindow.Run(CommandIdentifiers.CMD_OPEN, file);
+            mWindow.Choose(CommandIdentifiers.CMD_OPEN, file);
+            mWindow.Menu("Open...");
             AssertOpened(file);
-            mWindow.Run(CommandIdentifiers.CMD_CLOSE);
-            Assert.Equal(file, mWindow.Form.RecentFiles[0]);
-            mWindow.Form.ActiveRecentFileIndex = 0;
-            mWindow.Run(CommandIdentifiers.CMD_RECENTFILE);
+            mWindow.Menu("Close");
+            mWindow.Menu("Open Recent", "1 Job one.xml");
             AssertOpened(file);
         }
 
@@ -93,15 +92,13 @@ namespace Autodesk.Takeoff.Tests.FileMenu
         {
             Assert.Equal(file, mWindow.Instance.Project.FilePath);
             Assert.False(mWindow.Instance.Project.IsDirty);
-            Assert.Equal(new[] { "Ground floor", "First floor" }, DocumentTitles());
+            Assert.Equal(new[] { "First floor", "Ground floor" }, mWindow.Documents());
             ITakeoffGroup group = (ITakeoffGroup)Processor.RootEntity.Children[0];
             ITakeoffItem item = (ITakeoffItem)group.Children[0];
-            PaletteFixture palette = mWindow.TakeoffList;
-            Assert.True(mWindow.Palette.Enabled);
-            Assert.Equal("New Group (1)", palette.Text(group, "Description"));
-            palette.Expand(group);
-            Assert.Equal("New Item (1)", palette.Text(item, "Description"));
-            Assert.Equal(230, palette.Tree.Columns.ColumnByName("Description").Width);
+            Assert.True(mWindow.Form.TakeoffListPalette.Control.Enabled);
+            Assert.Equal("New Group (1)", mWindow.TakeoffList(group, "Description"));
+            Assert.Equal(SortOrder.Descending, PaletteFixture.Field<TreeList>(mWindow.Form.TakeoffListPalette, "mTakeoffTreeList").Columns["Description"].SortOrder);
+            Assert.False(mWindow.Form.TakeoffListPalette.ShowObject);
             Assert.Equal(88.0, WorkbookWindow.Cell(mWindow.Workbook.SummaryTreeList, group, (int)SummaryViewColumn.QuantityValue));
             Assert.Equal(220.0, item.TotalCost);
             Assert.Equal(WorkbookFilter.Project, mWindow.Workbook.Filter);

@@ -3,53 +3,59 @@ using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using System.Windows.Forms;
-using Autodesk.Takeoff.Common;
+using Autodesk.Takeoff.Common.Interfaces;
 using Autodesk.Takeoff.Core;
+using Autodesk.Takeoff.Core.Entities;
 using Autodesk.Takeoff.Tests.TakeoffList;
-using Autodesk.Takeoff.UI.DataViewer.TakeoffListPalette;
+using Autodesk.Takeoff.UI.Forms;
+using Autodesk.Takeoff.UI.DataViewer.TakeoffListPalette.DisplayControl;
 using Autodesk.Takeoff.Workbook;
-using Autodesk.Takeoff.Workbook.Processor;
-using Xunit;
+using DevExpress.XtraTreeList;
+using DevExpress.XtraTreeList.Nodes;
+using Window = Autodesk.Takeoff.Tests.MainWindow.MainWindow;
 
 namespace Autodesk.Takeoff.Tests.FileMenu
 {
     /// <summary>
-    /// The program's window as the File menu acts on it: the instance's window, with the takeoff list palette
-    /// and the workbook, made once for the run as the window is; each test starts with no
-    /// project open and a folder of its own. The menu's commands run as the window runs them, and the dialogs
-    /// they show are answered as the user answers them.
+    /// The main window of the run as the File menu acts on it, with its documents palette, takeoff list palette
+    /// and workbook; each test starts with no project open (the one open is closed unchanged) and a folder of its
+    /// own. The menu is clicked as the user clicks it, and the dialogs it shows are answered as the user answers
+    /// them: a file dialog by the file given to its command beforehand, any other dialog while it is shown.
     /// </summary>
     internal sealed class FileWindow : IDisposable
     {
-        public readonly TakeoffInstance Instance;
-        public readonly PaletteHostForm Form;
-        public readonly TakeoffListPaletteControl Palette;
-        public readonly PaletteFixture TakeoffList;
-        public readonly WorkbookControl Workbook;
+        public readonly TakeoffForm Form = Window.Form;
         public readonly string Folder = Path.Combine(Path.GetTempPath(), Guid.NewGuid().ToString("N"));
 
         public FileWindow()
         {
-            // The workbook is made first, with its summary sheet, as the window makes it before any project is open.
-            Workbook = (WorkbookControl)WorkbookProcessor.CreateWorkbookProcessor(TestProgram.Instance, null).Workbook;
-            Assert.NotNull(Workbook.SummaryTreeList);
-            PaletteFixture palette = new PaletteFixture();
-            TakeoffList = palette;
-            Instance = palette.Instance;
-            Form = (PaletteHostForm)palette.Form;
-            Palette = palette.Palette;
-            Form.WorkbookProcessor = WorkbookProcessor.Instance;
-            Workbook.Dock = DockStyle.Bottom;
-            Form.Controls.Add(Workbook);
             Instance.Project.IsDirty = false;
-            Run(CommandIdentifiers.CMD_CLOSE);
+            Menu("Close");
             Directory.CreateDirectory(Folder);
         }
 
         public void Dispose()
         {
-            Instance.CloseProject();
+            if (Instance.Project != null)
+            {
+                Instance.Project.IsDirty = false;
+            }
             Directory.Delete(Folder, true);
+        }
+
+        public TakeoffInstance Instance
+        {
+            get { return TestProgram.Instance; }
+        }
+
+        public TakeoffEntityProcessor Processor
+        {
+            get { return Instance.Project.EntityProcessor; }
+        }
+
+        public WorkbookControl Workbook
+        {
+            get { return (WorkbookControl)Form.WorkbookProcessor.Workbook; }
         }
 
         /// <summary>A file of the test's folder.</summary>
@@ -58,31 +64,31 @@ namespace Autodesk.Takeoff.Tests.FileMenu
             return Path.Combine(Folder, name);
         }
 
-        /// <summary>Runs the File command as its menu item does: through the commands manager or the command itself.</summary>
-        public void Run(string identifier)
+        /// <summary>Opens the File menu and clicks the item of the path in it, as the user does.</summary>
+        public void Menu(params string[] path)
         {
-            if (identifier == CommandIdentifiers.CMD_OPEN || identifier == CommandIdentifiers.CMD_IMPORT
-                || identifier == CommandIdentifiers.CMD_ADDTEMPLATE || identifier == CommandIdentifiers.CMD_SAVEPROJECTASTEMPLATE)
-            {
-                Instance.TakeoffCore.TakeoffCommandsManager.ExcuteCommand(identifier, null);
-            }
-            else
-            {
-                Instance.TakeoffCore.GetCommandByIdentifier(identifier).Execute();
-            }
+            Window.Click("Main Menu", new string[] { "File" }.Concat(path).ToArray());
         }
 
-        /// <summary>Runs the File command with the file (or files) that the user chooses in its file dialog.</summary>
-        public void Run(string identifier, object files)
-        {
-            Choose(identifier, files);
-            Run(identifier);
-        }
-
-        /// <summary>Gives the file (or files) that the user will choose in the file dialog of the command.</summary>
+        /// <summary>Gives the file (or files) that the user chooses in the file dialog of the command.</summary>
         public void Choose(string identifier, object files)
         {
             Instance.TakeoffCore.GetCommandByIdentifier(identifier).Tag = files;
+        }
+
+        /// <summary>The titles of the documents palette's top nodes.</summary>
+        public List<string> Documents()
+        {
+            TreeList tree = PaletteFixture.Field<TreeList>(Form.HContentBrowser, "mTreeList");
+            return tree.Nodes.Cast<TreeListNode>().Select(node => Convert.ToString(node["Name"])).ToList();
+        }
+
+        /// <summary>The text of the entity's cell in the column of the takeoff list palette; null when it shows no row of it.</summary>
+        public string TakeoffList(ITakeoffEntity entity, string column)
+        {
+            CommonTreeListNode node;
+            PaletteFixture.Field<Dictionary<ITakeoffEntity, CommonTreeListNode>>(Form.TakeoffListPalette, "mTakeoffEntityToTreeNodeMap").TryGetValue(entity, out node);
+            return node == null ? null : Convert.ToString(node.GetValue(column));
         }
 
         /// <summary>
@@ -97,11 +103,11 @@ namespace Autodesk.Takeoff.Tests.FileMenu
                 timer.Interval = 50;
                 timer.Tick += delegate
                 {
-                    foreach (Form form in new List<Form>(Application.OpenForms.Cast<Form>()))
+                    foreach (Form form in Application.OpenForms.Cast<Form>().ToList())
                     {
                         if (form.Modal && form.Visible)
                         {
-                            shown.Add(form.Text + ": " + Text(form));
+                            shown.Add(form.Text);
                             if (shown.Count <= answers.Length)
                             {
                                 answers[shown.Count - 1](form);
@@ -120,7 +126,7 @@ namespace Autodesk.Takeoff.Tests.FileMenu
             return shown;
         }
 
-        /// <summary>An answer that presses the dialog's button with the text ("Yes", "No", "OK", ...).</summary>
+        /// <summary>An answer that presses the dialog's button with the text ("Yes", "No", "Cancel", "OK").</summary>
         public static Action<Form> Press(string button)
         {
             return form => Find<Button>(form, b => b.Text.Replace("&", string.Empty) == button).PerformClick();
@@ -149,17 +155,6 @@ namespace Autodesk.Takeoff.Tests.FileMenu
                 }
             }
             return null;
-        }
-
-        /// <summary>The texts of the labels of the dialog: a message box's message.</summary>
-        private static string Text(Control parent)
-        {
-            string text = string.Empty;
-            foreach (Control control in parent.Controls)
-            {
-                text += (control is Label ? control.Text : string.Empty) + Text(control);
-            }
-            return text;
         }
     }
 }

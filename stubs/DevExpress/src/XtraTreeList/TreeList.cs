@@ -275,7 +275,7 @@ namespace DevExpress.XtraTreeList
         public object SelectImageList { get { return mSelectImageList; } set { mSelectImageList = value; LayoutChanged(); } }
 
         /// <summary>Gets or sets the border style; any but NoBorder draws a line around the tree list.</summary>
-        public new BorderStyles BorderStyle { get { return mBorderStyle; } set { mBorderStyle = value; Invalidate(); } }
+        public BorderStyles BorderStyle { get { return mBorderStyle; } set { mBorderStyle = value; Invalidate(); } }
 
         /// <summary>Gets the number of nodes shown (under expanded parents).</summary>
         public int VisibleNodesCount { get { return ViewInfo.VisibleNodes.Count; } }
