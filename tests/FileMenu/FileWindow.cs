@@ -2,12 +2,14 @@ using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
+using System.Reflection;
 using System.Windows.Forms;
 using Autodesk.Takeoff.Common.Interfaces;
 using Autodesk.Takeoff.Core;
 using Autodesk.Takeoff.Core.Entities;
 using Autodesk.Takeoff.Tests.TakeoffList;
 using Autodesk.Takeoff.UI.Forms;
+using Autodesk.Takeoff.Utilities.Controls;
 using Autodesk.Takeoff.UI.DataViewer.TakeoffListPalette.DisplayControl;
 using Autodesk.Takeoff.Workbook;
 using DevExpress.XtraTreeList;
@@ -64,10 +66,36 @@ namespace Autodesk.Takeoff.Tests.FileMenu
             return Path.Combine(Folder, name);
         }
 
-        /// <summary>Opens the File menu and clicks the item of the path in it, as the user does.</summary>
+        /// <summary>Opens the File menu and clicks the item of the path in it, as the user does (the window stays without a project when it has none).</summary>
         public void Menu(params string[] path)
         {
-            Window.Click("Main Menu", new string[] { "File" }.Concat(path).ToArray());
+            List<ToolStripDropDownItem> menus = Open(path);
+            Window.Item(menus[menus.Count - 1].DropDownItems, path[path.Length - 1]).PerformClick();
+            Application.DoEvents();
+        }
+
+        /// <summary>Opens the File menu and the menus of the path in it, up to the last item's menu.</summary>
+        private List<ToolStripDropDownItem> Open(string[] path)
+        {
+            ToolStrip bar = (ToolStrip)Find<Control>(Form, control => control is ToolStrip && control.Text == "Main Menu");
+            List<ToolStripDropDownItem> menus = new List<ToolStripDropDownItem>();
+            ToolStripItemCollection items = bar.Items;
+            foreach (string caption in new string[] { "File" }.Concat(path.Take(path.Length - 1)))
+            {
+                menus.Add((ToolStripDropDownItem)Window.Item(items, caption));
+                menus[menus.Count - 1].ShowDropDown();
+                items = menus[menus.Count - 1].DropDownItems;
+            }
+            return menus;
+        }
+
+        /// <summary>Whether the item of the File menu at the path is enabled when the user opens its menus.</summary>
+        public bool Enabled(params string[] path)
+        {
+            List<ToolStripDropDownItem> menus = Open(path);
+            bool enabled = Window.Item(menus[menus.Count - 1].DropDownItems, path[path.Length - 1]).Enabled;
+            menus.ForEach(menu => menu.HideDropDown());
+            return enabled;
         }
 
         /// <summary>Gives the file (or files) that the user chooses in the file dialog of the command.</summary>
@@ -91,9 +119,17 @@ namespace Autodesk.Takeoff.Tests.FileMenu
             return node == null ? null : Convert.ToString(node.GetValue(column));
         }
 
+        /// <summary>The item of the takeoff list palette's options menu with the text, as the menu shows it.</summary>
+        public ToolStripItem PaletteOption(string text)
+        {
+            PaletteFixture.Call(Form.TakeoffListPalette, "mToolStrip_OptionsClicked", null, EventArgs.Empty);
+            return PaletteFixture.Field<TakeoffToolStrip>(Form.TakeoffListPalette, "mToolStrip").Options[text];
+        }
+
         /// <summary>
         /// Runs the act while the dialogs it shows are answered in turn: each answer is given the dialog shown (and
-        /// fills it in or presses a button); a dialog left open is then closed. Returns the texts of the dialogs.
+        /// fills it in or presses a button); a dialog left open is then closed. Returns the titles of the dialogs
+        /// (the messages of message boxes).
         /// </summary>
         public static List<string> Answering(Action act, params Action<Form>[] answers)
         {
@@ -107,7 +143,8 @@ namespace Autodesk.Takeoff.Tests.FileMenu
                     {
                         if (form.Modal && form.Visible)
                         {
-                            shown.Add(form.Text);
+                            FieldInfo message = form.GetType().GetField("msgbox_text", BindingFlags.Instance | BindingFlags.NonPublic);
+                            shown.Add(message != null ? (string)message.GetValue(form) : form.Text);
                             if (shown.Count <= answers.Length)
                             {
                                 answers[shown.Count - 1](form);

@@ -220,11 +220,15 @@ namespace Autodesk.Takeoff.Core.Commands
             }
         }
 
-        /// <summary>Gives the quantity the unit the template names; a name the core does not know leaves the default of its formula.</summary>
+        /// <summary>
+        /// Gives the quantity the unit the template names; a name the core does not know leaves the default of its
+        /// formula, and a quantity without a formula has no unit.
+        /// </summary>
         private static void SetUnit(Quantity quantity, TakeoffEntityProcessor processor, string name)
         {
             UnitOfMeasurement unit = UOMStringConverter.ConvertStringToUOM(name);
-            quantity.UOM = unit != UnitOfMeasurement.UOMUnknown ? unit : processor.DefaultUnit(quantity.DefaultFormula);
+            quantity.UOM = quantity.DefaultFormula.Length == 0 ? UnitOfMeasurement.UOMUnknown
+                : (unit != UnitOfMeasurement.UOMUnknown ? unit : processor.DefaultUnit(quantity.DefaultFormula));
         }
 
         private static void SetCost(ICost cost, double unitCost, TakeoffTemplateImportItem.BaseQuantityIndexType index)
@@ -345,9 +349,9 @@ namespace Autodesk.Takeoff.Core.Commands
                     exporter.BeginNode(string.Empty, ComponentNode(used.Kind));
                     exporter.SendData(D.ItemAssemblyId, used.DatabaseID.ToString());
                     exporter.SendData(D.ItemAssemblyFormula, component.Quantity1.Formula);
-                    exporter.SendData(D.ItemAssemblyUnits, UOMStringConverter.ConvertUOMToTemplateString(component.Quantity1.UOM));
+                    exporter.SendData(D.ItemAssemblyUnits, Unit(component.Quantity1));
                     exporter.SendData(D.ItemAssemblyFormula2, component.Quantity2.Formula);
-                    exporter.SendData(D.ItemAssemblyUnits2, UOMStringConverter.ConvertUOMToTemplateString(component.Quantity2.UOM));
+                    exporter.SendData(D.ItemAssemblyUnits2, Unit(component.Quantity2));
                     exporter.DataSendComplete();
                     exporter.EndNode();
                 }
@@ -374,10 +378,10 @@ namespace Autodesk.Takeoff.Core.Commands
         private static void SendItem(ITakeoffPluginExporter exporter, TakeoffItem item)
         {
             exporter.SendData(D.ItemBaseQuantityIndex, Index(item.MaterialCost.QuantityType));
-            exporter.SendData(D.ItemQuantity1Type, QuantityType(item.Quantity1.UOM));
-            exporter.SendData(D.ItemQuantity1UOM, UOMStringConverter.ConvertUOMToTemplateString(item.Quantity1.UOM));
-            exporter.SendData(D.ItemQuantity2Type, QuantityType(item.Quantity2.UOM));
-            exporter.SendData(D.ItemQuantity2UOM, UOMStringConverter.ConvertUOMToTemplateString(item.Quantity2.UOM));
+            exporter.SendData(D.ItemQuantity1Type, QuantityType(item.Quantity1));
+            exporter.SendData(D.ItemQuantity1UOM, Unit(item.Quantity1));
+            exporter.SendData(D.ItemQuantity2Type, QuantityType(item.Quantity2));
+            exporter.SendData(D.ItemQuantity2UOM, Unit(item.Quantity2));
             exporter.SendData(D.ItemTimeCost, item.Time.UnitTime);
             exporter.SendData(D.ItemTimeUOM, UOMStringConverter.ConvertUOMToTemplateString(item.Time.UOM));
             exporter.SendData(D.ItemUnitCost, item.MaterialCost.UnitCost);
@@ -390,7 +394,7 @@ namespace Autodesk.Takeoff.Core.Commands
             exporter.SendData(D.ItemSubcontractorQuantityIndex, Index(item.SubcontractorCost.QuantityType));
             exporter.SendData(D.ItemEquipmentQuantityIndex, Index(item.EquipmentCost.QuantityType));
             exporter.SendData(D.ItemColor, (object)item.Color);
-            string length = UOMStringConverter.ConvertUOMToTemplateString(item.Processor.DefaultUnit(TakeoffValueType.Length.ToString()));
+            string length = UOMStringConverter.ConvertUOMToString(item.Processor.DefaultUnit(TakeoffValueType.Length.ToString()), UnitType.Length, Quantifier.None);
             switch (item.Kind)
             {
                 case TakeoffEntityType.AreaItem:
@@ -428,11 +432,16 @@ namespace Autodesk.Takeoff.Core.Commands
             return (int)index;
         }
 
-        /// <summary>The template's type of a quantity in the unit: what the unit measures; none for another unit.</summary>
-        private static string QuantityType(UnitOfMeasurement unit)
+        /// <summary>The unit of the quantity as templates name it; none for a quantity without a formula.</summary>
+        private static string Unit(IQuantity quantity)
         {
-            UnitType type;
-            UOMStringConverter.ConvertStringToUOM(UOMStringConverter.ConvertUOMToString(unit, UnitType.Unknown, Quantifier.None), out type);
+            return quantity.Formula.Length == 0 ? string.Empty : UOMStringConverter.ConvertUOMToTemplateString(quantity.UOM);
+        }
+
+        /// <summary>The template's type of the quantity: what its unit measures; none for another unit or no formula.</summary>
+        private static string QuantityType(IQuantity quantity)
+        {
+            UnitType type = quantity.Formula.Length == 0 ? UnitType.Unknown : quantity.UnitType;
             switch (type)
             {
                 case UnitType.Length:

@@ -18,7 +18,7 @@ namespace Autodesk.Takeoff.Core.Commands
 {
     /// <summary>
     /// The commands of the File menu: the project's lifecycle and file, its settings, import and export through
-    /// the plugins, publishing, printing and the save prompt on exit. A command that asks for a file takes the
+    /// the plugins, publishing, printing, and the exit, which closes the window after the save prompt. A command that asks for a file takes the
     /// answer from its Tag when the caller gives one there (once), and shows its file dialog otherwise.
     /// </summary>
     internal static partial class FileCommands
@@ -58,6 +58,13 @@ namespace Autodesk.Takeoff.Core.Commands
             {
                 string report = core.ReportViewerControl.ReportName;
                 Printer.Print(report.Length > 0 ? report : "Report", ReportLines(instance.Project, false));
+            }));
+            core.RegisterCommand(new WindowCommand(CommandIdentifiers.CMD_EXIT, c =>
+            {
+                if (instance.TakeoffForm != null)
+                {
+                    instance.TakeoffForm.Form.Close();
+                }
             }));
             core.RegisterCommand(new WindowCommand(CommandIdentifiers.CMD_SAVEREPORT, c => Export(instance, c.Identifier, false)));
             core.RegisterCommand(new WindowCommand(CommandIdentifiers.CMD_EXPORT, c => Export(instance, c.Identifier, true)));
