@@ -17,8 +17,6 @@ namespace Autodesk.Takeoff.Tests.MainWindow
     /// </summary>
     internal static class MainWindow
     {
-        private static bool mActivated;
-
         /// <summary>The folder of the settings, hotkeys and layout files of the run.</summary>
         public static string DataFolder
         {
@@ -36,9 +34,8 @@ namespace Autodesk.Takeoff.Tests.MainWindow
             {
                 TakeoffForm form = TestProgram.Form;
                 Instance.TakeoffForm = form;
-                if (!mActivated)
+                if (!form.IsActivated)
                 {
-                    mActivated = true;
                     Call(form, typeof(Form), "OnActivated", EventArgs.Empty);
                 }
                 if (Instance.Project == null)
