@@ -82,11 +82,15 @@ namespace Autodesk.Takeoff.ContentBrowser.UI
         /// <summary>The program whose documents are shown.</summary>
         public ITakeoffInstance TakeoffInstance { get; set; }
 
-        /// <summary>The view the nodes are drawn in.</summary>
+        /// <summary>The view the nodes are drawn in; a new view fits the columns to itself.</summary>
         public DocumentViewType View
         {
             get { return mViewFactory.View; }
-            set { mViewFactory.View = value; }
+            set
+            {
+                mViewFactory.View = value;
+                BestFitColumns(false);
+            }
         }
 
         /// <summary>The node of the section shown in the viewer; null when there is none.</summary>
@@ -459,11 +463,17 @@ namespace Autodesk.Takeoff.ContentBrowser.UI
             PropertiesDlg dialog = new PropertiesDlg(TakeoffInstance.TakeoffCore, this);
             dialog.BindingNode = bindingNode;
             dialog.InitialPage = page;
-            dialog.ShowDialog(TakeoffInstance.TakeoffForm != null ? TakeoffInstance.TakeoffForm.Form : FindForm());
-            // While the user measures a scale the dialog is only hidden, and is shown again when measuring ends.
+            Form owner = TakeoffInstance.TakeoffForm != null ? TakeoffInstance.TakeoffForm.Form : FindForm();
+            dialog.ShowDialog(owner);
+            // While the user measures a scale the dialog is only hidden, and is shown again when measuring ends; the
+            // window is worked in meanwhile (Mono keeps it disabled until the hidden dialog closes).
             if (!dialog.CustomScaleState)
             {
                 dialog.Dispose();
+            }
+            else if (owner != null)
+            {
+                owner.Enabled = true;
             }
         }
 

@@ -473,9 +473,13 @@ namespace Autodesk.Takeoff.ContentBrowser.UI.PropertiesDialogs
 		{
 			if (!combo.SelectedItem.Equals(Resources.STR_PROPERTY_SCALE_UNKNOWN))
 			{
-				if (combo.Items.Contains(Resources.STR_PROPERTY_SCALE_UNKNOWN))
+				// On Mono the removal first moves the selection, which raises SelectedIndexChanged and
+				// comes back here; that inner call must not remove a second item.
+				if (combo.Items.Contains(Resources.STR_PROPERTY_SCALE_UNKNOWN) && !mRemovingUnknown)
 				{
+					mRemovingUnknown = true;
 					combo.Items.Remove(Resources.STR_PROPERTY_SCALE_UNKNOWN);
+					mRemovingUnknown = false;
 				}
 			}
 		}
@@ -1981,6 +1985,7 @@ namespace Autodesk.Takeoff.ContentBrowser.UI.PropertiesDialogs
 
 		private UnitOfMeasurement mSavedRealDrawingUnits = UnitOfMeasurement.UOMUnknown;
 		private bool mTempSetUnits = false;
+		private bool mRemovingUnknown = false;
 
 		private string mDefaultEngineerItem;
 		private string mDefaultArchitectureItem;

@@ -202,7 +202,7 @@ namespace Autodesk.Takeoff.ContentBrowser.UI.ViewFactory
                             if (element != null)
                             {
                                 ISection activatedSection = documentManager.ActivatedSection;
-                                if (element as ISection == activatedSection)
+                                if (activatedSection != null && element as ISection == activatedSection)
                                 {
                                     DrawFocusBorder(e.Graphics, rectBackText, e.Bounds, Color.Black);
                                 }
@@ -461,6 +461,7 @@ namespace Autodesk.Takeoff.ContentBrowser.UI.ViewFactory
                 // adding by other class.
                 treeList.CustomDrawNodeCell += new CustomDrawNodeCellEventHandler(mTreeList_CustomDrawNodeCell);
                 treeList.CustomDrawNodeImages += new CustomDrawNodeImagesEventHandler(treeList_CustomDrawNodeImages);
+                treeList.ColumnWidthChanged += new ColumnChangedEventHandler(mTreeList_ColumnWidthChanged);
 
                 base.ApplyTo(treeList);
             }
@@ -476,6 +477,7 @@ namespace Autodesk.Takeoff.ContentBrowser.UI.ViewFactory
             // Remove the handler by ourselves.
             treeList.CustomDrawNodeCell -= new CustomDrawNodeCellEventHandler(mTreeList_CustomDrawNodeCell);
             treeList.CustomDrawNodeImages -= new CustomDrawNodeImagesEventHandler(treeList_CustomDrawNodeImages);
+            treeList.ColumnWidthChanged -= new ColumnChangedEventHandler(mTreeList_ColumnWidthChanged);
 
             treeList.OptionsSelection.EnableAppearanceFocusedRow = mEnableAppearanceFocusedRow;
             treeList.OptionsSelection.EnableAppearanceFocusedCell = mEnableAppearanceFocusedCell;

@@ -236,7 +236,7 @@ namespace Autodesk.Takeoff.ContentBrowser.UI.ViewFactory
 
                                 // This is a reference comparison. Only the node whose tag is the
                                 // activated section gets the dotted border.
-                                if (docElement as ISection == docActivitedSection)
+                                if (docActivitedSection != null && docElement as ISection == docActivitedSection)
                                 {
                                     DrawFocusBorder(e.Graphics, bottomRect, e.Bounds, Color.Black);
                                 }
@@ -772,6 +772,7 @@ namespace Autodesk.Takeoff.ContentBrowser.UI.ViewFactory
             treeList.CustomDrawNodeCell += new CustomDrawNodeCellEventHandler(this.mTreeList_CustomDrawNodeCell);
             treeList.CustomDrawNodeImages += new CustomDrawNodeImagesEventHandler(this.mTreeList_CustomDrawNodeImages);
             treeList.CalcNodeHeight += new CalcNodeHeightEventHandler(this.mTreeList_CalcNodeHeight);
+            treeList.ColumnWidthChanged += new ColumnChangedEventHandler(this.mTreeList_ColumnWidthChanged);
 
             base.ApplyTo(treeList);
         }
@@ -785,6 +786,7 @@ namespace Autodesk.Takeoff.ContentBrowser.UI.ViewFactory
             // Detaches the same handlers ApplyTo attached, so the tree stops custom drawing once
             // this view is released.
             treeList.CalcNodeHeight -= new CalcNodeHeightEventHandler(this.mTreeList_CalcNodeHeight);
+            treeList.ColumnWidthChanged -= new ColumnChangedEventHandler(this.mTreeList_ColumnWidthChanged);
             treeList.CustomDrawNodeCell -= new CustomDrawNodeCellEventHandler(this.mTreeList_CustomDrawNodeCell);
             treeList.CustomDrawNodeImages -= new CustomDrawNodeImagesEventHandler(this.mTreeList_CustomDrawNodeImages);
 

@@ -98,7 +98,7 @@ namespace Autodesk.Takeoff.Core.Commands
             return elements == null ? new List<IDocumentElement>() : elements.Elements;
         }
 
-        /// <summary>A folder named as the context says, or "New Folder" in the one element selected.</summary>
+        /// <summary>A folder named as the context says, or "New folder" in the one element selected.</summary>
         private static void NewFolder(DocumentManager documents, NewFolderCmdContext context)
         {
             if (context != null)
@@ -107,7 +107,7 @@ namespace Autodesk.Takeoff.Core.Commands
             }
             else
             {
-                documents.CreateFolder(documents.Selection.Count == 1 ? documents.Selection[0] : null, "New Folder");
+                documents.CreateFolder(documents.Selection.Count == 1 ? documents.Selection[0] : null, "New folder");
             }
         }
 

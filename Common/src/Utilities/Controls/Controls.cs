@@ -85,7 +85,7 @@ namespace Autodesk.Takeoff.Utilities.Controls
         public TakeoffToolStrip()
         {
             GripStyle = ToolStripGripStyle.Hidden;
-            RenderMode = ToolStripRenderMode.System;
+            RenderMode = ToolStripRenderMode.Professional;
             mOptionsButton.Text = "Options";
             mOptionsButton.DisplayStyle = ToolStripItemDisplayStyle.Text;
             mOptionsButton.Alignment = ToolStripItemAlignment.Right;
@@ -158,6 +158,20 @@ namespace Autodesk.Takeoff.Utilities.Controls
         {
             item.Click += handler;
             Options.Add(item);
+        }
+
+        /// <summary>Paints the background; a transparent strip takes the colour of the first opaque control it lies on.</summary>
+        protected override void OnPaintBackground(PaintEventArgs e)
+        {
+            Control owner = this;
+            while (owner.Parent != null && owner.BackColor.A < 255)
+            {
+                owner = owner.Parent;
+            }
+            using (SolidBrush brush = new SolidBrush(owner.BackColor))
+            {
+                e.Graphics.FillRectangle(brush, ClientRectangle);
+            }
         }
 
         /// <summary>Raises OptionsClicked.</summary>

@@ -833,6 +833,11 @@ namespace DevExpress.XtraTreeList
                 HideEditor(false);
                 e.Handled = true;
             }
+            else if (!e.Handled && e.KeyCode == Keys.Return)
+            {
+                CloseEditor();
+                e.Handled = true;
+            }
         }
 
         private void Editor_Leave(object sender, EventArgs e)
