@@ -28,7 +28,6 @@ namespace Autodesk.Takeoff.Tests.Workbook
     /// </summary>
     internal sealed class WorkbookWindow : IDisposable
     {
-        private static bool mCoreInitialized;
 
         public readonly TakeoffInstance Instance = TestProgram.Instance;
         public readonly TakeoffProject Project;
@@ -53,16 +52,20 @@ namespace Autodesk.Takeoff.Tests.Workbook
             Workbook.Dock = DockStyle.Fill;
             Form.Controls.Add(Workbook);
             Form.Show();
-            if (!mCoreInitialized)
-            {
-                mCoreInitialized = true;
-                Instance.Core.FormInitialized();
-            }
 
             Project = Instance.NewProject(Path.Combine(Path.GetTempPath(), "Workbook Jobs.xml"), false, "USD");
             Model = Project.EntityProcessor;
-            GroundFloor = ImportSheet("Ground floor");
-            FirstFloor = ImportSheet("First floor");
+            string drawings = Path.Combine(Path.GetTempPath(), "Workbook Jobs");
+            Directory.CreateDirectory(drawings);
+            List<string> files = new List<string>();
+            foreach (string name in new string[] { "Ground floor.dwf", "First floor.dwf" })
+            {
+                files.Add(Path.Combine(drawings, name));
+                File.WriteAllText(files[files.Count - 1], string.Empty);
+            }
+            IList<IDocumentElement> sheets = Project.DocumentManager.Import(files, null, PasteStyle.Into);
+            GroundFloor = (ISection)sheets[0];
+            FirstFloor = (ISection)sheets[1];
             Project.DocumentManager.Activate(GroundFloor);
             Execute(CommandIdentifiers.WorkbookFilterChangedCmd, new WorkbookFilterChangedContext(false));
 
@@ -86,14 +89,6 @@ namespace Autodesk.Takeoff.Tests.Workbook
         {
             Form.Controls.Remove(Workbook);
             Form.Dispose();
-        }
-
-        /// <summary>A sheet imported from a drawing file of the title, as the Import button makes it.</summary>
-        private ISection ImportSheet(string title)
-        {
-            string file = Path.Combine(Path.GetTempPath(), title + ".pdf");
-            File.WriteAllText(file, title);
-            return (ISection)Project.DocumentManager.Import(new string[] { file }, null, PasteStyle.Into)[0];
         }
 
         private ITakeoffItem Measured(ITakeoffEntity group, string name, string sheet, TakeoffValueType type, double value)
@@ -216,10 +211,14 @@ namespace Autodesk.Takeoff.Tests.Workbook
             return (Control)owner.GetType().GetField(name, BindingFlags.Instance | BindingFlags.NonPublic).GetValue(owner);
         }
 
-        /// <summary>Clicks the control that a field of the owner holds.</summary>
+        /// <summary>Clicks the control that a field of the owner holds: one that can be selected takes the focus first.</summary>
         public static void ClickControl(object owner, string name)
         {
             Control control = Field(owner, name);
+            if (control.CanSelect)
+            {
+                control.Focus();
+            }
             Call(control, "OnMouseClick", new MouseEventArgs(MouseButtons.Left, 1, 2, 2, 0));
             Call(control, "OnClick", EventArgs.Empty);
         }
@@ -257,9 +256,18 @@ namespace Autodesk.Takeoff.Tests.Workbook
             Call(list, "OnMouseUp", new MouseEventArgs(button, 1, point.X, point.Y, (int)modifiers));
         }
 
+        /// <summary>Points the mouse at a cell.</summary>
+        public void Hover(WorkbookTreeList list, int absoluteIndex, ITakeoffEntity entity)
+        {
+            ScrollTo(list, absoluteIndex, entity);
+            Point point = Center(list, Column(list, absoluteIndex), Row(list, entity));
+            Call(list, "OnMouseMove", new MouseEventArgs(MouseButtons.None, 0, point.X, point.Y, 0));
+        }
+
         /// <summary>Drags from one cell to another, selecting the range between.</summary>
         public void Drag(WorkbookTreeList list, int fromIndex, ITakeoffEntity from, int toIndex, ITakeoffEntity to)
         {
+            ScrollTo(list, fromIndex, from);
             Point start = Center(list, Column(list, fromIndex), Row(list, from));
             Point end = Center(list, Column(list, toIndex), Row(list, to));
             Call(list, "OnMouseDown", new MouseEventArgs(MouseButtons.Left, 1, start.X, start.Y, 0));

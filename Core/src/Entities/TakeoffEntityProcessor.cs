@@ -90,12 +90,16 @@ namespace Autodesk.Takeoff.Core.Entities
         }
 
         /// <summary>
-        /// Creates an item of the kind (Undefined, LinearItem, AreaItem, VolumeItem or CountItem) as CreateItem does;
-        /// fromTemplate makes it a catalog item, modelTakeoff an item taken off from a model.
+        /// Creates an item of the kind (Undefined, LinearItem, AreaItem, VolumeItem or CountItem) as CreateItem does,
+        /// except that the first quantity of an area, volume or count item is its objects' Area (then Length),
+        /// Volume or Count; fromTemplate makes it a catalog item, modelTakeoff an item taken off from a model.
         /// </summary>
         public ITakeoffItem CreateItem(ITakeoffEntity parent, string name, TakeoffEntityType kind, bool fromTemplate, bool modelTakeoff)
         {
-            TakeoffItem item = TakeoffKinds.NewItem(kind, this, mNextID++, name, TakeoffValueType.Length.ToString(), TakeoffValueType.Area.ToString(), ColorWheel.CurrentColor);
+            TakeoffValueType first = kind == TakeoffEntityType.AreaItem ? TakeoffValueType.Area : (kind == TakeoffEntityType.VolumeItem ? TakeoffValueType.Volume
+                : (kind == TakeoffEntityType.CountItem ? TakeoffValueType.Count : TakeoffValueType.Length));
+            TakeoffValueType second = first == TakeoffValueType.Area ? TakeoffValueType.Length : TakeoffValueType.Area;
+            TakeoffItem item = TakeoffKinds.NewItem(kind, this, mNextID++, name, first.ToString(), second.ToString(), ColorWheel.CurrentColor);
             item.FromTemplate = fromTemplate;
             item.IsModelTakeoff = modelTakeoff;
             ColorWheel.MoveToNextColor();
@@ -383,6 +387,34 @@ namespace Autodesk.Takeoff.Core.Entities
             }
             mEvents.RaiseUpdated(new UpdateEntityEventArgs(updated));
             Touch(entities);
+        }
+
+        /// <summary>
+        /// Tells that which entities are shown changed (the workbook filter or the active sheet did): raises
+        /// OnEntityUpdated for all of them, each before those it holds, and leaves the project as it is.
+        /// </summary>
+        internal void ShowAnew()
+        {
+            List<ITakeoffEntity> entities = new List<ITakeoffEntity>();
+            foreach (TakeoffEntity entity in mEntities.Values)
+            {
+                if (!(entity is ITakeoffRoot) && !(entity is ITakeoffComponent))
+                {
+                    entities.Add(entity);
+                }
+            }
+            entities.Sort((a, b) => Depth(a).CompareTo(Depth(b)));
+            mEvents.RaiseUpdated(new UpdateEntityEventArgs(entities));
+        }
+
+        private static int Depth(ITakeoffEntity entity)
+        {
+            int depth = 0;
+            for (ITakeoffEntity parent = entity.Parent; parent != null; parent = parent.Parent)
+            {
+                depth++;
+            }
+            return depth;
         }
 
         /// <summary>The default unit of a value or formula name in the project's unit system.</summary>

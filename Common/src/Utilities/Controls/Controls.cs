@@ -160,17 +160,21 @@ namespace Autodesk.Takeoff.Utilities.Controls
             Options.Add(item);
         }
 
-        /// <summary>Paints the background; a transparent strip takes the colour of the first opaque control it lies on.</summary>
+        /// <summary>Paints a transparent strip in the colour of its parent, which its renderer leaves unpainted.</summary>
         protected override void OnPaintBackground(PaintEventArgs e)
         {
-            Control owner = this;
-            while (owner.Parent != null && owner.BackColor.A < 255)
+            base.OnPaintBackground(e);
+            Control parent = Parent;
+            while (BackColor.A < 255 && parent != null && parent.BackColor.A < 255)
             {
-                owner = owner.Parent;
+                parent = parent.Parent;
             }
-            using (SolidBrush brush = new SolidBrush(owner.BackColor))
+            if (BackColor.A < 255 && parent != null)
             {
-                e.Graphics.FillRectangle(brush, ClientRectangle);
+                using (Brush brush = new SolidBrush(parent.BackColor))
+                {
+                    e.Graphics.FillRectangle(brush, ClientRectangle);
+                }
             }
         }
 

@@ -238,6 +238,12 @@ namespace DevExpress.XtraBars
             {
                 return;
             }
+            foreach (ToolStripItem old in mTarget)
+            {
+                // Items taken off a bar are not disposed (an editor may be shown again); they must not
+                // lay the bar out from the finalizer either.
+                GC.SuppressFinalize(old);
+            }
             mTarget.Clear();
             foreach (BarItemLink link in mLinks)
             {
@@ -778,7 +784,7 @@ namespace DevExpress.XtraBars
 
     /// <summary>
     /// An editor on a bar, made from the repository item in Edit. What is typed is taken as
-    /// EditValue when the editor is left or Return is pressed (HiddenEditor follows); a value
+    /// EditValue when the editor is left or Return (which closes it) is pressed (HiddenEditor follows); a value
     /// chosen from a list or clicked is taken at once.
     /// </summary>
     public class BarEditItem : BarItem
@@ -791,6 +797,7 @@ namespace DevExpress.XtraBars
         private BorderStyles mBorder = BorderStyles.Default;
         private BarItemLinkAlignment mAlignment = BarItemLinkAlignment.Default;
         private readonly Dictionary<BarItemLink, BaseEdit> mEditors = new Dictionary<BarItemLink, BaseEdit>();
+        private readonly HashSet<BaseEdit> mWiredEditors = new HashSet<BaseEdit>();
         private bool mPushing;
 
         /// <summary>Raised when EditValue changes.</summary>
@@ -927,24 +934,27 @@ namespace DevExpress.XtraBars
             BaseEdit editor = mEdit.CreateEditor();
             editor.Properties = mEdit;
             editor.EditValue = mEditValue;
-            editor.EditValueChanged += delegate
+            // A repository item may give the same editor each time: it is wired once.
+            if (mWiredEditors.Add(editor))
             {
-                if (!mPushing && !editor.Typing)
+                editor.EditValueChanged += delegate
                 {
-                    Commit(editor, false);
-                }
-            };
-            editor.KeyDown += delegate(object sender, KeyEventArgs e)
-            {
-                if (e.KeyCode == Keys.Return)
+                    if (!mPushing && !editor.Typing)
+                    {
+                        Commit(editor, false);
+                    }
+                };
+                editor.KeyDown += delegate(object sender, KeyEventArgs e)
                 {
-                    Commit(editor, true);
-                }
-            };
-            editor.Leave += delegate { Commit(editor, true); };
+                    if (e.KeyCode == Keys.Return && !CloseEditor(editor))
+                    {
+                        Commit(editor, true);
+                    }
+                };
+                editor.Leave += delegate { Commit(editor, true); };
+            }
             mEditors[link] = editor;
-            ToolStripControlHost host = new ToolStripControlHost(editor);
-            host.AutoSize = false;
+            EditorHost host = new EditorHost(editor);
             items.Add(host);
             if (editor.HasPopupList)
             {
@@ -964,11 +974,11 @@ namespace DevExpress.XtraBars
                 toolStripItem.Visible = Visibility != BarItemVisibility.Never;
                 toolStripItem.Alignment = mAlignment == BarItemLinkAlignment.Right ? ToolStripItemAlignment.Right : ToolStripItemAlignment.Left;
                 toolStripItem.ToolTipText = Hint;
-                ToolStripControlHost host = toolStripItem as ToolStripControlHost;
+                EditorHost host = toolStripItem as EditorHost;
                 if (host != null)
                 {
                     BaseEdit editor = (BaseEdit)host.Control;
-                    host.Size = new Size(mWidth, mEditHeight > 0 ? mEditHeight : editor.PreferredHeight);
+                    host.EditorSize = new Size(mWidth, mEditHeight > 0 ? mEditHeight : editor.PreferredHeight);
                     editor.ReadOnly = !mCanOpenEdit || mEdit.ReadOnly;
                     editor.TabStop = mCanOpenEdit;
                     if (mEdit.Appearance.Options.UseBackColor && mEdit.Appearance.BackColor != Color.Transparent)
@@ -988,6 +998,20 @@ namespace DevExpress.XtraBars
             }
         }
 
+        /// <summary>
+        /// Return closes the editor that has the focus, as the bars' in-place editors do: the focus goes
+        /// back to the bar, and leaving takes the value. False when the editor keeps the focus.
+        /// </summary>
+        private static bool CloseEditor(BaseEdit editor)
+        {
+            if (editor.Parent == null || !editor.ContainsFocus)
+            {
+                return false;
+            }
+            editor.Parent.Focus();
+            return !editor.ContainsFocus;
+        }
+
         /// <summary>Takes the editor's value as EditValue; raises HiddenEditor when the editor is left or confirmed.</summary>
         private void Commit(BaseEdit editor, bool hidden)
         {
@@ -996,6 +1020,36 @@ namespace DevExpress.XtraBars
             if (hidden && HiddenEditor != null)
             {
                 HiddenEditor(this, new ItemClickEventArgs(this, null));
+            }
+        }
+
+        /// <summary>The host of an editor on a bar, as large as the item's width and height.</summary>
+        private class EditorHost : ToolStripControlHost
+        {
+            private Size mEditorSize;
+
+            internal EditorHost(BaseEdit editor) : base(editor)
+            {
+                mEditorSize = editor.Size;
+            }
+
+            internal Size EditorSize
+            {
+                get { return mEditorSize; }
+                set
+                {
+                    mEditorSize = value;
+                    Control.Size = value;
+                    if (Parent != null)
+                    {
+                        Parent.PerformLayout();
+                    }
+                }
+            }
+
+            public override Size GetPreferredSize(Size constrainingSize)
+            {
+                return mEditorSize;
             }
         }
 

@@ -59,6 +59,7 @@ namespace DevExpress.XtraTreeList
         private TreeListColumn mPressedColumn;
         private TreeListNode mEditNode;
         private TreeListColumn mEditColumn;
+        private bool mHidingEditor;
         private TreeListMultiSelection mSelection;
         private TreeListNodesIterator mNodesIterator;
         private BorderStyles mBorderStyle = BorderStyles.Default;
@@ -241,10 +242,10 @@ namespace DevExpress.XtraTreeList
             }
         }
 
-        /// <summary>Gets or sets the focused column; only a visible column that allows focus can be focused.</summary>
+        /// <summary>Gets or sets the focused column (the first visible one until another is focused); only a visible column that allows focus can be focused.</summary>
         public TreeListColumn FocusedColumn
         {
-            get { return mFocusedColumn; }
+            get { return mFocusedColumn ?? (mVisibleColumns.Count > 0 ? mVisibleColumns[0] : null); }
             set
             {
                 if (value == mFocusedColumn || (value != null && (!value.Visible || value.TreeList != this || !value.OptionsColumn.AllowFocus)))
@@ -800,13 +801,20 @@ namespace DevExpress.XtraTreeList
         private void HideEditor(bool post)
         {
             BaseEdit editor = ActiveEditor;
-            if (editor == null) return;
-            ActiveEditor = null;
-            if (post && !editor.ReadOnly && mEditNode.TreeList == this && !PostEditValue(mEditNode, mEditColumn, editor.EditValue))
+            if (editor == null || mHidingEditor) return;
+            mHidingEditor = true;
+            bool posted = true;
+            try
             {
-                ActiveEditor = editor;
-                return;
+                // The editor stays the active one while its value is validated and written.
+                if (post && !editor.ReadOnly && mEditNode.TreeList == this) posted = PostEditValue(mEditNode, mEditColumn, editor.EditValue);
             }
+            finally
+            {
+                mHidingEditor = false;
+            }
+            if (!posted) return;
+            ActiveEditor = null;
             editor.Visible = false;
             mEditNode = null;
             mEditColumn = null;
@@ -833,7 +841,7 @@ namespace DevExpress.XtraTreeList
                 HideEditor(false);
                 e.Handled = true;
             }
-            else if (!e.Handled && e.KeyCode == Keys.Return)
+            else if (!e.Handled && e.KeyCode == Keys.Enter)
             {
                 CloseEditor();
                 e.Handled = true;
@@ -907,6 +915,9 @@ namespace DevExpress.XtraTreeList
 
         protected override void OnMouseDown(MouseEventArgs e)
         {
+            // A press hides the hint, and none shows until the pointer moves again.
+            if (mHoverTimer != null) mHoverTimer.Stop();
+            if (ToolTipController != null) ToolTipController.HideHint();
             if (!ContainsFocus) Focus();
             base.OnMouseDown(e);
             Handler.OnMouseDown(e);
@@ -914,6 +925,7 @@ namespace DevExpress.XtraTreeList
 
         protected override void OnMouseMove(MouseEventArgs e)
         {
+            RestartHover(e.Location);
             base.OnMouseMove(e);
             Handler.OnMouseMove(e);
             if (ToolTipController != null && ToolTipController.ActiveObject != null && ToolTipController.ActiveObject != CalcHitInfo(e.Location).Node)
