@@ -624,10 +624,41 @@ namespace Autodesk.Takeoff.Tests.Workbook
             Assert.NotEqual(width + 40, WorkbookWindow.Column(mWindow.Detail, 0).Width);
         }
 
+        /// <summary>Drags a group's tab onto another's.</summary>
+        private void DragTab(ITakeoffGroup group, ITakeoffGroup onto)
+        {
+            Control tabs = WorkbookWindow.Field(WorkbookWindow.Field(Workbook, "workbookTabControl1"), "mPageHeaderPanel");
+            System.Drawing.Rectangle from = ((Autodesk.Takeoff.Workbook.TabControl.WorkbookTabPage)mWindow.View(group).Parent).HeaderItem.Region;
+            System.Drawing.Rectangle to = ((Autodesk.Takeoff.Workbook.TabControl.WorkbookTabPage)mWindow.View(onto).Parent).HeaderItem.Region;
+            int y = from.Y + from.Height / 2;
+            WorkbookWindow.Call(tabs, "OnMouseDown", new MouseEventArgs(MouseButtons.Left, 1, from.X + 3, y, 0));
+            for (int x = from.X + 3; x > to.X + 2; x -= 5)
+            {
+                WorkbookWindow.Call(tabs, "OnMouseMove", new MouseEventArgs(MouseButtons.Left, 0, x, y, 0));
+            }
+            WorkbookWindow.Call(tabs, "OnMouseUp", new MouseEventArgs(MouseButtons.Left, 1, to.X + 2, y, 0));
+        }
+
+        /// <summary>The groups of the tabs, left to right.</summary>
+        private List<object> TabGroups()
+        {
+            List<object> groups = new List<object>();
+            foreach (WorkbookTreeList list in Workbook.SortedTreeList)
+            {
+                if (list != null && list.Tag is ITakeoffGroup)
+                {
+                    groups.Add(list.Tag);
+                }
+            }
+            return groups;
+        }
+
         [Fact]
         public void TheWorkbookStateIsSavedWithTheProjectAndRestoredWhenItIsOpened()
         {
             WorkbookTreeList electrical = mWindow.View(mWindow.Electrical);
+            DragTab(mWindow.Electrical, mWindow.Sitework);
+            Assert.Equal(new object[] { mWindow.Electrical, mWindow.Sitework }, TabGroups());
             Workbook.SelectedTreeList = electrical;
             DragHeader(electrical, 17, 0);
             ShowColumns(electrical, "Quantity2");
@@ -647,6 +678,7 @@ namespace Autodesk.Takeoff.Tests.Workbook
             Assert.Equal("^", mWindow.Instance.TakeoffSettings.RecentlyUsedFormula[0]);
 
             // Everything changed back, then the project is opened again.
+            DragTab(mWindow.Sitework, mWindow.Electrical);
             Workbook.SelectedTreeList = Sheet;
             ShowColumns(electrical, "Quantity2");
             mWindow.Execute(CommandIdentifiers.WorkbookFilterChangedCmd, new WorkbookFilterChangedContext(false));
@@ -655,6 +687,7 @@ namespace Autodesk.Takeoff.Tests.Workbook
                 .Invoke(mWindow.Instance.Core.ProjectEventManager, new object[] { mWindow.Project, false });
 
             Assert.Same(electrical, Workbook.SelectedTreeList);
+            Assert.Equal(new object[] { mWindow.Electrical, mWindow.Sitework }, TabGroups());
             Assert.Equal(WorkbookFilter.Sheet, Workbook.Filter);
             foreach (WorkbookTreeList list in new WorkbookTreeList[] { Sheet, electrical, mWindow.View(mWindow.Sitework) })
             {

@@ -290,14 +290,21 @@ namespace Autodesk.Takeoff.Workbook.Processor
             {
                 IList<WorkbookTreeList> tmpList = this.mWorkbook.SortedTreeList;
 
-                // Each stored entry inserts the matching tree list at its saved index in the
-                // current list; IDs that are not found, and indexes past the end, are skipped.
+                // Each stored entry, in the order of the saved indexes, moves the matching tree list
+                // before the sheet now at its saved index among the sheets; the other tabs keep their
+                // places. IDs that are not found, and indexes past the end, are skipped.
                 foreach (KeyValuePair<int, int> item in value)
                 {
                     WorkbookTreeList trElem = GetWorkbookTreeList(item.Key);
                     if (trElem != null && tmpList.Count >= item.Value)
                     {
-                        tmpList.Insert(item.Value, trElem);
+                        tmpList.Remove(trElem);
+                        int place = 0;
+                        for (int sheets = 0; place < tmpList.Count && (sheets < item.Value || !(tmpList[place].Tag is ITakeoffGroup)); place++)
+                        {
+                            sheets += tmpList[place].Tag is ITakeoffGroup ? 1 : 0;
+                        }
+                        tmpList.Insert(place, trElem);
                     }
 
                 }
