@@ -1,7 +1,7 @@
-using System;
+using System.IO;
 using System.Windows.Forms;
-using Autodesk.Takeoff.Common.Interfaces;
 using Autodesk.Takeoff.Core;
+using Autodesk.Takeoff.UI.Forms;
 using Xunit;
 
 // The tests share the program's one core instance and drive its controls, so they run one at a time.
@@ -11,11 +11,16 @@ namespace Autodesk.Takeoff.Tests
 {
     /// <summary>
     /// The program as the tests start it: one core instance for the whole run, as the program has one (the
-    /// workbook processor and the parts' interface providers are made once per process, on the first instance).
+    /// workbook processor and the parts' interface providers are made once per process, on the first instance),
+    /// started as Program.Main starts it: the main window (which makes the workbook processor) is created, the
+    /// instance is given it and it is shown. The user's hotkeys file gives the zoom tools X instead of their
+    /// default key.
     /// </summary>
     internal static class TestProgram
     {
         private static TakeoffInstance mInstance;
+        private static TakeoffForm mForm;
+        private static Form mPaletteWindow;
 
         /// <summary>The core instance of the run.</summary>
         public static TakeoffInstance Instance
@@ -24,41 +29,36 @@ namespace Autodesk.Takeoff.Tests
             {
                 if (mInstance == null)
                 {
+                    File.WriteAllText(Path.Combine(Application.LocalUserAppDataPath, "LocalHotkeys.ini"), "[Hotkeys]\nZoom=X\n");
                     mInstance = new TakeoffInstance();
-                    HostForm form = new HostForm();
-                    Autodesk.Takeoff.Workbook.Processor.WorkbookProcessor.CreateWorkbookProcessor(mInstance, form);
-                    mInstance.TakeoffForm = form;
+                    mForm = new TakeoffForm(mInstance);
+                    mInstance.TakeoffForm = mForm;
+                    mForm.Show();
                 }
                 return mInstance;
             }
         }
-    }
 
-    /// <summary>The instance's window until the main window starts: the palettes are shown on it.</summary>
-    internal class HostForm : Form, ITakeoffForm
-    {
-        public IHotkeyManager HotkeyManager { get { return null; } }
-        public Control DocumentsControl { get { return null; } }
-        public ITakeoffListPalette TakeoffListPalette { get { return null; } }
-        public IWorkbookProcessor WorkbookProcessor { get { return null; } }
-        public IContextualToolbar ContextualToolbar { get { return null; } }
-        public bool ToolPaletteVisible { get; set; }
-        public bool IsActivated { get { return true; } }
-        public Form Form { get { return this; } }
-        public IHContentBrowser HContentBrowser { get { return null; } }
-
-        public IControlPalette CreateControlPalette(Guid identifier)
+        /// <summary>The main window of the run.</summary>
+        public static TakeoffForm Form
         {
-            return null;
+            get
+            {
+                return Instance == null ? null : mForm;
+            }
         }
 
-        public IControlPalette FindControlPalette(Guid identifier)
+        /// <summary>A window of the run on which a palette's own tests show a palette of their own, at a size of their own.</summary>
+        public static Form PaletteWindow
         {
-            return null;
-        }
-
-        public void RestoreLayoutFromXml(bool defaultLayout)
-        {
+            get
+            {
+                if (mPaletteWindow == null)
+                {
+                    mPaletteWindow = new Form();
+                }
+                return mPaletteWindow;
+            }
         }
     }
 }
