@@ -573,6 +573,9 @@ namespace Autodesk.Takeoff.Tests.ContentBrowser
         {
         }
 
+        public int ActiveRecentFileIndex { get { return -1; } }
+        public event FormClosingEventHandler TakeoffFormClosing;
+        public void SetRecentFileList(System.Collections.ArrayList fileList) { }
         public Form Form
         {
             get { return this; }
