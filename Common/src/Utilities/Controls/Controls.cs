@@ -85,7 +85,7 @@ namespace Autodesk.Takeoff.Utilities.Controls
         public TakeoffToolStrip()
         {
             GripStyle = ToolStripGripStyle.Hidden;
-            RenderMode = ToolStripRenderMode.System;
+            RenderMode = ToolStripRenderMode.Professional;
             mOptionsButton.Text = "Options";
             mOptionsButton.DisplayStyle = ToolStripItemDisplayStyle.Text;
             mOptionsButton.Alignment = ToolStripItemAlignment.Right;
