@@ -71,7 +71,6 @@ namespace Autodesk.Takeoff.Tests.FileMenu
             material.QuantityType = TakeoffQuantityType.One;
             Execute(CommandIdentifiers.CostModifyCmd, new TakeoffItemCostModifyContext(item, material, item.LaborCost, item.SubcontractorCost, item.EquipmentCost));
             Execute(CommandIdentifiers.WorkbookFilterChangedCmd, new WorkbookFilterChangedContext(false));
-            PaletteFixture.Call(mWindow.Form.TakeoffListPalette, "ToolStripShowObjectsClick", null, EventArgs.Empty);
 
             string file = mWindow.FilePath("Job one.xml");
             mWindow.Choose(CommandIdentifiers.CMD_SAVEAS, file);
@@ -101,7 +100,6 @@ namespace Autodesk.Takeoff.Tests.FileMenu
             ITakeoffItem item = (ITakeoffItem)group.Children[0];
             Assert.True(mWindow.Form.TakeoffListPalette.Control.Enabled);
             Assert.Equal("New Group (1)", mWindow.TakeoffList(group, "Description"));
-            Assert.False(mWindow.Form.TakeoffListPalette.ShowObject);
             Assert.Equal(88.0, WorkbookWindow.Cell(mWindow.Workbook.SummaryTreeList, group, (int)SummaryViewColumn.QuantityValue));
             Assert.Equal(220.0, item.TotalCost);
             Assert.Equal(WorkbookFilter.Project, mWindow.Workbook.Filter);

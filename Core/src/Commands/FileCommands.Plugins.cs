@@ -66,8 +66,9 @@ namespace Autodesk.Takeoff.Core.Commands
         {
             TakeoffProject project = instance.Project;
             List<ITakeoffPluginImporter> importers = Components<ITakeoffPluginImporter>(TakeoffPluginComponentType.TemplateImporter);
+            string all = string.Join(";", importers.ConvertAll(i => "*" + i.FileExtension).ToArray());
             string file = ChooseFile(instance, CommandIdentifiers.CMD_ADDTEMPLATE, new OpenFileDialog(),
-                Filter(importers.ConvertAll(i => new KeyValuePair<string, string>(i.FileDescription, i.FileExtension))));
+                "Templates (" + all + ")|" + all + "|" + Filter(importers.ConvertAll(i => new KeyValuePair<string, string>(i.FileDescription, i.FileExtension))));
             if (file == null)
             {
                 return null;
