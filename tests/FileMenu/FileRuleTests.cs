@@ -6,19 +6,26 @@ using System.Linq;
 using System.Xml;
 using Autodesk.Takeoff.Common;
 using Autodesk.Takeoff.Common.Data;
+using Autodesk.Takeoff.Common.Events;
+using Autodesk.Takeoff.Common.Events.Documents;
+using Autodesk.Takeoff.Common.Events.Projects;
 using Autodesk.Takeoff.Common.Interfaces;
 using Autodesk.Takeoff.Common.Interfaces.Documents;
 using Autodesk.Takeoff.Core.CommandHandlers;
 using Autodesk.Takeoff.Core.Entities;
 using Autodesk.Takeoff.Core.Projects;
+using Autodesk.Takeoff.Plugin;
+using Autodesk.Takeoff.Plugin.Helpers;
 using Autodesk.Takeoff.Utilities.UOM;
 using Xunit;
 
 namespace Autodesk.Takeoff.Tests.FileMenu
 {
     /// <summary>
-    /// The rules the File menu's jobs rest on: what the project file keeps, which plugin reads or writes a file,
-    /// the save prompt, the names of units in templates, and when the Export menu's items are enabled.
+    /// The rules the File menu's jobs rest on: what the project file keeps and the order of the events its opening
+    /// raises, which plugin reads or writes a file,
+    /// the save prompt, the names of units in templates, and when the Export menu's items are enabled (the plugins
+    /// being searched for once).
     /// </summary>
     public class FileRuleTests : IDisposable
     {
@@ -104,9 +111,27 @@ namespace Autodesk.Takeoff.Tests.FileMenu
             List<string> columns = Project.ProjectSettings.TLPColumnInfoList.Select(c => c.Name + c.Width + c.VisibleIndex).ToList();
             List<string> summary = Project.ProjectSettings.WbSummaryColumnList.Select(c => c.Name + c.Width + c.VisibleIndex).ToList();
             mWindow.Menu("Close");
+            List<string> events = new List<string>();
+            ITakeoffCore core = mWindow.Instance.TakeoffCore;
+            EventHandler<ProjectCancelEventArgs> loading = (sender, e) => events.Add("Loading");
+            EventHandler<ProjectEventArgs> loaded = (sender, e) => events.Add("Loaded");
+            EventHandler<DataReplaceEventArgs> replace = (sender, e) => events.Add("OnDataReplace");
+            EventHandler<SectionsEventArgs> sections = (sender, e) => events.Add("SectionsReplace");
+            EventHandler<SectionEventArgs> activated = (sender, e) => events.Add("SectionActivated");
+            core.ProjectEventManager.Loading += loading;
+            core.ProjectEventManager.Loaded += loaded;
+            core.TakeoffEventManager.OnDataReplace += replace;
+            core.DocumentEventManager.SectionsReplace += sections;
+            core.DocumentEventManager.SectionActivated += activated;
             mWindow.Choose(CommandIdentifiers.CMD_OPEN, file);
             mWindow.Menu("Open...");
+            core.ProjectEventManager.Loading -= loading;
+            core.ProjectEventManager.Loaded -= loaded;
+            core.TakeoffEventManager.OnDataReplace -= replace;
+            core.DocumentEventManager.SectionsReplace -= sections;
+            core.DocumentEventManager.SectionActivated -= activated;
 
+            Assert.Equal(new[] { "Loading", "Loaded", "OnDataReplace", "SectionsReplace", "SectionActivated" }, events);
             Assert.True(Project.IsMetric);
             Assert.Equal("EUR", Project.Currency);
             Assert.Equal("pw", Project.Password);
@@ -239,6 +264,7 @@ namespace Autodesk.Takeoff.Tests.FileMenu
             Assert.True(mWindow.Instance.TakeoffCore.IsEnablePlugins("EXPORT"));
             Assert.True(mWindow.Instance.TakeoffCore.IsEnablePlugins("TemplateImporter"));
             Assert.False(mWindow.Instance.TakeoffCore.IsEnablePlugins("Debug"));
+            Assert.Single(TakeoffPluginUtilities.GetPluginComponents(TakeoffPluginComponentType.FileExporter));
             FileWindow.Answering(() => mWindow.Menu("Close"), FileWindow.Press("No"));
             Assert.False(mWindow.Enabled("Export", "Report..."));
             Assert.False(mWindow.Enabled("Import", "Templates..."));

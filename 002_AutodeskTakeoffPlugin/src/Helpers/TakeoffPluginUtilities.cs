@@ -58,6 +58,7 @@ namespace Autodesk.Takeoff.Plugin.Helpers
         /// will simply return the values already in memory.
         /// </summary>
         private static Dictionary<TakeoffPluginComponentType, List<ITakeoffPluginComponent>> mPluginCache = new Dictionary<TakeoffPluginComponentType, List<ITakeoffPluginComponent>>();
+        private static bool mSearched;
 
         private TakeoffPluginUtilities()
         {
@@ -74,12 +75,10 @@ namespace Autodesk.Takeoff.Plugin.Helpers
         /// <returns>A list of the plugin components requested or null if none were found.</returns>
         public static List<ITakeoffPluginComponent> GetPluginComponents(TakeoffPluginComponentType componentType)
         {
-            // Only a type that was found is cached. A type with no components triggers a full
-            // rescan of the folder, reloading every assembly and adding duplicate instances to the
-            // types that were already cached.
-            if (mPluginCache.ContainsKey(componentType))
+            // The folder is searched once: a type that it holds no components of has none.
+            if (mPluginCache.ContainsKey(componentType) || mSearched)
             {
-                return mPluginCache[componentType];
+                return mPluginCache.ContainsKey(componentType) ? mPluginCache[componentType] : null;
             }
             // search the plugins folder for any assemblies
             string strPluginFolder = "Plugins";
@@ -160,6 +159,7 @@ namespace Autodesk.Takeoff.Plugin.Helpers
                     // skip it...
                 }
             }
+            mSearched = true;
             if (!mPluginCache.ContainsKey(componentType))
             {
                 return (null);

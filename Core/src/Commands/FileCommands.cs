@@ -69,13 +69,9 @@ namespace Autodesk.Takeoff.Core.Commands
             core.RegisterCommand(new WindowCommand(CommandIdentifiers.CMD_SAVEREPORT, c => Export(instance, c.Identifier, false)));
             core.RegisterCommand(new WindowCommand(CommandIdentifiers.CMD_EXPORT, c => Export(instance, c.Identifier, true)));
             // The window runs these through the commands manager; the commands keep the state of their menu items.
-            string[] managed = { CommandIdentifiers.CMD_OPEN, CommandIdentifiers.CMD_IMPORT, CommandIdentifiers.CMD_ADDTEMPLATE, CommandIdentifiers.CMD_SAVEPROJECTASTEMPLATE };
-            foreach (string identifier in managed)
+            foreach (string identifier in new string[] { CommandIdentifiers.CMD_IMPORT, CommandIdentifiers.CMD_ADDTEMPLATE, CommandIdentifiers.CMD_SAVEPROJECTASTEMPLATE })
             {
-                if (core.GetCommandByIdentifier(identifier) == null)
-                {
-                    core.RegisterCommand(new WindowCommand(identifier, c => manager.ExcuteCommand(c.Identifier, null)));
-                }
+                core.RegisterCommand(new WindowCommand(identifier, c => manager.ExcuteCommand(c.Identifier, null)));
             }
             manager.RegisterHandler(CommandIdentifiers.CMD_OPEN, context => Enabled(core, CommandIdentifiers.CMD_OPEN)
                 ? new UndoableCommand(() => core.GetCommandByIdentifier(CommandIdentifiers.CMD_OPEN).DoExecute(), null) : null);
@@ -215,7 +211,7 @@ namespace Autodesk.Takeoff.Core.Commands
         /// <summary>Saves the project to its file, or through Save As when it has none yet; false when it was not saved.</summary>
         private static bool Save(TakeoffInstance instance)
         {
-            return instance.Project.FilePath.Length == 0 ? SaveAs(instance) : instance.SaveProject(null, false);
+            return instance.Project.FilePath.Length == 0 ? SaveAs(instance) : Saved(instance, instance.Project.FilePath);
         }
 
         /// <summary>Saves the project to the file the user chooses, which becomes its file; false when it was not saved.</summary>
@@ -224,7 +220,18 @@ namespace Autodesk.Takeoff.Core.Commands
             SaveFileDialog dialog = new SaveFileDialog();
             dialog.FileName = instance.Project.ProjectName;
             string file = ChooseFile(instance, CommandIdentifiers.CMD_SAVEAS, dialog, ProjectFilter);
-            return file != null && instance.SaveProject(file, false);
+            return file != null && Saved(instance, file);
+        }
+
+        /// <summary>Saves the project to the file; a file that cannot be written is named to the user. False when it was not saved.</summary>
+        private static bool Saved(TakeoffInstance instance, string file)
+        {
+            if (instance.SaveProject(file, false))
+            {
+                return true;
+            }
+            ErrMsgReporter.ShowExcliamMsgBox(string.Format("The project could not be saved to {0}.", file));
+            return false;
         }
 
         #endregion
