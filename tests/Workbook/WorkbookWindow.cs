@@ -29,6 +29,9 @@ namespace Autodesk.Takeoff.Tests.Workbook
     internal sealed class WorkbookWindow : IDisposable
     {
 
+        private readonly Control mWindowPlace;
+        private readonly DockStyle mWindowDock;
+
         public readonly TakeoffInstance Instance = TestProgram.Instance;
         public readonly TakeoffProject Project;
         public readonly TakeoffEntityProcessor Model;
@@ -49,6 +52,8 @@ namespace Autodesk.Takeoff.Tests.Workbook
             Form = new Form();
             Form.ClientSize = new Size(1000, 480);
             Workbook = (WorkbookControl)WorkbookProcessor.CreateWorkbookProcessor(Instance, null).Workbook;
+            mWindowPlace = Workbook.Parent;
+            mWindowDock = Workbook.Dock;
             Workbook.Dock = DockStyle.Fill;
             Form.Controls.Add(Workbook);
             Form.Show();
@@ -87,7 +92,17 @@ namespace Autodesk.Takeoff.Tests.Workbook
 
         public void Dispose()
         {
+            // The workbook goes back to the main window without the focus, which would take its keys.
+            Form.ActiveControl = null;
             Form.Controls.Remove(Workbook);
+            Workbook.Dock = mWindowDock;
+            if (mWindowPlace != null)
+            {
+                mWindowPlace.Controls.Add(Workbook);
+                Form window = mWindowPlace.FindForm();
+                window.ActiveControl = null;
+                window.Focus();
+            }
             Form.Dispose();
         }
 
@@ -250,6 +265,12 @@ namespace Autodesk.Takeoff.Tests.Workbook
 
         private void Click(WorkbookTreeList list, int absoluteIndex, ITakeoffEntity entity, MouseButtons button, Keys modifiers)
         {
+            // The cell is already all the selection: a second click would open its editor a moment later.
+            if (button == MouseButtons.Left && list.CellSelection.SingleCellSelected && list.FocusedNode == Row(list, entity)
+                && list.FocusedColumn == Column(list, absoluteIndex))
+            {
+                return;
+            }
             ScrollTo(list, absoluteIndex, entity);
             Point point = Center(list, Column(list, absoluteIndex), Row(list, entity));
             Call(list, "OnMouseDown", new MouseEventArgs(button, 1, point.X, point.Y, (int)modifiers));
@@ -292,6 +313,13 @@ namespace Autodesk.Takeoff.Tests.Workbook
         /// <summary>Right-clicks a column header and returns the menu the list then shows.</summary>
         public ContextMenuStrip RightClickHeader(WorkbookTreeList list, int absoluteIndex)
         {
+            ScrollBar bar = (ScrollBar)Field(Field(Workbook, "workbookTabControl1"), "mHScrollBar");
+            if (bar.Value != 0)
+            {
+                int old = bar.Value;
+                bar.Value = 0;
+                Call(bar, "OnScroll", new ScrollEventArgs(ScrollEventType.First, old, 0, ScrollOrientation.HorizontalScroll));
+            }
             Rectangle bounds = list.ViewInfo.ColumnsInfo[Column(list, absoluteIndex)].Bounds;
             Call(list, "OnMouseDown", new MouseEventArgs(MouseButtons.Right, 1, bounds.X + 4, bounds.Y + bounds.Height / 2, 0));
             return list.ContextMenuStrip;
