@@ -133,6 +133,9 @@ namespace Autodesk.Takeoff.Tests.Plugins
         [Fact]
         public void FindsEachPluginComponentUnderItsType()
         {
+            // A type that no plugin has makes the look-up search the folder again; it still finds each component once.
+            TakeoffPluginUtilities.GetPluginComponents(TakeoffPluginComponentType.FileExporter);
+            Assert.Null(TakeoffPluginUtilities.GetPluginComponents(TakeoffPluginComponentType.Debug));
             Assert.Equal(new[] { "CSVExporterComponent" },
                 TakeoffPluginUtilities.GetPluginComponents(TakeoffPluginComponentType.FileExporter).Select(c => c.GetType().Name));
             Assert.Equal(new[] { "ATQExporterComponent", "TemplateExporterComponentATT", "CSVTemplateExporterComponent", "TSVTemplateExporterComponent" },

@@ -75,12 +75,12 @@ namespace Autodesk.Takeoff.Plugin.Helpers
         public static List<ITakeoffPluginComponent> GetPluginComponents(TakeoffPluginComponentType componentType)
         {
             // Only a type that was found is cached. A type with no components triggers a full
-            // rescan of the folder, reloading every assembly and adding duplicate instances to the
-            // types that were already cached.
+            // rescan of the folder, which reloads every assembly and builds the cache anew.
             if (mPluginCache.ContainsKey(componentType))
             {
                 return mPluginCache[componentType];
             }
+            mPluginCache.Clear();
             // search the plugins folder for any assemblies
             string strPluginFolder = "Plugins";
 
