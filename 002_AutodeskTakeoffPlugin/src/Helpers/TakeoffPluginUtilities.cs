@@ -58,7 +58,6 @@ namespace Autodesk.Takeoff.Plugin.Helpers
         /// will simply return the values already in memory.
         /// </summary>
         private static Dictionary<TakeoffPluginComponentType, List<ITakeoffPluginComponent>> mPluginCache = new Dictionary<TakeoffPluginComponentType, List<ITakeoffPluginComponent>>();
-        private static bool mSearched;
 
         private TakeoffPluginUtilities()
         {
@@ -75,11 +74,13 @@ namespace Autodesk.Takeoff.Plugin.Helpers
         /// <returns>A list of the plugin components requested or null if none were found.</returns>
         public static List<ITakeoffPluginComponent> GetPluginComponents(TakeoffPluginComponentType componentType)
         {
-            // The folder is searched once: a type that it holds no components of has none.
-            if (mPluginCache.ContainsKey(componentType) || mSearched)
+            // Only a type that was found is cached. A type with no components triggers a full
+            // rescan of the folder, which reloads every assembly and builds the cache anew.
+            if (mPluginCache.ContainsKey(componentType))
             {
-                return mPluginCache.ContainsKey(componentType) ? mPluginCache[componentType] : null;
+                return mPluginCache[componentType];
             }
+            mPluginCache.Clear();
             // search the plugins folder for any assemblies
             string strPluginFolder = "Plugins";
 
@@ -159,7 +160,6 @@ namespace Autodesk.Takeoff.Plugin.Helpers
                     // skip it...
                 }
             }
-            mSearched = true;
             if (!mPluginCache.ContainsKey(componentType))
             {
                 return (null);
