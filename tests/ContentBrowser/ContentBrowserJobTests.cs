@@ -17,9 +17,14 @@ using Xunit;
 namespace Autodesk.Takeoff.Tests.ContentBrowser
 {
     /// <summary>The jobs of the documents palette, each done as the user does it on the palette of a shown form.</summary>
-    public class ContentBrowserJobTests
+    public class ContentBrowserJobTests : IDisposable
     {
         private readonly ContentBrowserWindow w = ContentBrowserWindow.Open();
+
+        public void Dispose()
+        {
+            w.GiveBack();
+        }
 
         [Fact]
         public void TheTreeShowsTheFoldersAndSheetsWithTheirColumnsAndTheTitleCountsTheSheets()

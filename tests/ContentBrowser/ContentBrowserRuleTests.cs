@@ -1,3 +1,4 @@
+using System;
 using System.Collections.Generic;
 using System.Windows.Forms;
 using Autodesk.Takeoff.Common.Interfaces;
@@ -8,9 +9,14 @@ using Xunit;
 namespace Autodesk.Takeoff.Tests.ContentBrowser
 {
     /// <summary>The rules the palette's jobs rest on: titles, multi-selection, typed sorting and dropping.</summary>
-    public class ContentBrowserRuleTests
+    public class ContentBrowserRuleTests : IDisposable
     {
         private readonly ContentBrowserWindow w = ContentBrowserWindow.Open();
+
+        public void Dispose()
+        {
+            w.GiveBack();
+        }
 
         [Fact]
         public void ATitleIsRefusedWhenBlankOrTakenBesideItInAnyCase()

@@ -5,6 +5,7 @@ using System.Drawing;
 using System.IO;
 using System.Reflection;
 using System.Windows.Forms;
+using Autodesk.Takeoff.Common;
 using Autodesk.Takeoff.Common.Interfaces;
 using Autodesk.Takeoff.Common.Interfaces.Documents;
 using Autodesk.Takeoff.ContentBrowser.UI;
@@ -18,20 +19,18 @@ using DevExpress.XtraTreeList.Nodes;
 namespace Autodesk.Takeoff.Tests.ContentBrowser
 {
     /// <summary>
-    /// The documents palette on a shown form that stands for the main window (it is the instance's TakeoffForm, so
-    /// the core's start, which needs a project open, reaches the palette), over a project opened on the shared instance with two folders and a
-    /// few sheets: Plans (Ground floor, First floor), Details (Roof detail) and Site plan at the top. The form is
-    /// made once per run, as the window is; each Open makes a new project. The user's acts go through the
-    /// controls' own handlers.
+    /// The documents palette that the main window of the run made (the core's start reached it), shown for each
+    /// test on a window of its own at a size of its own and given back to the main window after the test, over a
+    /// new project opened on the shared instance with two folders and a few sheets: Plans (Ground floor, First
+    /// floor), Details (Roof detail) and Site plan at the top. The user's acts go through the controls' own handlers.
     /// </summary>
-    internal sealed class ContentBrowserWindow : Form, ITakeoffForm, IHotkeyManager
+    internal sealed class ContentBrowserWindow : Form
     {
         private static ContentBrowserWindow mShared;
-        private readonly Palette mPalette = new Palette();
-        private readonly Toolbar mToolbar = new Toolbar();
+        private Control mOwner;
 
         public readonly TakeoffInstance Instance = TestProgram.Instance;
-        public readonly ContentBrowserTreeControl Browser;
+        public ContentBrowserTreeControl Browser;
         public TakeoffProject Project;
         public IFolder Plans;
         public IFolder Details;
@@ -43,25 +42,45 @@ namespace Autodesk.Takeoff.Tests.ContentBrowser
         private ContentBrowserWindow()
         {
             ClientSize = new Size(640, 420);
-            Browser = new ContentBrowserTreeControl(Instance);
-            // The window lives as long as the run; the palette's Dispose disposes its controls, which a finalizer at exit may not.
-            GC.SuppressFinalize(Browser);
-            Browser.Dock = DockStyle.Fill;
-            Controls.Add(Browser);
             Show();
-            Instance.NewProject(Path.Combine(Path.GetTempPath(), "Content Browser Start.xml"), false, "USD");
-            Instance.TakeoffForm = this;
         }
 
-        /// <summary>The window with a new project open.</summary>
+        /// <summary>The window showing the palette, with a new project open.</summary>
         public static ContentBrowserWindow Open()
         {
             if (mShared == null)
             {
                 mShared = new ContentBrowserWindow();
             }
+            mShared.Borrow();
             mShared.OpenProject();
             return mShared;
+        }
+
+        /// <summary>Takes the palette from the main window's documents palette.</summary>
+        private void Borrow()
+        {
+            if (Instance.TakeoffForm.FindControlPalette(CommandIdentifiers.GuidDocuments) == null)
+            {
+                Instance.TakeoffCore.GetCommandByIdentifier("VIEWDOCUMENTS").Execute();
+            }
+            Browser = (ContentBrowserTreeControl)Instance.TakeoffForm.HContentBrowser;
+            // The main window is not closed in the run; the palette's Dispose disposes its controls, which a finalizer at exit
+            // may not.
+            GC.SuppressFinalize(Browser);
+            mOwner = Browser.Parent;
+            Browser.Dock = DockStyle.Fill;
+            Controls.Add(Browser);
+            Browser.Enabled = true;
+        }
+
+        /// <summary>Gives the palette back to the main window's documents palette.</summary>
+        public void GiveBack()
+        {
+            if (mOwner != null)
+            {
+                mOwner.Controls.Add(Browser);
+            }
         }
 
         private void OpenProject()
@@ -363,8 +382,9 @@ namespace Autodesk.Takeoff.Tests.ContentBrowser
             {
                 Call(Tree, "OnDragEnter", new DragEventArgs(data, 1, screen.X, screen.Y, DragDropEffects.All, DragDropEffects.None));
                 Call(Tree, "OnDragOver", new DragEventArgs(data, 1, screen.X, screen.Y, DragDropEffects.All, DragDropEffects.Move));
-                Call(Tree, "OnDragDrop", new DragEventArgs(data, 1, screen.X, screen.Y, DragDropEffects.All, DragDropEffects.Move));
             });
+            // The button is let go to drop.
+            Call(Tree, "OnDragDrop", new DragEventArgs(data, 0, screen.X, screen.Y, DragDropEffects.All, DragDropEffects.Move));
         }
 
         /// <summary>The text of the tooltip shown while the mouse rests on the row.</summary>
@@ -525,91 +545,10 @@ namespace Autodesk.Takeoff.Tests.ContentBrowser
 
         #endregion
 
-        #region The main window as the palette sees it
-
-        public IHotkeyManager HotkeyManager
-        {
-            get { return this; }
-        }
-
-        public Control DocumentsControl
-        {
-            get { return Browser; }
-        }
-
-        public ITakeoffListPalette TakeoffListPalette
-        {
-            get { return null; }
-        }
-
-        public IWorkbookProcessor WorkbookProcessor
-        {
-            get { return null; }
-        }
-
-        public IContextualToolbar ContextualToolbar
-        {
-            get { return mToolbar; }
-        }
-
-        public bool ToolPaletteVisible { get; set; }
-
-        public bool IsActivated
-        {
-            get { return true; }
-        }
-
-        public IControlPalette CreateControlPalette(Guid identifier)
-        {
-            return mPalette;
-        }
-
-        public IControlPalette FindControlPalette(Guid identifier)
-        {
-            return mPalette;
-        }
-
-        public void RestoreLayoutFromXml(bool defaultLayout)
-        {
-        }
-
-        public Form Form
-        {
-            get { return this; }
-        }
-
-        public IHContentBrowser HContentBrowser
-        {
-            get { return Browser; }
-        }
-
-        public event EventHandler<KeyEventArgs> HotkeyDown;
-
-        /// <summary>The documents palette: its title is the window's caption.</summary>
+        /// <summary>The title of the main window's documents palette.</summary>
         public string PaletteTitle
         {
-            get { return mPalette.Title; }
+            get { return Instance.TakeoffForm.FindControlPalette(CommandIdentifiers.GuidDocuments).Title; }
         }
-
-        private sealed class Palette : IControlPalette
-        {
-            public string Title
-            {
-                get { return mShared == null ? string.Empty : mShared.Text; }
-                set { mShared.Text = value; }
-            }
-
-            public bool Visible { get; set; }
-            public DockStyle Dock { get; set; }
-            public Control Content { get; set; }
-            public event EventHandler VisibleChanged;
-        }
-
-        private sealed class Toolbar : IContextualToolbar
-        {
-            public bool Visible { get; set; }
-        }
-
-        #endregion
     }
 }
