@@ -21,14 +21,14 @@ using Xunit;
 namespace Autodesk.Takeoff.Tests.Workbook
 {
     /// <summary>
-    /// The workbook on a shown form, as the window will hold it, over a project opened on the shared instance
-    /// and built through the core: two top groups (Sitework: Curb and Paving measured on two sheets, Wall with
-    /// a component; Electrical: Conduit, taken off with drawing properties on both sheets). The user's acts
-    /// go through the controls' own handlers.
+    /// The workbook the main window made, lent to a form with room for its rows and columns (the window's panel
+    /// is low) and given back afterwards, over a project opened on the shared instance and built through the
+    /// core: two top groups (Sitework: Curb and Paving measured on two sheets, Wall with a component;
+    /// Electrical: Conduit, taken off with drawing properties on both sheets). The user's acts go through the
+    /// controls' own handlers.
     /// </summary>
     internal sealed class WorkbookWindow : IDisposable
     {
-
         private readonly Control mWindowPlace;
         private readonly DockStyle mWindowDock;
 
