@@ -236,6 +236,47 @@ namespace Autodesk.Takeoff.Tests.Workbook
             Assert.Equal("Site works", ((Autodesk.Takeoff.Workbook.TabControl.WorkbookTabPage)mWindow.View(mWindow.Sitework).Parent).HeaderItem.Name);
         }
 
+        /// <summary>The main window's takeoff list's node of the entity, its parents expanded; null when it has none.</summary>
+        private DevExpress.XtraTreeList.Nodes.TreeListNode PaletteNode(ITakeoffEntity entity)
+        {
+            System.Reflection.BindingFlags flags = System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic;
+            Control palette = TestProgram.Form.TakeoffListPalette.Control;
+            IDictionary<ITakeoffEntity, Autodesk.Takeoff.UI.DataViewer.TakeoffListPalette.DisplayControl.CommonTreeListNode> nodes =
+                (IDictionary<ITakeoffEntity, Autodesk.Takeoff.UI.DataViewer.TakeoffListPalette.DisplayControl.CommonTreeListNode>)
+                palette.GetType().GetField("mTakeoffEntityToTreeNodeMap", flags).GetValue(palette);
+            if (entity.Parent != null && !(entity.Parent is ITakeoffRoot))
+            {
+                PaletteNode(entity.Parent).Expanded = true;
+            }
+            Autodesk.Takeoff.UI.DataViewer.TakeoffListPalette.DisplayControl.CommonTreeListNode node;
+            nodes.TryGetValue(entity, out node);
+            return node;
+        }
+
+        [Fact]
+        public void SelectionFollowsTheTakeoffListBothWays()
+        {
+            WorkbookTreeList view = mWindow.View(mWindow.Sitework);
+            Workbook.SelectedTreeList = view;
+            mWindow.Click(view, 0, mWindow.Curb);
+            Assert.True(PaletteNode(mWindow.Curb).Selected);
+            Assert.False(PaletteNode(mWindow.Paving).Selected);
+
+            // A click in the takeoff list selects the row in the workbook.
+            System.Reflection.BindingFlags flags = System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic;
+            Control palette = TestProgram.Form.TakeoffListPalette.Control;
+            DevExpress.XtraTreeList.TreeList tree = (DevExpress.XtraTreeList.TreeList)palette.GetType().GetField("mTakeoffTreeList", flags).GetValue(palette);
+            DevExpress.XtraTreeList.Nodes.TreeListNode paving = PaletteNode(mWindow.Paving);
+            TestProgram.Form.Refresh();
+            System.Drawing.Rectangle row = tree.ViewInfo.RowsInfo[paving][tree.Columns.ColumnByName("Description")].Bounds;
+            MouseEventArgs click = new MouseEventArgs(MouseButtons.Left, 1, row.X + row.Width / 2, row.Y + row.Height / 2, 0);
+            WorkbookWindow.Call(tree, "OnMouseDown", click);
+            WorkbookWindow.Call(tree, "OnMouseUp", click);
+            Assert.Equal(new ITakeoffEntity[] { mWindow.Paving }, mWindow.Instance.TakeoffCore.SelectionSet.SelectedEntity);
+            Assert.True(WorkbookWindow.Row(view, mWindow.Paving).CellSelected(0));
+            Assert.False(WorkbookWindow.Row(view, mWindow.Curb).CellSelected(0));
+        }
+
         [Fact]
         public void SelectionFollowsTheSelectionSetBothWays()
         {
