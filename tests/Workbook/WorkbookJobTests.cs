@@ -548,6 +548,13 @@ namespace Autodesk.Takeoff.Tests.Workbook
             WorkbookWindow.Call(tools, "OnOptionsClicked", EventArgs.Empty);
             Assert.True(WorkbookWindow.Item(tools.Options, "Project").Checked);
             Assert.True(WorkbookWindow.Item(tools.Options, "Print Workbook...").Enabled);
+            Autodesk.Takeoff.Printing.Printer.SpoolFolder = System.IO.Path.Combine(System.IO.Path.GetTempPath(), "Workbook Jobs Printer");
+            string printed = System.IO.Path.Combine(Autodesk.Takeoff.Printing.Printer.SpoolFolder, "Workbook.txt");
+            System.IO.Directory.CreateDirectory(Autodesk.Takeoff.Printing.Printer.SpoolFolder);
+            System.IO.File.Delete(printed);
+            WorkbookWindow.Item(tools.Options, "Print Workbook...").PerformClick();
+            Assert.Contains("Conduit", System.IO.File.ReadAllText(printed));
+            WorkbookWindow.Call(tools, "OnOptionsClicked", EventArgs.Empty);
             WorkbookWindow.Item(tools.Options, "Sheet").PerformClick();
             Assert.Equal(WorkbookFilter.Sheet, Workbook.Filter);
             int filter = 1;
