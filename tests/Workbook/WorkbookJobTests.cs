@@ -747,7 +747,7 @@ namespace Autodesk.Takeoff.Tests.Workbook
         }
 
         [Fact]
-        public void GlobalHotkeysAreBlockedWhileACellIsEdited()
+        public void GlobalHotkeysAreBlockedWhileACellIsEditedOrTakesTheKey()
         {
             WorkbookTreeList view = mWindow.View(mWindow.Sitework);
             Workbook.SelectedTreeList = view;
@@ -761,6 +761,19 @@ namespace Autodesk.Takeoff.Tests.Workbook
             Assert.True(mWindow.Instance.BlockGlobalKeyboardEvents);
             WorkbookWindow.Call(FormulaBox, "OnKeyDown", new KeyEventArgs(Keys.Escape));
             Assert.False(mWindow.Instance.BlockGlobalKeyboardEvents);
+
+            // A key the focused cell takes as text doesn't reach the window's tool keys.
+            mWindow.Click(view, 0, mWindow.Curb);
+            mWindow.Form.Activate();
+            view.Focus();
+            Autodesk.Takeoff.Tests.MainWindow.MainWindow.PressKey(Keys.B);
+            Assert.Equal("SELECTTOOL", mWindow.Instance.Core.Tools.ActiveTool);
+            // Elsewhere in the window it chooses a tool.
+            TestProgram.Form.Activate();
+            TestProgram.Form.TakeoffListPalette.Control.Focus();
+            Autodesk.Takeoff.Tests.MainWindow.MainWindow.PressKey(Keys.B);
+            Assert.Equal("POLYLINEBACKOUTTOOL", mWindow.Instance.Core.Tools.ActiveTool);
+            Autodesk.Takeoff.Tests.MainWindow.MainWindow.Item(Autodesk.Takeoff.Tests.MainWindow.MainWindow.Bar("Tools").Items, "Select").PerformClick();
 
             // Opening the main menu ends the edit.
             mWindow.StartEdit(view, 17, mWindow.Paving);
