@@ -39,7 +39,7 @@ namespace Autodesk.Takeoff.Tests.MainWindow
             Assert.NotNull(MainWindow.Bar("Contextual Toolbar"));
             Assert.True(MainWindow.Shown("Documents"));
             Assert.Same(MainWindow.Form.DocumentsControl, MainWindow.Palette("Documents").ControlContainer.Controls[0]);
-            Assert.Same(MainWindow.Form.TakeoffListPalette.Control, MainWindow.Palette("Takeoff List").ControlContainer.Controls[0]);
+            Assert.Same(MainWindow.Form.TakeoffListPalette.Control, MainWindow.Form.FindControlPalette(Core.GetCommandByIdentifier("VIEWTLP").CommandId).Content);
             Assert.True(MainWindow.Shown("Workbook"));
             Assert.Same(MainWindow.Form.WorkbookProcessor.Workbook, MainWindow.Form.FindControlPalette(Core.GetCommandByIdentifier("VIEWWORKBOOK").CommandId).Content);
         }
