@@ -177,6 +177,16 @@ namespace Autodesk.Takeoff.Tests.Workbook
             Assert.Equal(264.0, WorkbookWindow.Cell(view, mWindow.Curb, 1));
             Assert.Equal("=Length*3", Workbook.Header.GetFormula());
 
+            // Its cancel button drops what was typed.
+            mWindow.Form.Activate();
+            FormulaBox.Focus();
+            ((DevExpress.XtraEditors.BaseEdit)FormulaBox).EditValue = "=Length*9";
+            WorkbookWindow.ClickControl(Workbook.Header, "mDeleteButton");
+            Assert.Equal("Length*3", mWindow.Curb.Quantity1.Formula);
+            Assert.NotEqual("=Length*9", Workbook.Header.GetFormula());
+            Assert.Equal(WorkbookState.Regular, Workbook.State);
+            mWindow.Click(view, 1, mWindow.Curb);
+
             // The editor's formula replaces the bar's text, and Enter commits it.
             List<string> dialogs = mWindow.Answering(() => WorkbookWindow.ClickControl(Workbook.Header, "mFormulaButton"), form =>
             {
@@ -224,6 +234,47 @@ namespace Autodesk.Takeoff.Tests.Workbook
             // The tab keeps the name when the group is refreshed.
             mWindow.Model.SetLocked(new ITakeoffEntity[] { mWindow.Sitework }, true);
             Assert.Equal("Site works", ((Autodesk.Takeoff.Workbook.TabControl.WorkbookTabPage)mWindow.View(mWindow.Sitework).Parent).HeaderItem.Name);
+        }
+
+        /// <summary>The main window's takeoff list's node of the entity, its parents expanded; null when it has none.</summary>
+        private DevExpress.XtraTreeList.Nodes.TreeListNode PaletteNode(ITakeoffEntity entity)
+        {
+            System.Reflection.BindingFlags flags = System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic;
+            Control palette = TestProgram.Form.TakeoffListPalette.Control;
+            IDictionary<ITakeoffEntity, Autodesk.Takeoff.UI.DataViewer.TakeoffListPalette.DisplayControl.CommonTreeListNode> nodes =
+                (IDictionary<ITakeoffEntity, Autodesk.Takeoff.UI.DataViewer.TakeoffListPalette.DisplayControl.CommonTreeListNode>)
+                palette.GetType().GetField("mTakeoffEntityToTreeNodeMap", flags).GetValue(palette);
+            if (entity.Parent != null && !(entity.Parent is ITakeoffRoot))
+            {
+                PaletteNode(entity.Parent).Expanded = true;
+            }
+            Autodesk.Takeoff.UI.DataViewer.TakeoffListPalette.DisplayControl.CommonTreeListNode node;
+            nodes.TryGetValue(entity, out node);
+            return node;
+        }
+
+        [Fact]
+        public void SelectionFollowsTheTakeoffListBothWays()
+        {
+            WorkbookTreeList view = mWindow.View(mWindow.Sitework);
+            Workbook.SelectedTreeList = view;
+            mWindow.Click(view, 0, mWindow.Curb);
+            Assert.True(PaletteNode(mWindow.Curb).Selected);
+            Assert.False(PaletteNode(mWindow.Paving).Selected);
+
+            // A click in the takeoff list selects the row in the workbook.
+            System.Reflection.BindingFlags flags = System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic;
+            Control palette = TestProgram.Form.TakeoffListPalette.Control;
+            DevExpress.XtraTreeList.TreeList tree = (DevExpress.XtraTreeList.TreeList)palette.GetType().GetField("mTakeoffTreeList", flags).GetValue(palette);
+            DevExpress.XtraTreeList.Nodes.TreeListNode paving = PaletteNode(mWindow.Paving);
+            TestProgram.Form.Refresh();
+            System.Drawing.Rectangle row = tree.ViewInfo.RowsInfo[paving][tree.Columns.ColumnByName("Description")].Bounds;
+            MouseEventArgs click = new MouseEventArgs(MouseButtons.Left, 1, row.X + row.Width / 2, row.Y + row.Height / 2, 0);
+            WorkbookWindow.Call(tree, "OnMouseDown", click);
+            WorkbookWindow.Call(tree, "OnMouseUp", click);
+            Assert.Equal(new ITakeoffEntity[] { mWindow.Paving }, mWindow.Instance.TakeoffCore.SelectionSet.SelectedEntity);
+            Assert.True(WorkbookWindow.Row(view, mWindow.Paving).CellSelected(0));
+            Assert.False(WorkbookWindow.Row(view, mWindow.Curb).CellSelected(0));
         }
 
         [Fact]
@@ -497,6 +548,13 @@ namespace Autodesk.Takeoff.Tests.Workbook
             WorkbookWindow.Call(tools, "OnOptionsClicked", EventArgs.Empty);
             Assert.True(WorkbookWindow.Item(tools.Options, "Project").Checked);
             Assert.True(WorkbookWindow.Item(tools.Options, "Print Workbook...").Enabled);
+            Autodesk.Takeoff.Printing.Printer.SpoolFolder = System.IO.Path.Combine(System.IO.Path.GetTempPath(), "Workbook Jobs Printer");
+            string printed = System.IO.Path.Combine(Autodesk.Takeoff.Printing.Printer.SpoolFolder, "Workbook.txt");
+            System.IO.Directory.CreateDirectory(Autodesk.Takeoff.Printing.Printer.SpoolFolder);
+            System.IO.File.Delete(printed);
+            WorkbookWindow.Item(tools.Options, "Print Workbook...").PerformClick();
+            Assert.Contains("Conduit", System.IO.File.ReadAllText(printed));
+            WorkbookWindow.Call(tools, "OnOptionsClicked", EventArgs.Empty);
             WorkbookWindow.Item(tools.Options, "Sheet").PerformClick();
             Assert.Equal(WorkbookFilter.Sheet, Workbook.Filter);
             int filter = 1;
@@ -614,10 +672,41 @@ namespace Autodesk.Takeoff.Tests.Workbook
             Assert.NotEqual(width + 40, WorkbookWindow.Column(mWindow.Detail, 0).Width);
         }
 
+        /// <summary>Drags a group's tab onto another's.</summary>
+        private void DragTab(ITakeoffGroup group, ITakeoffGroup onto)
+        {
+            Control tabs = WorkbookWindow.Field(WorkbookWindow.Field(Workbook, "workbookTabControl1"), "mPageHeaderPanel");
+            System.Drawing.Rectangle from = ((Autodesk.Takeoff.Workbook.TabControl.WorkbookTabPage)mWindow.View(group).Parent).HeaderItem.Region;
+            System.Drawing.Rectangle to = ((Autodesk.Takeoff.Workbook.TabControl.WorkbookTabPage)mWindow.View(onto).Parent).HeaderItem.Region;
+            int y = from.Y + from.Height / 2;
+            WorkbookWindow.Call(tabs, "OnMouseDown", new MouseEventArgs(MouseButtons.Left, 1, from.X + 3, y, 0));
+            for (int x = from.X + 3; x > to.X + 2; x -= 5)
+            {
+                WorkbookWindow.Call(tabs, "OnMouseMove", new MouseEventArgs(MouseButtons.Left, 0, x, y, 0));
+            }
+            WorkbookWindow.Call(tabs, "OnMouseUp", new MouseEventArgs(MouseButtons.Left, 1, to.X + 2, y, 0));
+        }
+
+        /// <summary>The groups of the tabs, left to right.</summary>
+        private List<object> TabGroups()
+        {
+            List<object> groups = new List<object>();
+            foreach (WorkbookTreeList list in Workbook.SortedTreeList)
+            {
+                if (list != null && list.Tag is ITakeoffGroup)
+                {
+                    groups.Add(list.Tag);
+                }
+            }
+            return groups;
+        }
+
         [Fact]
         public void TheWorkbookStateIsSavedWithTheProjectAndRestoredWhenItIsOpened()
         {
             WorkbookTreeList electrical = mWindow.View(mWindow.Electrical);
+            DragTab(mWindow.Electrical, mWindow.Sitework);
+            Assert.Equal(new object[] { mWindow.Electrical, mWindow.Sitework }, TabGroups());
             Workbook.SelectedTreeList = electrical;
             DragHeader(electrical, 17, 0);
             ShowColumns(electrical, "Quantity2");
@@ -637,6 +726,7 @@ namespace Autodesk.Takeoff.Tests.Workbook
             Assert.Equal("^", mWindow.Instance.TakeoffSettings.RecentlyUsedFormula[0]);
 
             // Everything changed back, then the project is opened again.
+            DragTab(mWindow.Sitework, mWindow.Electrical);
             Workbook.SelectedTreeList = Sheet;
             ShowColumns(electrical, "Quantity2");
             mWindow.Execute(CommandIdentifiers.WorkbookFilterChangedCmd, new WorkbookFilterChangedContext(false));
@@ -645,6 +735,7 @@ namespace Autodesk.Takeoff.Tests.Workbook
                 .Invoke(mWindow.Instance.Core.ProjectEventManager, new object[] { mWindow.Project, false });
 
             Assert.Same(electrical, Workbook.SelectedTreeList);
+            Assert.Equal(new object[] { mWindow.Electrical, mWindow.Sitework }, TabGroups());
             Assert.Equal(WorkbookFilter.Sheet, Workbook.Filter);
             foreach (WorkbookTreeList list in new WorkbookTreeList[] { Sheet, electrical, mWindow.View(mWindow.Sitework) })
             {
