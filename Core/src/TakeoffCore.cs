@@ -76,6 +76,7 @@ namespace Autodesk.Takeoff.Core
             Legends = new SheetLegendProcessor(Events);
             DocumentCommands.Register(this, instance);
             FileCommands.Register(this, instance);
+            MenuCommands.Register(this, instance);
         }
 
         internal TakeoffEventManager Events { get; private set; }
@@ -408,6 +409,8 @@ namespace Autodesk.Takeoff.Core
         public string TLPDisplayOptionsFontSize { get; set; }
         /// <summary>Whether the takeoff list shows the quantities of the row under the pointer.</summary>
         public bool ShowQuantityToolTips { get; set; }
+        /// <summary>Whether the user takes part in the customer involvement program.</summary>
+        public bool CustomerInvolvement { get; set; }
 
         /// <summary>The formulas used last in the workbook, most recent first.</summary>
         public StringCollection RecentlyUsedFormula

@@ -8,8 +8,10 @@ using Autodesk.Takeoff.Core.Entities;
 namespace Autodesk.Takeoff.Core
 {
     /// <summary>
-    /// Copies takeoff entities to the clipboard in the formats that paste reads (the project, the entities, and
-    /// whether the viewer copied them), and clears it; each change raises EntitiesCopied.
+    /// Copies takeoff entities to the clipboard in the formats that paste reads (the project, the identifiers of the
+    /// entities, and that they were copied from the selection that the viewer and the palettes share, which the Edit
+    /// menu pastes), and clears it; each change raises EntitiesCopied. The clipboard holds what can be written out
+    /// (the project by its identity), so the entities themselves are kept here.
     /// </summary>
     public class MarkupCCPProcessor : IMarkupCCPProcessor
     {
@@ -20,14 +22,18 @@ namespace Autodesk.Takeoff.Core
             mEvents = events;
         }
 
+        /// <summary>The entities copied last.</summary>
+        internal IList<ITakeoffEntity> CopiedEntities { get; private set; }
+
         /// <summary>Puts the entities of the instance's project on the clipboard; raises EntitiesCopied.</summary>
         public void Copy(ITakeoffInstance instance, IList<ITakeoffEntity> entities)
         {
             DataObject data = new DataObject();
             data.SetData("TAKEOFFINSTANCEIDENTIFIER", instance.ActiveProject);
-            data.SetData("ENTITIESCONTAINS", new List<ITakeoffEntity>(entities));
-            data.SetData("CANVASCOPY", false);
+            data.SetData("ENTITIESCONTAINS", new List<ITakeoffEntity>(entities).ConvertAll(e => e.DatabaseID).ToArray());
+            data.SetData("CANVASCOPY", true);
             Clipboard.SetDataObject(data);
+            CopiedEntities = new List<ITakeoffEntity>(entities);
             mEvents.RaiseEntitiesCopied(new EntitiesCopiedEventArgs(new List<ITakeoffEntity>(entities)));
         }
 

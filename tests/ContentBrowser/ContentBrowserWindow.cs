@@ -576,6 +576,9 @@ namespace Autodesk.Takeoff.Tests.ContentBrowser
         public int ActiveRecentFileIndex { get { return -1; } }
         public event FormClosingEventHandler TakeoffFormClosing;
         public void SetRecentFileList(System.Collections.ArrayList fileList) { }
+        public IWorkingArea WorkingArea { get { return null; } }
+        public int ActiveRecentReportIndex { get { return -1; } }
+        public void SetRecentReportsList(System.Collections.ArrayList reportsList) { }
         public Form Form
         {
             get { return this; }

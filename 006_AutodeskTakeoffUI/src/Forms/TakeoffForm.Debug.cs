@@ -2,6 +2,7 @@ using System;
 using System.IO;
 using Autodesk.Takeoff.Common;
 using Autodesk.Takeoff.Common.Interfaces;
+using Autodesk.Takeoff.Utilities.NativeAPI;
 using DevExpress.XtraBars;
 
 namespace Autodesk.Takeoff.UI.Forms
@@ -20,7 +21,7 @@ namespace Autodesk.Takeoff.UI.Forms
                 //Begin, check the configuration file to decide this menu if display.
 
                 // Get the ini file path beside the executable.
-                String applicationsFullPath = System.Diagnostics.Process.GetCurrentProcess().MainModule.FileName;
+                String applicationsFullPath = System.Windows.Forms.Application.ExecutablePath;
                 String executionProgramPath = Path.GetDirectoryName(applicationsFullPath);
 
                 String iniFileName = Path.Combine(executionProgramPath, "diagnostics.ini");
@@ -30,7 +31,7 @@ namespace Autodesk.Takeoff.UI.Forms
 
                 // "0" is returned when the key or the file is absent, and it leaves the menu
                 // hidden.
-                GetPrivateProfileString("Debug", "menu", "0", iniFileInfo, 64, iniFileName);
+                NativeMethodsUtils.GetPrivateProfileString("Debug", "menu", "0", iniFileInfo, 64, iniFileName);
 
                 // The API ends the value with a NUL, so only the text before the first NUL is
                 // parsed.

@@ -11,5 +11,8 @@ namespace Autodesk.Takeoff.Common.Data
 
         /// <summary>The name of the report.</summary>
         public string ReportName { get; private set; }
+
+        /// <summary>Whether the report lists the objects under their items, as well as the groups and items.</summary>
+        public bool IncludesObjects { get; set; }
     }
 }

@@ -45,5 +45,7 @@ namespace Autodesk.Takeoff.Common.Interfaces
     /// <summary>The central area of the main window, where the viewers are.</summary>
     public interface IWorkingArea
     {
+        /// <summary>The control shown; the others put in the area are hidden.</summary>
+        Control CurrentControl { get; set; }
     }
 }

@@ -280,6 +280,13 @@ namespace Autodesk.Takeoff.Common.Interfaces
         void SetRecentFileList(System.Collections.ArrayList fileList);
         /// <summary>Raised first when the window is about to close; a handler may cancel the close.</summary>
         event FormClosingEventHandler TakeoffFormClosing;
+        /// <summary>The central area of the window, where the drawing viewer and the report viewer are.</summary>
+        IWorkingArea WorkingArea { get; }
+        /// <summary>The place in the recent-reports list of the entry the user clicked last; -1 before any click.</summary>
+        int ActiveRecentReportIndex { get; }
+
+        /// <summary>Shows the report templates (TakeoffCrystalReportTemplate) as the recent-reports list of the Report menu.</summary>
+        void SetRecentReportsList(System.Collections.ArrayList reportsList);
     }
 
     /// <summary>The keyboard shortcuts of the main window.</summary>

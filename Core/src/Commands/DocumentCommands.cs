@@ -76,7 +76,7 @@ namespace Autodesk.Takeoff.Core.Commands
             }
             core.RegisterCommand(new CoreCommand("SHEETPROPERTIES", parameter =>
             {
-                IDocumentElement element = parameter as IDocumentElement ?? (instance.Project == null ? null : instance.Project.DocumentManager.FocusedElement);
+                IDocumentElement element = parameter as IDocumentElement ?? (instance.Project == null ? null : instance.Project.DocumentManager.ActivatedSection);
                 if (element != null && instance.TakeoffForm != null && instance.TakeoffForm.HContentBrowser != null)
                 {
                     instance.TakeoffForm.HContentBrowser.ShowProperties(element, 0);

@@ -393,7 +393,7 @@ namespace Autodesk.Takeoff.Core.Commands
         /// The lines of a report of the takeoff tree: each group and item, indented under its parent, with its
         /// quantities and total cost; with objects, each object too, as the workbook shows them.
         /// </summary>
-        private static List<string> ReportLines(TakeoffProject project, bool objects)
+        internal static List<string> ReportLines(TakeoffProject project, bool objects)
         {
             List<string> lines = new List<string>();
             AddReportLines(project.EntityProcessor.RootEntity, string.Empty, objects, project.Currency, lines);

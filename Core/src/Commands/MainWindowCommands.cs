@@ -305,6 +305,15 @@ namespace Autodesk.Takeoff.Core.Commands
             core.RegisterCommand(new SearchCommand(instance));
         }
 
+        /// <summary>Checks the tool command and unchecks the other tool commands, as a click on its tool palette button does.</summary>
+        internal static void CheckTool(TakeoffCore core, string identifier)
+        {
+            for (int i = 0; i < mTools.GetLength(0); i++)
+            {
+                core.GetCommandByIdentifier(mTools[i, 0]).Checked = mTools[i, 0] == identifier;
+            }
+        }
+
         /// <summary>Enables the tool commands and starts the select tool (when a project is loaded), or disables them (when it is closed).</summary>
         internal static void EnableTools(TakeoffCore core, bool enable)
         {

@@ -49,6 +49,9 @@ namespace Autodesk.Takeoff.Core.Commands
         private readonly Stack<UndoableCommand> mUndo = new Stack<UndoableCommand>();
         private readonly Stack<UndoableCommand> mRedo = new Stack<UndoableCommand>();
 
+        /// <summary>Raised when a command is kept on the undo stack, undone or redone, and when the stacks are emptied.</summary>
+        public event EventHandler Changed;
+
         /// <summary>Whether there is a command to undo.</summary>
         public bool CanUndo
         {
@@ -95,6 +98,7 @@ namespace Autodesk.Takeoff.Core.Commands
             {
                 mUndo.Push(command);
                 mRedo.Clear();
+                OnChanged();
             }
         }
 
@@ -106,6 +110,7 @@ namespace Autodesk.Takeoff.Core.Commands
                 UndoableCommand command = mUndo.Pop();
                 command.Undo();
                 mRedo.Push(command);
+                OnChanged();
             }
         }
 
@@ -117,6 +122,7 @@ namespace Autodesk.Takeoff.Core.Commands
                 UndoableCommand command = mRedo.Pop();
                 command.Execute();
                 mUndo.Push(command);
+                OnChanged();
             }
         }
 
@@ -125,6 +131,15 @@ namespace Autodesk.Takeoff.Core.Commands
         {
             mUndo.Clear();
             mRedo.Clear();
+            OnChanged();
+        }
+
+        private void OnChanged()
+        {
+            if (Changed != null)
+            {
+                Changed(this, EventArgs.Empty);
+            }
         }
     }
 }

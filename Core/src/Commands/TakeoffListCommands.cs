@@ -50,7 +50,7 @@ namespace Autodesk.Takeoff.Core.Commands
         #region Helpers
 
         /// <summary>The selected entities that no other selected entity holds, and that are not locked.</summary>
-        private static List<ITakeoffEntity> TopSelected()
+        internal static List<ITakeoffEntity> TopSelected()
         {
             List<ITakeoffEntity> result = new List<ITakeoffEntity>();
             foreach (ITakeoffEntity entity in Selection.SelectedEntity)
@@ -80,7 +80,7 @@ namespace Autodesk.Takeoff.Core.Commands
         }
 
         /// <summary>The name, numbered on when a child of the parent has it already.</summary>
-        private static string UniqueName(ITakeoffEntity parent, string name)
+        internal static string UniqueName(ITakeoffEntity parent, string name)
         {
             string unique = name;
             for (int number = 2; parent.Children.Exists(c => string.Equals(c.Name, unique, StringComparison.CurrentCultureIgnoreCase)); number++)
@@ -91,7 +91,7 @@ namespace Autodesk.Takeoff.Core.Commands
         }
 
         /// <summary>The least whole number that no child of the parent has as its code.</summary>
-        private static string NextWBS(ITakeoffEntity parent)
+        internal static string NextWBS(ITakeoffEntity parent)
         {
             int number = 1;
             while (parent.Children.Exists(c => c.WBS == number.ToString()))

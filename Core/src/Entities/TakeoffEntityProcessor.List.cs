@@ -16,7 +16,10 @@ namespace Autodesk.Takeoff.Core.Entities
     {
         #region Places and copies
 
-        /// <summary>Puts the entity with what it holds back under the parent at the index; raises OnEntityCreated.</summary>
+        /// <summary>
+        /// Puts the entity with what it holds back under the parent at the index; raises OnEntityCreated, and
+        /// OnEntityUpdated for the groups and items above it, whose sums changed.
+        /// </summary>
         public void Restore(ITakeoffEntity entity, ITakeoffEntity parent, int index)
         {
             TakeoffEntity restored = (TakeoffEntity)entity;
@@ -26,6 +29,10 @@ namespace Autodesk.Takeoff.Core.Entities
             Register(restored);
             mProject.IsDirty = true;
             mEvents.RaiseCreated(new CreateEntityEventArgs(new ITakeoffEntity[] { restored }));
+            if (!(owner is ITakeoffRoot))
+            {
+                Updated(new ITakeoffEntity[] { owner });
+            }
         }
 
         /// <summary>

@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using Autodesk.Takeoff.Common;
 using Autodesk.Takeoff.Common.Events;
 using Autodesk.Takeoff.Common.Events.Documents;
 using Autodesk.Takeoff.Common.Interfaces;
@@ -58,11 +59,16 @@ namespace Autodesk.Takeoff.Core.Projects
 
         internal void Register(TakeoffCore core)
         {
-            core.Documents.ComparisonResultSelected += (sender, e) => CurrentResult = e.ComparisonResult;
+            core.Documents.ComparisonResultSelected += (sender, e) =>
+            {
+                CurrentResult = e.ComparisonResult;
+                UpdateCommands(core);
+            };
             core.Projects.Closed += (sender, e) =>
             {
                 mResults.Clear();
                 CurrentResult = null;
+                UpdateCommands(core);
             };
             core.Commands.RegisterHandler("CREATESHEETCOMPARE", context => Undoless(Compare));
             core.Commands.RegisterHandler("DELETESHEETCOMPARE", context =>
@@ -78,6 +84,27 @@ namespace Autodesk.Takeoff.Core.Projects
             core.RegisterCommand(new CoreCommand("COMPARE", parameter => core.Commands.ExcuteCommand("CREATESHEETCOMPARE", null)));
             core.RegisterCommand(new CoreCommand("ADDITIONS", parameter => ToggleDifferences(DifferenceType.Added)));
             core.RegisterCommand(new CoreCommand("DELETIONS", parameter => ToggleDifferences(DifferenceType.Deleted)));
+            UpdateCommands(core);
+        }
+
+        /// <summary>
+        /// The commands of the differences (and their options) are enabled while a comparison is shown; ADDITIONS and
+        /// DELETIONS are checked while its differences of their kind are shown.
+        /// </summary>
+        private void UpdateCommands(TakeoffCore core)
+        {
+            string[] identifiers = { "ADDITIONS", "DELETIONS", "COMPARE_OPTIONS" };
+            DifferenceType[] types = { DifferenceType.Added, DifferenceType.Deleted };
+            for (int i = 0; i < identifiers.Length; i++)
+            {
+                ACommand command = core.GetCommandByIdentifier(identifiers[i]);
+                if (command != null)
+                {
+                    DifferenceItem differences = null;
+                    command.Enabled = CurrentResult != null;
+                    command.Checked = i < types.Length && CurrentResult != null && CurrentResult.Differences.TryGetValue(types[i], out differences) && differences.Visible;
+                }
+            }
         }
 
         private static UndoableCommand Undoless(Action action)
@@ -126,6 +153,7 @@ namespace Autodesk.Takeoff.Core.Projects
                 if (CurrentResult == result)
                 {
                     CurrentResult = null;
+                    UpdateCommands(mInstance.Core);
                 }
                 Documents.RaiseComparison("SheetComparisonDeleted", result);
             }
@@ -144,6 +172,7 @@ namespace Autodesk.Takeoff.Core.Projects
             if (CurrentResult != null && CurrentResult.Differences.TryGetValue(type, out differences))
             {
                 differences.Visible = !differences.Visible;
+                UpdateCommands(mInstance.Core);
                 Documents.RaiseComparison("SheetComparisonModified", CurrentResult);
             }
         }

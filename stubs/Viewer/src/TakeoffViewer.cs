@@ -1,7 +1,7 @@
 // Stand-in for the drawing viewer, the renderer that shows sheets and models and that the core
 // places in the main window. It draws no drawing: it shows the title of the active sheet and the
-// state the view commands set (zoom, rotation, colour mode, standard view, labels). The mouse
-// wheel zooms.
+// state the view and takeoff commands set (zoom, rotation, colour mode, standard view, labels, snap to
+// geometry, auto-pan). The mouse wheel zooms.
 using System;
 using System.Drawing;
 using System.Globalization;
@@ -29,6 +29,8 @@ namespace Autodesk.Takeoff.Viewer
         private ViewerColorMode mColorMode = ViewerColorMode.Color;
         private string mStandardView = string.Empty;
         private bool mShowLabels = true;
+        private bool mSnapToGeometry;
+        private bool mAutoPan;
 
         /// <summary>Creates the viewer with no sheet.</summary>
         public TakeoffViewer()
@@ -79,6 +81,20 @@ namespace Autodesk.Takeoff.Viewer
             set { mShowLabels = value; Invalidate(); }
         }
 
+        /// <summary>Whether the points picked on the drawing snap to its geometry.</summary>
+        public bool SnapToGeometry
+        {
+            get { return mSnapToGeometry; }
+            set { mSnapToGeometry = value; Invalidate(); }
+        }
+
+        /// <summary>Whether the view pans when the pointer reaches its edge while drawing.</summary>
+        public bool AutoPan
+        {
+            get { return mAutoPan; }
+            set { mAutoPan = value; Invalidate(); }
+        }
+
         /// <summary>Fits the sheet into the viewer.</summary>
         public void FitToWindow()
         {
@@ -117,8 +133,9 @@ namespace Autodesk.Takeoff.Viewer
                 e.Graphics.RotateTransform(mRotation);
                 e.Graphics.DrawString(title, font, brush, PointF.Empty, format);
                 e.Graphics.ResetTransform();
-                string state = string.Format(CultureInfo.CurrentCulture, "Zoom {0}%   Rotation {1}°   {2}   {3}   Labels {4}",
-                    mZoom, mRotation, mColorMode, mStandardView.Length > 0 ? "View " + mStandardView : "Plan view", mShowLabels ? "on" : "off");
+                string state = string.Format(CultureInfo.CurrentCulture, "Zoom {0}%   Rotation {1}°   {2}   {3}   Labels {4}   Snap {5}   Auto-pan {6}",
+                    mZoom, mRotation, mColorMode, mStandardView.Length > 0 ? "View " + mStandardView : "Plan view", mShowLabels ? "on" : "off",
+                    mSnapToGeometry ? "on" : "off", mAutoPan ? "on" : "off");
                 e.Graphics.DrawString(state, Font, brush, 4, ClientSize.Height - Font.Height - 4);
             }
         }

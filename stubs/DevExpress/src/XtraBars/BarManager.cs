@@ -6,6 +6,7 @@ using System.Collections.Generic;
 using System.ComponentModel;
 using System.Drawing;
 using System.Globalization;
+using System.Reflection;
 using System.Windows.Forms;
 using System.Xml;
 using DevExpress.LookAndFeel;
@@ -615,7 +616,11 @@ namespace DevExpress.XtraBars
             }
         }
 
-        /// <summary>Clicks the item of the shortcut when the key goes to the form and no handler cancels.</summary>
+        /// <summary>
+        /// Clicks the item of the shortcut when the key goes to the form and no handler cancels. An F1 that no item
+        /// takes asks for help, as Windows does and Mono does not: HelpRequested is raised from the focused control up
+        /// to the form until a handler handles it.
+        /// </summary>
         public bool PreFilterMessage(ref Message m)
         {
             if ((m.Msg != WM_KEYDOWN && m.Msg != WM_SYSKEYDOWN) || mForm == null || !mForm.ContainsFocus)
@@ -623,7 +628,17 @@ namespace DevExpress.XtraBars
                 return false;
             }
             Keys key = (Keys)(int)m.WParam & Keys.KeyCode;
-            return ProcessShortcut(key | Control.ModifierKeys);
+            if (ProcessShortcut(key | Control.ModifierKeys))
+            {
+                return true;
+            }
+            HelpEventArgs help = new HelpEventArgs(Control.MousePosition);
+            MethodInfo raise = typeof(Control).GetMethod("OnHelpRequested", BindingFlags.Instance | BindingFlags.NonPublic);
+            for (Control control = (key | Control.ModifierKeys) == Keys.F1 ? Control.FromChildHandle(m.HWnd) : null; control != null && !help.Handled; control = control.Parent)
+            {
+                raise.Invoke(control, new object[] { help });
+            }
+            return help.Handled;
         }
 
         /// <summary>Clicks the enabled item with the shortcut unless a ShortcutItemClick handler cancels; true when an item has it.</summary>
