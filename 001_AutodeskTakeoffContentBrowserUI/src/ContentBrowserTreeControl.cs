@@ -124,16 +124,21 @@ namespace Autodesk.Takeoff.ContentBrowser.UI
                 components.Dispose();
             }
             // The tooltip functor is created in InitializeControls during construction, so it is
-            // always non-null here and is released on both dispose paths.
-            mTooltipTool.ReleaseFrom(mButtonNewFolder);
-            mTooltipTool.ReleaseFrom(mButtonImport);
-            mTooltipTool.ReleaseFrom(mButtonDelete);
-            mTooltipTool.ReleaseFrom(mButtonCompare);
+            // always non-null here. It and the tool strip are released only when the control is
+            // disposed, not from its finalizer: the tool strip may be finalized already (and its
+            // window is gone at the program's end).
+            if (disposing)
+            {
+                mTooltipTool.ReleaseFrom(mButtonNewFolder);
+                mTooltipTool.ReleaseFrom(mButtonImport);
+                mTooltipTool.ReleaseFrom(mButtonDelete);
+                mTooltipTool.ReleaseFrom(mButtonCompare);
 
-            // The tool strip is disposed and nulled explicitly here as well as through the
-            // Controls collection.
-            mToolStrip.Dispose();
-            mToolStrip = null;
+                // The tool strip is disposed and nulled explicitly here as well as through the
+                // Controls collection.
+                mToolStrip.Dispose();
+                mToolStrip = null;
+            }
             base.Dispose(disposing);
         }
 

@@ -24,16 +24,14 @@ namespace Autodesk.Takeoff.Tests.MainWindow
         }
 
         /// <summary>
-        /// The run's main window, started as the program starts it (with the untitled project it opens), active
-        /// and the instance's window again after the tests that give the instance a window of their own. A
-        /// test that closed the project finds a new one open.
+        /// The run's main window, started as the program starts it (with the untitled project it opens), active.
+        /// A test that closed the project finds a new one open.
         /// </summary>
         public static TakeoffForm Form
         {
             get
             {
                 TakeoffForm form = TestProgram.Form;
-                Instance.TakeoffForm = form;
                 if (!form.IsActivated)
                 {
                     Call(form, typeof(Form), "OnActivated", EventArgs.Empty);
@@ -44,6 +42,18 @@ namespace Autodesk.Takeoff.Tests.MainWindow
                 }
                 Application.DoEvents();
                 return form;
+            }
+        }
+
+        /// <summary>
+        /// Starts a test on the window: it is started and active, and no editor that an earlier test left open
+        /// (on another window's palette) holds the program's keys.
+        /// </summary>
+        public static void Begin()
+        {
+            if (Form != null)
+            {
+                Instance.BlockGlobalKeyboardEvents = false;
             }
         }
 
@@ -114,9 +124,13 @@ namespace Autodesk.Takeoff.Tests.MainWindow
             return palette != null && palette.Visibility == DockVisibility.Visible;
         }
 
-        /// <summary>A key pressed in the window, as the program's message filters take it: first the program's global keys, then the shortcuts of the bars.</summary>
+        /// <summary>
+        /// A key pressed in the viewer (which takes the focus, as a click on it does), as the program's message
+        /// filters take it: first the program's global keys, then the shortcuts of the bars.
+        /// </summary>
         public static void PressKey(Keys keyData)
         {
+            Instance.Core.Viewer.Focus();
             bool handled = (bool)Call(Instance, typeof(TakeoffInstance), "RaiseGlobalKey", keyData, true);
             if (!handled)
             {

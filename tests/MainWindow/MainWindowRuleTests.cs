@@ -17,6 +17,11 @@ namespace Autodesk.Takeoff.Tests.MainWindow
     /// </summary>
     public class MainWindowRuleTests
     {
+        public MainWindowRuleTests()
+        {
+            MainWindow.Begin();
+        }
+
         private static TakeoffCore Core
         {
             get { return MainWindow.Instance.Core; }

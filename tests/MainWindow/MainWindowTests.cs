@@ -20,6 +20,11 @@ namespace Autodesk.Takeoff.Tests.MainWindow
     /// </summary>
     public class MainWindowTests
     {
+        public MainWindowTests()
+        {
+            MainWindow.Begin();
+        }
+
         private static TakeoffCore Core
         {
             get { return MainWindow.Instance.Core; }
@@ -120,9 +125,10 @@ namespace Autodesk.Takeoff.Tests.MainWindow
             Assert.True(MainWindow.Instance.BlockGlobalKeyboardEvents);
             height.Text = "2.5";
             Call(height, "OnLeave", EventArgs.Empty);
+            bool blocked = MainWindow.Instance.BlockGlobalKeyboardEvents;
 
             Assert.Equal("Text", Editor(toolbar, null).Text);
-            Assert.False(MainWindow.Instance.BlockGlobalKeyboardEvents);
+            Assert.False(blocked);
             Assert.Equal(2.5, Core.Tools.GetValue("TEXTTOOL", ContextualToolbarControlIdentify.Height));
             MainWindow.Item(MainWindow.Bar("Tools").Items, "Count").PerformClick();
             Assert.Equal("Count", Editor(toolbar, null).Text);
@@ -139,12 +145,12 @@ namespace Autodesk.Takeoff.Tests.MainWindow
 
             Search(box, "beam");
             Search(box, "wall");
-            Search(box, " ");
+            bool blocked = Search(box, " ");
 
             Assert.True(MainWindow.Shown("Search"));
             Assert.Equal(new[] { "Walls", "Wall Framing" }, Core.SearchResults.Items.Cast<object>().Select(result => result.ToString()));
             Assert.Equal(new object[] { "wall", "beam" }, box.Properties.Items.ToArray());
-            Assert.False(MainWindow.Instance.BlockGlobalKeyboardEvents);
+            Assert.False(blocked);
         }
 
         [Fact]
@@ -219,8 +225,11 @@ namespace Autodesk.Takeoff.Tests.MainWindow
             return null;
         }
 
-        /// <summary>Types the text in an editor of a bar and leaves it, as the user does.</summary>
-        internal static void Type(TextEdit editor, string text, bool pressReturn)
+        /// <summary>
+        /// Types the text in an editor of a bar and leaves it, as the user does; whether the program's keys are
+        /// still held back once the editor is left.
+        /// </summary>
+        internal static bool Type(TextEdit editor, string text, bool pressReturn)
         {
             Call(editor, "OnEnter", EventArgs.Empty);
             editor.Text = text;
@@ -229,12 +238,14 @@ namespace Autodesk.Takeoff.Tests.MainWindow
                 Call(editor, "OnKeyDown", new KeyEventArgs(Keys.Return));
             }
             Call(editor, "OnLeave", EventArgs.Empty);
+            bool blocked = MainWindow.Instance.BlockGlobalKeyboardEvents;
             Application.DoEvents();
+            return blocked;
         }
 
-        private static void Search(ComboBoxEdit box, string text)
+        private static bool Search(ComboBoxEdit box, string text)
         {
-            Type(box, text, true);
+            return Type(box, text, true);
         }
 
         private static void Call(Control control, string method, EventArgs e)

@@ -377,6 +377,7 @@ namespace Autodesk.Takeoff.Tests.Workbook
         public List<string> Answering(Action act, Action<Form> answer)
         {
             List<string> shown = new List<string>();
+            List<Form> answered = new List<Form>();
             using (Timer timer = new Timer())
             {
                 timer.Interval = 50;
@@ -384,8 +385,10 @@ namespace Autodesk.Takeoff.Tests.Workbook
                 {
                     foreach (Form form in OpenForms())
                     {
-                        if (form != Form && form.Modal && form.Visible)
+                        // A dialog still closing at the next tick is counted once.
+                        if (form != Form && form.Modal && form.Visible && !answered.Contains(form))
                         {
+                            answered.Add(form);
                             shown.Add(form.Text);
                             if (answer != null)
                             {
