@@ -130,7 +130,13 @@ namespace Autodesk.Takeoff.Tests.MainWindow
         /// </summary>
         public static void PressKey(Keys keyData)
         {
-            Instance.Core.Viewer.Focus();
+            PressKey(keyData, Instance.Core.Viewer);
+        }
+
+        /// <summary>A key pressed in the given control of the window, which has the focus.</summary>
+        public static void PressKey(Keys keyData, Control focused)
+        {
+            focused.Focus();
             bool handled = (bool)Call(Instance, typeof(TakeoffInstance), "RaiseGlobalKey", keyData, true);
             if (!handled)
             {

@@ -765,13 +765,11 @@ namespace Autodesk.Takeoff.Tests.Workbook
             // A key the focused cell takes as text doesn't reach the window's tool keys.
             mWindow.Click(view, 0, mWindow.Curb);
             mWindow.Form.Activate();
-            view.Focus();
-            Autodesk.Takeoff.Tests.MainWindow.MainWindow.PressKey(Keys.B);
+            Autodesk.Takeoff.Tests.MainWindow.MainWindow.PressKey(Keys.B, view);
             Assert.Equal("SELECTTOOL", mWindow.Instance.Core.Tools.ActiveTool);
             // Elsewhere in the window it chooses a tool.
             TestProgram.Form.Activate();
-            TestProgram.Form.TakeoffListPalette.Control.Focus();
-            Autodesk.Takeoff.Tests.MainWindow.MainWindow.PressKey(Keys.B);
+            Autodesk.Takeoff.Tests.MainWindow.MainWindow.PressKey(Keys.B, TestProgram.Form.TakeoffListPalette.Control);
             Assert.Equal("POLYLINEBACKOUTTOOL", mWindow.Instance.Core.Tools.ActiveTool);
             Autodesk.Takeoff.Tests.MainWindow.MainWindow.Item(Autodesk.Takeoff.Tests.MainWindow.MainWindow.Bar("Tools").Items, "Select").PerformClick();
 
