@@ -181,12 +181,9 @@ namespace Autodesk.Takeoff.UI.Forms
                 // that word is compared with WM_LBUTTONDOWN.
                 if ((short)(int)m.WParam == WM_LBUTTONDOWN)
                 {
-                    int x = (Int16)(int)m.LParam;
-                    // LParam packs the click point as x in the low word and y in the high word,
-                    // both signed client coordinates. For example, 0x00280064 gives x = 100, y =
-                    // 40.
-                    int y = (Int16)(m.LParam.ToInt32() / 65536);
-                    Point clientPoint = new Point(x, y);
+                    // Mono packs into LParam the click point in the clicked child's own coordinates, not
+                    // the form's, so the pointer's place on the form is taken.
+                    Point clientPoint = PointToClient(MousePosition);
                     // MainMenuShown is raised only when the menu bar is docked on top and the
                     // click falls inside the top dock area. A click anywhere else, or on a
                     // floating menu, sends nothing.

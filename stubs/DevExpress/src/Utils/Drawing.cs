@@ -230,7 +230,8 @@ namespace DevExpress.Utils.Win
 
         public HintWindow()
         {
-            // A drop-down shows on top without taking the focus from the control under the pointer.
+            // A drop-down shows on top without taking the focus from the control under the pointer; it is made
+            // visible at its location, as Show would make it take the keys typed into that control.
             AutoClose = false;
             AutoSize = false;
             DropShadowEnabled = false;
@@ -252,7 +253,8 @@ namespace DevExpress.Utils.Win
             Font = appearance.Font;
             Size size = TextRenderer.MeasureText(text, Font);
             Size = new Size(size.Width + 8, size.Height + 6);
-            Show(location);
+            Location = location;
+            SetVisibleCore(true);
             Invalidate();
         }
 
@@ -271,7 +273,8 @@ namespace DevExpress.Utils.Win
             ToolTipControllerCalcSizeEventArgs e = new ToolTipControllerCalcSizeEventArgs(new Size(Math.Max(textSize.Width, caption.Width) + 8, textSize.Height + caption.Height + 6));
             controller.CalcSize(e);
             Size = e.Size;
-            Show(location);
+            Location = location;
+            SetVisibleCore(true);
             Invalidate();
         }
 

@@ -136,9 +136,9 @@ namespace DevExpress.XtraEditors
             Properties.RaiseLeave(this, e);
         }
 
+        /// <summary>Takes the typed text as the value, then raises TextChanged, whose handlers read the new value.</summary>
         protected override void OnTextChanged(EventArgs e)
         {
-            base.OnTextChanged(e);
             if (!mSettingText)
             {
                 ChangingEventArgs changing = new ChangingEventArgs(mEditValue, Text);
@@ -153,6 +153,7 @@ namespace DevExpress.XtraEditors
                 Typing = true;
                 OnEditValueChanged();
             }
+            base.OnTextChanged(e);
         }
 
         /// <summary>Opens the editor's list when it has one (a bar shows a button for it).</summary>
@@ -231,6 +232,12 @@ namespace DevExpress.XtraEditors
 
         protected override void WndProc(ref Message m)
         {
+            if (m.Msg == WM_CONTEXTMENU && ContextMenuStrip != null)
+            {
+                // Mono's text box would show its own menu in place of the strip given to the editor.
+                ContextMenuStrip.Show(this, PointToClient(Control.MousePosition));
+                return;
+            }
             if (m.Msg == WM_CONTEXTMENU && ContextMenuStrip == null)
             {
                 mMenu = new DXSubMenuItem(string.Empty);
