@@ -8,6 +8,7 @@ using Autodesk.Takeoff.Common.Interfaces.Data;
 using Autodesk.Takeoff.Common.Interfaces.Documents;
 using Autodesk.Takeoff.Core;
 using Autodesk.Takeoff.Core.CommandHandlers;
+using Autodesk.Takeoff.ContentBrowser.UI;
 using Autodesk.Takeoff.ContentBrowser.UI.PropertiesDialogs;
 using Autodesk.Takeoff.Tests.FileMenu;
 using Autodesk.Takeoff.Tests.TakeoffList;
@@ -114,17 +115,18 @@ namespace Autodesk.Takeoff.Tests.Menus
         [Fact]
         public void PreferencesAreChangedAndKeptForTheNextStart()
         {
+            bool shown = w.Instance.Settings.ShowQuantityToolTips;
             FileWindow.Answering(() => w.Menu("Edit", "Preferences..."), dialog =>
             {
-                MenuWindow.Find<CheckBox>(dialog, c => true).Checked = false;
+                MenuWindow.Find<CheckBox>(dialog, c => true).Checked = !shown;
                 dialog.AcceptButton.PerformClick();
             });
             TakeoffSettings next = new TakeoffSettings();
             next.LoadLocalSettings();
-            w.Instance.Settings.ShowQuantityToolTips = true;
+            w.Instance.Settings.ShowQuantityToolTips = shown;
             w.Instance.Settings.SaveLocalSettings();
 
-            Assert.False(next.ShowQuantityToolTips);
+            Assert.Equal(!shown, next.ShowQuantityToolTips);
         }
 
         [Fact]
@@ -143,7 +145,8 @@ namespace Autodesk.Takeoff.Tests.Menus
             w.Menu("Sheet", "Compare...");
             IComparisonResult result = ((Autodesk.Takeoff.Core.Projects.CompareProcessor)Core.CompareProcessor).Results.Single();
             Assert.Equal("First floor - Ground floor", result.ComparisonName);
-            ((IEventNotifier)Core.DocumentEventManager).Notify("ComparisonResultSelected", new Autodesk.Takeoff.Common.Events.Documents.ComparisonResultEventArgs(result));
+            ContentBrowserTreeList rows = PaletteFixture.Field<ContentBrowserTreeList>(w.Form.HContentBrowser, "mTreeList");
+            rows.Selection.Set(rows.FindNode(result));
             w.Menu("Sheet", "Display", "Additions");
             Assert.False(result.Differences[DifferenceType.Added].Visible);
             FileWindow.Answering(() => w.Menu("Sheet", "Display", "Options..."), dialog =>
@@ -210,6 +213,7 @@ namespace Autodesk.Takeoff.Tests.Menus
             Assert.StartsWith("Brickwork", viewer.Lines[3]);
             w.Form.HContentBrowser.Activate(w.GroundFloor.Href);
             Assert.Same(Core.Viewer, w.Form.WorkingArea.CurrentControl);
+            viewer.ReportName = string.Empty;
         }
 
         [Fact]
@@ -232,6 +236,8 @@ namespace Autodesk.Takeoff.Tests.Menus
             });
             TakeoffSettings next = new TakeoffSettings();
             next.LoadLocalSettings();
+            w.Instance.Settings.CustomerInvolvement = involved;
+            w.Instance.Settings.SaveLocalSettings();
             Assert.Equal(!involved, next.CustomerInvolvement);
         }
 

@@ -8,6 +8,7 @@ using Autodesk.Takeoff.Common.Interfaces.Documents;
 using Autodesk.Takeoff.Core;
 using Autodesk.Takeoff.Core.CommandHandlers;
 using Xunit;
+using Window = Autodesk.Takeoff.Tests.MainWindow.MainWindow;
 
 namespace Autodesk.Takeoff.Tests.Menus
 {
@@ -53,22 +54,21 @@ namespace Autodesk.Takeoff.Tests.Menus
             Clipboard.Clear();
             Assert.False(w.Item("Edit", "Paste").Enabled);
 
-            w.WorkInTakeoffList();
-            ((TakeoffSelectionSet)w.Instance.TakeoffCore.SelectionSet).Select(new[] { w.Curbs });
-            w.Menu("Edit", "Copy");
-            Assert.True(w.Item("Edit", "Paste").Enabled);
-
             w.WorkInDocuments();
             w.Documents.Selection = new List<IDocumentElement> { w.FirstFloor };
             w.Menu("Edit", "Copy");
             Assert.False(w.Item("Edit", "Paste").Enabled);
 
             w.WorkInTakeoffList();
+            ((TakeoffSelectionSet)w.Instance.TakeoffCore.SelectionSet).Select(new[] { w.Curbs });
             w.Menu("Edit", "Copy");
+            Assert.True(w.Item("Edit", "Paste").Enabled);
+
             MenuWindow other = new MenuWindow();
-            Assert.False(w.Item("Edit", "Paste").Enabled);
-            other.Menu("Edit", "Paste");
+            ((TakeoffSelectionSet)w.Instance.TakeoffCore.SelectionSet).Select(new[] { other.Concrete });
+            Window.PressKey(Keys.Control | Keys.V);
             Assert.Equal(2, other.Concrete.Children.Count);
+            Assert.False(w.Item("Edit", "Paste").Enabled);
         }
 
         [Fact]

@@ -92,9 +92,13 @@ namespace Autodesk.Takeoff.Tests.Menus
             return item;
         }
 
-        /// <summary>The user works in the takeoff list palette: its rows get the focus.</summary>
+        /// <summary>
+        /// The user works in the takeoff list palette: its rows get the focus. The palette's own tests show it on a
+        /// window of their own; it is put back in the main window first.
+        /// </summary>
         public void WorkInTakeoffList()
         {
+            Window.Palette("Takeoff List").ControlContainer.Controls.Add(Form.TakeoffListPalette.Control);
             Form.ActiveControl = PaletteFixture.Field<Control>(Form.TakeoffListPalette, "mTakeoffTreeList");
         }
 
