@@ -62,6 +62,7 @@ namespace Autodesk.Takeoff.Core
             PropertiesGrid.ToolbarVisible = false;
             Selection.SelectionChanged += (sender, e) => PropertiesGrid.SelectedObject = Selection.SelectedEntity.Count > 0 ? Selection.SelectedEntity[0] : null;
             Documents.SectionActivated += Documents_SectionActivated;
+            Documents.SectionsDeleted += (sender, e) => { if (Editor.CurrentSectionHref.Length == 0) { ShowSheetTitle(string.Empty); } };
             Projects.Loaded += (sender, e) => { if (!e.Failed) { MainWindowCommands.EnableTools(this, true); } };
             Projects.Closed += (sender, e) =>
             {

@@ -110,6 +110,7 @@ namespace Autodesk.Takeoff.Tests.Menus
             Assert.Equal(3, w.Documents.Selection.Count);
             FileWindow.Answering(() => w.Menu("Edit", "Delete"), FileWindow.Press("Yes"));
             Assert.Empty(w.Documents.Sections);
+            Assert.Equal(string.Empty, Core.Viewer.SheetTitle);
         }
 
         [Fact]
