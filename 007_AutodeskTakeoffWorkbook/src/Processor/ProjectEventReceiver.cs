@@ -233,23 +233,22 @@ namespace Autodesk.Takeoff.Workbook.Processor
             WorkbookControl ecWorkbook = CommonInterfacesProvider.Instance.Workbook;
             ITakeoffProjectSettings projectSettings = e.Project.ProjectSettings;
             ITakeoffSettings settings = CommonInterfacesProvider.Instance.TakeoffInstance.TakeoffSettings;
-            //if src has value, gets the value from project settings.
-            processor.SummaryViewProcessor.UpdateProvider.Update(e.Project.EntityProcessor.RootEntity, false);
-
             // Defaults used when the project has no stored value: the Sheet filter and database ID
             // 0.
             int filter = (int)WorkbookFilter.Sheet;
             int selectedDbID = 0;
             //Summary view
             projectSettings.GetProjectSetting("WorkbookFilter", ref filter);
+            // The views are built under the project's filter, so that the selected page is found among them.
+            ecWorkbook.Filter = (WorkbookFilter)filter;
+            //if src has value, gets the value from project settings.
+            processor.SummaryViewProcessor.UpdateProvider.Update(e.Project.EntityProcessor.RootEntity, false);
             projectSettings.GetProjectSetting("WorkbookSelectedPageIndex", ref selectedDbID);
             // The tab order is rebuilt from the current group IDs, so groups missing from the
             // saved order still get a place.
             processor.PageOrder = projectSettings.GetWbTabOrderDictionary(WorkbookProcessor.Instance.GetGroupDatabaseIDList());
             //Summary view
             ColumnInfoManager.SetSummaryViewColumnsInfo(projectSettings.WbSummaryColumnList);
-            ecWorkbook.Filter = (WorkbookFilter)filter;
-            // Runs after the filter is set so the selected page resolves against the right filter.
             SetSelectedPage(selectedDbID, e.Project);
 
             //Equations and Macros shared

@@ -283,6 +283,13 @@ namespace DevExpress.Utils.Win
             e.Graphics.Clear(BackColor);
         }
 
+        /// <summary>The pointer moved onto the hint: it steps aside, so that a click reaches the control under it.</summary>
+        protected override void OnMouseEnter(EventArgs e)
+        {
+            base.OnMouseEnter(e);
+            Hide();
+        }
+
         protected override void OnPaint(PaintEventArgs e)
         {
             if (mController == null)

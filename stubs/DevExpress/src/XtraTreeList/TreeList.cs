@@ -1005,6 +1005,12 @@ namespace DevExpress.XtraTreeList
             return base.IsInputKey(keyData);
         }
 
+        /// <summary>A character typed into the list is its own (a cell takes it as text), not a mnemonic of the window's menus.</summary>
+        protected override bool IsInputChar(char charCode)
+        {
+            return true;
+        }
+
         protected override void OnKeyDown(KeyEventArgs e)
         {
             base.OnKeyDown(e);
