@@ -189,5 +189,24 @@ namespace Autodesk.Takeoff.Tests.Workbook
             Assert.Equal(new string[] { "*", "MAX", "MIN", "ROUND", "SQRT", "ABS", ")", "(", "^", "/" }, texts);
             mWindow.EndEdit(sitework, "=Length");
         }
+
+        [Fact]
+        public void AnOpenedProjectsViewsAreBuiltUnderItsSavedFilterAndShowItsSavedPage()
+        {
+            // Shown last: a sheet with nothing taken off on it, under the Sheet filter, so no group has a view.
+            string roof = System.IO.Path.Combine(System.IO.Path.GetTempPath(), "Workbook Jobs", "Roof.dwf");
+            System.IO.File.WriteAllText(roof, string.Empty);
+            mWindow.Project.DocumentManager.Activate(mWindow.Project.DocumentManager.Import(new string[] { roof }, null, Autodesk.Takeoff.Common.Interfaces.Documents.PasteStyle.Into)[0]);
+            mWindow.Execute(CommandIdentifiers.WorkbookFilterChangedCmd, new WorkbookFilterChangedContext(true));
+            Assert.Null(mWindow.View(mWindow.Electrical));
+
+            // Saved under the Project filter with the Electrical view shown.
+            mWindow.Project.ProjectSettings.AddProjectSetting("WorkbookFilter", (int)Autodesk.Takeoff.Workbook.WorkbookFilter.Project, true);
+            mWindow.Project.ProjectSettings.AddProjectSetting("WorkbookSelectedPageIndex", mWindow.Electrical.DatabaseID, true);
+            typeof(Autodesk.Takeoff.Core.ProjectEventManager).GetMethod("RaiseLoaded", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic)
+                .Invoke(mWindow.Instance.Core.ProjectEventManager, new object[] { mWindow.Project, false });
+            Assert.NotNull(mWindow.View(mWindow.Electrical));
+            Assert.Same(mWindow.View(mWindow.Electrical), mWindow.Workbook.SelectedTreeList);
+        }
     }
 }
