@@ -195,11 +195,12 @@ namespace Autodesk.Takeoff.Core.Entities
 
         /// <summary>
         /// Assigns objects to another item: they move there, and an item left without objects is marked empty
-        /// by assignment; raises EntitiesAssigned.
+        /// by assignment; raises EntitiesAssigned with the emptied items and the moved objects.
         /// </summary>
         public void Assign(IList<ITakeoffObject> objects, ITakeoffItem target)
         {
             List<ITakeoffEntity> moved = new List<ITakeoffEntity>();
+            List<ITakeoffEntity> emptied = new List<ITakeoffEntity>();
             foreach (TakeoffObject obj in objects)
             {
                 TakeoffItem source = obj.Parent as TakeoffItem;
@@ -213,12 +214,16 @@ namespace Autodesk.Takeoff.Core.Entities
                 }
                 source.ChildList.Remove(obj);
                 source.EmptyByAssignment = source.ChildList.Count == 0;
+                if (source.EmptyByAssignment)
+                {
+                    emptied.Add(source);
+                }
                 ((TakeoffItem)target).ChildList.Add(obj);
                 obj.Parent = target;
                 moved.Add(obj);
             }
             mProject.IsDirty = true;
-            mEvents.RaiseAssigned(new EntityAssignedEventArgs(moved, new List<ITakeoffEntity>(moved)));
+            mEvents.RaiseAssigned(new EntityAssignedEventArgs(emptied, moved));
         }
 
         /// <summary>Takes assigned objects back to the items they came from; raises EntitiesUnassigned.</summary>
