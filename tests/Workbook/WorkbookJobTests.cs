@@ -342,10 +342,14 @@ namespace Autodesk.Takeoff.Tests.Workbook
             mWindow.Model.RemoveComponent(mWindow.WallLayer);
             Assert.Null(WorkbookWindow.Row(Sheet, mWindow.WallLayer));
 
-            mWindow.Model.Assign(new ITakeoffObject[] { WorkbookWindow.Object(gravel), WorkbookWindow.Object(mWindow.Paving) }, mWindow.Wall);
+            ITakeoffObject[] assigned = { WorkbookWindow.Object(gravel), WorkbookWindow.Object(mWindow.Paving) };
+            mWindow.Model.Assign(assigned, mWindow.Wall);
             Assert.False(WorkbookWindow.Row(sitework, gravel) != null && WorkbookWindow.Row(sitework, gravel).Visible);
             Assert.Equal(312.0, WorkbookWindow.Cell(sitework, mWindow.Wall, 1));
             Assert.Equal(42.0, WorkbookWindow.Cell(Sheet, mWindow.Electrical, 1));
+            mWindow.Model.Unassign(assigned);
+            Assert.Equal(40.0, WorkbookWindow.Cell(sitework, mWindow.Wall, 1));
+            Assert.Equal(265.5, WorkbookWindow.Cell(mWindow.View(mWindow.Electrical), mWindow.Paving, 1));
 
             // A locked group's tab can't be renamed; a hidden one's tab is dimmed and its row hidden, and so is a hidden item's.
             mWindow.Execute(CommandIdentifiers.EntityLockedChangedCmd, new TakeoffEntityLockedCmdContext(new ITakeoffEntity[] { mWindow.Sitework }, false));

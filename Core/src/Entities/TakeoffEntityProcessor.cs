@@ -226,7 +226,7 @@ namespace Autodesk.Takeoff.Core.Entities
             mEvents.RaiseAssigned(new EntityAssignedEventArgs(emptied, moved));
         }
 
-        /// <summary>Takes assigned objects back to the items they came from; raises EntitiesUnassigned.</summary>
+        /// <summary>Takes assigned objects back to the items they came from; raises EntitiesUnassigned with the items they leave and return to.</summary>
         public void Unassign(IList<ITakeoffObject> objects)
         {
             List<ITakeoffEntity> moved = new List<ITakeoffEntity>();
@@ -238,11 +238,18 @@ namespace Autodesk.Takeoff.Core.Entities
                     continue;
                 }
                 mAssignedFrom.Remove(obj);
-                ((TakeoffEntity)obj.Parent).ChildList.Remove(obj);
+                TakeoffEntity former = (TakeoffEntity)obj.Parent;
+                former.ChildList.Remove(obj);
                 source.ChildList.Add(obj);
                 source.EmptyByAssignment = false;
                 obj.Parent = source;
-                moved.Add(obj);
+                foreach (TakeoffEntity item in new TakeoffEntity[] { former, source })
+                {
+                    if (!moved.Contains(item))
+                    {
+                        moved.Add(item);
+                    }
+                }
             }
             mProject.IsDirty = true;
             mEvents.RaiseUnassigned(new EntityUnassignedEventArgs(moved));
