@@ -91,10 +91,12 @@ namespace Autodesk.Takeoff.Core
             Core.Projects.RaiseLoading(Project);
             Project.State = TakeoffProjectState.Normal;
             Project.IsDirty = false;
+            // The parts build their views on Loaded, under the sheet the project shows.
+            IDocumentElement active = Project.DocumentManager.Find(activated);
+            Core.Editor.CurrentSectionHref = active is ISection ? ((ISection)active).Href : string.Empty;
             Core.Projects.RaiseLoaded(Project, false);
             Core.Events.RaiseDataReplace(new DataReplaceEventArgs(Project.EntityProcessor.RootEntity));
             Core.Documents.RaiseSectionsReplace(Project.DocumentManager.Elements);
-            IDocumentElement active = Project.DocumentManager.Find(activated);
             if (active != null)
             {
                 Project.DocumentManager.Activate(active);

@@ -208,5 +208,21 @@ namespace Autodesk.Takeoff.Tests.Workbook
             Assert.NotNull(mWindow.View(mWindow.Electrical));
             Assert.Same(mWindow.View(mWindow.Electrical), mWindow.Workbook.SelectedTreeList);
         }
+
+        [Fact]
+        public void AProjectOpenedWhileAnotherSheetIsShownShowsItsSavedPageUnderTheSheetFilter()
+        {
+            mWindow.Execute(CommandIdentifiers.WorkbookFilterChangedCmd, new WorkbookFilterChangedContext(true));
+            mWindow.Workbook.SelectedTreeList = mWindow.View(mWindow.Electrical);
+            string saved = System.IO.Path.Combine(System.IO.Path.GetTempPath(), "Workbook Jobs Reopened.xml");
+            Assert.True(mWindow.Instance.SaveProject(saved, false));
+            string roof = System.IO.Path.Combine(System.IO.Path.GetTempPath(), "Workbook Jobs", "Roof.dwf");
+            System.IO.File.WriteAllText(roof, string.Empty);
+            mWindow.Project.DocumentManager.Activate(mWindow.Project.DocumentManager.Import(new string[] { roof }, null, Autodesk.Takeoff.Common.Interfaces.Documents.PasteStyle.Into)[0]);
+
+            mWindow.Instance.OpenProject(saved);
+            ITakeoffGroup shown = mWindow.Workbook.SelectedTreeList.Tag as ITakeoffGroup;
+            Assert.Equal("Electrical", shown == null ? null : shown.Name);
+        }
     }
 }
