@@ -166,12 +166,12 @@ namespace Autodesk.Takeoff.Core.Commands
             {
                 return;
             }
-            using (ProjectSettingsDialog dialog = new ProjectSettingsDialog("New Project", false, "$", string.Empty))
+            bool isMetric = false;
+            string currency = "$";
+            string password = string.Empty;
+            if (AskSettings(instance, "New Project", ref isMetric, ref currency, ref password))
             {
-                if (dialog.ShowDialog(Owner(instance)) == DialogResult.OK)
-                {
-                    instance.NewProject(string.Empty, dialog.IsMetric, dialog.Currency).Password = dialog.Password;
-                }
+                instance.NewProject(string.Empty, isMetric, currency).Password = password;
             }
         }
 
@@ -245,23 +245,49 @@ namespace Autodesk.Takeoff.Core.Commands
         private static void ChangeSettings(TakeoffInstance instance)
         {
             TakeoffProject project = instance.Project;
-            using (ProjectSettingsDialog dialog = new ProjectSettingsDialog("Project Settings", project.IsMetric, project.Currency, project.Password))
+            bool isMetric = project.IsMetric;
+            string currency = project.Currency;
+            string password = project.Password;
+            if (!AskSettings(instance, "Project Settings", ref isMetric, ref currency, ref password))
             {
-                if (dialog.ShowDialog(Owner(instance)) != DialogResult.OK)
+                return;
+            }
+            project.Currency = currency;
+            project.Password = password;
+            List<ITakeoffEntity> entities = new List<ITakeoffEntity>();
+            AddEntities(project.EntityProcessor.RootEntity, entities);
+            if (isMetric != project.IsMetric)
+            {
+                entities.ForEach(entity => ConvertUnits((TakeoffEntity)entity, isMetric));
+                project.IsMetric = isMetric;
+            }
+            project.IsDirty = true;
+            project.EntityProcessor.Updated(entities);
+        }
+
+        /// <summary>
+        /// Asks for the settings of a project that the program reads (its units, its currency and its password) in
+        /// the plain dialog of the menus, showing the ones given; false when the user cancels.
+        /// </summary>
+        private static bool AskSettings(TakeoffInstance instance, string title, ref bool isMetric, ref string currency, ref string password)
+        {
+            using (MenuDialog dialog = new MenuDialog(title))
+            {
+                ComboBox units = dialog.AddChoice("Units:", new object[] { "Imperial", "Metric" }, isMetric ? 1 : 0);
+                TextBox currencyBox = dialog.AddText("Currency:", currency);
+                TextBox passwordBox = dialog.AddText("Password:", password);
+                units.Name = "Units";
+                currencyBox.Name = "Currency";
+                passwordBox.Name = "Password";
+                passwordBox.UseSystemPasswordChar = true;
+                if (!dialog.Ask(Owner(instance)))
                 {
-                    return;
+                    return false;
                 }
-                project.Currency = dialog.Currency;
-                project.Password = dialog.Password;
-                List<ITakeoffEntity> entities = new List<ITakeoffEntity>();
-                AddEntities(project.EntityProcessor.RootEntity, entities);
-                if (dialog.IsMetric != project.IsMetric)
-                {
-                    entities.ForEach(entity => ConvertUnits((TakeoffEntity)entity, dialog.IsMetric));
-                    project.IsMetric = dialog.IsMetric;
-                }
-                project.IsDirty = true;
-                project.EntityProcessor.Updated(entities);
+                isMetric = units.SelectedIndex == 1;
+                currency = currencyBox.Text;
+                password = passwordBox.Text;
+                return true;
             }
         }
 

@@ -38,6 +38,17 @@ namespace Autodesk.Takeoff.Core.Commands
             return Add(box, 24);
         }
 
+        /// <summary>Adds a drop-down list with its label, holding the items with the one at the index chosen.</summary>
+        internal ComboBox AddChoice(string label, object[] items, int selectedIndex)
+        {
+            AddLabel(label);
+            ComboBox box = new ComboBox();
+            box.DropDownStyle = ComboBoxStyle.DropDownList;
+            box.Items.AddRange(items);
+            box.SelectedIndex = selectedIndex;
+            return Add(box, 24);
+        }
+
         /// <summary>Adds a button with its label, running the action when clicked.</summary>
         internal Button AddButton(string label, string text, EventHandler click)
         {
