@@ -106,7 +106,7 @@ namespace Autodesk.Takeoff.Core.Commands
         #region Answers of the user
 
         /// <summary>The window that dialogs belong to; null without one.</summary>
-        private static IWin32Window Owner(TakeoffInstance instance)
+        internal static IWin32Window Owner(TakeoffInstance instance)
         {
             return instance.TakeoffForm != null ? instance.TakeoffForm.Form : null;
         }

@@ -150,7 +150,7 @@ namespace Autodesk.Takeoff.Core.Commands
         /// <summary>The window that dialogs belong to; null without one.</summary>
         private IWin32Window Owner
         {
-            get { return mInstance.TakeoffForm != null ? mInstance.TakeoffForm.Form : null; }
+            get { return FileCommands.Owner(mInstance); }
         }
 
         /// <summary>The documents palette; null without a window.</summary>
@@ -246,13 +246,7 @@ namespace Autodesk.Takeoff.Core.Commands
                 {
                     continue;
                 }
-                TakeoffEntity copy = (TakeoffEntity)processor.CopyOf(entity, parent, TakeoffEntityType.None, false);
-                if (!(copy is ITakeoffObject))
-                {
-                    copy.Name = TakeoffListCommands.UniqueName(parent, copy.Name);
-                    copy.WBS = TakeoffListCommands.NextWBS(parent);
-                }
-                copies.Add(copy);
+                copies.Add(TakeoffListCommands.CopyInto(processor, entity, parent));
                 parents.Add(parent);
                 places.Add(after == null ? parent.Children.Count : parent.Children.IndexOf(after) + 1);
             }
@@ -304,18 +298,10 @@ namespace Autodesk.Takeoff.Core.Commands
                 }
                 return;
             }
-            List<ITakeoffEntity> entities = new List<ITakeoffEntity>();
-            AddDescendants(mInstance.Project.EntityProcessor.RootEntity, entities);
+            ITakeoffEntity root = mInstance.Project.EntityProcessor.RootEntity;
+            List<ITakeoffEntity> entities = TakeoffListCommands.WithDescendants(root, new List<ITakeoffEntity>());
+            entities.Remove(root);
             mCore.Selection.Select(entities);
-        }
-
-        private static void AddDescendants(ITakeoffEntity entity, List<ITakeoffEntity> entities)
-        {
-            foreach (ITakeoffEntity child in entity.Children)
-            {
-                entities.Add(child);
-                AddDescendants(child, entities);
-            }
         }
 
         /// <summary>

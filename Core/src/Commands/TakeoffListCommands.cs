@@ -69,7 +69,7 @@ namespace Autodesk.Takeoff.Core.Commands
         }
 
         /// <summary>The entity with what it holds.</summary>
-        private static List<ITakeoffEntity> WithDescendants(ITakeoffEntity entity, List<ITakeoffEntity> result)
+        internal static List<ITakeoffEntity> WithDescendants(ITakeoffEntity entity, List<ITakeoffEntity> result)
         {
             result.Add(entity);
             foreach (ITakeoffEntity child in entity.Children)
@@ -265,18 +265,24 @@ namespace Autodesk.Takeoff.Core.Commands
                     ITakeoffEntity parent = entities[i].Parent;
                     if (copies.Count <= i)
                     {
-                        TakeoffEntity copy = (TakeoffEntity)processor.CopyOf(entities[i], parent, TakeoffEntityType.None, false);
-                        if (!(copy is ITakeoffObject))
-                        {
-                            copy.Name = UniqueName(parent, copy.Name);
-                            copy.WBS = NextWBS(parent);
-                        }
-                        copies.Add(copy);
+                        copies.Add(CopyInto(processor, entities[i], parent));
                         places.Add(parent.Children.IndexOf(entities[i]) + 1);
                     }
                     processor.Restore(copies[i], parent, places[i]);
                 }
             }, () => processor.Delete(copies));
+        }
+
+        /// <summary>A copy of the entity for the parent, with all it holds; a group or item is named and numbered on beside the parent's.</summary>
+        internal static TakeoffEntity CopyInto(TakeoffEntityProcessor processor, ITakeoffEntity entity, ITakeoffEntity parent)
+        {
+            TakeoffEntity copy = (TakeoffEntity)processor.CopyOf(entity, parent, TakeoffEntityType.None, false);
+            if (!(copy is ITakeoffObject))
+            {
+                copy.Name = UniqueName(parent, copy.Name);
+                copy.WBS = NextWBS(parent);
+            }
+            return copy;
         }
 
         #endregion
