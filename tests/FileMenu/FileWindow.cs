@@ -134,6 +134,7 @@ namespace Autodesk.Takeoff.Tests.FileMenu
         public static List<string> Answering(Action act, params Action<Form>[] answers)
         {
             List<string> shown = new List<string>();
+            List<Form> answered = new List<Form>();
             using (Timer timer = new Timer())
             {
                 timer.Interval = 50;
@@ -141,8 +142,10 @@ namespace Autodesk.Takeoff.Tests.FileMenu
                 {
                     foreach (Form form in Application.OpenForms.Cast<Form>().ToList())
                     {
-                        if (form.Modal && form.Visible)
+                        // A dialog still closing at the next tick is counted once.
+                        if (form.Modal && form.Visible && !answered.Contains(form))
                         {
+                            answered.Add(form);
                             FieldInfo message = form.GetType().GetField("msgbox_text", BindingFlags.Instance | BindingFlags.NonPublic);
                             shown.Add(message != null ? (string)message.GetValue(form) : form.Text);
                             if (shown.Count <= answers.Length)

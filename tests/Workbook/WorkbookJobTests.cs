@@ -5,6 +5,7 @@ using Autodesk.Takeoff.Common;
 using Autodesk.Takeoff.Common.Data;
 using Autodesk.Takeoff.Common.Interfaces;
 using Autodesk.Takeoff.Core.CommandHandlers;
+using Autodesk.Takeoff.Tests.FileMenu;
 using Autodesk.Takeoff.Workbook;
 using Autodesk.Takeoff.Workbook.Processor;
 using Autodesk.Takeoff.Workbook.TreeList;
@@ -188,7 +189,7 @@ namespace Autodesk.Takeoff.Tests.Workbook
             mWindow.Click(view, 1, mWindow.Curb);
 
             // The editor's formula replaces the bar's text, and Enter commits it.
-            List<string> dialogs = mWindow.Answering(() => WorkbookWindow.ClickControl(Workbook.Header, "mFormulaButton"), form =>
+            List<string> dialogs = FileWindow.Answering(() => WorkbookWindow.ClickControl(Workbook.Header, "mFormulaButton"), form =>
             {
                 foreach (Control control in form.Controls)
                 {
@@ -813,7 +814,7 @@ namespace Autodesk.Takeoff.Tests.Workbook
             Assert.Equal(176.0, WorkbookWindow.Cell(view, curb, 1));
             Assert.Equal("yd", WorkbookWindow.Cell(view, curb, 2));
 
-            List<string> boxes = mWindow.Answering(() => mWindow.Edit(view, 1, curb, "=Length*+"), null);
+            List<string> boxes = FileWindow.Answering(() => mWindow.Edit(view, 1, curb, "=Length*+"));
             Assert.Single(boxes);
             Assert.Equal("Length*2", curb.Quantity1.Formula);
             Assert.Equal(176.0, WorkbookWindow.Cell(view, curb, 1));

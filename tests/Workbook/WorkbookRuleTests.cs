@@ -5,6 +5,7 @@ using Autodesk.Takeoff.Common;
 using Autodesk.Takeoff.Common.Data;
 using Autodesk.Takeoff.Common.Interfaces;
 using Autodesk.Takeoff.Core.CommandHandlers;
+using Autodesk.Takeoff.Tests.FileMenu;
 using Autodesk.Takeoff.Workbook.Processor;
 using Autodesk.Takeoff.Workbook.TreeList;
 using Xunit;
@@ -71,7 +72,7 @@ namespace Autodesk.Takeoff.Tests.Workbook
             // A locked entity: nothing, and editing is refused with a message.
             mWindow.Model.SetLocked(new ITakeoffEntity[] { mWindow.Paving }, true);
             Assert.False(Editable(sheet, 0, mWindow.Paving));
-            List<string> boxes = mWindow.Answering(() => WorkbookWindow.Call(sheet, "OnKeyDown", new KeyEventArgs(Keys.F2)), null);
+            List<string> boxes = FileWindow.Answering(() => WorkbookWindow.Call(sheet, "OnKeyDown", new KeyEventArgs(Keys.F2)));
             Assert.Single(boxes);
             Assert.Null(sheet.ActiveEditor);
 
@@ -100,9 +101,9 @@ namespace Autodesk.Takeoff.Tests.Workbook
 
             mWindow.Edit(sitework, 3, mWindow.Curb, "=Length*Width+Area/2");
             Assert.Equal("Length*Width+Area/2", mWindow.Curb.Quantity2.Formula);
-            Assert.Single(mWindow.Answering(() => mWindow.Edit(sitework, 3, mWindow.Curb, "=Length*Depth"), null));
-            Assert.Single(mWindow.Answering(() => mWindow.Edit(sitework, 3, mWindow.Curb, "=\"Prop.Diameter\""), null));
-            Assert.Single(mWindow.Answering(() => mWindow.Edit(sitework, 3, mWindow.Curb, "=ROUND(Length"), null));
+            Assert.Single(FileWindow.Answering(() => mWindow.Edit(sitework, 3, mWindow.Curb, "=Length*Depth")));
+            Assert.Single(FileWindow.Answering(() => mWindow.Edit(sitework, 3, mWindow.Curb, "=\"Prop.Diameter\"")));
+            Assert.Single(FileWindow.Answering(() => mWindow.Edit(sitework, 3, mWindow.Curb, "=ROUND(Length")));
             Assert.Equal("Length*Width+Area/2", mWindow.Curb.Quantity2.Formula);
 
             // The same formula again sends nothing; an empty one drops the override.

@@ -370,54 +370,6 @@ namespace Autodesk.Takeoff.Tests.Workbook
             EndEdit(list, value);
         }
 
-        /// <summary>
-        /// Runs the act while modal message boxes and dialogs are answered: each form that opens is handed to
-        /// the answer (which may fill it in), then closed. Returns the titles of the forms that opened.
-        /// </summary>
-        public List<string> Answering(Action act, Action<Form> answer)
-        {
-            List<string> shown = new List<string>();
-            List<Form> answered = new List<Form>();
-            using (Timer timer = new Timer())
-            {
-                timer.Interval = 50;
-                timer.Tick += delegate
-                {
-                    foreach (Form form in OpenForms())
-                    {
-                        // A dialog still closing at the next tick is counted once.
-                        if (form != Form && form.Modal && form.Visible && !answered.Contains(form))
-                        {
-                            answered.Add(form);
-                            shown.Add(form.Text);
-                            if (answer != null)
-                            {
-                                answer(form);
-                            }
-                            if (form.Visible)
-                            {
-                                form.Close();
-                            }
-                        }
-                    }
-                };
-                timer.Start();
-                act();
-                timer.Stop();
-            }
-            return shown;
-        }
-
-        private static List<Form> OpenForms()
-        {
-            List<Form> forms = new List<Form>();
-            foreach (Form form in Application.OpenForms)
-            {
-                forms.Add(form);
-            }
-            return forms;
-        }
-
         #endregion
     }
 }
