@@ -40,7 +40,7 @@ namespace Autodesk.Takeoff.Plugin.ATQ.Properties {
         }
 
         /// <summary>
-        ///   Looks up a localized string similar to Autodesk Takeoff Quantity File.
+        ///   Looks up a localized string similar to Takeoff Quantity File.
         /// </summary>
         internal static string STR_AUTODESKTAKEOFFQUANTITYFILE {
             get {

@@ -49,7 +49,7 @@ namespace Autodesk.Takeoff.Plugin.ATT.Properties {
         
         
         /// <summary>
-        ///   Looks up a localized string similar to Autodesk Takeoff Template (ATT).
+        ///   Looks up a localized string similar to Takeoff Template (ATT).
         /// </summary>
         internal static string STR_AUTODESKTAKEOFFTEMPLATE {
             get {
@@ -58,7 +58,7 @@ namespace Autodesk.Takeoff.Plugin.ATT.Properties {
         }
         
         /// <summary>
-        ///   Looks up a localized string similar to Autodesk Takeoff Template Files.
+        ///   Looks up a localized string similar to Takeoff Template Files.
         /// </summary>
         internal static string STR_FILEDESCRIPTION {
             get {
