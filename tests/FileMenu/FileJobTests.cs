@@ -208,6 +208,28 @@ namespace Autodesk.Takeoff.Tests.FileMenu
         }
 
         [Fact]
+        public void AnItemMovedIntoAnotherGroupIsNumberedOnThereAndTheTemplateExportedAfterIsImportedBack()
+        {
+            NewProjectWithSheet();
+            mWindow.Choose(CommandIdentifiers.CMD_ADDTEMPLATE, Template(".csv"));
+            mWindow.Menu("Import", "Templates...");
+            ITakeoffEntity walls = Processor.RootEntity.Children[0];
+            ITakeoffItem slab = (ITakeoffItem)Processor.RootEntity.Children[1].Children[0];
+            mWindow.Instance.TakeoffCore.SelectionSet.Select(new ITakeoffEntity[] { slab });
+            Execute(CommandIdentifiers.DragDopEntityCmd, new DragDropEntityCmdContext(walls));
+
+            Assert.Equal(new[] { "1", "2", "3" }, walls.Children.Select(c => c.WBS));
+            mWindow.Choose(CommandIdentifiers.CMD_SAVEPROJECTASTEMPLATE, mWindow.FilePath("Moved.csv"));
+            mWindow.Menu("Export", "Project as Template...");
+            mWindow.Choose(CommandIdentifiers.CMD_ADDTEMPLATE, mWindow.FilePath("Moved.csv"));
+            Assert.Empty(FileWindow.Answering(() => mWindow.Menu("Import", "Templates...")));
+            Assert.Equal(new[] { "Brick wall", "Mortar", "Slab" }, Processor.RootEntity.Children[2].Children.Select(c => c.Name));
+            mWindow.Instance.Core.Commands.Undo();
+            mWindow.Instance.Core.Commands.Undo();
+            Assert.Equal("1", slab.WBS);
+        }
+
+        [Fact]
         public void TheProjectIsPublishedPrintedAndTheProgramExitsAfterTheSavePrompt()
         {
             ISection sheet = NewProjectWithSheet();

@@ -389,7 +389,8 @@ namespace Autodesk.Takeoff.Core.Commands
 
         /// <summary>
         /// Moves the selected entities that are not locked under the entity they were dropped on (the top level
-        /// when none): those it may hold, and undefined objects dropped on an item, which take its type.
+        /// when none): those it may hold, and undefined objects dropped on an item, which take its type. A moved
+        /// group or item is numbered on beside its new siblings, as a new one is.
         /// </summary>
         private static UndoableCommand DragDropEntity(object context)
         {
@@ -410,9 +411,16 @@ namespace Autodesk.Takeoff.Core.Commands
             entities.ForEach(e => oldParents[e] = e.Parent);
             List<ITakeoffEntity> retyped = entities.FindAll(e => !parent.CanAddChild(e));
             List<ITakeoffEntity> replacements = retyped.ConvertAll(e => processor.CopyOf(e, parent, TakeoffEntityType.None, true));
+            List<ITakeoffEntity> numbered = entities.FindAll(e => !(e is ITakeoffObject));
+            List<string> numbers = numbered.ConvertAll(e => e.WBS);
             return new UndoableCommand(() =>
             {
                 processor.Move(entities, parent);
+                foreach (TakeoffEntity entity in numbered)
+                {
+                    entity.WBS = string.Empty;
+                    processor.SetWBS(new ITakeoffEntity[] { entity }, NextWBS(parent));
+                }
                 if (retyped.Count > 0)
                 {
                     processor.Replace(retyped, replacements);
@@ -426,6 +434,10 @@ namespace Autodesk.Takeoff.Core.Commands
                 foreach (ITakeoffEntity entity in entities)
                 {
                     processor.Move(new ITakeoffEntity[] { entity }, oldParents[entity]);
+                }
+                for (int i = 0; i < numbered.Count; i++)
+                {
+                    processor.SetWBS(new ITakeoffEntity[] { numbered[i] }, numbers[i]);
                 }
             });
         }
