@@ -70,6 +70,7 @@ namespace Autodesk.Takeoff.Plugin.ATT
             mNamespace = null;
             mCurrentNode = null;
             mTypeStack.Clear();
+            mLeftOut = 0;
         }
 
         /// <summary>
@@ -87,6 +88,11 @@ namespace Autodesk.Takeoff.Plugin.ATT
         public override void BeginNode(string name, TakeoffExporterNodeType type)
         {
             mTypeStack.Push(new KeyValuePair<TakeoffExporterNodeType, string>(type, name));
+            if (mLeftOut > 0)
+            {
+                mLeftOut++;
+                return;
+            }
             switch (type)
             {
                 case TakeoffExporterNodeType.Root:
@@ -131,10 +137,10 @@ namespace Autodesk.Takeoff.Plugin.ATT
                     mCurrentNode = mCurrentNode.AppendChild(mXmlDoc.CreateElement("field"));
                     break;
 
-                // The template has no place for other nodes: they keep their own element, which
-                // the importer passes over.
+                // The template has no place for other nodes (a project's sheets and objects): they
+                // are left out, with what they hold and the data sent for them.
                 default:
-                    mCurrentNode = mCurrentNode.AppendChild(mXmlDoc.CreateElement(type.ToString().ToLowerInvariant()));
+                    mLeftOut = 1;
                     break;
             }
         }
@@ -152,6 +158,11 @@ namespace Autodesk.Takeoff.Plugin.ATT
         public override void EndNode()
         {
             KeyValuePair<TakeoffExporterNodeType, string> node = mTypeStack.Pop();
+            if (mLeftOut > 0)
+            {
+                mLeftOut--;
+                return;
+            }
             mCurrentNode = mCurrentNode.ParentNode;
             switch (node.Key)
             {
@@ -258,7 +269,7 @@ namespace Autodesk.Takeoff.Plugin.ATT
         /// </summary>
         protected override void AppendNode(TakeoffExporterNodeDataItem id, object data)
         {
-            if (null == data)
+            if (null == data || mLeftOut > 0)
             {
                 return;
             }
@@ -314,6 +325,11 @@ namespace Autodesk.Takeoff.Plugin.ATT
         #endregion
 
         #region " Fields - Private "
+
+        /// <summary>
+        /// The depth of the open nodes that the template leaves out; 0 when none is open.
+        /// </summary>
+        private int mLeftOut;
 
         /// <summary>
         /// The attribute that holds each piece of item, component and entity data.

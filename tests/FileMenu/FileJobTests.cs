@@ -179,6 +179,9 @@ namespace Autodesk.Takeoff.Tests.FileMenu
             mWindow.Menu("Import", "Templates...");
             ITakeoffItem slab = (ITakeoffItem)Processor.RootEntity.Children[1].Children[0];
             Processor.SetMeasuredValue(Processor.CreateObject(slab, "Slab 1", sheet.Href, null), TakeoffValueType.Length, 20);
+            // Walls mixes an area and a count item, so it has no quantity of its own.
+            ITakeoffItem brick = (ITakeoffItem)Processor.RootEntity.Children[0].Children[0];
+            Processor.SetMeasuredValue(Processor.CreateObject(brick, "Wall 1", sheet.Href, null), TakeoffValueType.Area, 12);
 
             mWindow.Choose(CommandIdentifiers.CMD_SAVEREPORT, mWindow.FilePath("Report.csv"));
             mWindow.Menu("Export", "Report...");
@@ -201,10 +204,15 @@ namespace Autodesk.Takeoff.Tests.FileMenu
                 Assert.Equal("2.5", wall.GetAttribute("unit_cost"));
                 Assert.Equal("Area*2", ((XmlElement)wall.SelectSingleNode("components/component")).GetAttribute("formula"));
                 Assert.Equal("RED", wall.SelectSingleNode("field[name='Color code']/value").InnerText);
+                Assert.Equal(extension == ".atq" ? "12" : string.Empty, wall.GetAttribute("qty1"));
+                Assert.Equal(extension == ".atq" ? 1 : 0, wall.SelectNodes("sheet[sheet_name='Ground floor']/object[@name='Wall 1'][@qty1='12']").Count);
+                Assert.Equal(extension == ".atq" ? 1 : 0, wall.SelectNodes("sheet").Count);
             }
             Assert.Contains("Floors,Item,Slab,Linear,0,Linear,LF,,,0,hr,4,0,0,0,0,0,0,0,0,-16744448,0,ft,0,ft,,,,,,,,,,,,,,1,2.1", System.IO.File.ReadAllLines(mWindow.FilePath("Template.csv")));
             Assert.Contains("Floors\tItem\tSlab\tLinear", System.IO.File.ReadAllText(mWindow.FilePath("Template.tsv")));
-            Assert.Contains(",,,Slab 1,\"20.00\",", System.IO.File.ReadAllText(mWindow.FilePath("Workbook.csv")));
+            string workbook = System.IO.File.ReadAllText(mWindow.FilePath("Workbook.csv"));
+            Assert.Contains(",Slab 1,,,,\"20.000ft\",", workbook);
+            Assert.Contains(",Wall 1,,,,\"12.000ft2\",", workbook);
         }
 
         [Fact]

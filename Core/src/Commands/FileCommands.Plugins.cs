@@ -2,10 +2,12 @@ using System;
 using System.Collections.Generic;
 using System.Drawing;
 using System.IO;
+using System.Linq;
 using System.Windows.Forms;
 using Autodesk.Takeoff.Common;
 using Autodesk.Takeoff.Common.Data;
 using Autodesk.Takeoff.Common.Interfaces;
+using Autodesk.Takeoff.Common.Interfaces.Documents;
 using Autodesk.Takeoff.Core.Entities;
 using Autodesk.Takeoff.Core.Projects;
 using Autodesk.Takeoff.Plugin;
@@ -297,7 +299,8 @@ namespace Autodesk.Takeoff.Core.Commands
 
         /// <summary>
         /// Exports the takeoff tree as a template to the file the user chooses, by the template exporter of its
-        /// extension: its groups, items, components and fields, with units as templates name them.
+        /// extension: its groups, items (with their quantities), components, fields, and the items' objects under
+        /// the sheets they were measured on, with units as templates name them.
         /// </summary>
         private static void ExportTemplate(TakeoffInstance instance)
         {
@@ -314,13 +317,13 @@ namespace Autodesk.Takeoff.Core.Commands
                 BeginRoot(exporter, project);
                 foreach (ITakeoffEntity child in project.EntityProcessor.RootEntity.Children)
                 {
-                    SendTemplate(exporter, (TakeoffEntity)child);
+                    SendTemplate(exporter, (TakeoffEntity)child, project.DocumentManager);
                 }
                 exporter.EndNode();
             });
         }
 
-        private static void SendTemplate(ITakeoffPluginExporter exporter, TakeoffEntity entity)
+        private static void SendTemplate(ITakeoffPluginExporter exporter, TakeoffEntity entity, DocumentManager documents)
         {
             TakeoffItem item = entity as TakeoffItem;
             if (item == null && !(entity is TakeoffGroup))
@@ -369,10 +372,39 @@ namespace Autodesk.Takeoff.Core.Commands
             {
                 foreach (ITakeoffEntity child in entity.Children)
                 {
-                    SendTemplate(exporter, (TakeoffEntity)child);
+                    SendTemplate(exporter, (TakeoffEntity)child, documents);
                 }
             }
+            else
+            {
+                SendObjects(exporter, item, documents);
+            }
             exporter.EndNode();
+        }
+
+        /// <summary>The objects of the item with their quantities, under a node for each sheet they were measured on.</summary>
+        private static void SendObjects(ITakeoffPluginExporter exporter, TakeoffItem item, DocumentManager documents)
+        {
+            foreach (IGrouping<string, TakeoffObject> objects in item.Children.Cast<TakeoffObject>().GroupBy(o => o.SectionHref))
+            {
+                ISection sheet = documents.FindSection(objects.Key);
+                string title = sheet != null ? sheet.Title : string.Empty;
+                exporter.BeginNode(title, N.Sheet);
+                exporter.SendData(D.ObjectSheetID, objects.Key);
+                exporter.SendData(D.ObjectSheetName, title);
+                exporter.DataSendComplete();
+                foreach (TakeoffObject obj in objects)
+                {
+                    exporter.BeginNode(obj.Name, ObjectNode(item.Kind));
+                    exporter.SendData(D.ObjectAssemblyQuantity1, obj.Quantity1.Value);
+                    exporter.SendData(D.ObjectAssemblyQuantity1UOM, Unit(obj.Quantity1));
+                    exporter.SendData(D.ObjectAssemblyQuantity2, obj.Quantity2.Value);
+                    exporter.SendData(D.ObjectAssemblyQuantity2UOM, Unit(obj.Quantity2));
+                    exporter.DataSendComplete();
+                    exporter.EndNode();
+                }
+                exporter.EndNode();
+            }
         }
 
         /// <summary>The costs, time, quantities and colour of an item, and what its kind of template item carries.</summary>
@@ -380,8 +412,10 @@ namespace Autodesk.Takeoff.Core.Commands
         {
             exporter.SendData(D.ItemBaseQuantityIndex, Index(item.MaterialCost.QuantityType));
             exporter.SendData(D.ItemQuantity1Type, QuantityType(item.Quantity1));
+            exporter.SendData(D.ItemQuantity1, item.Quantity1.Value);
             exporter.SendData(D.ItemQuantity1UOM, Unit(item.Quantity1));
             exporter.SendData(D.ItemQuantity2Type, QuantityType(item.Quantity2));
+            exporter.SendData(D.ItemQuantity2, item.Quantity2.Value);
             exporter.SendData(D.ItemQuantity2UOM, Unit(item.Quantity2));
             exporter.SendData(D.ItemTimeCost, item.Time.UnitTime);
             exporter.SendData(D.ItemTimeUOM, UOMStringConverter.ConvertUOMToTemplateString(item.Time.UOM));
@@ -468,6 +502,18 @@ namespace Autodesk.Takeoff.Core.Commands
             }
         }
 
+        private static N ObjectNode(TakeoffEntityType kind)
+        {
+            switch (kind)
+            {
+                case TakeoffEntityType.CountItem: return N.ObjectCount;
+                case TakeoffEntityType.AreaItem: return N.ObjectArea;
+                case TakeoffEntityType.VolumeItem: return N.ObjectVolume;
+                case TakeoffEntityType.LinearItem: return N.ObjectLinear;
+                default: return N.ObjectAssembly;
+            }
+        }
+
         private static N ComponentNode(TakeoffEntityType kind)
         {
             switch (kind)
@@ -515,10 +561,11 @@ namespace Autodesk.Takeoff.Core.Commands
                 {
                     if (objects)
                     {
-                        exporter.BeginNode(entity.Name, N.Section);
+                        exporter.BeginNode(entity.Name, N.ObjectAssembly);
                         exporter.SendData(D.ClassName, entity.Name);
-                        exporter.SendData(D.SectionQuantity, entity.Quantity1.Value);
-                        exporter.SendData(D.SectionTotalCosts, entity.TotalCost);
+                        exporter.SendData(D.ItemQuantity1, entity.Quantity1.Value);
+                        exporter.SendData(D.ItemQuantity1UOM, entity.Quantity1.UomAbbreviation);
+                        exporter.SendData(D.ItemTotalCost, entity.TotalCost);
                         exporter.SendData(D.Remarks, entity.Remarks);
                         exporter.DataSendComplete();
                         exporter.EndNode();
