@@ -120,7 +120,7 @@ namespace Autodesk.Takeoff.Tests.TakeoffList
         }
 
         [Fact]
-        public void RenamesInPlaceAndRefusesATakenWbs()
+        public void RenamesInPlaceMovesOnWithTabAndRefusesATakenWbs()
         {
             f.Expand(f.Sitework);
             f.Click(f.Curb, "WBS", MouseButtons.Left);
@@ -133,16 +133,27 @@ namespace Autodesk.Takeoff.Tests.TakeoffList
             Assert.Equal("1", f.Text(f.Curb, "WBS"));
 
             PaletteFixture.Call(f.Tree, "mSlowDblClickTimer_Tick", null, EventArgs.Empty);
-            ((TextEdit)f.Tree.ActiveEditor).Text = "7";
-            f.Tree.CloseEditor();
-            Assert.Equal("7", f.Curb.WBS);
+            editor = (TextEdit)f.Tree.ActiveEditor;
+            editor.Text = "7";
+            System.Threading.Thread.Sleep(SystemInformation.DoubleClickTime + 100);
 
-            f.Tree.FocusedColumn = f.Tree.Columns["Description"];
+            // Tab as the message loop takes a quick press: the window's dialog keys first (Tab moves to the next control
+            // unless the control takes it), then the key down and the key up, both in the editor.
+            Message tab = Message.Create(editor.Handle, 0x100, (IntPtr)Keys.Tab, IntPtr.Zero);
+            if (editor.PreProcessControlMessage(ref tab) != PreProcessControlState.MessageProcessed)
+            {
+                PaletteFixture.Call(editor, "OnKeyDown", new KeyEventArgs(Keys.Tab));
+                PaletteFixture.Call(editor, "OnKeyUp", new KeyEventArgs(Keys.Tab));
+            }
+            Assert.Equal("7", f.Curb.WBS);
+            Assert.Equal("Description", f.Tree.FocusedColumn.Name);
+            Assert.True(PaletteFixture.Field<Timer>(f.Tree, "mSlowDblClickTimer").Enabled, "the next cell's editor is not on its way");
             PaletteFixture.Call(f.Tree, "mSlowDblClickTimer_Tick", null, EventArgs.Empty);
             Assert.Equal("Curb", ((TextEdit)f.Tree.ActiveEditor).Text);
             ((TextEdit)f.Tree.ActiveEditor).Text = "Kerb";
             f.Tree.CloseEditor();
             Assert.Equal("Kerb", f.Curb.Name);
+            Assert.Equal("Kerb (3)", f.Text(f.Curb, "Description"));
 
             f.Tree.FocusedColumn = f.Tree.Columns["Remarks"];
             PaletteFixture.Call(f.Tree, "mSlowDblClickTimer_Tick", null, EventArgs.Empty);

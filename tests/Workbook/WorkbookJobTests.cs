@@ -135,6 +135,10 @@ namespace Autodesk.Takeoff.Tests.Workbook
 
             mWindow.Edit(detail, DetailViewColumnDef.Length, wall, "45");
             mWindow.Edit(detail, DetailViewColumnDef.Thickness, wall, "0.75");
+            mWindow.Edit(detail, DetailViewColumnDef.Width, wall, "3");
+            Assert.Equal("Width", WorkbookWindow.Column(detail, DetailViewColumnDef.Width).Parent.Caption);
+            Assert.Equal("Slope", WorkbookWindow.Column(detail, DetailViewColumnDef.Slope).Parent.Caption);
+            Assert.Equal(3.0, wall.GetValue(TakeoffValueType.Width).Value);
             Assert.Equal(45.0, wall.GetValue(TakeoffValueType.Length).Value);
             Assert.True(wall.GetValue(TakeoffValueType.Thickness).IsOverridden);
             Assert.Equal(0.75, WorkbookWindow.Cell(detail, mWindow.Wall, DetailViewColumnDef.Thickness));
@@ -177,6 +181,17 @@ namespace Autodesk.Takeoff.Tests.Workbook
             Assert.Equal("Length*3", mWindow.Curb.Quantity1.Formula);
             Assert.Equal(264.0, WorkbookWindow.Cell(view, mWindow.Curb, 1));
             Assert.Equal("=Length*3", Workbook.Header.GetFormula());
+
+            // Escape returns to the formula committed last; the selection keys are left to the box, which selects with them.
+            WorkbookWindow.Call(FormulaBox, "OnKeyDown", new KeyEventArgs(Keys.Escape));
+            Assert.Equal("=Length*3", Workbook.Header.GetFormula());
+            Assert.Equal("Length*3", mWindow.Curb.Quantity1.Formula);
+            foreach (Keys keys in new Keys[] { Keys.Shift | Keys.End, Keys.Control | Keys.A })
+            {
+                KeyEventArgs selecting = new KeyEventArgs(keys);
+                WorkbookWindow.Call(FormulaBox, "OnKeyDown", selecting);
+                Assert.False(selecting.Handled, keys + " was taken from the box");
+            }
 
             // Its cancel button drops what was typed.
             mWindow.Form.Activate();
@@ -420,7 +435,11 @@ namespace Autodesk.Takeoff.Tests.Workbook
             mWindow.EndEdit(mWindow.Detail, "ft2");
             mWindow.StartEdit(mWindow.Detail, DetailViewColumnDef.ThicknessUnit, mWindow.Wall);
             Assert.Equal(new object[] { "ft", "in", "yd" }, Items(mWindow.Detail));
+            // A list still open when its editor has gone closes quietly.
+            Control list = WorkbookWindow.Field(mWindow.Detail.ActiveEditor, "mPopup");
             mWindow.EndEdit(mWindow.Detail, "ft");
+            Application.DoEvents();
+            ((ToolStripDropDown)list).Close();
         }
 
         private static object[] Items(WorkbookTreeList list)

@@ -117,7 +117,11 @@ namespace Autodesk.Takeoff.Tests.Workbook
             Assert.False(mWindow.Curb.Quantity2.IsOverridden);
             Assert.Equal("Area", mWindow.Curb.Quantity2.Formula);
 
-            // A property is known where the entity's objects have it.
+            // A property is known where the entity's objects have it; an item's formula reads its objects' values, summed.
+            WorkbookTreeList electrical = mWindow.View(mWindow.Electrical);
+            mWindow.Workbook.SelectedTreeList = electrical;
+            mWindow.Edit(electrical, 3, mWindow.Conduit, "=\"Prop.Diameter\"*2");
+            Assert.Equal(13.0, WorkbookWindow.Cell(electrical, mWindow.Conduit, 3));
             WorkbookTreeList detail = OpenInDetail(mWindow.Conduit);
             Show(detail, "Quantity2");
             mWindow.Edit(detail, DetailViewColumnDef.Quantity2, WorkbookWindow.Object(mWindow.Conduit), "=\"Prop.Diameter\"*2");

@@ -306,7 +306,7 @@ namespace Autodesk.Takeoff.Workbook.Header
                 }
             }
             // The baseline for Escape and cancel is the raw string passed in, not the converted
-            // value. RaiseFormulaChangedEvent never moves this baseline; only this method does.
+            // value; a commit in RaiseFormulaChangedEvent moves it too.
             this.mOldFormula = formula;
             this.mFormulaChanged = false;
 
@@ -649,16 +649,17 @@ namespace Autodesk.Takeoff.Workbook.Header
             if (e.KeyData == Keys.Return)
             {
                 RaiseFormulaChangedEvent(false);
+                e.Handled = true;
             }
             else if (e.KeyData == Keys.Escape)
             {
+                // Escape first restores the baseline and then raises the event with Cancel already
+                // set, so the box ends on args.OldValue. Other keys are left to the box, which
+                // moves the caret and selects with them.
                 mFormulaTextBox.EditValue = this.mOldFormula;
                 RaiseFormulaChangedEvent(true);
+                e.Handled = true;
             }
-            // Every key that reaches this handler is marked handled, not only Return and Escape.
-            // Escape first restores the baseline and then raises the event with Cancel already
-            // set, so the box ends on args.OldValue.
-            e.Handled = true;
         }
 
         /// <summary>
@@ -925,6 +926,8 @@ namespace Autodesk.Takeoff.Workbook.Header
             else
             {
                 mFormulaTextBox.EditValue = args.Value;
+                // The committed formula is the one that Escape returns to from now on.
+                this.mOldFormula = Convert.ToString(args.Value);
             }
 
             this.mIsFormulaUpdating = false;

@@ -487,6 +487,15 @@ namespace Autodesk.Takeoff.Workbook.Properties {
         }
         
         /// <summary>
+        ///   Looks up a localized string similar to Slope.
+        /// </summary>
+        internal static string STR_COLUMN_SLOPE {
+            get {
+                return ResourceManager.GetString("STR_COLUMN_SLOPE", resourceCulture);
+            }
+        }
+        
+        /// <summary>
         ///   Looks up a localized string similar to Subcontractor.
         /// </summary>
         internal static string STR_COLUMN_SUBCONTRACTORCOST {
@@ -564,6 +573,15 @@ namespace Autodesk.Takeoff.Workbook.Properties {
         internal static string STR_COLUMN_WBS {
             get {
                 return ResourceManager.GetString("STR_COLUMN_WBS", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to Width.
+        /// </summary>
+        internal static string STR_COLUMN_WIDTH {
+            get {
+                return ResourceManager.GetString("STR_COLUMN_WIDTH", resourceCulture);
             }
         }
         

@@ -67,8 +67,8 @@ namespace Autodesk.Takeoff.Workbook.TreeList
             WorkbookTreeListColumnBuilder.CreateQuantityColumn(this, Takeoff.Workbook.Properties.Resources.STR_COLUMN_QUANTITY2, 4, 5, false, 96, true);//Quantity2
             WorkbookTreeListColumnBuilder.CreateDimensionColumn(this, Takeoff.Workbook.Properties.Resources.STR_COLUMN_LENGTH, 6, 7, unitColumnWithInt);//Length
             WorkbookTreeListColumnBuilder.CreateDimensionColumn(this, Takeoff.Workbook.Properties.Resources.STR_COLUMN_AREA, 8, 9, unitColumnWithInt);//Area
-            WorkbookTreeListColumnBuilder.CreateDimensionColumn(this, Takeoff.Workbook.Properties.Resources.STR_COLUMN_VOLUME, 10, 11, unitColumnWithInt);//Volume
-            WorkbookTreeListColumnBuilder.CreateDimensionColumn(this, Takeoff.Workbook.Properties.Resources.STR_COLUMN_PERIMETER, 12, 13, unitColumnWithInt);//Perimeter
+            WorkbookTreeListColumnBuilder.CreateDimensionColumn(this, Takeoff.Workbook.Properties.Resources.STR_COLUMN_WIDTH, 10, 11, unitColumnWithInt);//Width
+            WorkbookTreeListColumnBuilder.CreateDimensionColumn(this, Takeoff.Workbook.Properties.Resources.STR_COLUMN_SLOPE, 12, 13, unitColumnWithInt);//Slope
             WorkbookTreeListColumnBuilder.CreateDimensionColumn(this, Takeoff.Workbook.Properties.Resources.STR_COLUMN_HEIGHT, 14, 15, unitColumnWithInt);//Height
             WorkbookTreeListColumnBuilder.CreateDimensionColumn(this, Takeoff.Workbook.Properties.Resources.STR_COLUMN_THICKNESS, 16, 17, unitColumnWithInt);//Thickness
             WorkbookTreeListColumnBuilder.CreateDimensionColumn(this, Takeoff.Workbook.Properties.Resources.STR_COLUMN_COUNT, 18, 19, unitColumnWithInt);//Count

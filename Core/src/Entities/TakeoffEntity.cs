@@ -227,10 +227,19 @@ namespace Autodesk.Takeoff.Core.Entities
             get { return this; }
         }
 
-        /// <summary>The value of the named drawing property; NaN if the entity has none.</summary>
+        /// <summary>
+        /// The value of the named drawing property: as with the measured values, the sum over the objects under the
+        /// entity that have it.
+        /// </summary>
         protected virtual double PropertyValue(string name)
         {
-            return double.NaN;
+            double sum = 0;
+            foreach (TakeoffObject obj in GetObjects())
+            {
+                double value = obj.PropertyValue(name);
+                sum += double.IsNaN(value) ? 0 : value;
+            }
+            return sum;
         }
 
         /// <summary>The cost of the given kind: by default the sum over the children.</summary>

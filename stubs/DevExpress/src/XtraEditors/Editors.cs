@@ -355,8 +355,10 @@ namespace DevExpress.XtraEditors
             if (Properties.ShowDropDown != DevExpress.XtraEditors.Controls.ShowDropDown.Never) ShowPopup();
         }
 
+        /// <summary>Takes the value chosen in the list; a list whose editor has gone closes with nothing to take.</summary>
         private void Popup_Closed(object sender, ToolStripDropDownClosedEventArgs e)
         {
+            if (IsDisposed) return;
             ToolStripDropDown popup = mPopup;
             mPopup = null;
             CloseUpEventArgs args = new CloseUpEventArgs(mChosen ? mChosenValue : EditValue, mChosen);

@@ -762,6 +762,10 @@ namespace DevExpress.XtraTreeList
             editor.KeyPress += new KeyPressEventHandler(Editor_KeyPress);
             editor.EditValueChanged += new EventHandler(Editor_EditValueChanged);
             editor.Leave += new EventHandler(Editor_Leave);
+            // With UseTabKey, Tab in the editor is the tree list's key, not a move to the next control.
+            editor.PreviewKeyDown += delegate(object sender, PreviewKeyDownEventArgs e) { e.IsInputKey |= e.KeyCode == Keys.Tab && mOptionsBehavior.UseTabKey; };
+            // Its key up is the tree list's too when it still comes to the editor that the key down closed.
+            editor.KeyUp += delegate(object sender, KeyEventArgs e) { if (e.KeyCode == Keys.Tab && sender != ActiveEditor) OnKeyUp(e); };
             ActiveEditor = editor;
             mEditNode = node;
             mEditColumn = column;
@@ -845,6 +849,12 @@ namespace DevExpress.XtraTreeList
             {
                 CloseEditor();
                 e.Handled = true;
+            }
+            else if (!e.Handled && e.KeyCode == Keys.Tab && mOptionsBehavior.UseTabKey)
+            {
+                // Tab posts the value and moves on as in the tree list.
+                CloseEditor();
+                if (ActiveEditor == null) OnKeyDown(e);
             }
         }
 

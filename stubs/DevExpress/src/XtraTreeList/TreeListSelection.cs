@@ -270,11 +270,13 @@ namespace DevExpress.XtraTreeList
         }
 
         /// <summary>
-        /// Validates the editor's value and writes it to the cell, CellValueChanged following. A value refused is
-        /// reported through InvalidValueException and, unless that ignores it, shown with the editor kept open (false).
+        /// Validates the editor's value and writes it to the cell, CellValueChanged following; a value that a
+        /// ValidatingEditor handler wrote to the cell itself stays. A value refused is reported through
+        /// InvalidValueException and, unless that ignores it, shown with the editor kept open (false).
         /// </summary>
         private bool PostEditValue(TreeListNode node, TreeListColumn column, object value)
         {
+            object cell = node[column];
             BaseContainerValidateEditorEventArgs e = new BaseContainerValidateEditorEventArgs(value);
             if (ValidatingEditor != null) ValidatingEditor(this, e);
             if (!e.Valid)
@@ -286,7 +288,7 @@ namespace DevExpress.XtraTreeList
                 return false;
             }
             if (node.TreeList != this) return true;
-            node[column] = e.Value;
+            if (object.ReferenceEquals(node[column], cell)) node[column] = e.Value;
             RaiseCellValueChanged(new CellValueChangedEventArgs(column, node, e.Value));
             return true;
         }
