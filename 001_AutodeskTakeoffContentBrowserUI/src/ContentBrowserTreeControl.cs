@@ -313,6 +313,7 @@ namespace Autodesk.Takeoff.ContentBrowser.UI
                 bool assending;
                 assending = mTakeoffInstance.TakeoffSettings.HCBAssending;
                 mTreeList.FocusedColumn = sortedColumn;
+                mTreeList.ClearSorting();
                 sortedColumn.SortOrder = (assending ? SortOrder.Ascending : SortOrder.Descending);
             }
             // An empty Begin/End pair forces the tree list to re-sort with the new sort orders.

@@ -9,6 +9,7 @@ using Autodesk.Takeoff.Common.Enums;
 using Autodesk.Takeoff.Common.Events;
 using Autodesk.Takeoff.Common.Events.Documents;
 using Autodesk.Takeoff.Common.Interfaces;
+using Autodesk.Takeoff.Common.Interfaces.Documents;
 using Autodesk.Takeoff.Common.Interfaces.Projects;
 using Autodesk.Takeoff.Common.Interfaces.Data;
 using Autodesk.Takeoff.Core.Commands;
@@ -62,6 +63,7 @@ namespace Autodesk.Takeoff.Core
             PropertiesGrid.ToolbarVisible = false;
             Selection.SelectionChanged += (sender, e) => PropertiesGrid.SelectedObject = Selection.SelectedEntity.Count > 0 ? Selection.SelectedEntity[0] : null;
             Documents.SectionActivated += Documents_SectionActivated;
+            Documents.PropertiesChanged += Documents_PropertiesChanged;
             Documents.SectionsDeleted += (sender, e) => { if (Editor.CurrentSectionHref.Length == 0) { ShowSheetTitle(string.Empty); } };
             Projects.Loaded += (sender, e) => { if (!e.Failed) { MainWindowCommands.EnableTools(this, true); } };
             Projects.Closed += (sender, e) =>
@@ -330,6 +332,18 @@ namespace Autodesk.Takeoff.Core
         private void Documents_SectionActivated(object sender, SectionEventArgs e)
         {
             ShowSheetTitle(e.Section != null ? e.Section.Title : string.Empty);
+        }
+
+        /// <summary>A new title of the active sheet is shown where its old one was.</summary>
+        private void Documents_PropertiesChanged(object sender, SectionPropertyChangedEventArgs e)
+        {
+            foreach (PropertyChangedData data in e.ChangedData)
+            {
+                if (data.Type == TakeoffDocumentProperties.DocumentTitle && data.Element == Instance.Project.DocumentManager.ActivatedSection)
+                {
+                    ShowSheetTitle(data.Element.Title);
+                }
+            }
         }
 
         private void ShowSheetTitle(string title)

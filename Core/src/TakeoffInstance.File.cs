@@ -186,7 +186,7 @@ namespace Autodesk.Takeoff.Core
         }
 
         /// <summary>The document tree, with the element that is active.</summary>
-        private static void WriteDocuments(XmlWriter writer, DocumentManager documents)
+        private void WriteDocuments(XmlWriter writer, DocumentManager documents)
         {
             writer.WriteStartElement("Documents");
             DocumentElement active = documents.ActivatedSection as DocumentElement;
@@ -195,7 +195,7 @@ namespace Autodesk.Takeoff.Core
             writer.WriteEndElement();
         }
 
-        private static void WriteElements(XmlWriter writer, IEnumerable<IDocumentElement> elements)
+        private void WriteElements(XmlWriter writer, IEnumerable<IDocumentElement> elements)
         {
             foreach (DocumentElement element in elements)
             {
@@ -214,6 +214,7 @@ namespace Autodesk.Takeoff.Core
                     writer.WriteAttributeString("Author", section.Author);
                     writer.WriteAttributeString("Width", Text(section.Size.Width));
                     writer.WriteAttributeString("Height", Text(section.Size.Height));
+                    writer.WriteAttributeString("Legend", Core.Legends.GetLegendVisibility(section.Href).ToString());
                 }
                 if (sheet != null)
                 {
@@ -377,7 +378,7 @@ namespace Autodesk.Takeoff.Core
             settings.CustomFilterList = filters;
         }
 
-        private static void ReadDocuments(XmlElement element, DocumentManager documents, IFolder folder)
+        private void ReadDocuments(XmlElement element, DocumentManager documents, IFolder folder)
         {
             if (element == null)
             {
@@ -410,6 +411,10 @@ namespace Autodesk.Takeoff.Core
                     section.Size = new SectionSizeProperties(Number(child, "Width"), Number(child, "Height"));
                 }
                 loaded.Load(child.GetAttribute("Identifier"), child.GetAttribute("Description"), Date(child, "Created"), Date(child, "Modified"));
+                if (section != null)
+                {
+                    Core.Legends.SetLegendVisibility(new List<string> { section.Href }, Flag(child, "Legend", true));
+                }
                 documents.Load(loaded, folder);
                 if (loaded is IFolder)
                 {

@@ -7,6 +7,7 @@ using System.Windows.Forms;
 using Autodesk.Takeoff.Common.Interfaces;
 using Autodesk.Takeoff.Common.Interfaces.Data;
 using Autodesk.Takeoff.Common.Interfaces.Documents;
+using Autodesk.Takeoff.ContentBrowser.UI;
 using Autodesk.Takeoff.ContentBrowser.UI.ViewFactory;
 using Autodesk.Takeoff.Utilities.Parsers;
 using Autodesk.Takeoff.Utilities.UOM;
@@ -88,6 +89,11 @@ namespace Autodesk.Takeoff.Tests.ContentBrowser
             Assert.Equal(SortOrder.Descending, w.Column("DateModified").SortOrder);
             Assert.Equal("DateModified", w.Instance.Settings.HCBSortedColumnName);
             Assert.False(w.Instance.Settings.HCBAssending);
+            // At the next start the palette is sorted by name, then by these settings: by that column alone.
+            w.Column("Name").SortOrder = SortOrder.Ascending;
+            MainWindow.MainWindow.Call(w.Browser, typeof(ContentBrowserTreeControl), "LoadSettings");
+            Assert.Equal(SortOrder.None, w.Column("Name").SortOrder);
+            Assert.Equal(SortOrder.Descending, w.Column("DateModified").SortOrder);
 
             w.ClickHeader("Name");
             Assert.Equal(SortOrder.Ascending, w.Column("Name").SortOrder);
@@ -120,12 +126,16 @@ namespace Autodesk.Takeoff.Tests.ContentBrowser
         [Fact]
         public void NewFolderRenameDeleteCutCopyAndPasteChangeTheDocuments()
         {
-            w.Click(w.SitePlan);
+            // With no sheet open, a new folder's name is typed in its editor, whose letters are no tool keys.
+            string tool = w.Instance.Core.Tools.ActiveTool;
             w.ClickControl("mButtonNewFolder");
             IFolder folder = (IFolder)w.Documents.Elements[w.Documents.Elements.Count - 1];
             Assert.Equal("New folder", folder.Title);
+            MainWindow.MainWindow.PressKey(Keys.B, w.Tree.ActiveEditor);
+            Assert.Equal(tool, w.Instance.Core.Tools.ActiveTool);
             w.Type("Sections");
             Assert.Equal("Sections", folder.Title);
+            Assert.False(w.Instance.BlockGlobalKeyboardEvents);
 
             List<string> refused = w.Answering(() => w.Rename(w.SitePlan, "plans"), null);
             Assert.Equal(1, refused.Count);
@@ -135,6 +145,7 @@ namespace Autodesk.Takeoff.Tests.ContentBrowser
             Assert.Equal("Site plan", w.SitePlan.Title);
             w.Rename(w.SitePlan, "Site layout");
             Assert.Equal("Site layout", w.SitePlan.Title);
+            Assert.Equal("Site layout", w.Instance.Core.Viewer.SheetTitle);
 
             w.ClickMenu(w.RoofDetail, "Copy");
             w.ClickMenu(w.Plans, "Paste");
@@ -184,6 +195,11 @@ namespace Autodesk.Takeoff.Tests.ContentBrowser
             Assert.Equal(1, result.Differences[DifferenceType.Added].DifferenceNumber);
             Assert.Equal(1, result.Differences[DifferenceType.Deleted].DifferenceNumber);
 
+            // Edit > Select All selects the rows shown, the collapsed comparison not.
+            w.ActiveControl = w.Tree;
+            MainWindow.MainWindow.Click("Main Menu", "Edit", "Select All");
+            Assert.Equal(6, w.Documents.Selection.Count);
+
             w.Row(w.FirstFloor).Expanded = true;
             w.Click(result);
             Assert.Same(result, w.Instance.Core.CompareProcessor.CurrentResult);
@@ -194,6 +210,13 @@ namespace Autodesk.Takeoff.Tests.ContentBrowser
             Assert.False(result.Differences[DifferenceType.Deleted].Visible);
             w.ClickOption("mAdditionTool");
             Assert.True(result.Differences[DifferenceType.Added].Visible);
+
+            w.Answering(() => w.ClickMenu(result, "Properties"), form =>
+            {
+                Menus.MenuWindow.Find<CheckBox>(form, check => check.Text.EndsWith("additions")).Checked = false;
+                form.AcceptButton.PerformClick();
+            });
+            Assert.False(result.Differences[DifferenceType.Added].Visible);
         }
 
         [Fact]
@@ -204,9 +227,15 @@ namespace Autodesk.Takeoff.Tests.ContentBrowser
             w.ClickCell(w.GroundFloor, "Legend");
             Assert.False(w.Instance.Core.SheetLegendProcessor.GetLegendVisibility(w.GroundFloor.Href));
             Assert.True(w.Instance.Core.SheetLegendProcessor.GetLegendVisibility(w.FirstFloor.Href));
+            Assert.True(w.Instance.SaveProject(null, false));
 
             w.ClickCell(w.GroundFloor, "Legend");
             Assert.True(w.Instance.Core.SheetLegendProcessor.GetLegendVisibility(w.GroundFloor.Href));
+
+            // The project file keeps the legend that was hidden when it was saved.
+            w.Instance.OpenProject(w.Project.FilePath);
+            Assert.False(w.Instance.Core.SheetLegendProcessor.GetLegendVisibility(w.GroundFloor.Href));
+            Assert.True(w.Instance.Core.SheetLegendProcessor.GetLegendVisibility(w.FirstFloor.Href));
         }
 
         [Fact]
@@ -249,6 +278,25 @@ namespace Autodesk.Takeoff.Tests.ContentBrowser
             Assert.Equal(inches / (16 * 12), sheet.Scale.ProportionScale, 6);
             Assert.Equal("Feet", w.Row(w.RoofDetail)["Units"]);
             Assert.Equal(sheet.Scale.ToString(5), w.Row(w.RoofDetail)["Scale"]);
+        }
+
+        [Fact]
+        public void UseAsDefaultThenOKGivesEverySheetTheUnitsAndKeepsTheDefault()
+        {
+            List<string> shown = w.Answering(() => w.Browser.ShowProperties(w.RoofDetail, 1), form =>
+            {
+                ((ComboBox)ContentBrowserWindow.Field(form, "mDrawingUnitsComboBox")).SelectedItem = "Feet";
+                ((CheckBox)ContentBrowserWindow.Field(form, "mDrawingUnitsDefaultCheckBox")).Checked = true;
+                ContentBrowserWindow.PressLater(form, "mOKButton");
+            });
+
+            Assert.Equal(new List<string> { "Document properties" }, shown);
+            Assert.True(w.Project.ProjectSettings.DrawingUnitsDefaultCheckBoxChecked);
+            foreach (ISection section in new ISection[] { w.GroundFloor, w.FirstFloor, w.RoofDetail, w.SitePlan })
+            {
+                Assert.Equal(UnitOfMeasurement.FootFT, ((ISheetSection)section).DrawingUnit);
+                Assert.Equal("Feet", w.Row(section)["Units"]);
+            }
         }
 
         [Fact]

@@ -204,14 +204,17 @@ namespace Autodesk.Takeoff.Tests.ContentBrowser
             return new Point(bounds.X + 40, bounds.Y + bounds.Height / 2);
         }
 
-        /// <summary>Presses and releases the mouse button at the point of the tree while the modifier keys are held.</summary>
+        /// <summary>
+        /// Presses and releases the mouse button at the point of the tree while the modifier keys are held: the click
+        /// comes before the release, as Windows Forms raises them.
+        /// </summary>
         private void ClickAt(Point point, MouseButtons button, Keys modifiers)
         {
             Holding(modifiers, MouseButtons.None, delegate
             {
                 Call(Tree, "OnMouseDown", new MouseEventArgs(button, 1, point.X, point.Y, 0));
-                Call(Tree, "OnMouseUp", new MouseEventArgs(button, 1, point.X, point.Y, 0));
                 Call(Tree, "OnMouseClick", new MouseEventArgs(button, 1, point.X, point.Y, 0));
+                Call(Tree, "OnMouseUp", new MouseEventArgs(button, 1, point.X, point.Y, 0));
             });
         }
 

@@ -257,6 +257,7 @@ namespace Autodesk.Takeoff.Tests.TakeoffList
             Point header = f.Tree.ViewInfo.ColumnsInfo[f.Tree.Columns["Description"]].Bounds.Location + new Size(5, 5);
             MouseEventArgs click = new MouseEventArgs(MouseButtons.Left, 1, header.X, header.Y, 0);
             PaletteFixture.Call(f.Tree, "OnMouseDown", click);
+            PaletteFixture.Call(f.Tree, "OnMouseClick", click);
             PaletteFixture.Call(f.Tree, "OnMouseUp", click);
             Assert.Equal(new ITakeoffEntity[] { f.Electrical, f.Sitework }, f.TopEntities());
             Assert.True(f.Instance.Project.IsDirty);

@@ -501,7 +501,8 @@ namespace Autodesk.Takeoff.ContentBrowser.UI.PropertiesDialogs
 				return;
 			}
 
-			if (checkBoxOldState != mDrawingUnitsDefaultCheckBox.Checked)
+			// Closing with OK keeps the toggle for OK's click to apply, which Mono runs after this.
+			if (checkBoxOldState != mDrawingUnitsDefaultCheckBox.Checked && DialogResult != DialogResult.OK)
 			{
 				mDrawingUnitsDefaultCheckBox.Checked = checkBoxOldState;
 				// The checkbox is data-bound to the project setting, so an unapplied toggle may

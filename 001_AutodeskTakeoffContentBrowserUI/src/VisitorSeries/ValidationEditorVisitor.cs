@@ -119,6 +119,9 @@ namespace Autodesk.Takeoff.ContentBrowser.UI.VisitorSeries
                         mSavedLastEditorValue = txtEdit.Text;
                     }
                     
+                    // While the name is typed its letters are no hotkeys of the program, until
+                    // the editor hides.
+                    mTreeList.TakeoffInstance.BlockGlobalKeyboardEvents = true;
                     // These handlers are added per editor and removed when the editor hides.
                     // Otherwise the handlers would pile up across edits.
                     mTreeList.InvalidValueException += treeList_InvalidValueException;
@@ -132,6 +135,7 @@ namespace Autodesk.Takeoff.ContentBrowser.UI.VisitorSeries
             TextEdit editor = sender as TextEdit;
             if (editor != null && !editor.Visible)
             {
+                mTreeList.TakeoffInstance.BlockGlobalKeyboardEvents = false;
                 mTreeList.InvalidValueException -= treeList_InvalidValueException;
                 editor.EditValueChanging -= mEditor_ChangingValue;
                 editor.VisibleChanged -= ActiveEditor_VisibleChanged;

@@ -130,7 +130,7 @@ namespace Autodesk.Takeoff.Workbook.Processor
                    ISection section =data.Element as  ISection;
                    // Only the title of the active section matters; the loop stops at the first
                    // match.
-                   if(section == CommonInterfacesProvider.Instance.ActiveProject.DocumentManager.ActivatedSection)
+                   if(section != null && section == CommonInterfacesProvider.Instance.ActiveProject.DocumentManager.ActivatedSection)
                    {
                        string sectionName = section.Title;
                        WorkbookControl ecWorkbook = CommonInterfacesProvider.Instance.Workbook;

@@ -69,6 +69,8 @@ namespace Autodesk.Takeoff.Core.Commands
                 });
             }
             Add("COMPARE_OPTIONS", c => CompareOptions()).Enabled = false;
+            // The Properties of a comparison row show the comparison's options.
+            Add("COMPARE_PROPERTIES", c => CompareOptions());
             Add("SHEET_LEGEND", c =>
             {
                 if (ActiveSheet != null)

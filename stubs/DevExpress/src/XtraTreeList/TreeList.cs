@@ -406,12 +406,10 @@ namespace DevExpress.XtraTreeList
             if (previous != null) FocusedNode = previous;
         }
 
-        /// <summary>Selects every node.</summary>
+        /// <summary>Selects every node shown: the nodes of collapsed parents are not.</summary>
         public void SelectAll()
         {
-            List<TreeListNode> all = new List<TreeListNode>();
-            AddAll(Nodes, all);
-            mSelection.Set(all);
+            mSelection.Set(ViewInfo.VisibleNodes);
         }
 
         /// <summary>Sets the width of every visible column to fit its caption and texts.</summary>
@@ -437,15 +435,6 @@ namespace DevExpress.XtraTreeList
             int count = nodes.Count;
             foreach (TreeListNode node in nodes) count += CountNodes(node.Nodes);
             return count;
-        }
-
-        private static void AddAll(TreeListNodes nodes, List<TreeListNode> all)
-        {
-            foreach (TreeListNode node in nodes)
-            {
-                all.Add(node);
-                AddAll(node.Nodes, all);
-            }
         }
 
         /// <summary>Moves a node with its children under another node, or to the root when it is null.</summary>
@@ -939,6 +928,12 @@ namespace DevExpress.XtraTreeList
         {
             base.OnMouseUp(e);
             Handler.OnMouseUp(e);
+        }
+
+        protected override void OnMouseClick(MouseEventArgs e)
+        {
+            Handler.OnMouseClick(e);
+            base.OnMouseClick(e);
         }
 
         protected override void OnMouseHover(EventArgs e)

@@ -138,12 +138,17 @@ namespace DevExpress.XtraTreeList.Handler
         public virtual void MouseUp(MouseEventArgs e, TreeListHitTest ht)
         {
         }
+
+        /// <summary>Handles a click, which Windows Forms raises before the release.</summary>
+        public virtual void MouseClick(MouseEventArgs e, TreeListHitTest ht)
+        {
+        }
     }
 
     /// <summary>
     /// No button held: a press focuses a cell, toggles an expand button, presses a header or
     /// starts sizing at a header edge; dragging a pressed header starts moving the column; a
-    /// release on the pressed header sorts by it.
+    /// click on the pressed header sorts by it.
     /// </summary>
     internal class RegularState : TreeListControlState
     {
@@ -198,8 +203,13 @@ namespace DevExpress.XtraTreeList.Handler
 
         public override void MouseUp(MouseEventArgs e, TreeListHitTest ht)
         {
-            TreeListHitTest down = Data.DownHitTest;
             TreeList.SetHeaderState(null, true);
+        }
+
+        /// <summary>Sorts by the clicked header, so that the tree list's MouseClick handlers find it sorted.</summary>
+        public override void MouseClick(MouseEventArgs e, TreeListHitTest ht)
+        {
+            TreeListHitTest down = Data.DownHitTest;
             if (e.Button == MouseButtons.Left && down.HitInfoType == HitInfoType.Column && ht.Column == down.Column && down.Column.OptionsColumn.AllowSort)
             {
                 TreeListColumn column = down.Column;
@@ -346,6 +356,12 @@ namespace DevExpress.XtraTreeList.Handler
         public virtual void OnMouseUp(MouseEventArgs e)
         {
             mState.MouseUp(e, GetHitTest(e.Location));
+        }
+
+        /// <summary>Handles a click.</summary>
+        public virtual void OnMouseClick(MouseEventArgs e)
+        {
+            mState.MouseClick(e, GetHitTest(e.Location));
         }
 
         /// <summary>Clears the hot header when the mouse leaves.</summary>
