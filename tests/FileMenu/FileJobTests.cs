@@ -216,7 +216,7 @@ namespace Autodesk.Takeoff.Tests.FileMenu
         }
 
         [Fact]
-        public void AnItemMovedIntoAnotherGroupIsNumberedOnThereAndTheTemplateExportedAfterIsImportedBack()
+        public void AnItemMovedOrMergedIntoAnotherGroupIsNumberedOnThereAndTheTemplateExportedAfterIsImportedBack()
         {
             NewProjectWithSheet();
             mWindow.Choose(CommandIdentifiers.CMD_ADDTEMPLATE, Template(".csv"));
@@ -233,6 +233,13 @@ namespace Autodesk.Takeoff.Tests.FileMenu
             Assert.Empty(FileWindow.Answering(() => mWindow.Menu("Import", "Templates...")));
             Assert.Equal(new[] { "Brick wall", "Mortar", "Slab" }, Processor.RootEntity.Children[2].Children.Select(c => c.Name));
             mWindow.Instance.Core.Commands.Undo();
+            mWindow.Instance.Core.Commands.Undo();
+            Assert.Equal("1", slab.WBS);
+
+            // A merge numbers what it moves on in the first group, as a move does, and undo gives the numbers back.
+            mWindow.Instance.TakeoffCore.SelectionSet.Select(new ITakeoffEntity[] { walls, slab.Parent });
+            Execute(CommandIdentifiers.MergeEntityCmd, null);
+            Assert.Equal(new[] { "1", "2", "3" }, walls.Children.Select(c => c.WBS));
             mWindow.Instance.Core.Commands.Undo();
             Assert.Equal("1", slab.WBS);
         }

@@ -182,15 +182,17 @@ namespace Autodesk.Takeoff.Tests.Workbook
             Assert.Equal(264.0, WorkbookWindow.Cell(view, mWindow.Curb, 1));
             Assert.Equal("=Length*3", Workbook.Header.GetFormula());
 
-            // Escape returns to the formula committed last; the selection keys are left to the box, which selects with them.
+            // Escape returns to the formula committed last; Left and Right move the caret one place, and the box not again.
             WorkbookWindow.Call(FormulaBox, "OnKeyDown", new KeyEventArgs(Keys.Escape));
             Assert.Equal("=Length*3", Workbook.Header.GetFormula());
             Assert.Equal("Length*3", mWindow.Curb.Quantity1.Formula);
-            foreach (Keys keys in new Keys[] { Keys.Shift | Keys.End, Keys.Control | Keys.A })
+            ((TextBox)FormulaBox).Select(9, 0);
+            foreach (Keys keys in new Keys[] { Keys.Left, Keys.Right })
             {
-                KeyEventArgs selecting = new KeyEventArgs(keys);
-                WorkbookWindow.Call(FormulaBox, "OnKeyDown", selecting);
-                Assert.False(selecting.Handled, keys + " was taken from the box");
+                KeyEventArgs moving = new KeyEventArgs(keys);
+                WorkbookWindow.Call(FormulaBox, "OnKeyDown", moving);
+                Assert.Equal(keys == Keys.Left ? 8 : 9, ((TextBox)FormulaBox).SelectionStart);
+                Assert.True(moving.Handled, keys + " was left to the box, which moves the caret again");
             }
 
             // Its cancel button drops what was typed.

@@ -649,17 +649,16 @@ namespace Autodesk.Takeoff.Workbook.Header
             if (e.KeyData == Keys.Return)
             {
                 RaiseFormulaChangedEvent(false);
-                e.Handled = true;
             }
             else if (e.KeyData == Keys.Escape)
             {
-                // Escape first restores the baseline and then raises the event with Cancel already
-                // set, so the box ends on args.OldValue. Other keys are left to the box, which
-                // moves the caret and selects with them.
                 mFormulaTextBox.EditValue = this.mOldFormula;
                 RaiseFormulaChangedEvent(true);
-                e.Handled = true;
             }
+            // Every key that reaches this handler is marked handled, not only Return and Escape.
+            // Escape first restores the baseline and then raises the event with Cancel already
+            // set, so the box ends on args.OldValue.
+            e.Handled = true;
         }
 
         /// <summary>

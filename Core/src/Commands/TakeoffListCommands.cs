@@ -221,7 +221,10 @@ namespace Autodesk.Takeoff.Core.Commands
             return processor == null || entities.Count == 0 ? null : Restoring(processor, entities, null);
         }
 
-        /// <summary>Moves what the selected groups hold into the first of them, and deletes the others.</summary>
+        /// <summary>
+        /// Moves what the selected groups hold into the first of them, numbered on there as a moved item is, and
+        /// deletes the others.
+        /// </summary>
         private static UndoableCommand Merge(object context)
         {
             TakeoffEntityProcessor processor = Processor;
@@ -240,11 +243,16 @@ namespace Autodesk.Takeoff.Core.Commands
                     processor.Move(held[i], others[i]);
                 }
             });
+            List<Action> renumbering = null;
             return new UndoableCommand(() =>
             {
-                held.ForEach(children => processor.Move(children, target));
+                renumbering = held.ConvertAll(children => MoveNumbered(processor, children, target));
                 deleting.Execute();
-            }, deleting.Undo);
+            }, () =>
+            {
+                deleting.Undo();
+                renumbering.ForEach(numbersBack => numbersBack());
+            });
         }
 
         /// <summary>Copies the selected entities that are not locked beside them, with all they hold.</summary>
@@ -411,16 +419,10 @@ namespace Autodesk.Takeoff.Core.Commands
             entities.ForEach(e => oldParents[e] = e.Parent);
             List<ITakeoffEntity> retyped = entities.FindAll(e => !parent.CanAddChild(e));
             List<ITakeoffEntity> replacements = retyped.ConvertAll(e => processor.CopyOf(e, parent, TakeoffEntityType.None, true));
-            List<ITakeoffEntity> numbered = entities.FindAll(e => !(e is ITakeoffObject));
-            List<string> numbers = numbered.ConvertAll(e => e.WBS);
+            Action numbersBack = null;
             return new UndoableCommand(() =>
             {
-                processor.Move(entities, parent);
-                foreach (TakeoffEntity entity in numbered)
-                {
-                    entity.WBS = string.Empty;
-                    processor.SetWBS(new ITakeoffEntity[] { entity }, NextWBS(parent));
-                }
+                numbersBack = MoveNumbered(processor, entities, parent);
                 if (retyped.Count > 0)
                 {
                     processor.Replace(retyped, replacements);
@@ -435,11 +437,31 @@ namespace Autodesk.Takeoff.Core.Commands
                 {
                     processor.Move(new ITakeoffEntity[] { entity }, oldParents[entity]);
                 }
+                numbersBack();
+            });
+        }
+
+        /// <summary>
+        /// Moves the entities under the parent, each group or item numbered on beside its new siblings, as a new
+        /// one is; returns what gives them their old numbers back.
+        /// </summary>
+        private static Action MoveNumbered(TakeoffEntityProcessor processor, List<ITakeoffEntity> entities, ITakeoffEntity parent)
+        {
+            List<ITakeoffEntity> numbered = entities.FindAll(e => !(e is ITakeoffObject));
+            List<string> numbers = numbered.ConvertAll(e => e.WBS);
+            processor.Move(entities, parent);
+            foreach (TakeoffEntity entity in numbered)
+            {
+                entity.WBS = string.Empty;
+                processor.SetWBS(new ITakeoffEntity[] { entity }, NextWBS(parent));
+            }
+            return () =>
+            {
                 for (int i = 0; i < numbered.Count; i++)
                 {
                     processor.SetWBS(new ITakeoffEntity[] { numbered[i] }, numbers[i]);
                 }
-            });
+            };
         }
 
         /// <summary>A command that assigns the objects of the model items to the catalog item, and takes them back.</summary>
