@@ -275,6 +275,13 @@ namespace Autodesk.Takeoff.ContentBrowser.UI.AsyncVisiting
             {
                 mSectionsVisitor.Cancel();
             }
+
+            // Publisher progress no longer updates this window once it is closing.
+            if (null != mPublisher)
+            {
+                mPublisher.Completed -= Publish_Completed;
+                mPublisher.UpdatePublishProgress -= OnUpdatePublishProgress;
+            }
         }
 
         /// <summary>
