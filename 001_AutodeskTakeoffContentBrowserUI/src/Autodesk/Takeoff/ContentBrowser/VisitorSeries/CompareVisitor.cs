@@ -248,7 +248,7 @@ namespace Autodesk.Takeoff.ContentBrowser.VisitorSeries
         }
         void mTreeList_DataReplaced(object sender, EventArgs e)
         {
-            if (mLazyResults.Count > 0)
+            if (mLazyResults.Count > 0 && mTakeoffInstance.ActiveProject != null)
             {
                 TreeListNode node;
                 foreach (IComparisonResult result in mLazyResults)
