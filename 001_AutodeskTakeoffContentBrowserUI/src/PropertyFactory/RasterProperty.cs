@@ -44,14 +44,13 @@ namespace Autodesk.Takeoff.ContentBrowser.UI.PropertyFactory
             this.mDateModified = DateTimeUtility.TranslateDateToLocal(this.OwnerNode.DateModified);
             this.mLocation = this.OwnerNode.Path;
 
-            // These keys pair each property with its resource label; "Drawing Units" keeps a space
-            // although the property is DrawingUnits.
+            // These keys pair each property with its resource label.
             AddPropertyToDictionary("Type", Properties.Resources.STR_TYPE);
             AddPropertyToDictionary("Location", Properties.Resources.STR_LOCATION);
             AddPropertyToDictionary("Author", Properties.Resources.STR_AUTHOR);
             AddPropertyToDictionary("RasterSize", Properties.Resources.STR_SHEETSIZE);
             AddPropertyToDictionary("Scale", Properties.Resources.STR_SCALE);
-            AddPropertyToDictionary("Drawing Units", Properties.Resources.STR_DRAWINGUNITS);
+            AddPropertyToDictionary("DrawingUnits", Properties.Resources.STR_DRAWINGUNITS);
             AddPropertyToDictionary("Created", Properties.Resources.STR_CREATED);
             AddPropertyToDictionary("Modified", Properties.Resources.STR_MODIFIED);
             AddPropertyToDictionary("Description", Properties.Resources.STR_DESCRIPTION);
