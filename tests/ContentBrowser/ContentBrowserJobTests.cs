@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using System.Collections.ObjectModel;
 using System.Drawing;
 using System.IO;
+using System.Linq;
 using System.Windows.Forms;
 using Autodesk.Takeoff.Common.Interfaces;
 using Autodesk.Takeoff.Common.Interfaces.Data;
@@ -245,6 +246,9 @@ namespace Autodesk.Takeoff.Tests.ContentBrowser
             w.Answering(() => w.Browser.ShowProperties(w.RoofDetail, 0), form =>
             {
                 ((TextBox)ContentBrowserWindow.Field(form, "mNameTextBox")).Text = "Roof plan";
+                Func<Control, IEnumerable<string>> texts = null;
+                texts = c => new[] { c.Text }.Concat(c.Controls.Cast<Control>().SelectMany(texts));
+                Assert.Contains("Drawing units:", texts((Control)ContentBrowserWindow.Field(form, "mPropertyPanel")));
                 ContentBrowserWindow.PressLater(form, "mOKButton");
             });
             Assert.Equal("Roof plan", w.RoofDetail.Title);

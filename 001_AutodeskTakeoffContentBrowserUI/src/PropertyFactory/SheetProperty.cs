@@ -48,7 +48,7 @@ namespace Autodesk.Takeoff.ContentBrowser.UI.PropertyFactory
             this.AddPropertyToDictionary("Author", Resources.STR_AUTHOR);
             this.AddPropertyToDictionary("SheetSize", Resources.STR_SHEETSIZE);
             this.AddPropertyToDictionary("Scale", Resources.STR_SCALE);
-            this.AddPropertyToDictionary("Drawing Units", Resources.STR_DRAWINGUNITS);
+            this.AddPropertyToDictionary("DrawingUnits", Resources.STR_DRAWINGUNITS);
             this.AddPropertyToDictionary("Created", Resources.STR_CREATED);
             this.AddPropertyToDictionary("Modified", Resources.STR_MODIFIED);
             this.AddPropertyToDictionary("Description", Resources.STR_DESCRIPTION);
