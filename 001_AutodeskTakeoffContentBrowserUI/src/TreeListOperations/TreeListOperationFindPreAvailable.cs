@@ -26,14 +26,14 @@ namespace Autodesk.Takeoff.ContentBrowser.UI.TreeListOperations
             ContentBrowserTreeListNode cbTreeListNode = node as ContentBrowserTreeListNode;
             if (cbTreeListNode != null)
             {
-                // Iteration stops after reaching the cached node, so only nodes up to and
-                // including it are considered.
+                // Iteration stops after reaching the cached node, so only nodes before
+                // it are considered.
                 if (node == mCachedNode)
                 {
                     mFindStart = false;
+                    return;
                 }
-                // The cached node can itself be recorded here if its type qualifies, since it is
-                // checked after the stop flag is set.
+                // The cached node itself is never recorded here, since it returns above.
                 if (cbTreeListNode.SectionType != SectionType.Sheet &&
                  cbTreeListNode.SectionType != SectionType.Folder)
                 {
