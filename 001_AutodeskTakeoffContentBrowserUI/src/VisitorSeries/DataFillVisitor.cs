@@ -205,9 +205,10 @@ namespace Autodesk.Takeoff.ContentBrowser.UI.VisitorSeries
 
         private void EventManager_SectionsReplace(object sender, SectionsEventArgs e)
         {
-            // The nodes are cleared before BeginUpdate. mNodesCollection is not cleared here, so
-            // map entries for elements that return are overwritten in AddNodeInLogic.
+            // The nodes and mNodesCollection are cleared before BeginUpdate, so the map holds
+            // only nodes added by this replace.
             mTreeList.ClearNodes();
+            mNodesCollection.Clear();
             mTreeList.BeginUpdate();
             mTreeList.BeginSort();
             try
@@ -216,8 +217,8 @@ namespace Autodesk.Takeoff.ContentBrowser.UI.VisitorSeries
                 foreach (IDocumentElement element in e.Sections)
                 {
                     node = null;
-                    // Parents are looked up only among nodes added earlier in this loop or earlier
-                    // events. The order of e.Sections therefore decides nesting.
+                    // Parents are looked up only among nodes added earlier in this loop. The order
+                    // of e.Sections therefore decides nesting.
                     if (element.Parent != null && mNodesCollection.ContainsKey(element.Parent))
                     {
                         node = mNodesCollection[element.Parent];
