@@ -122,11 +122,14 @@ namespace Autodesk.Takeoff.ContentBrowser.UI.VisitorSeries
             if (mDropNode != null)
             {
                 RowInfo rowInfo = mTreeList.ViewInfo.RowsInfo[mDropNode];
-                Rectangle rect = rowInfo.Bounds;
-                // Widens the invalidated area to the full control width so the line, drawn from
-                // Left to Right in Painted, is fully repainted.
-                rect.Width = mTreeList.Width;
-                mTreeList.Invalidate(rect);
+                if (rowInfo != null)
+                {
+                    Rectangle rect = rowInfo.Bounds;
+                    // Widens the invalidated area to the full control width so the line, drawn from
+                    // Left to Right in Painted, is fully repainted.
+                    rect.Width = mTreeList.Width;
+                    mTreeList.Invalidate(rect);
+                }
             }
         }
 
