@@ -296,9 +296,8 @@ namespace Autodesk.Takeoff.ContentBrowser.UI.VisitorSeries
                         else
                         {
                             list.HighlightNode(tree_hit_info.Node);
-                            // Highlights the clicked node but adjusts commands for the activated
-                            // node, and dereferences ActivatedNode without a null check.
-                            list.AdjustRelatedCommand(list.ActivatedNode.Tag as IDocumentElement);
+                            // Highlights the clicked node and adjusts commands for that same node.
+                            list.AdjustRelatedCommand(tree_hit_info.Node != null ? tree_hit_info.Node.Tag as IDocumentElement : null);
                         }
                         return;
                     }
