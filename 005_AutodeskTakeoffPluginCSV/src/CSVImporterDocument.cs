@@ -233,6 +233,10 @@ namespace Autodesk.Takeoff.Plugin.CSV
             while (Math.Abs(charLine.Length - tempCharLine.Length)%2 ==1)
             {
                 tmpLine = mReader.ReadLine();
+                if (tmpLine == null)
+                {
+                    break;
+                }
                 line = line + "\n" + tmpLine;
 
                 tmpLine = line;
@@ -441,7 +445,7 @@ namespace Autodesk.Takeoff.Plugin.CSV
                     if (beforeNode.NodeType == NodeType.Group)
                     {
                         if (node.GetAttributeValue("Group") == beforeNode.GetAttributeValue("Group")
-                            || (node.GetAttributeValue("Group").Contains(beforeNode.GetAttributeValue("Group") + "\\")))
+                            || (node.GetAttributeValue("Group").StartsWith(beforeNode.GetAttributeValue("Group") + "\\", StringComparison.Ordinal)))
                         {
                             return beforeNode;
                         }
@@ -454,15 +458,16 @@ namespace Autodesk.Takeoff.Plugin.CSV
                 }
                 else
                 {
-                    // With WBS, the parent is the nearest preceding group whose ConcatWBS is
-                    // contained in the node's ConcatWBS. A node with no dot in its ConcatWBS is
+                    // With WBS, the parent is the nearest preceding group whose ConcatWBS equals
+                    // or is a dot-separated prefix of the node's ConcatWBS. A node with no dot in its ConcatWBS is
                     // top level.
                     if (NodeType.Item == node.NodeType && !node.ConcatWBS.Contains("."))
                     {
                         return RootNode(beforeNode);
                     }
 
-                    if (beforeNode.NodeType == NodeType.Group && node.ConcatWBS.Contains(beforeNode.ConcatWBS))
+                    if (beforeNode.NodeType == NodeType.Group && (node.ConcatWBS == beforeNode.ConcatWBS
+                        || node.ConcatWBS.StartsWith(beforeNode.ConcatWBS + ".", StringComparison.Ordinal)))
                     {
                         return beforeNode;
                     }

@@ -192,6 +192,25 @@ namespace Autodesk.Takeoff.Tests.Plugins
         }
 
         [Fact]
+        public void CsvImportNestsByWbsPrefixAndEndsAtAnUnclosedQuote()
+        {
+            string[] lines = File.ReadAllLines(Path.Combine("Data", "Templates", "Walls and floors.csv"));
+            string group = lines.Single(l => l.StartsWith("Floors,Group")), slab = lines.Single(l => l.StartsWith("Floors,Item"));
+            string file = Path.Combine(mDir, "wbs.csv");
+            File.WriteAllLines(file, lines.Take(2).Concat(new[] {
+                group.Replace("Floors", "Site"),
+                group.Replace("Floors", "Site\\Walls").Replace(",2,2", ",1,2.1"),
+                slab.Replace("Floors,Item,Slab", "Site\\Walls,Item,Brick").Replace(",1,2.1", ",1,2.1.1"),
+                slab.Replace("Floors,Item,Slab", "Site,Item,Paint").Replace(",1,2.1", ",12,2.12") }));
+            ITakeoffPluginImporter importer = Find<ITakeoffPluginImporter>(TakeoffPluginComponentType.TemplateImporter, ".csv");
+            TakeoffTemplateImportGroup site = (TakeoffTemplateImportGroup)Import(importer, file, null).GetAt(0);
+            Assert.Equal(new[] { "Walls", "Paint" }, new[] { site.GetAt(0).Name, site.GetAt(1).Name });
+
+            File.AppendAllText(file, "Site,Item,\"Primer\n");
+            Assert.True(System.Threading.Tasks.Task.Run(() => { try { Import(importer, file, null); } catch (Exception) { } }).Wait(10000));
+        }
+
+        [Fact]
         public void ExportsATemplateToAttAndImportsItBack()
         {
             string file = Path.Combine(mDir, "template.att");
