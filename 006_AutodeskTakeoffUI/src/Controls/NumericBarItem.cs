@@ -103,7 +103,7 @@ namespace Autodesk.Takeoff.UI.Controls
                 }
                 // Without a sign the stored text is parsed directly, so an empty or "NOVALUE" old
                 // value throws here instead of returning 0.
-                return int.Parse(mOldValue, CultureInfo.InvariantCulture);
+                return (int)double.Parse(mOldValue, NumberStyles.Float | NumberStyles.AllowThousands, CultureInfo.CurrentCulture);
             }
         }
 
