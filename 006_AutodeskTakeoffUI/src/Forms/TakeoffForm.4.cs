@@ -298,9 +298,8 @@ namespace Autodesk.Takeoff.UI.Forms
             c = mTakeoffInstance.TakeoffCore.GetCommandByIdentifier("TAKEOFFRECTANGLEAREA");
             c.Checked = false;
 
-            // This identifier repeats the one above; clearing it twice gives the same state as
-            // clearing it once.
-            c = mTakeoffInstance.TakeoffCore.GetCommandByIdentifier("TAKEOFFRECTANGLEAREA");
+            // Area polyline command; cleared like the other area tools.
+            c = mTakeoffInstance.TakeoffCore.GetCommandByIdentifier("TAKEOFFPOLYLINEAREA");
             c.Checked = false;
 
             c = mTakeoffInstance.TakeoffCore.GetCommandByIdentifier("TAKEOFFCIRCLEAREA");
