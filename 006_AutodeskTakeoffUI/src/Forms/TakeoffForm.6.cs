@@ -201,7 +201,7 @@ namespace Autodesk.Takeoff.UI.Forms
             base.DefWndProc(ref m);
             if (m.Msg == WM_SYSCOMMAND)
             {
-                if ((int)m.WParam == SC_RESTORE)
+                if (((int)m.WParam & 0xFFF0) == SC_RESTORE)
                 {
                     // Turning the viewer off and back on makes it show again after the form is
                     // restored. It is skipped when no viewer exists or it is already hidden.
