@@ -100,6 +100,7 @@ namespace Autodesk.Takeoff.UI.Hotkey
         private void takeoffInstance_GlobalKeyDown(object sender, KeyEventArgs e)
         {
             // send the KeyDown to the HotkeyDown subscribers
+            mlock = false;
             if (HotkeyDown != null)
             {
                 // A fresh args object lets the method read Handled as set only by subscribers.
@@ -112,8 +113,7 @@ namespace Autodesk.Takeoff.UI.Hotkey
                 }
                 else
                 {
-                    // mlock is updated only when there are subscribers, so with none it keeps its
-                    // last value.
+                    // mlock is cleared on every key down, so with no subscribers it stays cleared.
                     mlock = false;
                 }
             }
