@@ -53,7 +53,7 @@ namespace Autodesk.Takeoff.ContentBrowser.UI.MenuFactory
                 if (clipboardData != null && clipboardData.GetDataPresent("TAKEOFFINSTANCEIDENTIFIER"))
                 {
                     ITakeoffProject cachedOwner = (ITakeoffProject)clipboardData.GetData("TAKEOFFINSTANCEIDENTIFIER");
-                    if (cachedOwner.Equals(this.CachedTreeList.TakeoffInstance.ActiveProject) && clipboardData.GetDataPresent("SECTIONCONTAINS"))
+                    if (cachedOwner != null && cachedOwner.Equals(this.CachedTreeList.TakeoffInstance.ActiveProject) && clipboardData.GetDataPresent("SECTIONCONTAINS"))
                     {
                         pasteItem.Enabled = true;
                     }

@@ -42,7 +42,7 @@ namespace Autodesk.Takeoff.ContentBrowser.UI.MenuFactory
                         ITakeoffProject project = (ITakeoffProject)dataObj.GetData("TAKEOFFINSTANCEIDENTIFIER");
                         // Sections copied from another project are rejected; both the same active
                         // project and section data must be present.
-                        if (project.Equals(CachedTreeList.TakeoffInstance.ActiveProject) && dataObj.GetDataPresent("SECTIONCONTAINS"))
+                        if (project != null && project.Equals(CachedTreeList.TakeoffInstance.ActiveProject) && dataObj.GetDataPresent("SECTIONCONTAINS"))
                         {
                             pasteMenu.Enabled = true;
                         }

@@ -40,7 +40,7 @@ namespace Autodesk.Takeoff.UI.MenuState
             ITakeoffProject toInstance = (ITakeoffProject)iData.GetData("TAKEOFFINSTANCEIDENTIFIER");
             
             // Data copied from a different project is never pasteable.
-            if (!toInstance.Equals(mTakeoffInstance.ActiveProject))
+            if (toInstance == null || !toInstance.Equals(mTakeoffInstance.ActiveProject))
                 return false;
 
             if (iData.GetDataPresent("SECTIONCONTAINS"))

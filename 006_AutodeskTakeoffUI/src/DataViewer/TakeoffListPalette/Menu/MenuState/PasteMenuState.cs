@@ -45,7 +45,7 @@ namespace Autodesk.Takeoff.UI.DataViewer.TakeoffListPalette.Menu.MenuState
 
             ITakeoffProject toInstance = (ITakeoffProject)iData.GetData("TAKEOFFINSTANCEIDENTIFIER");
 
-            if (!toInstance.Equals(mTakeoffCore.TakeoffInstance.ActiveProject))
+            if (toInstance == null || !toInstance.Equals(mTakeoffCore.TakeoffInstance.ActiveProject))
                 return false;
 
             // Copied sections are never pasteable here.
