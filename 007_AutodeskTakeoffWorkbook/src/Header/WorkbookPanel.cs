@@ -81,9 +81,9 @@ namespace Autodesk.Takeoff.Workbook.Header
             //The following code paints the control like it's border style is set to fixed single. 
             base.OnPaint(e);
             // Sides that are turned off are painted in BackColor, so they blend into the
-            // background. The border is drawn around e.ClipRectangle rather than the client area,
-            // so a partial repaint outlines only the invalidated region.
-            ControlPaint.DrawBorder(e.Graphics, e.ClipRectangle,
+            // background. The border is drawn around the client area, so a partial repaint
+            // keeps the edges at the panel's sides.
+            ControlPaint.DrawBorder(e.Graphics, this.ClientRectangle,
             mBorderLeftDisplay ? mBorderColor : this.BackColor, 1, ButtonBorderStyle.Solid, //left
             mBorderTopDisplay ? mBorderColor : this.BackColor, 1, ButtonBorderStyle.Solid, //top
             mBorderRightDisplay ? mBorderColor : this.BackColor, 1, ButtonBorderStyle.Solid,//right
