@@ -90,8 +90,8 @@ namespace Autodesk.Takeoff.Workbook.Processor
             switch (e.Column.AbsoluteIndex)
             {
                 case DetailViewColumnDef.InstanceName:
-                    string instanceName = e.Value.ToString();
-                    if (!e.Cancel)
+                    string instanceName = e.Value != null ? e.Value.ToString() : null;
+                    if (!e.Cancel && instanceName != null)
                     {
                         CommandSender.SendNameModifyCmd(entity, e.Value);
                         return true;
