@@ -57,6 +57,10 @@ namespace Autodesk.Takeoff.Workbook.Processor
 			switch (e.Column.AbsoluteIndex)
 			{
 				case 0:
+					if (e.Value == null)
+					{
+						return false;
+					}
 					string strDesc = e.Value.ToString();
 
 					if (!e.Cancel)
