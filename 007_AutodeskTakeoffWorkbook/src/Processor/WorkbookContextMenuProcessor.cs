@@ -222,9 +222,9 @@ namespace Autodesk.Takeoff.Workbook.Processor
                     break;
 
                 case SourceControl.WorkbookMenu:
-                    // A new strip replaces the incoming one only when one was supplied. A null
-                    // e.ContextMenuStrip reaches AddRange below as it is.
-                    if (e.ContextMenuStrip != null)
+                    // A new strip is created only when none was supplied. A supplied strip keeps
+                    // its items, and the tool items are added to it.
+                    if (e.ContextMenuStrip == null)
                     {
                         e.ContextMenuStrip = new ContextMenuStrip();
                     }
