@@ -185,6 +185,7 @@ namespace Autodesk.Takeoff.Workbook.TreeList
 						this.EditValue = text;
 					}
 					this.SelectionStart = selectionStart;
+					e.Handled = true;
 				}
 			}
 		}
