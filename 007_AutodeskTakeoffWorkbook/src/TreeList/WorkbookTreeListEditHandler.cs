@@ -270,10 +270,13 @@ namespace Autodesk.Takeoff.Workbook.TreeList
         {
             if (mTreeList.ActiveEditor != null)
             {
+                mTreeList.ActiveEditor.EditValueChanged -= new EventHandler(ActiveEditor_EditValueChanged);
                 mTreeList.ActiveEditor.EditValueChanged += new EventHandler(ActiveEditor_EditValueChanged);
                 ComboBoxEdit comboBoxEdit = mTreeList.ActiveEditor as ComboBoxEdit;
                 if (comboBoxEdit != null)
                 {                    
+                    comboBoxEdit.CloseUp -= new CloseUpEventHandler(ComboBoxEdit_CloseUp);
+                    comboBoxEdit.KeyDown -= new KeyEventHandler(comboBoxEdit_KeyDown);
                     comboBoxEdit.CloseUp += new CloseUpEventHandler(ComboBoxEdit_CloseUp);
                     comboBoxEdit.KeyDown += new KeyEventHandler(comboBoxEdit_KeyDown);                   
                     // Combo editors open their drop-down at once, so a single action both opens
