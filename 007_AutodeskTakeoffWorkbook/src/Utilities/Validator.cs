@@ -314,7 +314,7 @@ namespace Autodesk.Takeoff.Workbook.Utilities
         internal static bool ParseToTypeCode(object srcValue, TypeCode typeCode, out object destValue)
         {
             // On failure destValue is given back the original value, not a default. A null source
-            // is returned as null with false. An OverflowException from ChangeType is not caught.
+            // is returned as null with false. An OverflowException from ChangeType also gives false.
             if (srcValue != null)
             {
                 try
@@ -323,6 +323,10 @@ namespace Autodesk.Takeoff.Workbook.Utilities
                     return true;
                 }
                 catch (FormatException ex)
+                {
+                    Console.WriteLine(ex.Message);
+                }
+                catch (OverflowException ex)
                 {
                     Console.WriteLine(ex.Message);
                 }
