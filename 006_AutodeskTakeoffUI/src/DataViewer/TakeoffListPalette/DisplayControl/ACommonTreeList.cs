@@ -73,7 +73,6 @@ namespace Autodesk.Takeoff.UI.DataViewer.TakeoffListPalette.DisplayControl
 
         private void ACommonTreeList_ColumnWidthChanged(object sender, ColumnChangedEventArgs e)
         {
-            //bug 31
             if (Columns.Count > 0 && Columns[0].AbsoluteIndex == 0 && Columns[0].Width < Columns[0].MinWidth /*this is only for protecting image*/ + this.RowHeight)
             {
                 // Widening to MinWidth plus one row height plus 4 px keeps the first column wide
@@ -239,7 +238,6 @@ namespace Autodesk.Takeoff.UI.DataViewer.TakeoffListPalette.DisplayControl
 
         protected override bool OnBeforeChangeExpanded(TreeListNode node, bool newVal)
         {
-            //bug 31
             if (Columns.Count > 0 && Columns[0].AbsoluteIndex == 0 && Columns[0].Width < Columns[0].MinWidth + 30)
             {
                 Columns[0].Width = Columns[0].MinWidth + 30;
