@@ -15,7 +15,7 @@ namespace Autodesk.Takeoff.UI.Controls
         #region Fields
         private string mCurrentItem = null;
         private Dictionary<string, UIRadioButton> mItemMap = new Dictionary<string, UIRadioButton>();
-        private System.EventHandler dw;
+        private System.EventHandler mInvoked;
         private ITakeoffInstance mTakeoffInstance;
         /// <summary>
         /// Guards OnClick against re-entry, since setting Checked inside it can raise
@@ -29,11 +29,11 @@ namespace Autodesk.Takeoff.UI.Controls
         {
             [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.Synchronized)]add
             {
-                dw += value;
+                mInvoked += value;
             }
             [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.Synchronized)]remove
             {
-                dw -= value;
+                mInvoked -= value;
             }
         }
         #endregion
@@ -66,7 +66,7 @@ namespace Autodesk.Takeoff.UI.Controls
                     this.Glyph = mItemMap[mCurrentItem].Image;
                     UnCheckOtherButton(mCurrentItem); //UnCheck other to make sure all are from  3D group only has one on
                     // Invoked fires only when the current item actually changes.
-                    if (dw != null) dw(this, new EventArgs());
+                    if (mInvoked != null) mInvoked(this, new EventArgs());
                 }
             }
         }
@@ -191,7 +191,7 @@ namespace Autodesk.Takeoff.UI.Controls
                 }
             DropDownControl.HidePopup();
             // Invoked fires on every click, even when the current item did not change.
-            if (dw != null) dw(this, new EventArgs());
+            if (mInvoked != null) mInvoked(this, new EventArgs());
             // Rechecks the current radio button; under mLock the resulting CheckedChanged cannot
             // rerun the command.
             mItemMap[mCurrentItem].Checked = true;

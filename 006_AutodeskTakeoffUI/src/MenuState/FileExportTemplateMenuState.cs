@@ -24,37 +24,37 @@ namespace Autodesk.Takeoff.UI.MenuState
         /// </summary>
         protected override bool GetEnableState()
         {
-            bool e = false;
+            bool enabled = false;
             if (mTakeoffInstance == null)
             {
-                return e;
+                return enabled;
             }
             if (mTakeoffInstance.ActiveProject == null)
             {
-                return e;
+                return enabled;
             }
             IDocumentManager docMgr = mTakeoffInstance.ActiveProject.DocumentManager;
             if (docMgr == null)
             {
-                return e;
+                return enabled;
             }
             ITakeoffRoot root = mTakeoffInstance.ActiveProject.EntityProcessor.RootEntity;
             if (root == null)
             {
-                return e;
+                return enabled;
             }
             IDocumentElement activatedSection = docMgr.ActivatedSection;
             if (activatedSection == null)
             {
-                return e;
+                return enabled;
             }
             // An empty root keeps the item disabled without asking the core about the plugin.
             if (((ITakeoffEntity)root).Count > 0)
             {
-                e = mTakeoffInstance.TakeoffCore.IsEnablePlugins("SAVEPROJECTASTEMPLATE");
+                enabled = mTakeoffInstance.TakeoffCore.IsEnablePlugins("SAVEPROJECTASTEMPLATE");
             }
 
-            return e;
+            return enabled;
         }
 
         protected override bool GetCheckedState()

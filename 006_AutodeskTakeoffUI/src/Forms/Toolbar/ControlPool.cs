@@ -521,8 +521,8 @@ namespace Autodesk.Takeoff.UI.Forms.Toolbar
             BarItemOpacity.EditValueChanged += FillColorOpacity_EditValueChanged;
             // All free-text numeric editors share the Enter/Leave pair so typing in them does not
             // trigger global shortcuts.
-            BarItemOpacity.Edit.Enter += testEditableControl_Enter;
-            BarItemOpacity.Edit.Leave += testEditableControl_Leave;
+            BarItemOpacity.Edit.Enter += EditableControl_Enter;
+            BarItemOpacity.Edit.Leave += EditableControl_Leave;
 
             mToolbarItemPool.Add(ContextualToolbarControlIdentify.FillColorOpacity, BarItemOpacity);
 
@@ -569,8 +569,8 @@ namespace Autodesk.Takeoff.UI.Forms.Toolbar
             // when the editor closes, not on every keystroke.
             barItemTextSize.HiddenEditor += SizeEdit_EditValueChanged;
 
-            barItemTextSize.Edit.Enter += testEditableControl_Enter;
-            barItemTextSize.Edit.Leave += testEditableControl_Leave;
+            barItemTextSize.Edit.Enter += EditableControl_Enter;
+            barItemTextSize.Edit.Leave += EditableControl_Leave;
 
             mToolbarItemPool.Add(ContextualToolbarControlIdentify.CalloutTextSize, barItemTextSize);
 
@@ -705,9 +705,9 @@ namespace Autodesk.Takeoff.UI.Forms.Toolbar
             RepositoryItemComboBox repositoryItemLegendShowQtyType = new RepositoryItemComboBox();
             repositoryItemLegendShowQtyType.TextEditStyle = TextEditStyles.DisableTextEditor;
             repositoryItemLegendShowQtyType.Items.AddRange(new object[] {
-                new ComboBoxItem((int)1,Autodesk.Takeoff.UI.Properties.Resources.STR_LEGENDSHOWQTYTYPE_OPACITY_ITEM1, (int)1 ),
-                new ComboBoxItem((int)2,Autodesk.Takeoff.UI.Properties.Resources.STR_LEGENDSHOWQTYTYPE_OPACITY_ITEM2, (int)2 ),
-                new ComboBoxItem((int)3,Autodesk.Takeoff.UI.Properties.Resources.STR_LEGENDSHOWQTYTYPE_OPACITY_ITEM3, (int)3 )});
+                new ComboBoxItem(1,Autodesk.Takeoff.UI.Properties.Resources.STR_LEGENDSHOWQTYTYPE_OPACITY_ITEM1, 1 ),
+                new ComboBoxItem(2,Autodesk.Takeoff.UI.Properties.Resources.STR_LEGENDSHOWQTYTYPE_OPACITY_ITEM2, 2 ),
+                new ComboBoxItem(3,Autodesk.Takeoff.UI.Properties.Resources.STR_LEGENDSHOWQTYTYPE_OPACITY_ITEM3, 3 )});
             barEditItemLegendShowQtyType.Edit = repositoryItemLegendShowQtyType;
             barEditItemLegendShowQtyType.EditValueChanged += LegendShowQtyType_EditValueChanged;
 
@@ -726,9 +726,9 @@ namespace Autodesk.Takeoff.UI.Forms.Toolbar
             RepositoryItemComboBox repositoryItem = new RepositoryItemComboBox();
             repositoryItem.TextEditStyle = TextEditStyles.DisableTextEditor;
             repositoryItem.Items.AddRange(new object[] {
-                new ComboBoxItem((int)1,Autodesk.Takeoff.UI.Properties.Resources.STR_LEGENDLABELSTYLE_OPACITY_ITEM1, (int)1),
-                new ComboBoxItem((int)2,Autodesk.Takeoff.UI.Properties.Resources.STR_LEGENDLABELSTYLE_WBS_ID, (int)2),
-                new ComboBoxItem((int)3,Autodesk.Takeoff.UI.Properties.Resources.STR_LEGENDLABELSTYLE_WBSID_DESCRIPTION, (int)3) });
+                new ComboBoxItem(1,Autodesk.Takeoff.UI.Properties.Resources.STR_LEGENDLABELSTYLE_OPACITY_ITEM1, 1),
+                new ComboBoxItem(2,Autodesk.Takeoff.UI.Properties.Resources.STR_LEGENDLABELSTYLE_WBS_ID, 2),
+                new ComboBoxItem(3,Autodesk.Takeoff.UI.Properties.Resources.STR_LEGENDLABELSTYLE_WBSID_DESCRIPTION, 3) });
 
             barEditLegendLabelStyle.Edit = repositoryItem;
 
@@ -870,8 +870,8 @@ namespace Autodesk.Takeoff.UI.Forms.Toolbar
                 Autodesk.Takeoff.UI.Properties.Resources.STR_TOOLBARDISPLAY_OPACITY_ITEM10
             });
             BarItemItemColorOpacity.EditValueChanged += ItemColorOpacity_EditValueChanged;
-            BarItemItemColorOpacity.Edit.Enter += testEditableControl_Enter;
-            BarItemItemColorOpacity.Edit.Leave += testEditableControl_Leave;
+            BarItemItemColorOpacity.Edit.Enter += EditableControl_Enter;
+            BarItemItemColorOpacity.Edit.Leave += EditableControl_Leave;
 
             mToolbarItemPool.Add(ContextualToolbarControlIdentify.ItemColorOpacity, BarItemItemColorOpacity);
             #endregion
@@ -888,8 +888,8 @@ namespace Autodesk.Takeoff.UI.Forms.Toolbar
             // The angle box starts at "0" until SetValue supplies the selection's angle.
             AngleBarItem barItemAngle = new AngleBarItem(Autodesk.Takeoff.UI.Properties.Resources.STR_TOOLBARDISPLAY_HATCH_ANGLE_CAPTION, "0");
             barItemAngle.AngleChanged += angleItem_AngleChanged;
-            barItemAngle.Edit.Enter += testEditableControl_Enter;
-            barItemAngle.Edit.Leave += testEditableControl_Leave;
+            barItemAngle.Edit.Enter += EditableControl_Enter;
+            barItemAngle.Edit.Leave += EditableControl_Leave;
 
             mToolbarItemPool.Add(ContextualToolbarControlIdentify.Angle, barItemAngle);
 
@@ -920,8 +920,8 @@ namespace Autodesk.Takeoff.UI.Forms.Toolbar
                                 });
 
             barItemScale.EditValueChanged += scaleItem_ScaleChanged;
-            barItemScale.Edit.Enter += testEditableControl_Enter;
-            barItemScale.Edit.Leave += testEditableControl_Leave;
+            barItemScale.Edit.Enter += EditableControl_Enter;
+            barItemScale.Edit.Leave += EditableControl_Leave;
 
             mToolbarItemPool.Add(ContextualToolbarControlIdentify.Scale, barItemScale);
 
@@ -1092,8 +1092,8 @@ namespace Autodesk.Takeoff.UI.Forms.Toolbar
                 "48",
                 "72"});
                 barItemSymbolSize.EditValueChanged += CountSymbolSize_EditValueChanged;
-                barItemSymbolSize.Edit.Enter += testEditableControl_Enter;
-                barItemSymbolSize.Edit.Leave += testEditableControl_Leave;
+                barItemSymbolSize.Edit.Enter += EditableControl_Enter;
+                barItemSymbolSize.Edit.Leave += EditableControl_Leave;
 
                 mToolbarItemPool.Add(ContextualToolbarControlIdentify.CountSymbolSize, barItemSymbolSize);
             }
@@ -1146,8 +1146,8 @@ namespace Autodesk.Takeoff.UI.Forms.Toolbar
 
             AngleBarItem barItemLineStartAngle = new AngleBarItem(GetCaption(ContextualToolbarControlIdentify.LineStartAngle), "0");
             barItemLineStartAngle.AngleChanged += (sender, e) => ReportValue(ContextualToolbarControlIdentify.LineStartAngle, barItemLineStartAngle.Angle);
-            barItemLineStartAngle.Edit.Enter += testEditableControl_Enter;
-            barItemLineStartAngle.Edit.Leave += testEditableControl_Leave;
+            barItemLineStartAngle.Edit.Enter += EditableControl_Enter;
+            barItemLineStartAngle.Edit.Leave += EditableControl_Leave;
             mToolbarItemPool.Add(ContextualToolbarControlIdentify.LineStartAngle, barItemLineStartAngle);
             #endregion layout items
         }
@@ -1187,8 +1187,8 @@ namespace Autodesk.Takeoff.UI.Forms.Toolbar
                     ReportValue(identify, value);
                 }
             };
-            barEditItem.Edit.Enter += testEditableControl_Enter;
-            barEditItem.Edit.Leave += testEditableControl_Leave;
+            barEditItem.Edit.Enter += EditableControl_Enter;
+            barEditItem.Edit.Leave += EditableControl_Leave;
             mToolbarItemPool.Add(identify, barEditItem);
         }
 
@@ -1236,7 +1236,7 @@ namespace Autodesk.Takeoff.UI.Forms.Toolbar
         /// </summary>
         /// <param name="sender">The sender.</param>
         /// <param name="e">The <see cref="EventArgs"/> instance containing the event data.</param>
-        private void testEditableControl_Enter(object sender, EventArgs e)
+        private void EditableControl_Enter(object sender, EventArgs e)
         {
             // If someone else already blocks global keys, only remember that fact. Turning the
             // block off later stays their job.
@@ -1256,7 +1256,7 @@ namespace Autodesk.Takeoff.UI.Forms.Toolbar
         /// </summary>
         /// <param name="sender">The sender.</param>
         /// <param name="e">The <see cref="EventArgs"/> instance containing the event data.</param>
-        private void testEditableControl_Leave(object sender, EventArgs e)
+        private void EditableControl_Leave(object sender, EventArgs e)
         {
             // Enter and Leave must come in pairs. A Leave with no matching Enter would release a
             // block owned by other code.
@@ -1306,7 +1306,7 @@ namespace Autodesk.Takeoff.UI.Forms.Toolbar
         private static bool SetCheckItemValueByValue<T>(ContextualToolbarControlIdentify identify, object value)
         {
             // value must be exactly of type T, because the unbox cast does no numeric conversion.
-            T uintvalue = (T)value;
+            T expectedValue = (T)value;
             if (mToolbarItemPool[identify] is BarEditItem item)
             {
                 RepositoryItemComboBox repositoryItemComboBox = item.Edit as RepositoryItemComboBox;
@@ -1324,7 +1324,7 @@ namespace Autodesk.Takeoff.UI.Forms.Toolbar
                             // of type T. A boxed int will not unbox as another numeric type.
                             T itemValue = (T)comboItem.Value;
 
-                            if (itemValue.Equals(uintvalue))
+                            if (itemValue.Equals(expectedValue))
                             {
                                 item.EditValue = comboItem;
                                 return true;

@@ -91,12 +91,10 @@ namespace Autodesk.Takeoff.UI.Forms.Toolbar
                 case ToolbarFormat.FormatIdentify.Visable:
                     // Value must hold a bool for Visable and Enabled, and a string for Caption, or
                     // the cast throws.
-                    bool eLSetVisible = (bool)format.Value;
-                    SetItemVisible(format.ControlIdentify, eLSetVisible);
+                    SetItemVisible(format.ControlIdentify, (bool)format.Value);
                     break;
                 case ToolbarFormat.FormatIdentify.Enabled:
-                    bool eLSetEnabled = (bool)format.Value;
-                    SetItemEnable(format.ControlIdentify, eLSetEnabled);
+                    SetItemEnable(format.ControlIdentify, (bool)format.Value);
                     break;
                 case ToolbarFormat.FormatIdentify.Value:
                     SetItemValue(format.ControlIdentify, format.Value);
@@ -139,12 +137,12 @@ namespace Autodesk.Takeoff.UI.Forms.Toolbar
         /// 设置控件是否显示，ture显示，false是隐藏
         /// </summary>
         /// <param name="identify"></param>
-        /// <param name="enabled"></param>
-        private void SetItemVisible(ContextualToolbarControlIdentify identify, bool enabled)
+        /// <param name="visible"></param>
+        private void SetItemVisible(ContextualToolbarControlIdentify identify, bool visible)
         {
             if (mToolbarItemDic.ContainsKey(identify))
             {
-                if (enabled)
+                if (visible)
                 {
                     mToolbarItemDic[identify].Visibility = DevExpress.XtraBars.BarItemVisibility.Always;
                 }

@@ -1737,22 +1737,21 @@ namespace Autodesk.Takeoff.UI.DataViewer.TakeoffListPalette.DisplayControl
    {
     return tipMap;
    }
-   var takeoffObject = obj as ITakeoffObject;
-   tipMap.Add(Autodesk.Takeoff.UI.Properties.Resources.STR_TLP_TOOLTIP_TYPE, takeoffObject.NameOfType);
-   if (!(takeoffObject is IUndefinedTakeoffObject))
+   tipMap.Add(Autodesk.Takeoff.UI.Properties.Resources.STR_TLP_TOOLTIP_TYPE, obj.NameOfType);
+   if (!(obj is IUndefinedTakeoffObject))
    {
     // Objects whose parent is not an item get only the type line.
-    var item = takeoffObject.Parent as ITakeoffItem;
+    var item = obj.Parent as ITakeoffItem;
     if (item != null)
     {
      double qtyValue = 0, qtyMargin = 0;
      var engine  = new PublishToDWFEngine();
-     var calculator = TakeoffCalculatorManager.GetTakeoffCalculator(takeoffObject, engine) as TakeoffObjectCalculator;
+     var calculator = TakeoffCalculatorManager.GetTakeoffCalculator(obj, engine) as TakeoffObjectCalculator;
      if (calculator != null)
      {
-      calculator.CalculateSectionQuantity(takeoffObject, ref qtyValue, ref qtyMargin);
+      calculator.CalculateSectionQuantity(obj, ref qtyValue, ref qtyMargin);
      }
-     var quantity = takeoffObject.Quantity1;
+     var quantity = obj.Quantity1;
      if (quantity != null)
      {
       AddQuantityToTipMap(quantity, qtyValue, tipMap);
@@ -2328,8 +2327,7 @@ namespace Autodesk.Takeoff.UI.DataViewer.TakeoffListPalette.DisplayControl
    {
     return null;
    }
-   NodeExtraProperties extraProperties = node.Tag as NodeExtraProperties;
-   return extraProperties;
+   return node.Tag as NodeExtraProperties;
   }
 
   /// <summary>
@@ -2527,14 +2525,14 @@ namespace Autodesk.Takeoff.UI.DataViewer.TakeoffListPalette.DisplayControl
   /// </summary>
   private void DrawDragDropLines(Point location, Size size, Graphics graphics)
   {
-   Pen penGray = new Pen(Brushes.Black, 2);
+   Pen penSolid = new Pen(Brushes.Black, 2);
    Pen penDotted = new Pen(Brushes.Black, 1);
    penDotted.DashStyle = DashStyle.Dash;
    int top = size.Height / 4;
    Graphics g = graphics;
    g.SmoothingMode = SmoothingMode.AntiAlias;
    g.DrawLine(penDotted, location.X, location.Y + 1, location.X + size.Width, location.Y + 1);
-   g.DrawLine(penGray, location.X, location.Y + size.Height / 2, location.X + size.Width, location.Y + size.Height / 2);
+   g.DrawLine(penSolid, location.X, location.Y + size.Height / 2, location.X + size.Width, location.Y + size.Height / 2);
    Point[] a1 = {new Point(location.X, location.Y + top), new Point(location.X, location.Y + size.Height - top), new Point(location.X + top, location.Y + size.Height / 2)};
    g.FillPolygon(Brushes.Black, a1);
    Point[] a2 = {new Point(location.X + size.Width - 1, location.Y + top), new Point(location.X + size.Width - 1, location.Y + size.Height - top), new Point(location.X + size.Width - top - 1, location.Y + size.Height / 2)};
@@ -3116,7 +3114,7 @@ namespace Autodesk.Takeoff.UI.DataViewer.TakeoffListPalette.DisplayControl
 
    TreeListHitInfo hitInfo = CalcHitInfo(new Point (e.X, e.Y));
    TreeListNode node = null;
-   bool iscontinure = false;
+   bool restorePreSelection = false;
    if (hitInfo != null)
    {
     node = hitInfo.Node;
@@ -3129,7 +3127,7 @@ namespace Autodesk.Takeoff.UI.DataViewer.TakeoffListPalette.DisplayControl
      // after base.OnMouseDown.
      if ((nodeEP != null && nodeEP.IndicatorBounds.Contains(e.Location) && node == FocusedNode) || hitInfo.HitInfoType == HitInfoType.EmptyRow)
      {
-      iscontinure = true;
+      restorePreSelection = true;
      }
     }
 
@@ -3138,7 +3136,7 @@ namespace Autodesk.Takeoff.UI.DataViewer.TakeoffListPalette.DisplayControl
    base.OnMouseDown(e);
 
    int i = 0;
-   if(iscontinure == true)
+   if(restorePreSelection == true)
    {
     Selection.Clear();
     for(i = 0; i < mPreSelection.Count;i++)
@@ -3353,14 +3351,12 @@ namespace Autodesk.Takeoff.UI.DataViewer.TakeoffListPalette.DisplayControl
      {
       mDragNodeDestination = GetNodeByVisibleIndex(0);
      }
-     Point tmpPoint = new Point(ClientRectangle.X, ClientRectangle.Y);
-     mousePosition.Y = tmpPoint.Y + ColumnPanelRowHeight - RowHeight / 2 + 2;
+     mousePosition.Y = ClientRectangle.Y + ColumnPanelRowHeight - RowHeight / 2 + 2;
      mInsertPosition = InsertPosition.InsertAsFirstOfAll;
     }
     else
     {
      mDragNodeDestination = Nodes[Nodes.Count - 1];
-     Point tmpPoint = new Point(ClientRectangle.X, ClientRectangle.Y);
      mousePosition.Y = mLastDragOverNodeBounds.Y + RowHeight / 2;
      mInsertPosition = InsertPosition.InsertAsLastOfAll;
     }
@@ -3577,8 +3573,7 @@ namespace Autodesk.Takeoff.UI.DataViewer.TakeoffListPalette.DisplayControl
    // The drag line is painted last so it sits on top of the grid lines.
    if(mIsDragingOver)
    {
-    Point tmPoint = new Point(mDragDropLocation.X , mDragDropLocation.Y);
-    DrawDragDropLines(tmPoint, mDragDropSize, e.Graphics);
+    DrawDragDropLines(mDragDropLocation, mDragDropSize, e.Graphics);
    }
   }
   #endregion
