@@ -1167,8 +1167,7 @@ namespace Autodesk.Takeoff.ContentBrowser.UI
             mAdditionTool.Enabled = bEnabled;
             if (bEnabled && iComparisonResult.Differences.ContainsKey(DifferenceType.Added))
             {
-                bool tempAddVis = iComparisonResult.Differences[DifferenceType.Added].Visible;
-                mAdditionTool.Checked = tempAddVis;
+                mAdditionTool.Checked = iComparisonResult.Differences[DifferenceType.Added].Visible;
             }
             else
             {
@@ -1179,8 +1178,7 @@ namespace Autodesk.Takeoff.ContentBrowser.UI
             mDeletionTool.Enabled = bEnabled;
             if (bEnabled && iComparisonResult.Differences.ContainsKey(DifferenceType.Deleted))
             {
-                bool tempDelVis = iComparisonResult.Differences[DifferenceType.Deleted].Visible;
-                mDeletionTool.Checked = tempDelVis;
+                mDeletionTool.Checked = iComparisonResult.Differences[DifferenceType.Deleted].Visible;
             }
             else
             {

@@ -67,7 +67,7 @@ namespace Autodesk.Takeoff.ContentBrowser.UI.MenuFactory
                 {
                     // Open means expand for folders, so it is disabled for a folder without
                     // children or for any node already expanded.
-                    if ((node.SectionType == SectionType.Folder && !(bool)node.HasChildren) || node.Expanded)
+                    if ((node.SectionType == SectionType.Folder && !node.HasChildren) || node.Expanded)
                     {
                         openItem.Enabled = false;
                     }
@@ -107,10 +107,10 @@ namespace Autodesk.Takeoff.ContentBrowser.UI.MenuFactory
                 else
                 {
                     compareItem.Visible = false;
-                    int locToSeparator = this.ContextMenuStrip.Items.IndexOf(compareItem);
+                    int compareIndex = this.ContextMenuStrip.Items.IndexOf(compareItem);
                     // The separator is assumed to sit at index + 1, so items must not be reordered
                     // or added between Compare and its separator in Build.
-                    ToolStripItem separator = this.ContextMenuStrip.Items[locToSeparator + 1];
+                    ToolStripItem separator = this.ContextMenuStrip.Items[compareIndex + 1];
                     if (separator != null)
                     {
                         separator.Visible = false;
@@ -130,8 +130,8 @@ namespace Autodesk.Takeoff.ContentBrowser.UI.MenuFactory
                     legendItem.Visible = false;
                     // Unlike Compare, the legend item is followed by the Properties separator, so
                     // hiding it also hides that separator.
-                    int locToSeparator = this.ContextMenuStrip.Items.IndexOf(legendItem);
-                    ToolStripItem separator = this.ContextMenuStrip.Items[locToSeparator + 1];
+                    int legendIndex = this.ContextMenuStrip.Items.IndexOf(legendItem);
+                    ToolStripItem separator = this.ContextMenuStrip.Items[legendIndex + 1];
                     if (separator != null)
                     {
                         separator.Visible = false;

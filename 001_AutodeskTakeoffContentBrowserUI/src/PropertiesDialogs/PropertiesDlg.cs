@@ -370,7 +370,7 @@ namespace Autodesk.Takeoff.ContentBrowser.UI.PropertiesDialogs
 
 				// The hidden engineering list goes back to its default when Architecture is
 				// chosen.
-				mSheetScaleEngineeringComboBox.SelectedItem = (object)mDefaultEngineerItem;
+				mSheetScaleEngineeringComboBox.SelectedItem = mDefaultEngineerItem;
 				ShowAnalyzedScale(mSheetScaleArchitecturalComboBox.Text, "=");
 
 				mSheetScaleEngineeringComboBox.Visible = false;
@@ -387,7 +387,7 @@ namespace Autodesk.Takeoff.ContentBrowser.UI.PropertiesDialogs
 					mCurrentScale.OnPageScale = analyzedScale.OnPageScale;
 				}
 
-				mSheetScaleEngineeringComboBox.SelectedItem = (object)mDefaultEngineerItem;
+				mSheetScaleEngineeringComboBox.SelectedItem = mDefaultEngineerItem;
 				ShowAnalyzedScale(mSheetScaleEngineeringComboBox.Text, ":");
 
 				mSheetScaleArchitecturalComboBox.Visible = false;
@@ -1922,7 +1922,7 @@ namespace Autodesk.Takeoff.ContentBrowser.UI.PropertiesDialogs
 		/// </summary>
 		private string GetDefaultItem(IDictionary<string, SectionScaleProperties> dic)
 		{
-			string maxScale = string.Empty;
+			string defaultItem = string.Empty;
 
 			SectionScaleProperties scale;
 
@@ -1931,12 +1931,12 @@ namespace Autodesk.Takeoff.ContentBrowser.UI.PropertiesDialogs
 				scale = pair.Value;
 				if (scale.ProportionScale == 1)
 				{
-					maxScale = pair.Key;
+					defaultItem = pair.Key;
 					break;
 				}
 			}
 
-			return maxScale;
+			return defaultItem;
 		}
 
 

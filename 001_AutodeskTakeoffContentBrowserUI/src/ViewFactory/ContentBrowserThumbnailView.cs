@@ -434,10 +434,10 @@ namespace Autodesk.Takeoff.ContentBrowser.UI.ViewFactory
         {
             // Returns null when there is no row info or no cells. The image handler reads
             // info.Bounds without checking, so it relies on a row being laid out.
-            RowsInfo cellList = mTreeList.ViewInfo.RowsInfo;
-            if (cellList != null)
+            RowsInfo rowsInfo = mTreeList.ViewInfo.RowsInfo;
+            if (rowsInfo != null)
             {
-               RowInfo rowInfo = cellList[node];
+               RowInfo rowInfo = rowsInfo[node];
 
                if (rowInfo != null && rowInfo.Cells != null && rowInfo.Cells.Count > 0)
                {
@@ -635,10 +635,10 @@ namespace Autodesk.Takeoff.ContentBrowser.UI.ViewFactory
         {
             if (rectClient != Rectangle.Empty)
             {
-                RowsInfo cellList = node.TreeList.ViewInfo.RowsInfo;
-                if (cellList != null)
+                RowsInfo rowsInfo = node.TreeList.ViewInfo.RowsInfo;
+                if (rowsInfo != null)
                 {
-                    RowInfo rowInfo = cellList[node];
+                    RowInfo rowInfo = rowsInfo[node];
 
                     if (rowInfo != null)
                     {

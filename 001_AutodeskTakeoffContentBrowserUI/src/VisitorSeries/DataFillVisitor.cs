@@ -422,10 +422,10 @@ namespace Autodesk.Takeoff.ContentBrowser.UI.VisitorSeries
 
             // For a sibling placement the nodes go under node's parent, or under the root when
             // that parent is null.
-            TreeListNode nodeToRecieveNumber = node;
+            TreeListNode targetParent = node;
             if (!asChild && node != null)
             {
-                nodeToRecieveNumber = node.ParentNode;
+                targetParent = node.ParentNode;
             }
 
             mTreeList.BeginUpdate();
@@ -445,11 +445,11 @@ namespace Autodesk.Takeoff.ContentBrowser.UI.VisitorSeries
 
                     if (DeleteSource == true)
                     {
-                        mTreeList.MoveNode(orig, nodeToRecieveNumber);
+                        mTreeList.MoveNode(orig, targetParent);
                     }
                     else
                     {
-                        mTreeList.CopyNode(orig, nodeToRecieveNumber);
+                        mTreeList.CopyNode(orig, targetParent);
                     }
 
                     if (!asChild)
@@ -492,10 +492,10 @@ namespace Autodesk.Takeoff.ContentBrowser.UI.VisitorSeries
             }
             foreach (IDocumentElement element in elements)
             {
-                TreeListNode of = mNodesCollection[element];
-                if (of != null)
+                TreeListNode treeNode = mNodesCollection[element];
+                if (treeNode != null)
                 {
-                    yield return of;
+                    yield return treeNode;
                 }
                 else
                 {

@@ -108,7 +108,7 @@ namespace Autodesk.Takeoff.ContentBrowser.UI.VisitorSeries
             UnDrawDropLine();
             if (node != null)
             {
-                mDropNode = (TreeListNode)node;
+                mDropNode = node;
             }
             else if (mTreeList.VisibleNodesCount <= mTreeList.AllNodesCount)
             {

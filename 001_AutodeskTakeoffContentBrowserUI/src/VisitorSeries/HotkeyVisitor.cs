@@ -65,10 +65,10 @@ namespace Autodesk.Takeoff.ContentBrowser.UI.VisitorSeries
 					{
 						// The menu is anchored at the lower-left corner of the focused row,
 						// mimicking where a mouse right-click would open it.
-						RowInfo viewInfo = treeList.ViewInfo.RowsInfo[treeList.FocusedNode];
-						if (viewInfo != null)
+						RowInfo rowInfo = treeList.ViewInfo.RowsInfo[treeList.FocusedNode];
+						if (rowInfo != null)
 						{
-							Point loc = new Point(viewInfo.Bounds.X, viewInfo.Bounds.Bottom);
+							Point loc = new Point(rowInfo.Bounds.X, rowInfo.Bounds.Bottom);
 							treeList.ShowMenu(MenuFactory.MenuType.Common, treeList.PointToScreen(loc));
 							return;
 						}
@@ -78,10 +78,10 @@ namespace Autodesk.Takeoff.ContentBrowser.UI.VisitorSeries
 						// With no focused node the empty-area menu goes one row height below the
 						// last visible row. This assumes at least one visible node, since
 						// VisibleNodesCount - 1 is -1 on an empty list.
-						RowInfo viewInfo = treeList.ViewInfo.RowsInfo[treeList.GetNodeByVisibleIndex(treeList.VisibleNodesCount - 1)];
-						if (viewInfo != null)
+						RowInfo rowInfo = treeList.ViewInfo.RowsInfo[treeList.GetNodeByVisibleIndex(treeList.VisibleNodesCount - 1)];
+						if (rowInfo != null)
 						{
-							Point loc = new Point(viewInfo.Bounds.X, viewInfo.Bounds.Bottom + viewInfo.NodeHeight);
+							Point loc = new Point(rowInfo.Bounds.X, rowInfo.Bounds.Bottom + rowInfo.NodeHeight);
 							treeList.ShowMenu(MenuFactory.MenuType.EmptyArea, treeList.PointToScreen(loc));
 							return;
 						}

@@ -114,11 +114,11 @@ namespace Autodesk.Takeoff.ContentBrowser.UI.VisitorSeries
 
                             // put all visible nodes between these two into an array
                             ArrayList nodes = new ArrayList();
-                            TreeListNode start = info.Node;
+                            TreeListNode clickedNode = info.Node;
                             // The range uses visible indices, so collapsed descendants between the
                             // two ends are never included.
                             int iStartIndex = list.GetVisibleIndexByNode(mShiftStartNode);
-                            int iEndIndex = list.GetVisibleIndexByNode(start);
+                            int iEndIndex = list.GetVisibleIndexByNode(clickedNode);
 
                             // Swapping the ends lets the loop always run upward, whichever way the
                             // user dragged.
@@ -137,7 +137,7 @@ namespace Autodesk.Takeoff.ContentBrowser.UI.VisitorSeries
                             }
 
                             // remove parents from node list
-                            ArrayList childNodes = new ArrayList();
+                            ArrayList nodesToRemove = new ArrayList();
                             foreach (TreeListNode node in nodes)
                             {
                                 if (node != null)
@@ -147,7 +147,7 @@ namespace Autodesk.Takeoff.ContentBrowser.UI.VisitorSeries
                                     // only the deepest non-comparison nodes stay selected.
                                     if (node.Tag is IComparisonResult)
                                     {
-                                        childNodes.Add(node);
+                                        nodesToRemove.Add(node);
                                     }
                                     else
                                     {
@@ -155,18 +155,18 @@ namespace Autodesk.Takeoff.ContentBrowser.UI.VisitorSeries
                                         {
                                             if (nodes.Contains(temp))
                                             {
-                                                childNodes.Add(temp);
+                                                nodesToRemove.Add(temp);
                                             }
                                         }
                                     }
                                 }
                             }
 
-                            foreach (TreeListNode childNode in childNodes)
+                            foreach (TreeListNode nodeToRemove in nodesToRemove)
                             {
-                                if (nodes.Contains(childNode))
+                                if (nodes.Contains(nodeToRemove))
                                 {
-                                    nodes.Remove(childNode);
+                                    nodes.Remove(nodeToRemove);
                                 }
                             }
 

@@ -56,14 +56,14 @@ namespace Autodesk.Takeoff.ContentBrowser.UI.VisitorSeries
                 // change nothing.
                 if (sec.SectionType == SectionType.Sheet || sec.SectionType == SectionType.SHEET_COMPARE)
                 {
-                    List<string> shActions = new List<string>();
-                    shActions.Add(sec.Href);
+                    List<string> sheetHrefs = new List<string>();
+                    sheetHrefs.Add(sec.Href);
                     
                     ISheetLegendProcessor sheetLegendProcessor = list.TakeoffInstance.TakeoffCore.SheetLegendProcessor;
                     bool legendVisible = sheetLegendProcessor.GetLegendVisibility(sec.Href);
                     // The new state is the inverse of the current one, read per sheet by Href, so
                     // each click flips it. The list holds only the clicked sheet.
-                    sheetLegendProcessor.SetLegendVisibility(shActions, !legendVisible);
+                    sheetLegendProcessor.SetLegendVisibility(sheetHrefs, !legendVisible);
                     // Toggling a legend counts as a project edit, so the project is marked
                     // unsaved.
                     list.TakeoffInstance.ActiveProject.IsDirty = true;
@@ -101,12 +101,12 @@ namespace Autodesk.Takeoff.ContentBrowser.UI.VisitorSeries
                             string id = sec.Href;
 
                             bool legendVisible = sheetLegendProcessor.GetLegendVisibility(id);
-                            int xmlHeight = 9;
+                            int halfBoxSize = 9;
 
                             // Centres an 18x18 box, so the offset is half the box size. Example: a
                             // cell at X=100 with width 40 gives x = 100 + (20 - 9) = 111.
-                            int x = e.Bounds.X + (e.Bounds.Width / 2 - xmlHeight) - 0;
-                            int y = e.Bounds.Y + (e.Bounds.Height / 2 - xmlHeight) - 0;
+                            int x = e.Bounds.X + (e.Bounds.Width / 2 - halfBoxSize) - 0;
+                            int y = e.Bounds.Y + (e.Bounds.Height / 2 - halfBoxSize) - 0;
 
                             Rectangle rect = new Rectangle(x, y, 18, 18);
                             if (legendVisible)

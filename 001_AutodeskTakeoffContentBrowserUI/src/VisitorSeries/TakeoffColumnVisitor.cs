@@ -163,12 +163,12 @@ namespace Autodesk.Takeoff.ContentBrowser.UI.VisitorSeries
 		/// Walks the entity tree; only takeoff objects carry markups, and any other entity is
 		/// searched through its children.
 		/// </summary>
-		private void UpdateCount(System.Collections.Generic.IEnumerable<ITakeoffEntity> iEnumerable, bool plus)
+		private void UpdateCount(System.Collections.Generic.IEnumerable<ITakeoffEntity> entities, bool plus)
 		{
-			if (iEnumerable == null)
+			if (entities == null)
 				return;
 
-			foreach (ITakeoffEntity entity in iEnumerable)
+			foreach (ITakeoffEntity entity in entities)
 			{
 				ITakeoffObject takeoffObject = entity as ITakeoffObject;
 				if (takeoffObject != null)

@@ -31,15 +31,15 @@ namespace Autodesk.Takeoff.ContentBrowser.UI.VisitorSeries
 			TreeListHitInfo tlInfo = this.mSavedTreeList.CalcHitInfo(e.ControlMousePosition);
             if ((tlInfo != null) && (tlInfo.Node != null))
             {
-                ContentBrowserTreeListNode obj2 = tlInfo.Node as ContentBrowserTreeListNode;
-                if (obj2 != null)
+                ContentBrowserTreeListNode hoveredNode = tlInfo.Node as ContentBrowserTreeListNode;
+                if (hoveredNode != null)
                 {
                     // Using the node as the info object keeps the tooltip tied to one row, so
                     // moving within a row does not re-trigger it.
                     e.Info = new ToolTipControlInfo();
 
-                    e.Info.Object = obj2;
-                    e.Info.Text = this.GenerateToolTip(obj2);
+                    e.Info.Object = hoveredNode;
+                    e.Info.Text = this.GenerateToolTip(hoveredNode);
                 }
             }
 		}
