@@ -69,14 +69,14 @@ namespace Autodesk.Takeoff.Plugin.ATT
         {
             try
             {
-                XmlDocument mXmlDoc = new XmlDocument();
+                XmlDocument xmlDoc = new XmlDocument();
                 // A null resolver keeps Load from fetching external DTDs or entities that the file
                 // names.
-                mXmlDoc.XmlResolver = null;
+                xmlDoc.XmlResolver = null;
                 System.IO.StreamReader fileStream = new System.IO.StreamReader(fileName, true);
 
-                using (fileStream) { mXmlDoc.Load(fileStream); }
-                XmlElement xmlRoot = mXmlDoc.DocumentElement;
+                using (fileStream) { xmlDoc.Load(fileStream); }
+                XmlElement xmlRoot = xmlDoc.DocumentElement;
                 // A file passes only when its root is <template> and it has a direct <entities>
                 // child; a nested <entities> does not count.
                 if (xmlRoot == null || xmlRoot.Name != "template")
@@ -315,7 +315,7 @@ namespace Autodesk.Takeoff.Plugin.ATT
 
             // Optional attributes
             string strTime = GetAttributeValue(element, "time", false);		// default handled by CTakeoffTemplateImportItem
-            string strLaborUnitCost = GetAttributeValue(element, "unit_cost", false);	// default handled by CTakeoffTemplateImportItem
+            string strUnitCost = GetAttributeValue(element, "unit_cost", false);	// default handled by CTakeoffTemplateImportItem
             string strLaborCost = GetAttributeValue(element, "labor_cost", false);		// default handled by CTakeoffTemplateImportItem
             string strSubContCost = GetAttributeValue(element, "subcontractor_cost", false);	// default handled by CTakeoffTemplateImportItem
             string strEquipCost = GetAttributeValue(element, "equip_cost", false);		// default handled by CTakeoffTemplateImportItem
@@ -415,7 +415,7 @@ namespace Autodesk.Takeoff.Plugin.ATT
                 currObject.Id = idOfItem;
                 currObject.TimeCost = StringToDouble(strTime);
                 currObject.TimeUom = GetAttributeValue(element, "time_uom", "hr", false);
-                currObject.UnitCost = StringToDouble(strLaborUnitCost);
+                currObject.UnitCost = StringToDouble(strUnitCost);
                 currObject.LaborCost = StringToDouble(strLaborCost);
                 currObject.SubcontractorCost = StringToDouble(strSubContCost);
                 currObject.EquipmentCost = StringToDouble(strEquipCost);

@@ -537,7 +537,7 @@ namespace Autodesk.Takeoff.Plugin.CSV
                 && (data1 != null)
                 && exportedItem.TryGetValue(id2, out data2)
                 && (data2 != null)
-                && (string.Empty != (string)data2.ToString().Trim()))
+                && (string.Empty != data2.ToString().Trim()))
             {
                 // Formatted to three decimals before the error check. Example: 12.5 with suffix
                 // "m" in en-US gives "12.500m".
@@ -549,7 +549,7 @@ namespace Autodesk.Takeoff.Plugin.CSV
                 }
                 else
                 {
-                    result += (string)data2.ToString();
+                    result += data2.ToString();
                 }
 
                 row.Append(QuotationMarkString(result));
@@ -581,11 +581,11 @@ namespace Autodesk.Takeoff.Plugin.CSV
                         if ((TakeoffExporterNodeDataItem.ItemQuantity1 == id &&
                               exportedItem.TryGetValue(TakeoffExporterNodeDataItem.ItemQuantity1UOM, out units)
                               && (units != null)
-                              && string.Empty != (string)units.ToString().Trim())
+                              && string.Empty != units.ToString().Trim())
                             || (TakeoffExporterNodeDataItem.ItemQuantity2 == id
                                 && exportedItem.TryGetValue(TakeoffExporterNodeDataItem.ItemQuantity2UOM, out units)
                                 && (units != null)
-                                && string.Empty != (string)units.ToString().Trim()))
+                                && string.Empty != units.ToString().Trim()))
                         {
                             legal = true;
                         }

@@ -35,10 +35,10 @@ namespace Autodesk.Takeoff.Plugin.CSV
         {
             try
             {
-                CSVImporterDocument mImporterDoc = new CSVImporterDocument(Separator);
-                if (!mImporterDoc.Validate(fileName))
+                CSVImporterDocument importerDoc = new CSVImporterDocument(Separator);
+                if (!importerDoc.Validate(fileName))
                 {
-                    mErrorMsg = mImporterDoc.ErrorMsg;
+                    mErrorMsg = importerDoc.ErrorMsg;
                 }
                 else
                 {
@@ -315,9 +315,9 @@ namespace Autodesk.Takeoff.Plugin.CSV
                 // 0, which is fully transparent black.
                 int nColor = this.StringToInt32(color);
                 int alpha = (int)((nColor & 0xFF000000) >> 24);
-                int red = (int)(nColor & 0x00FF0000) >> 16;
-                int green = (int)(nColor & 0x0000FF00) >> 8;
-                int blue = (int)(nColor & 0x000000FF);
+                int red = (nColor & 0x00FF0000) >> 16;
+                int green = (nColor & 0x0000FF00) >> 8;
+                int blue = (nColor & 0x000000FF);
                 newObject.Color = System.Drawing.Color.FromArgb(alpha, red, green, blue);
 
                 string type1 = node.GetAttributeValue("Qty1_Type");
