@@ -64,7 +64,7 @@ namespace Autodesk.Takeoff.Workbook
         public event EventHandler<BeforeShowContextMenuEventArgs> BeforeShowContextMenu;
         public event EventHandler<WorkbookNodeEventArgs> AfterExpand;
 
-        // Change 4.0: Event added for layout change
+        // Event added for layout change
         public event EventHandler LayoutChanged;
 
 
@@ -337,7 +337,7 @@ namespace Autodesk.Takeoff.Workbook
             // in HideDetailView.
             workbookTabControl1.EnableControlHeader(false);
             workbookTabControl1.SelectedTabPage = mDetailViewTabPage;
-            // Change 4.0: Rows captions-edit free, and Delete&Enter button don't have to be enabled
+            // Rows captions-edit free, and Delete&Enter button don't have to be enabled
             workbookHeaderControl1.EnableNavigationBar(true, false);
         }
         public void HideDetailView()
@@ -421,7 +421,7 @@ namespace Autodesk.Takeoff.Workbook
             {
                 mTreeListDictionary[mSummaryTreeList] = summarySheetPage;
             }
-            // Change 4.0: When rebind, current project and section are cleared by history cada module
+            // When rebind, current project and section are cleared by history cada module
             mCurrentProjectName = string.Empty;
             mCurrentSectionName = string.Empty;
             workbookHeaderControl1.SetCellInfo(null, null, string.Empty, string.Empty);
@@ -471,7 +471,7 @@ namespace Autodesk.Takeoff.Workbook
         }
 
         /// <summary>
-        /// Change 4.0: Return lists from left to right, to keep same order with the Sheet Sheds
+        /// Return lists from left to right, to keep same order with the Sheet Sheds
         /// </summary>
         public IList<WorkbookTreeList> SortedTreeList
         {
@@ -515,7 +515,7 @@ namespace Autodesk.Takeoff.Workbook
         }
 
         /// <summary>
-        /// Change 4.0: Close the editor before Csv command is fired.
+        /// Close the editor before Csv command is fired.
         /// </summary>
         public bool CloseEditors()
         {
@@ -550,7 +550,7 @@ namespace Autodesk.Takeoff.Workbook
         [System.Diagnostics.CodeAnalysis.SuppressMessage("Microsoft.Maintainability", "CA1502:AvoidExcessiveComplexity", Justification = "Existing design")]
         private void CustomInit()
         {
-            // Change 4.0: This module will keep the current project/section name even the module is hided
+            // This module will keep the current project/section name even the module is hided
             mCurrentProjectName = string.Empty;
             mCurrentSectionName = string.Empty;
 
@@ -1035,7 +1035,7 @@ namespace Autodesk.Takeoff.Workbook
             OnFocusedCellChanged(e);
         }
 
-        // Change 4.0:  when the workbook layout changed, we update the scrollBar position
+        // when the workbook layout changed, we update the scrollBar position
         // Ex: when Detail show/hide, the scrollBar should be changed
         // Be careful that when current tag is detail view only, we should avoid to call LayoutChanged
         private void treeList_SizeChanged(object sender, EventArgs e)
@@ -1044,7 +1044,7 @@ namespace Autodesk.Takeoff.Workbook
             var treelist = SelectedTreeList;
             if (treelist != null)
             {
-                // Change 4.0: Change the sheet scroll bar value
+                // Change the sheet scroll bar value
                 var max = treelist.GetScrollBarMaxValue();
                 workbookTabControl1.UpdateScrollBarMaximum(max);
             }          
@@ -1399,7 +1399,7 @@ namespace Autodesk.Takeoff.Workbook
             }
         }
 
-        // Change 4.0: On column width/visible property or scroll bar changed, the layout raise
+        // On column width/visible property or scroll bar changed, the layout raise
         private void OnLayoutChanged(EventArgs args)
         {
             if (LayoutChanged != null)

@@ -186,11 +186,11 @@ namespace Autodesk.Takeoff.Workbook.Processor
                     // anyway.
                     if (item.IsAssembly)
                     {
-                        foreach (ITakeoffComponent item2 in item.Assembly.Components)
+                        foreach (ITakeoffComponent assemblyComponent in item.Assembly.Components)
                         {
-                            if (!deletedEntities.Contains(item2))
+                            if (!deletedEntities.Contains(assemblyComponent))
                             {
-                                deletedEntities.Add(item2);
+                                deletedEntities.Add(assemblyComponent);
                             }
                         }
                     }
@@ -253,10 +253,10 @@ namespace Autodesk.Takeoff.Workbook.Processor
                 ITakeoffObject obj = entity as ITakeoffObject;
                 if (obj != null)
                 {
-                    ITakeoffItem objOrItem = obj.Parent as ITakeoffItem;
-                    if (objOrItem != null)
+                    ITakeoffItem parentItem = obj.Parent as ITakeoffItem;
+                    if (parentItem != null)
                     {
-                        node.SetCellImageInfo(columnIndex, objOrItem.Color);
+                        node.SetCellImageInfo(columnIndex, parentItem.Color);
                     }
                 }
             }

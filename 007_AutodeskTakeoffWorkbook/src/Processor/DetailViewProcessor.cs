@@ -235,13 +235,13 @@ namespace Autodesk.Takeoff.Workbook.Processor
                             // The existing unit abbreviation is sent by default; an unspecified
                             // unit is replaced by the default unit of the column's unit type so
                             // the quantity never goes back unspecified.
-                            string quantifier = quantity.UomAbbreviation;
+                            string unitAbbreviation = quantity.UomAbbreviation;
                             if (quantity != null && quantity.UOM == UnitOfMeasurement.UOMUnknown)
                             {
-                                quantifier = UnitProvider.GetDefaultUnit(GetUnitType(e.Column, e.Node));
+                                unitAbbreviation = UnitProvider.GetDefaultUnit(GetUnitType(e.Column, e.Node));
                             }
 
-                            CommandSender.SendQuantityModifyCmd(entity, TakeoffQuantityType.One, e.Value, quantifier);
+                            CommandSender.SendQuantityModifyCmd(entity, TakeoffQuantityType.One, e.Value, unitAbbreviation);
                             return true;
                         }
                     }
@@ -278,22 +278,22 @@ namespace Autodesk.Takeoff.Workbook.Processor
                         if (Validator.ValidateFormula(e.Value, entity, focusedQuantity2))
                         {
                             IQuantity quantity = entity.Quantity2;
-                            string quantifier = quantity.UomAbbreviation;
+                            string unitAbbreviation = quantity.UomAbbreviation;
                             if (quantity != null && quantity.UOM == UnitOfMeasurement.UOMUnknown)
                             {
-                                quantifier = UnitProvider.GetDefaultUnit(GetUnitType(e.Column, e.Node));
+                                unitAbbreviation = UnitProvider.GetDefaultUnit(GetUnitType(e.Column, e.Node));
                             }
 
-                            CommandSender.SendQuantityModifyCmd(entity, TakeoffQuantityType.Two, e.Value, quantifier);
+                            CommandSender.SendQuantityModifyCmd(entity, TakeoffQuantityType.Two, e.Value, unitAbbreviation);
                             return true;
                         }
                     }
 
                     focusedQuantity2 = "=" + focusedQuantity2;
-                    WorkbookControl treelist = CommonInterfacesProvider.Instance.Workbook;
-                    if (treelist != null && e.Column == treelist.FocusedColumn && e.Node == treelist.FocusedNode)
+                    WorkbookControl workbookControl = CommonInterfacesProvider.Instance.Workbook;
+                    if (workbookControl != null && e.Column == workbookControl.FocusedColumn && e.Node == workbookControl.FocusedNode)
                     {
-                        treelist.Header.SetCellInfo(e.Column, e.Node, e.Node.Name, focusedQuantity2);
+                        workbookControl.Header.SetCellInfo(e.Column, e.Node, e.Node.Name, focusedQuantity2);
                     }
 
                     break;

@@ -1486,17 +1486,17 @@ namespace Autodesk.Takeoff.Workbook.Processor
             // sent. Unselected quantities keep their current formula.
             foreach (KeyValuePair<ITakeoffEntity, ICollection<TakeoffQuantityType>> pair in selectedQuantityCells)
             {
-                ICollection<TakeoffQuantityType> quantityBlindTypes = pair.Value;
-                if (quantityBlindTypes != null)
+                ICollection<TakeoffQuantityType> selectedTypes = pair.Value;
+                if (selectedTypes != null)
                 {
                     string quantity1Text = pair.Key.Quantity1.Formula;
-                    if (quantityBlindTypes.Contains(TakeoffQuantityType.One))
+                    if (selectedTypes.Contains(TakeoffQuantityType.One))
                     {
                         quantity1Text = text;
                     }
 
                     string quantity2Text = pair.Key.Quantity2.Formula;
-                    if (quantityBlindTypes.Contains(TakeoffQuantityType.Two))
+                    if (selectedTypes.Contains(TakeoffQuantityType.Two))
                     {
                         quantity2Text = text;
                     }

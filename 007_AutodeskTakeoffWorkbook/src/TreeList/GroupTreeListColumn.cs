@@ -57,11 +57,11 @@ namespace Autodesk.Takeoff.Workbook.TreeList
         public Int32 Width
         {
             get {
-                Int32 mWidth = 0;
-                if (null != mLeftChild)  mWidth += mLeftChild.Width;
-                if (null != mMiddleChild) mWidth += mMiddleChild.Width;
-                if (null != mRightChild) mWidth += mRightChild.Width;
-                return mWidth;
+                Int32 width = 0;
+                if (null != mLeftChild)  width += mLeftChild.Width;
+                if (null != mMiddleChild) width += mMiddleChild.Width;
+                if (null != mRightChild) width += mRightChild.Width;
+                return width;
             }
         }
 

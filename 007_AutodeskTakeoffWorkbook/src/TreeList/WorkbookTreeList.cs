@@ -339,8 +339,8 @@ namespace Autodesk.Takeoff.Workbook.TreeList
             }
             else
             {
-                int visibleWidth = gridWidth - gridVisibleWidth;
-                return this.GetScrollBarValue(visibleWidth);
+                int hiddenWidth = gridWidth - gridVisibleWidth;
+                return this.GetScrollBarValue(hiddenWidth);
             }
         }
 
@@ -634,11 +634,11 @@ namespace Autodesk.Takeoff.Workbook.TreeList
 
                 int lastColumnXPos = 1;
 
-                VisibleColumnsList columnsWosCollection = this.VisibleColumns;
+                VisibleColumnsList visibleColumns = this.VisibleColumns;
                 ColumnsInfo columnsInformation = this.ViewInfo.ColumnsInfo;
-                for (int i = 0; i < columnsWosCollection.Count; i++)
+                for (int i = 0; i < visibleColumns.Count; i++)
                 {
-                    lastColumnXPos = columnsInformation[columnsWosCollection[i]].Bounds.Right - this.ViewInfo.EmptyArea.X + 1;
+                    lastColumnXPos = columnsInformation[visibleColumns[i]].Bounds.Right - this.ViewInfo.EmptyArea.X + 1;
                     g.DrawLine(pen, new Point(lastColumnXPos, this.Top + columnPanelHeight), new Point(lastColumnXPos, this.Bottom));
                 }
 

@@ -190,7 +190,7 @@ namespace Autodesk.Takeoff.Workbook.TreeList
                 // comparisons and reordering treat the whole group as one.
                 if (mDragedColumn.DisplayStyle != ColumnStyle.Regular)
                 {
-                    mDragedColumn = mDragedColumn.Parent.LeftChild as WorkbookTreeListColumn;
+                    mDragedColumn = mDragedColumn.Parent.LeftChild;
                 }
             }
 
@@ -220,7 +220,7 @@ namespace Autodesk.Takeoff.Workbook.TreeList
                     return;
                 }
 
-                ColumnInfo colInfo = TreeList.ViewInfo.ColumnsInfo[column] as ColumnInfo;
+                ColumnInfo colInfo = TreeList.ViewInfo.ColumnsInfo[column];
 
                 if (colInfo == null)
                 {
@@ -291,7 +291,7 @@ namespace Autodesk.Takeoff.Workbook.TreeList
                 {
                     // Targets are resolved to the group's left child, so a drop lands at the start
                     // of the group.
-                    targetColumn = targetColumn.Parent.LeftChild as WorkbookTreeListColumn;
+                    targetColumn = targetColumn.Parent.LeftChild;
                 }
 
                 if (targetColumn == null)

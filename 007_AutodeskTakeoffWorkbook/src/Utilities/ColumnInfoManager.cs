@@ -269,15 +269,15 @@ namespace Autodesk.Takeoff.Workbook.Utilities
               // the shifted saved indexes are left as they are.
               if ((hasColorColumn && hasTypeColumn))
               {
-                TreeListColumn typeColumn = treeList.Columns.ColumnByFieldName(((int)TakeoffColumn.ResourceDisplayColor).ToString());
+                TreeListColumn colorColumn = treeList.Columns.ColumnByFieldName(((int)TakeoffColumn.ResourceDisplayColor).ToString());
+                if (colorColumn != null)
+                {
+                  colorColumn.VisibleIndex = 0;
+                }
+                TreeListColumn typeColumn = treeList.Columns.ColumnByFieldName(((int)TakeoffColumn.ResourceType).ToString());
                 if (typeColumn != null)
                 {
-                  typeColumn.VisibleIndex = 0;
-                }
-                TreeListColumn colordisplayColumn = treeList.Columns.ColumnByFieldName(((int)TakeoffColumn.ResourceType).ToString());
-                if (colordisplayColumn != null)
-                {
-                  colordisplayColumn.VisibleIndex = 1;
+                  typeColumn.VisibleIndex = 1;
                 }
               }
             }
