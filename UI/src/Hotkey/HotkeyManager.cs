@@ -99,7 +99,8 @@ namespace Autodesk.Takeoff.UI.Hotkey
         /// <param name="e">Event arguments of KeyDown</param>
         private void takeoffInstance_GlobalKeyDown(object sender, KeyEventArgs e)
         {
-            // send the KeyDown to the HotkeyDown subscribers
+            // send the KeyDown to the HotkeyDown subscribers; mlock is cleared on every key down,
+            // so with no subscribers, or none that handles the key, it stays cleared.
             mlock = false;
             if (HotkeyDown != null)
             {
@@ -110,11 +111,6 @@ namespace Autodesk.Takeoff.UI.Hotkey
                 {
                     mlock = true;
                     return;
-                }
-                else
-                {
-                    // mlock is cleared on every key down, so with no subscribers it stays cleared.
-                    mlock = false;
                 }
             }
 

@@ -90,8 +90,12 @@ namespace Autodesk.Takeoff.Workbook.Processor
             switch (e.Column.AbsoluteIndex)
             {
                 case DetailViewColumnDef.InstanceName:
-                    string instanceName = e.Value != null ? e.Value.ToString() : null;
-                    if (!e.Cancel && instanceName != null)
+                    if (e.Value == null)
+                    {
+                        return false;
+                    }
+                    string instanceName = e.Value.ToString();
+                    if (!e.Cancel)
                     {
                         CommandSender.SendNameModifyCmd(entity, e.Value);
                         return true;
