@@ -300,12 +300,11 @@ namespace Autodesk.Takeoff.Plugin.CSV
                     AppendRowEmptyValues(ref row, mSummaryData ? 1 : 2);
 
                     // When ProjectTotalArea is present, the two quantity columns take their
-                    // suffixes from the plan-area and total-area symbols instead of the unit
-                    // symbols.
+                    // suffix from the project's area symbol instead of the unit symbols.
                     if (item.Value.Data.ContainsKey(TakeoffExporterNodeDataItem.ProjectTotalArea))
                     {
                         // ProjectTotalQuantity
-                        AppendRowValueCostWithSuffix(ref row, item.Value.Data, TakeoffExporterNodeDataItem.ItemQuantity1, TakeoffExporterNodeDataItem.ProjectPlanArea);
+                        AppendRowValueCostWithSuffix(ref row, item.Value.Data, TakeoffExporterNodeDataItem.ItemQuantity1, TakeoffExporterNodeDataItem.ProjectTotalAreaSymbol);
                         // ProjectTotalArea
                         AppendRowValueCostWithSuffix(ref row, item.Value.Data, TakeoffExporterNodeDataItem.ItemQuantity2, TakeoffExporterNodeDataItem.ProjectTotalAreaSymbol);
                     }

@@ -133,9 +133,10 @@ namespace Autodesk.Takeoff.Tests.Plugins
         [Fact]
         public void FindsEachPluginComponentUnderItsType()
         {
-            // A type that no plugin has makes the look-up search the folder again; it still finds each component once.
-            TakeoffPluginUtilities.GetPluginComponents(TakeoffPluginComponentType.FileExporter);
+            // A type that no plugin has does not make the look-up search the folder again.
+            List<ITakeoffPluginComponent> exporters = TakeoffPluginUtilities.GetPluginComponents(TakeoffPluginComponentType.FileExporter);
             Assert.Null(TakeoffPluginUtilities.GetPluginComponents(TakeoffPluginComponentType.Debug));
+            Assert.Same(exporters, TakeoffPluginUtilities.GetPluginComponents(TakeoffPluginComponentType.FileExporter));
             Assert.Equal(new[] { "CSVExporterComponent" },
                 TakeoffPluginUtilities.GetPluginComponents(TakeoffPluginComponentType.FileExporter).Select(c => c.GetType().Name));
             Assert.Equal(new[] { "ATQExporterComponent", "TemplateExporterComponentATT", "CSVTemplateExporterComponent", "TSVTemplateExporterComponent" },
@@ -168,13 +169,20 @@ namespace Autodesk.Takeoff.Tests.Plugins
             exporter.DataSendComplete();
             exporter.EndNode();
             exporter.EndNode();
+            // A project with areas gives both quantities the project's area symbol.
+            exporter.BeginNode("Site", N.Project);
+            Send(exporter, D.ClassName, "Site", D.ItemQuantity1, 80.0, D.ItemQuantity2, 100.0,
+                D.ProjectTotalArea, 100.0, D.ProjectPlanArea, 80.0, D.ProjectTotalAreaSymbol, "m2");
+            exporter.DataSendComplete();
+            exporter.EndNode();
             exporter.EndNode();
             exporter.Close();
 
             string[] lines = File.ReadAllLines(file, Encoding.Default);
-            Assert.Equal(2, lines.Length);
+            Assert.Equal(3, lines.Length);
             Assert.StartsWith("Description,Objects,Components,", lines[0]);
             Assert.Equal("\"Brick wall, ext\",Masonry,,,,\"12.500m2\",,,,,,,,,,,,\"$1,500.00\",ok,", lines[1]);
+            Assert.StartsWith(",,Site,,,\"80.000m2\",\"100.000m2\",", lines[2]);
         }
 
         [Theory]

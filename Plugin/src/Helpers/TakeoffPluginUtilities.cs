@@ -58,6 +58,7 @@ namespace Autodesk.Takeoff.Plugin.Helpers
         /// will simply return the values already in memory.
         /// </summary>
         private static Dictionary<TakeoffPluginComponentType, List<ITakeoffPluginComponent>> mPluginCache = new Dictionary<TakeoffPluginComponentType, List<ITakeoffPluginComponent>>();
+        private static bool mSearched;
 
         private TakeoffPluginUtilities()
         {
@@ -74,13 +75,12 @@ namespace Autodesk.Takeoff.Plugin.Helpers
         /// <returns>A list of the plugin components requested or null if none were found.</returns>
         public static List<ITakeoffPluginComponent> GetPluginComponents(TakeoffPluginComponentType componentType)
         {
-            // Only a type that was found is cached. A type with no components triggers a full
-            // rescan of the folder, which reloads every assembly and builds the cache anew.
-            if (mPluginCache.ContainsKey(componentType))
+            // The folder is searched once: a type that it holds no components of has none.
+            if (mPluginCache.ContainsKey(componentType) || mSearched)
             {
-                return mPluginCache[componentType];
+                return mPluginCache.ContainsKey(componentType) ? mPluginCache[componentType] : null;
             }
-            mPluginCache.Clear();
+            mSearched = true;
             // search the plugins folder for any assemblies
             string strPluginFolder = "Plugins";
 

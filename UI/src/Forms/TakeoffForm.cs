@@ -249,7 +249,7 @@ namespace Autodesk.Takeoff.UI.Forms
         CharSet = CharSet.Unicode, ExactSpelling = true,
         CallingConvention = CallingConvention.StdCall)]
         public static extern int GetPrivateProfileString(string lpAppName, string lpKeyName,
-        string lpDefault, string lpReturnString, int nSize, string lpFilename);
+        string lpDefault, System.Text.StringBuilder lpReturnString, int nSize, string lpFilename);
 
         #region OnTakeoffShutdown
         public event FormClosingEventHandler TakeoffFormClosing;

@@ -3680,9 +3680,9 @@ namespace Autodesk.Takeoff.UI.DataViewer.TakeoffListPalette.DisplayControl
      {
       color = (node1.TakeoffEntity as ITakeoffItem).Color;
      }
-     else
+     else if (node1.TakeoffEntity.Parent is ITakeoffItem)
      {
-      // An object takes the colour of its parent, which must be an ITakeoffItem.
+      // An object takes the colour of its parent item; under any other parent it has none.
       color = (node1.TakeoffEntity.Parent as ITakeoffItem).Color;
      }
      var newBrush = new SolidBrush (color);
