@@ -76,7 +76,7 @@ namespace Autodesk.Takeoff.Plugin.Helpers
         public static List<ITakeoffPluginComponent> GetPluginComponents(TakeoffPluginComponentType componentType)
         {
             // The folder is searched once: a type that it holds no components of has none.
-            if (mPluginCache.ContainsKey(componentType) || mSearched)
+            if (mSearched)
             {
                 return mPluginCache.ContainsKey(componentType) ? mPluginCache[componentType] : null;
             }
